@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+
+namespace Lannetra.Components.Elster.DataServer
+{
+    public partial class DataTools
+    {
+        private static readonly VALVAVEL.Core.Diagnostics.LoggingV4.Logger Log = VALVAVEL.Core.Diagnostics.LoggingV4.LogManager.GetCurrentClassLogger();
+
+        public bool IsLockYearsRegKeySet()
+        {
+            // Only the exact string "1" counts as set; a missing value or any other content means
+            // the years are not locked.
+            return global::Lannetra.Components.ElsterUtilities.RegUtil.GetRegString("HKEY_CURRENT_USER\\Software\\Tallatix\\Elektronische Steueranmeldung\\Optionen\\LockYears") == "1";
+        }
+        public string GetLockedYearFromRegistry()
+        {
+            // Returned as stored, without parsing; callers must handle a missing value or text
+            // that is not a year.
+            return global::Lannetra.Components.ElsterUtilities.RegUtil.GetRegString("HKEY_CURRENT_USER\\Software\\Tallatix\\Elektronische Steueranmeldung\\Optionen\\LockYear");
+        }
+
+        public static ElsterInterfaces.V2.ElsterTaxType GetElsterTaxType(global::Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations.TaxType taxType)
+        {
+            switch (taxType)
+            {
+                case DbDeclarations.ElsterDbDeclarations.TaxType.Lsta: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.Lsta;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.UStVa: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.UStVa;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.UStDv: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.UStDv;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.UstE: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.UstE;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.Zm: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.Zm;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.EsA: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.EsA;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.AnZ: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.AnZ;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.AbZ: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.AbZ;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.BenA: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.BenA;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.UmA: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.UmA;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.RenL: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.RenL;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.SonA: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.SonA;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.ElsterSonA: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.ElsterSonA;
+                // Every stored type without a case above throws, so adding a value to the stored
+                // enum needs a matching case here.
+                default: throw new System.ComponentModel.InvalidEnumArgumentException("Given TaxType not supported");
+            }
+        }
+
+        internal string GetTaxTypeName(string taxType)
+        {
+            switch (taxType)
+            {
+                case "LStA": return "Lohnsteueranmeldung";
+                case "UStVA": return "Umsatzsteuervoranmeldung";
+                case "UStDV": return "Dauerfristverlaengerung";
+                case "UstE": return "Umsatzsteuererklärung";
+                case "Zm": return "Zusammenfassende Meldung";
+                // Any other code, including null and the Elstam codes, falls back to the generic
+                // name; matching is case-sensitive, so "UStVA" and "UStVa" differ.
+                default: return "Steueranmeldung";
+            }
+        }
+
+        private bool IsTaxTypeElstam(string taxType)
+        {
+            return taxType == "ElstamAn" || taxType == "ElstamAb" || taxType == "ElstamUm" || taxType == "ElstamAenListAbh";
+        }
+
+        public void ExecCleanOldTaxCases(string appId)
+        {
+            int majorAppVersion = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileVersionInfo.FileMajorPart;
+            int matchingPeriod = global::Lannetra.Components.ElsterUtilities.AppVersionMapper.GetMatchingPeriod(appId, majorAppVersion);
+            int yearNow = System.DateTime.Now.Year;
+            // Cleanup runs only when the period mapped from this app id and the running module's
+            // major file version equals the current calendar year, so builds for other periods
+            // never delete data.
+            if (matchingPeriod != yearNow)
+            {
+                return;
+            }
+            // Cases from the year eleven years before last year are removed; with yearNow 2025
+            // that is 2025 - 1 - 11 = 2013.
+            int yearOfOldTaxcases = yearNow - 1 - 11;
+            // The six removals run only when the count reports at least one old case; a count of
+            // zero or less skips them all.
+            int nrOfTaxCasesToDelete = ExecNumberOfLogeTaxCases(yearOfOldTaxcases);
+            if (nrOfTaxCasesToDelete > 0)
+            {
+                // Only these six declaration types are purged here; Lsta, UstE, Zm, EsA, AnZ, AbZ
+                // and ElsterSonA cases are left untouched.
+                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.UStVa);
+                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.UStDv);
+                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.BenA);
+                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.UmA);
+                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.RenL);
+                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.SonA);
+            }
+        }
+    }
+
+    public class DataTools20 : DataTools
+    {
+        public void EnqueueTaxCases(IEnumerable<Guid> globalIds)
+        {
+            this.CheckIfObjectIsDisposed();
+
+            // The previous send list is cleared first, so the queue holds only the ids passed in
+            // this call.
+            CleanupSendCasesGuidList();
+
+            using (new Valvavel.Core.Persistence.EntityContextScope(this.SqLiteEntityContext))
+            {
+                Valvavel.Core.Persistence.EntityAccessor<SendCasesEntity> sendCasesEntityAccessor = new Valvavel.Core.Persistence.EntityAccessor<SendCasesEntity>();
+                int countTaxCases = 0;
+
+                // All new rows go in one transaction; if enumerating globalIds throws, Complete is
+                // never reached.
+                using (Valvavel.Core.Persistence.EntityTransactionScope transactionScope = new Valvavel.Core.Persistence.EntityTransactionScope())
+                {
+                    foreach (Guid globalId in globalIds)
+                    {
+                        // Duplicate ids are not filtered; each one adds a row and raises the
+                        // count.
+                        sendCasesEntityAccessor.New().Guid = globalId.ToString();
+                        countTaxCases += 1;
+                    }
+                    transactionScope.Complete();
+                }
+
+                // Update NrOfSendCases
+                this.SetNrOfSendCases(countTaxCases);
+            }
+        }
+    }
+}

@@ -268,7 +268,7 @@ namespace Valvavel.Core.Persistence
 						}
 						foreach (var key in table.Columns.Where(c => c.AutoKey && IsNullOrZero(data[c.Name])))
 						{
-							var property = data.GetProxiedType().GetProperty(key.Name);
+							var property = data.DataType.GetProperty(key.Name);
 							data[key.Name] = EntityData.ToProperty(data.RowId, property?.PropertyType ?? typeof(long));
 						}
 						data.State = EntityData.DataState.Loaded;

@@ -30,10 +30,14 @@ namespace Valvavel.Core.Persistence
 
 		private EntityData(Type dataInterface, EntityContext context, TableMap table, DataState state) : base(dataInterface)
 		{
+			DataType = dataInterface;
 			Context = context;
 			Table = table;
 			State = state;
 		}
+
+		/// <summary>The IData interface (Mono's GetProxiedType does not give it back for interfaces).</summary>
+		internal Type DataType { get; }
 
 		internal EntityContext Context { get; }
 
@@ -119,7 +123,7 @@ namespace Valvavel.Core.Persistence
 			{
 				return;
 			}
-			foreach (var property in ((Type)GetProxiedType()).GetProperties())
+			foreach (var property in DataType.GetProperties())
 			{
 				if (row.TryGetValue(property.Name, out var value))
 				{

@@ -36,6 +36,19 @@ namespace ElsterHost
 			{
 				key.SetValue("Daten", FolderSetting("ElsterDataPath"));
 			}
+			InstallFile("FalTemplate.sdb", string.Empty);
+			InstallFile("ElsTemplate.dd", Setting("DatabasePassword"));
+		}
+
+		/// <summary>
+		/// An installation file in the ELSTER data folder, written where it is missing: the database templates are empty
+		/// (the data servers create their tables), the password file template is written by the setup in plain.
+		/// </summary>
+		private static void InstallFile(string name, string content)
+		{
+			string path = Path.Combine(FolderSetting("ElsterDataPath"), name);
+			if (!File.Exists(path))
+				File.WriteAllText(path, content);
 		}
 	}
 }

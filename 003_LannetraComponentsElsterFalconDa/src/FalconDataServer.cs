@@ -197,7 +197,7 @@ namespace Lannetra.Components.ElsterFalconDataServer
             // The password is decrypted from the thesaurus file in the database's own directory,
             // so both files must lie side by side. File path and password are set before the
             // context is handed to FalconTools.
-            provider[DatabaseParameter.FilePath] = dbFileName;
+            provider[DatabaseParameter.Database] = dbFileName;
             provider[DatabaseParameter.Password] = validatedPasswort;
             FalconTools.SqLiteEntityContext = etikettenFalconContext;
 

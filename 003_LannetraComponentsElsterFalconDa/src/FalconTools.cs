@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Lannetra.Components.ElsterUtilities;
 using Valvavel.Core.Persistence;
+using SqlQuery = Valvavel.Core.Persistence.SqlQuery;
 using VALVAVEL.Core.Diagnostics.LoggingV4;
 
 namespace Lannetra.Components.ElsterFalconDataServer

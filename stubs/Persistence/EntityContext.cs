@@ -1,7 +1,9 @@
 // Stand-in for the maker's entity framework Valvavel.Core.Persistence (outside code, not part of this project):
 // a database context over System.Data.SQLite. It holds the file and password of its SQLite provider, opens the
-// file while scopes are open (creating missing tables), runs the named selects and commands of its context
-// definition, and keeps the pending inserts, updates and deletes of its entities until a completed transaction.
+// file at first use and keeps it open until it is disposed or its provider settings change (opening an encrypted
+// file costs a key derivation), creates missing tables on opening, runs the named selects and commands of its
+// context definition, and keeps the pending inserts, updates and deletes of its entities until a completed
+// transaction.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,7 +26,6 @@ namespace Valvavel.Core.Persistence
 		private string _password;
 		private SQLiteConnection _connection;
 		private SQLiteTransaction _transaction;
-		private int _scopes;
 		private int _transactions;
 		private bool _aborted;
 
@@ -71,20 +72,6 @@ namespace Valvavel.Core.Persistence
 
 		#region Scopes and transactions
 
-		internal void EnterScope()
-		{
-			lock (_sync) _scopes++;
-		}
-
-		internal void LeaveScope()
-		{
-			lock (_sync)
-			{
-				_scopes--;
-				CloseIfIdle();
-			}
-		}
-
 		internal void BeginTransaction()
 		{
 			lock (_sync)
@@ -130,7 +117,6 @@ namespace Valvavel.Core.Persistence
 				finally
 				{
 					transaction.Dispose();
-					CloseIfIdle();
 				}
 			}
 		}
@@ -200,17 +186,10 @@ namespace Valvavel.Core.Persistence
 			var sql = Definition.Command(((CommandInfo)command).Name);
 			lock (_sync)
 			{
-				try
+				if (_transaction != null) Flush(_transaction);
+				using (var sqlCommand = CreateCommand(sql, parameters as IEnumerable))
 				{
-					if (_transaction != null) Flush(_transaction);
-					using (var sqlCommand = CreateCommand(sql, parameters as IEnumerable))
-					{
-						return sqlCommand.ExecuteNonQuery();
-					}
-				}
-				finally
-				{
-					CloseIfIdle();
+					return sqlCommand.ExecuteNonQuery();
 				}
 			}
 		}
@@ -219,30 +198,23 @@ namespace Valvavel.Core.Persistence
 		{
 			lock (_sync)
 			{
-				try
+				// inside a transaction the reads see its pending changes
+				if (_transaction != null) Flush(_transaction);
+				var rows = new List<Dictionary<string, object>>();
+				using (var command = CreateCommand(sql, parameters))
+				using (var reader = command.ExecuteReader())
 				{
-					// inside a transaction the reads see its pending changes
-					if (_transaction != null) Flush(_transaction);
-					var rows = new List<Dictionary<string, object>>();
-					using (var command = CreateCommand(sql, parameters))
-					using (var reader = command.ExecuteReader())
+					while (reader.Read())
 					{
-						while (reader.Read())
+						var row = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+						for (var i = 0; i < reader.FieldCount; i++)
 						{
-							var row = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-							for (var i = 0; i < reader.FieldCount; i++)
-							{
-								row[reader.GetName(i)] = reader.GetValue(i);
-							}
-							rows.Add(row);
+							row[reader.GetName(i)] = reader.GetValue(i);
 						}
+						rows.Add(row);
 					}
-					return rows;
 				}
-				finally
-				{
-					CloseIfIdle();
-				}
+				return rows;
 			}
 		}
 
@@ -362,11 +334,6 @@ namespace Valvavel.Core.Persistence
 				}
 				return _connection;
 			}
-		}
-
-		private void CloseIfIdle()
-		{
-			if (_scopes <= 0 && _transactions == 0) Close();
 		}
 
 		private void Close()

@@ -18,7 +18,6 @@ namespace Valvavel.Core.Persistence
 		{
 			_context = (EntityContext)context ?? throw new ArgumentNullException(nameof(context), "Kein Entitätskontext (Datenbank nicht initialisiert).");
 			(_scopes ??= new Stack<EntityContext>()).Push(_context);
-			_context.EnterScope();
 		}
 
 		internal static EntityContext CurrentOrNull => _scopes != null && _scopes.Count > 0 ? _scopes.Peek() : null;
@@ -33,7 +32,6 @@ namespace Valvavel.Core.Persistence
 			}
 			_disposed = true;
 			_scopes.Pop();
-			_context.LeaveScope();
 		}
 	}
 

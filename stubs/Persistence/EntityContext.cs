@@ -18,7 +18,7 @@ namespace Valvavel.Core.Persistence
 {
 	internal sealed class EntityContext : IEntityContext, IDatabaseProvider
 	{
-		private static readonly Regex ParameterPattern = new Regex(@"[@:$]([A-Za-z_][A-Za-z0-9_]*)");
+		private static readonly Regex ParameterPattern = new Regex(@"@([A-Za-z_][A-Za-z0-9_]*)");
 
 		private readonly object _sync = new object();
 		private readonly List<EntityData> _pending = new List<EntityData>();
@@ -76,11 +76,12 @@ namespace Valvavel.Core.Persistence
 		{
 			lock (_sync)
 			{
-				if (_transactions++ == 0)
+				if (_transactions == 0)
 				{
 					_aborted = false;
 					_transaction = Connection.BeginTransaction();
 				}
+				_transactions++;
 			}
 		}
 
@@ -89,7 +90,7 @@ namespace Valvavel.Core.Persistence
 			lock (_sync)
 			{
 				_aborted |= !completed;
-				if (--_transactions > 0)
+				if (_transactions == 0 || --_transactions > 0)
 				{
 					return;
 				}
@@ -285,7 +286,7 @@ namespace Valvavel.Core.Persistence
 			foreach (Match match in ParameterPattern.Matches(sql))
 			{
 				if (command.Parameters.Contains(match.Value)) continue;
-				var parameter = given.LastOrDefault(p => string.Equals(p.Name.TrimStart('@', ':', '$'), match.Groups[1].Value, StringComparison.OrdinalIgnoreCase));
+				var parameter = given.LastOrDefault(p => string.Equals(p.Name.TrimStart('@'), match.Groups[1].Value, StringComparison.OrdinalIgnoreCase));
 				command.Parameters.AddWithValue(match.Value, EntityData.ToDatabase(parameter?.Value));
 			}
 			return command;

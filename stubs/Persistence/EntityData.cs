@@ -188,6 +188,10 @@ namespace Valvavel.Core.Persistence
 				return value;
 			}
 			var text = value as string;
+			if (text == string.Empty && type != typeof(string) && type != typeof(byte[]))
+			{
+				return null;
+			}
 			if (type == typeof(string))
 			{
 				return value is byte[] bytes ? Encoding.UTF8.GetString(bytes)

@@ -36,6 +36,10 @@ namespace ElsterHost
 			{
 				key.SetValue("Daten", FolderSetting("ElsterDataPath"));
 			}
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Tallatix\Elektronische Steueranmeldung\Optionen"))
+			{
+				key.SetValue("ElsterServiceUrl", Setting("ElsterServiceUrl"));
+			}
 		}
 	}
 }

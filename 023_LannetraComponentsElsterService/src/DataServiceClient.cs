@@ -22,6 +22,8 @@ namespace Lannetra.Components.ElsterService
       private static readonly Logger Log = LogManager.GetCurrentClassLogger();
       private const string ServerBase = "https://ds.servicehub.example/api/v1/elsterservice/{0}/{1}";
       private const string ServerBaseDev = "https://dsdev.servicehub.example/api/v1/elsterservice/{0}/{1}";
+      // The address template of the service as the installation sets it; where it is not set, the maker's hosts.
+      private const string ServerBaseSetting = @"HKEY_CURRENT_USER\Software\Tallatix\Elektronische Steueranmeldung\Optionen\ElsterServiceUrl";
       private string _serverUrl;
       private static string apiKey = @"YOUR_API_KEY";
       private bool _disposed;
@@ -96,8 +98,13 @@ namespace Lannetra.Components.ElsterService
       {
          get
          {
-            // Chosen once per instance, so changing Options.UseDevService later does not affect an
-            // existing client.
+            // Chosen once per instance, so changing the setting or Options.UseDevService later does
+            // not affect an existing client.
+            string configured = RegUtil.GetRegString(ServerBaseSetting);
+            if (this._serverUrl == null && configured.Length > 0)
+            {
+               this._serverUrl = configured;
+            }
             return this._serverUrl ?? (this._serverUrl = Options.UseDevService ? ServerBaseDev : ServerBase);
          }
       }

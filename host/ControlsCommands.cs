@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Forms;
+using Lannetra.Components.Elster.UI.IpControl;
+using Lannetra.Components.ElsterService;
+using Stubs.ElsterService;
+
+namespace ElsterHost
+{
+	/// <summary>
+	/// Jobs 36-39: the controls and dialogs that the host places in its own windows (IP address, bank account,
+	/// PIN) and the client of the maker's service. A window command fills in its arguments as the user would type
+	/// them; "--close N" closes the window N seconds after it is shown (else the user closes it).
+	/// </summary>
+	internal static class ControlsCommands
+	{
+		[Command("ip", "ip [S1 S2 S3 S4] [--close N]   the IP control: types the four sections, prints the address")]
+		private static int Ip(string[] args)
+		{
+			int? close = TakeClose(ref args);
+			var ipControl = new IPControl { Location = new Point(110, 20) };
+			using (Form form = HostForm("IP-Adresse", new Size(300, 110), close))
+			{
+				form.Controls.Add(new Label { Text = "IP-Adresse:", Location = new Point(12, 24), AutoSize = true });
+				form.Controls.Add(ipControl);
+				form.Shown += (s, e) =>
+				{
+					for (int i = 0; i < args.Length && i < 4; i++)
+						Type(ipControl, "txt" + (i + 1), args[i]);
+				};
+				form.ShowDialog();
+			}
+			Console.WriteLine("Ip: " + ipControl.Ip);
+			return 0;
+		}
+
+		[Command("errorinfo", "errorinfo ID   the explanation of an error id from the maker's service (setting ElsterServiceUrl)")]
+		private static int ErrorInfoCommand(string[] args)
+		{
+			using (ServiceStandIn())
+			using (var client = new DataServiceClient())
+			{
+				try
+				{
+					Print(client.GetErrorInfo(args[0]));
+				}
+				catch (ServiceException ex)
+				{
+					Console.WriteLine("ServiceException: " + ex.Message + (ex.InnerException == null ? "" : " (" + ex.InnerException.Message + ")"));
+					return 1;
+				}
+			}
+			return 0;
+		}
+
+		[Command("service-cache", "service-cache FILE [ID...] [--regulation FILE]   add error ids (and the regulation) to the cache file, read it back")]
+		private static int ServiceCache(string[] args)
+		{
+			List<string> list = args.ToList();
+			int r = list.IndexOf("--regulation");
+			Service service = Service.FromXml(list[0]) ?? new Service();
+			if (r > 0)
+			{
+				service.NewTransmissionRegulation = NewTransmissionRegulation.FromFile(list[r + 1]);
+				list.RemoveRange(r, 2);
+			}
+			using (ServiceStandIn())
+			using (var client = new DataServiceClient())
+			{
+				foreach (string id in list.Skip(1).Where(id => service.ErrorInfoList.All(e => e.Id != id)))
+					service.ErrorInfoList.Add(client.GetErrorInfo(id));
+			}
+			service.ToXml(list[0], true);
+
+			Service cached = Service.FromXml(list[0]);
+			foreach (ErrorInfo info in cached.ErrorInfoList)
+				Print(info);
+			if (cached.NewTransmissionRegulation != null)
+				Print(cached.NewTransmissionRegulation);
+			return 0;
+		}
+
+		[Command("regulation", "regulation FILE   read a new-transmission regulation (Nutze_Neue_Technologie) from XML")]
+		private static int Regulation(string[] args)
+		{
+			NewTransmissionRegulation regulation = NewTransmissionRegulation.FromFile(args[0]);
+			if (regulation == null)
+			{
+				Console.WriteLine("Keine Regelung: " + args[0]);
+				return 1;
+			}
+			Print(regulation);
+			return 0;
+		}
+
+		/// <summary>
+		/// Starts the stand-in of the maker's service where the address setting points at this machine.
+		/// </summary>
+		private static IDisposable ServiceStandIn()
+		{
+			var url = new Uri(string.Format(CultureInfo.InvariantCulture, Installation.Setting("ElsterServiceUrl"), "s", "p"));
+			return url.IsLoopback ? new ElsterServiceServer(url.Port) : null;
+		}
+
+		private static void Print(ErrorInfo info)
+		{
+			Console.WriteLine("FehlerInfo " + info.Id);
+			Console.WriteLine("  Ursache:           " + info.Explanation);
+			Console.WriteLine("  Abhilfe:           " + info.Workaround);
+			Console.WriteLine("  Fehlertextanzeige: " + info.ShowEricError);
+			Console.WriteLine("  Weitere Infos:     " + info.AdditionalInfo);
+		}
+
+		private static void Print(NewTransmissionRegulation regulation)
+		{
+			Console.WriteLine(NewTransmissionRegulation.Ident);
+			if (regulation.MaterialNumberList != null)
+				Console.WriteLine("  Materialnummern (" + regulation.MaterialNumberList.Operator + "): "
+					+ string.Join(", ", regulation.MaterialNumberList.Items.Select(i => i.Value)));
+			if (regulation.TaxTypeList != null)
+				Console.WriteLine("  Steuerarten (" + regulation.TaxTypeList.Operator + "): "
+					+ string.Join(", ", regulation.TaxTypeList.Items.Select(i => i.Value)));
+		}
+
+		/// <summary>
+		/// Puts the text into the named box of the control, as the user would type it.
+		/// </summary>
+		private static void Type(Control owner, string name, string text)
+		{
+			Control box = owner.Controls.Find(name, true).Single();
+			box.Focus();
+			box.Text = text;
+		}
+
+		/// <summary>
+		/// A host window with an OK button; with a close time it closes itself that many seconds after it is shown.
+		/// </summary>
+		private static Form HostForm(string text, Size clientSize, int? closeSeconds)
+		{
+			var form = new Form { Text = text, ClientSize = clientSize, StartPosition = FormStartPosition.CenterScreen };
+			var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+			ok.Location = new Point(clientSize.Width - ok.Width - 12, clientSize.Height - ok.Height - 12);
+			form.Controls.Add(ok);
+			form.AcceptButton = ok;
+			if (closeSeconds.HasValue)
+				CloseAfter(form, closeSeconds.Value);
+			return form;
+		}
+
+		/// <summary>
+		/// Closes the form that many seconds after it is shown.
+		/// </summary>
+		private static void CloseAfter(Form form, int seconds)
+		{
+			form.Shown += (s, e) =>
+			{
+				var timer = new Timer { Interval = Math.Max(1, seconds * 1000) };
+				timer.Tick += (s2, e2) => { timer.Stop(); form.Close(); };
+				timer.Start();
+			};
+		}
+
+		/// <summary>
+		/// Takes "--close N" out of the arguments; null when not given.
+		/// </summary>
+		private static int? TakeClose(ref string[] args)
+		{
+			List<string> list = args.ToList();
+			int i = list.IndexOf("--close");
+			if (i < 0 || i + 1 >= list.Count)
+				return null;
+			int seconds = int.Parse(list[i + 1], CultureInfo.InvariantCulture);
+			list.RemoveRange(i, 2);
+			args = list.ToArray();
+			return seconds;
+		}
+	}
+}

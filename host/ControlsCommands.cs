@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
+using Lannetra.Common.UI.BankingInfo;
 using Lannetra.Components.Elster.UI.IpControl;
 using Lannetra.Components.ElsterService;
 using Stubs.ElsterService;
@@ -35,6 +36,50 @@ namespace ElsterHost
 			}
 			Console.WriteLine("Ip: " + ipControl.Ip);
 			return 0;
+		}
+
+		[Command("banking", "banking [IBAN] [--calc BLZ KONTO] [--close N]   the bank account control: types the IBAN (or computes it in \"BLZ + Konto-Nr.\"), validates it")]
+		private static int Banking(string[] args)
+		{
+			int? close = TakeClose(ref args);
+			List<string> list = args.ToList();
+			int c = list.IndexOf("--calc");
+			string[] calc = c < 0 ? null : list.Skip(c + 1).Take(2).ToArray();
+			if (c >= 0)
+				list.RemoveRange(c, 3);
+
+			var banking = new BankingInfo2 { Location = new Point(12, 12) };
+			bool valid = true;
+			using (Form form = HostForm("Bankverbindung", new Size(390, 130), close))
+			{
+				form.Controls.Add(banking);
+				form.Shown += (s, e) =>
+				{
+					if (list.Count > 0)
+						Type(banking, "_maskedTextBoxIBAN", list[0]);
+					if (calc != null)
+					{
+						FillWhenOpen<CalculateIBAN>(dialog =>
+						{
+							Type(dialog, "_textBoxBLZ", calc[0]);
+							Type(dialog, "_textBoxAccountNumber", calc[1]);
+							if (close.HasValue)
+								After(close.Value, () => { ((Button)dialog.Controls.Find("_buttonOK", false).Single()).PerformClick(); return true; });
+						});
+						((Button)banking.Controls.Find("_buttonBLZKonto", false).Single()).PerformClick();
+					}
+				};
+				// as the host does before it stores the account: an invalid IBAN is reported (by a message box when
+				// the user works the window, else here)
+				form.FormClosing += (s, e) => e.Cancel = !(valid = banking.ValidateIBAN(!close.HasValue)) && !close.HasValue;
+				form.ShowDialog();
+			}
+			Console.WriteLine("IBAN:          " + banking.IBAN + (valid ? "" : "   (ungültig)"));
+			Console.WriteLine("BIC:           " + banking.BIC);
+			Console.WriteLine("Bank:          " + banking.BankName);
+			Console.WriteLine("BLZ:           " + banking.BLZ);
+			Console.WriteLine("Kontonummer:   " + banking.BankAccountNumber);
+			return valid ? 0 : 1;
 		}
 
 		[Command("errorinfo", "errorinfo ID   the explanation of an error id from the maker's service (setting ElsterServiceUrl)")]
@@ -151,16 +196,50 @@ namespace ElsterHost
 		}
 
 		/// <summary>
-		/// Closes the form that many seconds after it is shown.
+		/// Closes the form that many seconds after it is shown, once no dialog of its own is open above it.
 		/// </summary>
 		private static void CloseAfter(Form form, int seconds)
 		{
-			form.Shown += (s, e) =>
+			form.Shown += (s, e) => After(seconds, () =>
 			{
-				var timer = new Timer { Interval = Math.Max(1, seconds * 1000) };
-				timer.Tick += (s2, e2) => { timer.Stop(); form.Close(); };
-				timer.Start();
+				if (Application.OpenForms[Application.OpenForms.Count - 1] != form)
+					return false;
+				form.Close();
+				return true;
+			});
+		}
+
+		/// <summary>
+		/// Runs the action that many seconds from now, and again every second until it returns true.
+		/// </summary>
+		private static void After(int seconds, Func<bool> action)
+		{
+			var timer = new Timer { Interval = Math.Max(1, seconds * 1000) };
+			timer.Tick += (s, e) =>
+			{
+				timer.Interval = 1000;
+				if (action())
+					timer.Stop();
 			};
+			timer.Start();
+		}
+
+		/// <summary>
+		/// Fills a dialog of that type as soon as the component opens it (as the user would).
+		/// </summary>
+		private static void FillWhenOpen<T>(Action<T> fill) where T : Form
+		{
+			var timer = new Timer { Interval = 50 };
+			timer.Tick += (s, e) =>
+			{
+				T dialog = Application.OpenForms.OfType<T>().FirstOrDefault();
+				if (dialog != null)
+				{
+					timer.Stop();
+					fill(dialog);
+				}
+			};
+			timer.Start();
 		}
 
 		/// <summary>

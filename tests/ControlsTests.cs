@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Lannetra.Common.UI.BankingInfo;
 using Lannetra.Components.Elster.UI.IpControl;
+using Lannetra.Components.IbanBicConverter;
 using Lannetra.Components.ElsterService;
 using Lannetra.Components.ElsterUtilities;
 using Stubs.ElsterService;
@@ -59,6 +61,113 @@ namespace ElsterTests
 			_control.Ip = "9.9.9.9";
 			_control.Ip = ip;
 			Assert.Equal(expected, _control.Ip);
+		}
+	}
+
+	/// <summary>
+	/// Job 37: the bank account control in a host window, the IBAN typed in or computed in "BLZ + Konto-Nr.".
+	/// </summary>
+	public class BankingInfoTests : IDisposable
+	{
+		private readonly Form _form = new Form();
+		private readonly BankingInfo2 _banking = new BankingInfo2();
+
+		public BankingInfoTests()
+		{
+			_form.Controls.Add(_banking);
+			_form.Show();
+		}
+
+		public void Dispose()
+		{
+			_form.Dispose();
+		}
+
+		private static T Find<T>(Control owner, string name) where T : Control
+		{
+			return (T)owner.Controls.Find(name, false).Single();
+		}
+
+		[Fact]
+		public void AGermanIbanIsValidatedAndFillsBicBankAndAccountAndAnInvalidOneIsReported()
+		{
+			Find<MaskedTextBox>(_banking, "_maskedTextBoxIBAN").Text = "DE89370400440532013000";
+
+			Assert.Equal("DE89370400440532013000", _banking.IBAN);
+			Assert.Equal("COBADEFFXXX", _banking.BIC);
+			Assert.Equal("Commerzbank", _banking.BankName);
+			Assert.Equal(37040044, _banking.BLZ);
+			Assert.Equal("532013000", _banking.BankAccountNumber);
+			Assert.False(Find<TextBox>(_banking, "_textBoxBIC").Enabled);
+			Assert.True(_banking.ValidateIBAN(false));
+
+			Find<MaskedTextBox>(_banking, "_maskedTextBoxIBAN").Text = "DE88370400440532013000";
+			Assert.False(_banking.ValidateIBAN(false));
+			Assert.Equal(0, _banking.BLZ);
+		}
+
+		[Fact]
+		public void BlzAndAccountNumberComputeTheIbanInTheDialog()
+		{
+			var timer = new Timer { Interval = 50 };
+			timer.Tick += (s, e) =>
+			{
+				CalculateIBAN dialog = Application.OpenForms.OfType<CalculateIBAN>().FirstOrDefault();
+				if (dialog == null)
+					return;
+				timer.Stop();
+				Find<TextBox>(dialog, "_textBoxBLZ").Text = "50010517";
+				Find<TextBox>(dialog, "_textBoxAccountNumber").Text = "5405395";
+				Find<Button>(dialog, "_buttonOK").PerformClick();
+			};
+			timer.Start();
+
+			Find<Button>(_banking, "_buttonBLZKonto").PerformClick();
+
+			Assert.Equal("DE77500105170005405395", _banking.IBAN);
+			Assert.Equal("INGDDEFFXXX", _banking.BIC);
+			Assert.Equal("ING-DiBa", _banking.BankName);
+			Assert.Equal(50010517, _banking.BLZ);
+			Assert.Equal("5405395", _banking.BankAccountNumber);
+		}
+
+		[Fact]
+		public void ABankWithoutBicInTheBlzDataLeavesTheBicOpenAndAForeignIbanClearsBoth()
+		{
+			_banking.IBAN = "DE15760695590000012345";
+			Assert.Equal("", _banking.BIC);
+			Assert.True(Find<TextBox>(_banking, "_textBoxBIC").Enabled);
+			Assert.Equal("Raiffeisenbank Musterdorf", _banking.BankName);
+			Assert.False(Find<TextBox>(_banking, "_textBoxBankName").Enabled);
+
+			_banking.IBAN = "GB82WEST12345698765432";
+			Assert.Equal("", _banking.BankName);
+			Assert.True(Find<TextBox>(_banking, "_textBoxBankName").Enabled);
+			Assert.Equal(0, _banking.BLZ);
+			Assert.True(_banking.ValidateIBAN(false));
+		}
+
+		[Theory]
+		[InlineData("DE89 3704 0044 0532 0130 00", EnumIbanConverterStatus.erfolgreich_geprüft_mit_Bank)]
+		[InlineData("DE58123456780123456789", EnumIbanConverterStatus.IBAN_keine_Bank_gefunden)]
+		[InlineData("DE543704004405320130001", EnumIbanConverterStatus.IBAN_ungültig)]
+		[InlineData("GB82WEST12345698765432", EnumIbanConverterStatus.erfolgreich_geprueft_ohne_Bank)]
+		[InlineData("GB82WEST12345698765433", EnumIbanConverterStatus.IBAN_Prüfziffer_falsch)]
+		[InlineData("DE8937040044", EnumIbanConverterStatus.IBAN_Format_falsch)]
+		[InlineData("DEXX370400440532013000", EnumIbanConverterStatus.IBAN_Format_falsch)]
+		public void CheckIbanTellsTheCheckDigitsFormatAndBankApart(string iban, EnumIbanConverterStatus expected)
+		{
+			Assert.Equal(expected, new IbanBicConverterClass().CheckIban(iban));
+		}
+
+		[Theory]
+		[InlineData("12345678", "123")]
+		[InlineData("5001051", "5405395")]
+		[InlineData("50010517", "12345678901")]
+		[InlineData("50010517", "")]
+		public void NoIbanIsComputedForAnUnknownBankOrAMisshapenNumber(string blz, string account)
+		{
+			Assert.False(new IbanBicConverterClass().RetrieveIbanAndBic(blz, account, "").Success);
 		}
 	}
 

@@ -74,7 +74,9 @@ namespace Lannetra.Common.UI.BankingInfo
 
         public string IBAN
         {
-            get { return _maskedTextBoxIBAN.Text; }
+            // Mono's MaskedTextBox hands its TextChanged handlers the text with the mask's literals and
+            // prompts (both spaces here), whatever TextMaskFormat says; they are dropped again.
+            get { return _maskedTextBoxIBAN.Text.Replace(" ", ""); }
             // The mask adds its own group spaces, so spaces are stripped from the value. A pasted
             // "DE12 3456 ..." then fills the mask positions one character each.
             set { if(value != _maskedTextBoxIBAN.Text) { _maskedTextBoxIBAN.Text = value?.Replace(" ", ""); } }

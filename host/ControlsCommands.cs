@@ -7,6 +7,10 @@ using System.Windows.Forms;
 using Lannetra.Common.UI.BankingInfo;
 using Lannetra.Components.Elster.UI.IpControl;
 using Lannetra.Components.ElsterService;
+using Lannetra.Components.ElsterUiLibrary;
+using System.IO;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using Stubs.ElsterService;
 
 namespace ElsterHost
@@ -64,7 +68,7 @@ namespace ElsterHost
 							Type(dialog, "_textBoxBLZ", calc[0]);
 							Type(dialog, "_textBoxAccountNumber", calc[1]);
 							if (close.HasValue)
-								After(close.Value, () => { ((Button)dialog.Controls.Find("_buttonOK", false).Single()).PerformClick(); return true; });
+								After(close.Value, () => Click(dialog, "_buttonOK"));
 						});
 						((Button)banking.Controls.Find("_buttonBLZKonto", false).Single()).PerformClick();
 					}
@@ -80,6 +84,59 @@ namespace ElsterHost
 			Console.WriteLine("BLZ:           " + banking.BLZ);
 			Console.WriteLine("Kontonummer:   " + banking.BankAccountNumber);
 			return valid ? 0 : 1;
+		}
+
+		[Command("pin", "pin CERTFILE [PIN] [--save] [--close N]   the PIN dialog for a software certificate (.pfx): types the PIN, presses OK")]
+		private static int Pin(string[] args)
+		{
+			int? close = TakeClose(ref args);
+			bool save = args.Contains("--save");
+			args = args.Where(a => a != "--save").ToArray();
+			string file = args[0];
+
+			using (var dialog = new PinDialog
+			{
+				CertificateName = Path.GetFileNameWithoutExtension(file),
+				CertificateType = "Software-Zertifikat",
+				// the host's checks: the certificate file is there, and the PIN opens it
+				CertificateExists = () => File.Exists(file),
+				IsPinValid = pin => IsPinOfCertificate(file, pin)
+			})
+			{
+				// the PIN is typed and OK pressed; where the dialog refuses the PIN, it is closed a second later
+				if (close.HasValue)
+					CloseAfter(dialog, close.Value, () => Click(dialog, "btnOk"));
+				dialog.Shown += (s, e) =>
+				{
+					if (args.Length > 1)
+						Type(dialog, "txtPin", args[1]);
+					if (save)
+					{
+						var saveBox = (CheckBox)dialog.Controls.Find("chkBx", false).Single();
+						saveBox.Focus();
+						saveBox.CheckState = CheckState.Checked;
+					}
+				};
+
+				DialogResult result = dialog.ShowDialog();
+				Console.WriteLine("Ergebnis:   " + result);
+				Console.WriteLine("PIN:        " + (result == DialogResult.OK ? dialog.Pin : ""));
+				Console.WriteLine("Speichern:  " + dialog.SavePin);
+				return result == DialogResult.OK ? 0 : 1;
+			}
+		}
+
+		private static bool IsPinOfCertificate(string file, string pin)
+		{
+			try
+			{
+				using (new X509Certificate2(file, pin))
+					return true;
+			}
+			catch (CryptographicException)
+			{
+				return false;
+			}
 		}
 
 		[Command("errorinfo", "errorinfo ID   the explanation of an error id from the maker's service (setting ElsterServiceUrl)")]
@@ -181,6 +238,17 @@ namespace ElsterHost
 		}
 
 		/// <summary>
+		/// Clicks the named button of the window as the user does (the focus moves to it first).
+		/// </summary>
+		private static bool Click(Control owner, string name)
+		{
+			var button = (Button)owner.Controls.Find(name, true).Single();
+			button.Focus();
+			button.PerformClick();
+			return true;
+		}
+
+		/// <summary>
 		/// A host window with an OK button; with a close time it closes itself that many seconds after it is shown.
 		/// </summary>
 		private static Form HostForm(string text, Size clientSize, int? closeSeconds)
@@ -196,14 +264,32 @@ namespace ElsterHost
 		}
 
 		/// <summary>
-		/// Closes the form that many seconds after it is shown, once no dialog of its own is open above it.
+		/// Closes the form that many seconds after it is shown (after the finishing step, such as a click on OK,
+		/// where one is given). A dialog of the component open above it (a message) is closed first, a second
+		/// after it was found there.
 		/// </summary>
-		private static void CloseAfter(Form form, int seconds)
+		private static void CloseAfter(Form form, int seconds, Func<bool> finish = null)
 		{
+			Form waiting = null;
 			form.Shown += (s, e) => After(seconds, () =>
 			{
-				if (Application.OpenForms[Application.OpenForms.Count - 1] != form)
+				if (!form.Visible)
+					return true;
+				Form top = Application.OpenForms[Application.OpenForms.Count - 1];
+				if (top != form)
+				{
+					if (top == waiting)
+						top.Close();
+					waiting = top;
 					return false;
+				}
+				if (finish != null)
+				{
+					// not in this tick: the step may open a dialog, which the next ticks must see
+					form.BeginInvoke(finish);
+					finish = null;
+					return false;
+				}
 				form.Close();
 				return true;
 			});

@@ -3,7 +3,9 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Lannetra.Common.UI.BankingInfo;
+using Lannetra.Components.Elster.TransmissionInterfaces.Exceptions;
 using Lannetra.Components.Elster.UI.IpControl;
+using Lannetra.Components.ElsterUiLibrary;
 using Lannetra.Components.IbanBicConverter;
 using Lannetra.Components.ElsterService;
 using Lannetra.Components.ElsterUtilities;
@@ -15,6 +17,7 @@ namespace ElsterTests
 	/// <summary>
 	/// Job 36: the IP control in a host window, typed into section by section.
 	/// </summary>
+	[Collection("Controls windows")]
 	public class IpControlTests : IDisposable
 	{
 		private readonly Form _form = new Form();
@@ -67,6 +70,7 @@ namespace ElsterTests
 	/// <summary>
 	/// Job 37: the bank account control in a host window, the IBAN typed in or computed in "BLZ + Konto-Nr.".
 	/// </summary>
+	[Collection("Controls windows")]
 	public class BankingInfoTests : IDisposable
 	{
 		private readonly Form _form = new Form();
@@ -168,6 +172,79 @@ namespace ElsterTests
 		public void NoIbanIsComputedForAnUnknownBankOrAMisshapenNumber(string blz, string account)
 		{
 			Assert.False(new IbanBicConverterClass().RetrieveIbanAndBic(blz, account, "").Success);
+		}
+	}
+
+	/// <summary>
+	/// Job 38: the PIN dialog with the host's checks; the dialog's own messages ("ELSTER Konfiguration") are
+	/// answered by a timer as the user would.
+	/// </summary>
+	[Collection("Controls windows")]
+	public class PinDialogTests : IDisposable
+	{
+		private readonly PinDialog _dialog = new PinDialog { CertificateName = "Muster GmbH", IsPinValid = pin => pin == "4711" };
+		private readonly Timer _answer = new Timer { Interval = 100 };
+
+		public PinDialogTests()
+		{
+			_answer.Tick += (s, e) =>
+			{
+				foreach (Form message in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Text == "ELSTER Konfiguration").ToList())
+					message.Close();
+			};
+			_answer.Start();
+			_dialog.Show();
+		}
+
+		public void Dispose()
+		{
+			_answer.Dispose();
+			_dialog.Dispose();
+		}
+
+		private void EnterAndPressOk(string pin)
+		{
+			var box = (TextBox)_dialog.Controls.Find("txtPin", false).Single();
+			box.Focus();
+			box.Text = pin;
+			var ok = (Button)_dialog.Controls.Find("btnOk", false).Single();
+			ok.Focus();
+			ok.PerformClick();
+		}
+
+		[Fact]
+		public void TheDialogReturnsThePinAndTheSaveChoice()
+		{
+			var save = (CheckBox)_dialog.Controls.Find("chkBx", false).Single();
+			save.Focus();
+			save.CheckState = CheckState.Checked;
+			EnterAndPressOk("4711");
+
+			Assert.Equal(DialogResult.OK, _dialog.DialogResult);
+			Assert.Equal("4711", _dialog.Pin);
+			Assert.True(_dialog.SavePin);
+		}
+
+		[Fact]
+		public void AWrongPinIsRefusedAndTheDialogStaysOpen()
+		{
+			EnterAndPressOk("0000");
+
+			Assert.Equal(DialogResult.None, _dialog.DialogResult);
+			Assert.True(_dialog.Controls.Find("lblInvalidPin", false).Single().Visible);
+		}
+
+		[Fact]
+		public void AMissingCertificateCancelsAndAnInvalidOneIsShownInTheDialog()
+		{
+			_dialog.IsPinValid = pin => { throw new CertificateNotValidException(); };
+			EnterAndPressOk("4711");
+			Assert.Equal(DialogResult.None, _dialog.DialogResult);
+			Assert.Equal("Das Zertifikat ist ungültig!", _dialog.Controls.Find("lblInvalidPin", false).Single().Text);
+
+			_dialog.CertificateExists = () => false;
+			EnterAndPressOk("4711");
+			Assert.Equal(DialogResult.Cancel, _dialog.DialogResult);
 		}
 	}
 

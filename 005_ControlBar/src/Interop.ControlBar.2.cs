@@ -279,6 +279,9 @@ namespace ControlBar
         /// </summary>
         [ComAliasName("ControlBar.BOOL")]
         extern int IMenu.TbVisible { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)] [return: ComAliasName("ControlBar.BOOL")] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)] [param: In, ComAliasName("ControlBar.BOOL")] set; }
+        public virtual extern event DMenuEvents_OnInitMenuEventHandler OnInitMenu;
+        public virtual extern event DMenuEvents_OnBeforeMenuItemChangeEventHandler OnBeforeMenuItemChange;
+        public virtual extern event DMenuEvents_OnMenuItemChangeEventHandler OnMenuItemChange;
     }
 
     /// <summary>

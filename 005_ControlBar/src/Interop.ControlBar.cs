@@ -318,7 +318,7 @@ namespace ControlBar {
         /// second time.
         /// </summary>
         public void Dispose() {
-            this.Finalize();
+            this.Release();
             System.GC.SuppressFinalize(this);
         }
     }

@@ -268,7 +268,11 @@ namespace ElsterTests
 
 		public void Dispose()
 		{
-			RegUtil.SetRegString(SettingKey, _previous);
+			if (_previous.Length > 0)
+				RegUtil.SetRegString(SettingKey, _previous);
+			else
+				using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Tallatix\Elektronische Steueranmeldung\Optionen", true))
+					key?.DeleteValue("ElsterServiceUrl", false);
 			_server.Dispose();
 			Directory.Delete(_folder, true);
 		}

@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using Lannetra.Common.UI.BankingInfo;
 using Lannetra.Components.Elster.UI.IpControl;
 using Lannetra.Components.ElsterService;
 using Lannetra.Components.ElsterUiLibrary;
-using System.IO;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using Stubs.ElsterService;
 
 namespace ElsterHost

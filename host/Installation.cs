@@ -38,6 +38,10 @@ namespace ElsterHost
 			}
 			InstallFile("FalTemplate.sdb", string.Empty);
 			InstallFile("ElsTemplate.dd", Setting("DatabasePassword"));
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Tallatix\Elektronische Steueranmeldung\Optionen"))
+			{
+				key.SetValue("ElsterServiceUrl", Setting("ElsterServiceUrl"));
+			}
 		}
 
 		/// <summary>

@@ -72,9 +72,7 @@ namespace Lannetra.Common.WebHelp
             {
                 if (_contextHelpManager == null)
                 {
-                    Guid contextHelpId = new Guid("68820346-BD05-464D-A421-72A87D11D1F5");
-                    var contextHelpType = Type.GetTypeFromCLSID(contextHelpId);
-                    _contextHelpManager = (ILXContextHelpManager)Activator.CreateInstance(contextHelpType);
+                    _contextHelpManager = new LXContextHelpManagerClass();
                 }
                 return _contextHelpManager;
             }
@@ -91,7 +89,7 @@ namespace Lannetra.Common.WebHelp
         }
         public string GetSmartLinkText()
         {
-            return ContextHelp.ReplaceTags("product=#product#&version=#version#&application=#application#&components=#components");
+            return ContextHelp.ReplaceTags("product=#product#&version=#version#&application=#application#&components=#components#");
         }
     }
 }

@@ -7,7 +7,6 @@ using Tallatix.Common.Exceptions;
 using Tallatix.Common.Exceptions.Presentation;
 using Tallatix.Common.UI.PortalWindow.Properties;
 using System.Drawing;
-using ErrorCode = Tallatix.Common.UI.PortalWindow.PortalWindowError;
 using System.Globalization;
 using System.IO;
 using Tallatix.Common.HighDPI;

@@ -13,7 +13,6 @@ using Tallatix.Common.Exceptions.Presentation;
 using AxLxHtmlCtl;
 using mshtml;
 using MessageBox = System.Windows.Forms.MessageBox;
-using ErrorCode = Tallatix.Common.UI.PortalWindow.PortalWindowError;
 using IO = System.IO;
 using Tallatix.Common.HighDPI;
 using Tallatix.Common.UI.PortalWindow.Properties;
@@ -151,7 +150,7 @@ namespace Tallatix.Common.UI.PortalWindow
     private bool _isClosePending;
     private Timer _exitTimer = new Timer();
     private Form _newWindowForm;
-    private Action _currentAction = Action.Nothing;
+    private Action _currentAction = Action.None;
     private bool _isAllowedToClose = true;
     private int _searchHitListCount = -1;
     private readonly Timer _searchTimer = new Timer();
@@ -946,6 +945,9 @@ namespace Tallatix.Common.UI.PortalWindow
           this._hipPanel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(65)))), ((int)(((byte)(70)))));
           this._hipPanel.Dock = System.Windows.Forms.DockStyle.Fill;
           this._hipPanel.Location = new System.Drawing.Point(0, 0);
+          this._hipPanel.Controls.Add(this._searchButton);
+          this._hipPanel.Controls.Add(this._searchTextBox);
+          this._hipPanel.Controls.Add(this._searchTextBoxBackground);
           this._hipPanel.Name = "_hipPanel";
           this._hipPanel.Size = new System.Drawing.Size(193, 36);
           this._hipPanel.TabIndex = 21;
@@ -1129,6 +1131,7 @@ namespace Tallatix.Common.UI.PortalWindow
         try
         {
           _isAllowedToClose = false;
+          _offlineAdviceResult = AdviceDialogResult.Undefined;
           _offlineAdviceForm = new OfflineSearchAdvice(this, _contextHelpManager, _applicationCallback);
           _offlineAdviceForm.OpenAdvice(Handle.ToInt32());
         }
@@ -1357,9 +1360,10 @@ namespace Tallatix.Common.UI.PortalWindow
           ValvavelLogger.Error(ex, "SavePos: " + ex.Message);
           DebugOut(OutputType.Error, ex.Message);
         }
+        CloseMode closeMode = _closeMode;
         FreeResources();
 
-        if (_closeMode == CloseMode.View)
+        if (closeMode == CloseMode.View)
         {
           _isClosing = true;
           if (_exitTimer != null)
@@ -2235,11 +2239,7 @@ namespace Tallatix.Common.UI.PortalWindow
           object regSetting = key.GetValue("AutoClose");
           key.Close();
           if (regSetting == null) return res;
-          if (regSetting.ToString() != "1")
-          {
-            res = false;
-            return res;
-          }
+          res = regSetting.ToString() == "1";
         }
         catch (Exception e)
         {

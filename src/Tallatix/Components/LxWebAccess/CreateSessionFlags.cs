@@ -1,0 +1,7 @@
+namespace Tallatix.Components.LxWebAccess
+{
+	public enum CreateSessionFlags
+	{
+		LXWEB_CS_DEFAULT = 0,
+	}
+}

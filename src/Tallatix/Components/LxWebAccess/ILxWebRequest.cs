@@ -1,0 +1,9 @@
+using System;
+
+namespace Tallatix.Components.LxWebAccess
+{
+	public interface ILxWebRequest : IDisposable
+	{
+		ILxWebResult Execute();
+	}
+}

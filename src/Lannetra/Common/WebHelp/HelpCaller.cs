@@ -9,8 +9,9 @@ using static Lannetra.Common.WebHelp.ProductHelpCallerFactory;
 namespace Lannetra.Common.WebHelp
 {
 	/// <summary>
-	/// The managed help framework: shows a help target on the web help (address in HKLM\SOFTWARE\Tallatix\WebHelp,
-	/// value Url) when it answers, else from the local chm file, each in the viewer the system has for it.
+	/// The managed help framework: shows a help target on the web help when it answers (address in
+	/// HKLM\SOFTWARE\Tallatix\WebHelp, value Url; page URL/help name/target?matno=..&amp;smart-link text), else from the
+	/// local chm file, each in the viewer the system has for it.
 	/// </summary>
 	public class HelpCaller
 	{
@@ -99,11 +100,8 @@ namespace Lannetra.Common.WebHelp
 				IProductInfoProvider provider = StaticConfiguration.ProductInfoProvider;
 				if (string.IsNullOrEmpty(baseUrl) || provider == null)
 					return null;
-				return baseUrl + (baseUrl.Contains("?") ? "&" : "?")
-					+ "matno=" + Uri.EscapeDataString(provider.GetMatNoForHelpCall())
-					+ "&help=" + Uri.EscapeDataString(helpName)
-					+ "&target=" + Uri.EscapeDataString(target ?? string.Empty)
-					+ "&" + provider.GetSmartLinkText();
+				return baseUrl.TrimEnd('/') + "/" + Uri.EscapeDataString(helpName) + "/" + Uri.EscapeDataString(target ?? string.Empty)
+					+ "?matno=" + Uri.EscapeDataString(provider.GetMatNoForHelpCall()) + "&" + provider.GetSmartLinkText();
 			}
 			catch (Exception ex)
 			{

@@ -1,0 +1,91 @@
+// Stand-in for the maker's web servers of the help center, the business portal and the search suggestions (outside
+// code): a loopback HTTP server that serves the files of a folder (the query string is not looked at; a request
+// through it as a proxy, with an absolute URL, is served by its path the same way). It keeps each request line and
+// body in Requests.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace Stubs.HelpCenter
+{
+	public sealed class HelpCenterServer : IDisposable
+	{
+		private readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
+		private readonly string _root;
+		private readonly List<string> _requests = new List<string>();
+
+		public HelpCenterServer(string root)
+		{
+			_root = Path.GetFullPath(root);
+			_listener.Start();
+			Url = "http://127.0.0.1:" + ((IPEndPoint)_listener.LocalEndpoint).Port + "/";
+			new Thread(Accept) { IsBackground = true }.Start();
+		}
+
+		/// <summary>The server's address, e.g. http://127.0.0.1:40123/.</summary>
+		public string Url { get; }
+
+		/// <summary>"GET /path?query" and, for a POST, the body after a blank.</summary>
+		public IList<string> Requests
+		{
+			get { lock (_requests) return _requests.ToArray(); }
+		}
+
+		private void Accept()
+		{
+			try
+			{
+				while (true)
+				{
+					TcpClient client = _listener.AcceptTcpClient();
+					ThreadPool.QueueUserWorkItem(_ => Serve(client));
+				}
+			}
+			catch (Exception)
+			{
+				// stopped
+			}
+		}
+
+		private void Serve(TcpClient client)
+		{
+			using (client)
+			using (NetworkStream stream = client.GetStream())
+			{
+				var reader = new StreamReader(stream, Encoding.ASCII);
+				string[] requestLine = (reader.ReadLine() ?? string.Empty).Split(' ');
+				int length = 0;
+				string header;
+				while (!string.IsNullOrEmpty(header = reader.ReadLine()))
+				{
+					if (header.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase))
+						length = int.Parse(header.Substring(15).Trim());
+				}
+				var body = new char[length];
+				for (int read = 0; read < length;)
+					read += reader.Read(body, read, length - read);
+				if (requestLine.Length < 2)
+					return;
+
+				var target = new Uri(new Uri(Url), requestLine[1]);
+				lock (_requests)
+					_requests.Add(requestLine[0] + " " + target.PathAndQuery + (length > 0 ? " " + new string(body) : string.Empty));
+
+				string file = Path.GetFullPath(Path.Combine(_root, Uri.UnescapeDataString(target.AbsolutePath).TrimStart('/')));
+				bool found = file.StartsWith(_root, StringComparison.Ordinal) && File.Exists(file);
+				byte[] content = found ? File.ReadAllBytes(file) : Encoding.UTF8.GetBytes("<html><body>Nicht gefunden</body></html>");
+				string type = file.EndsWith(".xml", StringComparison.OrdinalIgnoreCase) ? "text/xml" : "text/html";
+				byte[] head = Encoding.ASCII.GetBytes((found ? "HTTP/1.0 200 OK" : "HTTP/1.0 404 Not Found") + "\r\nContent-Type: " + type
+					+ "; charset=utf-8\r\nContent-Length: " + content.Length + "\r\nConnection: close\r\n\r\n");
+				stream.Write(head, 0, head.Length);
+				stream.Write(content, 0, content.Length);
+			}
+		}
+
+		public void Dispose() => _listener.Stop();
+	}
+}

@@ -46,11 +46,7 @@ namespace ElsterHost
 		private static int Search(string[] args)
 		{
 			string term = args.Length > 0 ? args[0] : "Lohnsteuer";
-			return Run(false, s =>
-			{
-				s.Step(() => s.Impl.OpenSearchWindow(s.Owner, s.Server.Url + "search.html?term=" + Uri.EscapeDataString(term), PortalWindowMode.Search, term), "Suche " + term);
-				s.Step(() => { }, "Suchfeld: " + term);
-			});
+			return Run(false, s => s.Step(() => s.Impl.OpenSearchWindow(s.Owner, s.Server.Url + "search.html?term=" + Uri.EscapeDataString(term), PortalWindowMode.Search, term), "Suche " + term));
 		}
 
 		[Command("suggest", "suggest TEXT   type TEXT into the search box: suggestions from the help center, filtered (job 32)")]
@@ -59,18 +55,19 @@ namespace ElsterHost
 			string text = args.Length > 0 ? args[0] : "lohn";
 			return Run(false, s =>
 			{
-				var box = new SuggestBox40 { Location = new System.Drawing.Point(20, 20), Width = 240 };
+				var box = new KeyboardSuggestBox { Location = new System.Drawing.Point(20, 20), Width = 240 };
 				s.Step(() =>
 				{
 					s.MainForm.Controls.Add(box);
 					box.SetContextHelpManager(s.Manager);
 					box.Focus();
-					SendKeys.SendWait(text);
-				}, "getippt: " + text);
+					box.Type(text);
+					Console.WriteLine("getippt: " + text);
+				}, null);
 				s.Step(() =>
 				{
-					Form popup = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "SuggestPopup" && f.Visible);
-					ListBox list = popup?.Controls.OfType<ListBox>().FirstOrDefault();
+					Form popup = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "SuggestPopup");
+					ListBox list = popup?.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<ListBox>()).FirstOrDefault();
 					Console.WriteLine("Vorschläge: " + (list == null ? "keine" : string.Join(", ", list.Items.Cast<object>())));
 				}, null);
 				s.Step(() => box.StartSearch(), null);
@@ -137,6 +134,23 @@ namespace ElsterHost
 			return 0;
 		}
 
+		/// <summary>
+		/// The search box as the host embeds it, with the user's keystrokes: each key is typed and then handled as
+		/// the key-down the box receives.
+		/// </summary>
+		private sealed class KeyboardSuggestBox : SuggestBox40
+		{
+			public void Type(string text)
+			{
+				foreach (char c in text)
+				{
+					Text += c;
+					SelectionStart = Text.Length;
+					OnKeyDown(new KeyEventArgs((Keys)char.ToUpperInvariant(c)));
+				}
+			}
+		}
+
 		private static void PrintTelemetry()
 		{
 			foreach (var record in Lannetra.Components.Telemetry.Telemetry.GetCurrentInstance().Records)
@@ -150,6 +164,7 @@ namespace ElsterHost
 				steps(s);
 				s.RunSteps();
 				Console.WriteLine("Aufgerufen beim Kontexthilfe-Manager: " + string.Join("; ", s.Manager.Calls));
+				Console.WriteLine("Anfragen an das Help-Center: " + string.Join("; ", s.Server.Requests));
 			}
 			return 0;
 		}
@@ -160,7 +175,6 @@ namespace ElsterHost
 		private sealed class Session : IDisposable
 		{
 			private readonly Queue<KeyValuePair<Action, string>> _steps = new Queue<KeyValuePair<Action, string>>();
-			private readonly Timer _timer = new Timer { Interval = 1500 };
 			private string _label;
 
 			public HelpCenterServer Server { get; private set; }
@@ -212,14 +226,24 @@ namespace ElsterHost
 			/// <summary>Runs the steps one after the other (1.5 s apart), then keeps the windows open until closed or AutoCloseSeconds.</summary>
 			public void RunSteps()
 			{
-				_timer.Tick += (o, e) => NextStep();
-				_timer.Start();
+				Schedule(1500);
 				Application.Run(MainForm);
+			}
+
+			/// <summary>A timer of its own each time: a step that shows a modal dialog is still in its tick.</summary>
+			private void Schedule(int milliseconds)
+			{
+				var timer = new Timer { Interval = milliseconds };
+				timer.Tick += (o, e) =>
+				{
+					timer.Dispose();
+					NextStep();
+				};
+				timer.Start();
 			}
 
 			private void NextStep()
 			{
-				_timer.Stop();
 				// The state of the previous step, now that its pages are loaded.
 				if (_label != null)
 					Print(_label);
@@ -230,18 +254,15 @@ namespace ElsterHost
 					Form last = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
 					last?.Close();
 					if (last != null && last != MainForm)
-						_timer.Start();
+						Schedule(500);
 					return;
 				}
 				KeyValuePair<Action, string> step = _steps.Dequeue();
 				int autoClose = int.Parse(Installation.Setting("AutoCloseSeconds") ?? "0");
 				if (_steps.Count > 0)
-					_timer.Start();
+					Schedule(1500);
 				else if (autoClose > 0)
-				{
-					_timer.Interval = autoClose * 1000;
-					_timer.Start();
-				}
+					Schedule(autoClose * 1000);
 				_label = step.Value;
 				step.Key();
 			}
@@ -272,7 +293,6 @@ namespace ElsterHost
 
 			public void Dispose()
 			{
-				_timer.Dispose();
 				Impl.CloseWindow();
 				Server.Dispose();
 			}

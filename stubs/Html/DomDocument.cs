@@ -1,5 +1,6 @@
 // Part of the stand-ins for Internet Explorer's HTML controls (outside code): a loaded page, parsed with
 // HtmlAgilityPack; Document is the object model the browser hands out (DomObject). Frames are not loaded.
+using System.Linq;
 using HtmlAgilityPack;
 
 namespace Stubs.Html
@@ -22,7 +23,7 @@ namespace Stubs.Html
 		public string Title => _document.DocumentNode.SelectSingleNode("//title")?.InnerText.Trim() ?? string.Empty;
 
 		/// <summary>The text of the body (or the whole page), white space folded.</summary>
-		public string Text => HtmlEntity.DeEntitize(string.Join(" ", (_document.DocumentNode.SelectSingleNode("//body") ?? _document.DocumentNode).InnerText
-			.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries)));
+		public string Text => HtmlEntity.DeEntitize(string.Join(" ", (_document.DocumentNode.SelectSingleNode("//body") ?? _document.DocumentNode).DescendantsAndSelf()
+			.Where(n => n.NodeType == HtmlNodeType.Text && n.ParentNode.Name != "title").SelectMany(n => n.InnerText.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries))));
 	}
 }

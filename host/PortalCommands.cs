@@ -103,8 +103,20 @@ namespace ElsterHost
 			{
 				s.Step(() => s.Impl.OpenBusinessPortal(s.Owner, string.Empty), "Portal geöffnet");
 				s.Step(() => s.Click("_debugButton"), "DebugInfo");
-				// The last menu item, "Servicecloud Diagnose...": the log window of the page (WPF).
-				s.Step(() => SendKeys.SendWait("{UP}{ENTER}"), null);
+				// The user clicks its last item, "Servicecloud Diagnose...": the log window of the page (WPF).
+				s.Step(() =>
+				{
+					var menu = (ContextMenuStrip)typeof(PortalWindowForm).GetField("_debugMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+						.GetValue(s.Find<Control>("_debugButton").FindForm());
+					try
+					{
+						menu.Items[6].PerformClick();
+					}
+					catch (FileNotFoundException ex)
+					{
+						Console.WriteLine("Diagnosefenster: WPF fehlt hier (läuft nur unter Windows): " + ex.Message);
+					}
+				}, null);
 			});
 		}
 

@@ -200,7 +200,7 @@ namespace ElsterHost
 				var s = new Session();
 				s.Server = new HelpCenterServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Portal"));
 				// The settings dialog fetches its portal templates from a fixed address: the help center answers for it.
-				WebRequest.DefaultWebProxy = new WebProxy(s.Server.Url);
+				WebRequest.DefaultWebProxy = s.Server.ProxyFor(Installation.Setting("PortalTemplateHost"));
 				string helpFile = Path.Combine(Installation.FolderSetting("ElsterDataPath"), "LxContextHelp.xml");
 				WriteHelpFile(helpFile, s.Server.Url, debug);
 				using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Tallatix\ContextHelp"))

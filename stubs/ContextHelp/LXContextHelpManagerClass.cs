@@ -131,10 +131,10 @@ namespace LxContextHelpManagerLib
 			}
 		}
 
-		/// <summary>0 for the portal's host and the hosts of the domain white list, else 1.</summary>
+		/// <summary>1 for a web address outside the portal's host and the domain white list, else 0.</summary>
 		public int IsExternalUrl(string url)
 		{
-			if (!Uri.TryCreate(url, UriKind.Absolute, out Uri uri))
+			if (!Uri.TryCreate(url, UriKind.Absolute, out Uri uri) || !uri.Scheme.StartsWith("http", StringComparison.OrdinalIgnoreCase))
 				return 0;
 			var hosts = new List<string>();
 			string baseUrl = _helpFile.SelectSingleNode("lxdynhelp/portalinfo/portalbase2")?.InnerText;

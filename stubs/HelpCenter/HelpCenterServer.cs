@@ -86,6 +86,27 @@ namespace Stubs.HelpCenter
 			}
 		}
 
+		/// <summary>A proxy that sends the requests for these hosts here (the others go their way).</summary>
+		public IWebProxy ProxyFor(params string[] hosts) => new Proxy(new Uri(Url), hosts);
+
 		public void Dispose() => _listener.Stop();
+
+		private sealed class Proxy : IWebProxy
+		{
+			private readonly Uri _server;
+			private readonly string[] _hosts;
+
+			public Proxy(Uri server, string[] hosts)
+			{
+				_server = server;
+				_hosts = hosts;
+			}
+
+			public ICredentials Credentials { get; set; }
+
+			public Uri GetProxy(Uri destination) => IsBypassed(destination) ? destination : _server;
+
+			public bool IsBypassed(Uri host) => Array.IndexOf(_hosts, host.Host) < 0;
+		}
 	}
 }

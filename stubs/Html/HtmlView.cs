@@ -64,6 +64,8 @@ namespace Stubs.Html
 			_pendingPostData = null;
 			if (status != 200)
 			{
+				// In place of the browser's own error page: an empty document of that address.
+				Page = new DomDocument(url, string.Empty);
 				PageError(url, status);
 				return;
 			}

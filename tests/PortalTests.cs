@@ -306,6 +306,26 @@ namespace ElsterTests
 		}
 
 		[Fact]
+		public void WithAutoCloseADialogWindowClosesWhenTheApplicationAsks()
+		{
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Tallatix\ContextHelp"))
+				key.SetValue("AutoClose", "1");
+			try
+			{
+				_portal.OpenHip(Owner, PortalWindowMode.News, string.Empty, _center.Server.Url + "help/item.html", "news");
+				Pump(() => PageOf("_rightLxHtmlControl") != null);
+				Thread.Sleep(1100);
+				_portal.CheckAutoCloseWindow();
+				Pump(() => _portal.GetHWnd() == 0);
+			}
+			finally
+			{
+				using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Tallatix\ContextHelp"))
+					key.DeleteValue("AutoClose", false);
+			}
+		}
+
+		[Fact]
 		public void ClosingAViewWindowIsDeferredAndFinished()
 		{
 			using (var form = new PortalWindowForm(PortalWindowMode.Display))

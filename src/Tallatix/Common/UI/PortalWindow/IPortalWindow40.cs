@@ -7,7 +7,6 @@ namespace Tallatix.Common.UI.PortalWindow
 	/// The COM interface through which the host drives the portal window (PortalWindowImplementation40).
 	/// </summary>
 	[ComVisible(true)]
-	[Guid("6B3F2C4E-2C55-4C43-9D0B-0F3E5B7A4C40")]
 	public interface IPortalWindow40
 	{
 		bool RunPreProcessControlMessage(long hWnd, int nMes, int wPar, int lPar);

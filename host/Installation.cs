@@ -35,6 +35,7 @@ namespace ElsterHost
 			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ElsterKey))
 			{
 				key.SetValue("Daten", FolderSetting("ElsterDataPath"));
+				key.SetValue("Eric", FolderSetting("EricPath"));
 			}
 		}
 	}

@@ -296,7 +296,7 @@ namespace Lannetra.Components.ElsterSchema
                 var serializer = new XmlSerializer(typeof(ElsterMetadata));
                 serializer.Serialize(writer, this, nameSpaces);
 
-                return Encoding.Default.GetString(memoryStream.ToArray());
+                return Encoding.UTF8.GetString(memoryStream.ToArray());
             }
         }
 

@@ -70,9 +70,8 @@ namespace Lannetra.Components.ElsterSchema
             // whatever type the lookup returns.
             TryGetSupportedElsterType(type, period, out Type elsterType);
             XmlSerializer serializer = new XmlSerializer(elsterType);
-            // The text is encoded with the system ANSI code page, so the XML declaration's
-            // encoding must match it or characters outside that code page get corrupted.
-            using (MemoryStream stream = new MemoryStream(System.Text.Encoding.Default.GetBytes(data)))
+            // The text is encoded as UTF-8, the encoding that the ELSTER data declares.
+            using (MemoryStream stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(data)))
             {
                 return (IElsterSchema)serializer.Deserialize(stream);
             }

@@ -167,7 +167,7 @@ namespace Lannetra.Components.ElsterAccess
                 string ericHoleFehlerText;
 
                 ////XML query doesn't work with Bilanz
-                if (taxCaseIdent.ElsterTaxType != ElsterTaxType.BalanceSheet && ericTransferApiPrecheck == EricFehlerCode.Success)
+                if (taxCaseIdent.ElsterTaxType != ElsterTaxType.BalanceSheet && ericTransferApiPrecheck == EricFehlerCode.Successful)
                 {
                     string checkErrors;
                     ericTransferApiPrecheck = _eric.NativeBindings.EricCheckXml(
@@ -175,7 +175,7 @@ namespace Lannetra.Components.ElsterAccess
                         taxTypeAndVersion,
                         out checkErrors);
 
-                    if (ericTransferApiPrecheck != EricFehlerCode.Success)
+                    if (ericTransferApiPrecheck != EricFehlerCode.Successful)
                     {
                         // A failed schema check returns at once with the raw check errors and no
                         // server objects, skipping the error-text lookup used below.
@@ -186,7 +186,7 @@ namespace Lannetra.Components.ElsterAccess
                     }
                 }
 
-                if (ericTransferApiPrecheck == EricFehlerCode.Success)
+                if (ericTransferApiPrecheck == EricFehlerCode.Successful)
                 {
                     ericTransferApiPrecheck = _eric.NativeBindings.EricBearbeiteVorgang(
                         processResult,
@@ -195,8 +195,8 @@ namespace Lannetra.Components.ElsterAccess
                         null,
                         null,
                         null,
-                        ref serverErrors,
-                        ref processResult);
+                        out serverErrors,
+                        out processResult);
                 }
 
                 // The declaration is forced to UTF-8 again because the processed text may come
@@ -258,7 +258,7 @@ namespace Lannetra.Components.ElsterAccess
 
                 // Processing runs only if the header was built. Otherwise the error code from
                 // header creation is still passed through the lookup and returned.
-                if (ericTransferApiPrecheck == EricFehlerCode.Success)
+                if (ericTransferApiPrecheck == EricFehlerCode.Successful)
                 {
                     string taxTypeAndVersion = GetTaxTypeAndVersion(taxCase, taxCaseIdent);
                     // Preview mode writes the PDF to pdfPathName. The value is passed on
@@ -275,8 +275,8 @@ namespace Lannetra.Components.ElsterAccess
                         druckPara,
                         null,
                         null,
-                        ref serverErrors,
-                        ref processResult);
+                        out serverErrors,
+                        out processResult);
                 }
 
                 processResult = XmlUtils.SetUtf8Declaration(processResult);
@@ -344,8 +344,8 @@ namespace Lannetra.Components.ElsterAccess
         }
 
         /// <summary>
-        /// The returned code is the result of the error-text lookup at the end, not the raw code
-        /// from header creation. serverErrors receives that text.
+        /// The returned code is the code of the header creation. serverErrors receives its text
+        /// from the error-text lookup.
         /// </summary>
         private EricFehlerCode ElsterCreateTh(
             XmlDocument taxCaseXml,
@@ -500,7 +500,7 @@ namespace Lannetra.Components.ElsterAccess
                     out processedTaxCase);
 
                 processedTaxCase = XmlUtils.SetUtf8Declaration(processedTaxCase);
-                ericTransferApiPrecheck = _eric.NativeBindings.EricHoleFehlerText(ericTransferApiPrecheck, out serverErrors);
+                _eric.NativeBindings.EricHoleFehlerText(ericTransferApiPrecheck, out serverErrors);
 
                 return ericTransferApiPrecheck;
             }
@@ -544,7 +544,7 @@ namespace Lannetra.Components.ElsterAccess
             {
                 answerDoc = string.IsNullOrWhiteSpace(serverAnswer)
                      ? null
-                     : SerializationService.Deserialize(serverDocument, typeof(ElsterBearbeiteVorgang.EricBearbeiteVorgang));
+                     : SerializationService.Deserialize(serverAnswer, typeof(ElsterBearbeiteVorgang.EricBearbeiteVorgang));
             }
             catch (Exception)
             {

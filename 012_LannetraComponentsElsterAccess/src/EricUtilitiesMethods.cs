@@ -1,6 +1,7 @@
 using System;
 using Lannetra.Components.EricWrapper;
 using Lannetra.Components.EricWrapper.NativeBindings;
+using EricTypes = Lannetra.Components.EricWrapper.NativeBindings.EricTypes;
 
 namespace Lannetra.Components.ElsterAccess
 {

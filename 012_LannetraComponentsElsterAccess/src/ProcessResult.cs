@@ -25,7 +25,7 @@ namespace Lannetra.Components.ElsterAccess
         public ProcessResult(int errorCode, string errorText, object serverResult, object serverAnswer)
         {
             // The code is the raw Eric code as int; by the checks in the operation above,
-            // EricFehlerCode.Success marks success.
+            // EricFehlerCode.Successful marks success.
             ErrorCode = errorCode;
             ErrorText = errorText;
             // These hold deserialised objects or null when the text was missing or could not be

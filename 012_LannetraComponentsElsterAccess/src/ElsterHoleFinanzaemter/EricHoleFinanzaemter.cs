@@ -6,6 +6,7 @@ using Lannetra.Components.ElsterObjects;
 using Lannetra.Components.ElsterUtilities;
 using Lannetra.Components.EricWrapper;
 using Lannetra.Components.EricWrapper.NativeBindings;
+using EricTypes = Lannetra.Components.EricWrapper.NativeBindings.EricTypes;
 
 namespace Lannetra.Components.ElsterAccess.ElsterHoleFinanzaemter
 {

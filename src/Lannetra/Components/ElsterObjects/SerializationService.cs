@@ -37,5 +37,16 @@ namespace Lannetra.Components.ElsterObjects
 		{
 			return new XmlSerializer(type).Deserialize(stream);
 		}
+
+		/// <summary>
+		/// Reads an object of the given type from the XML text.
+		/// </summary>
+		public static object Deserialize(string xml, Type type)
+		{
+			using (Stream stream = Helper.GetStream(xml))
+			{
+				return Deserialize(stream, type);
+			}
+		}
 	}
 }

@@ -1,0 +1,12 @@
+using System;
+using System.Runtime.InteropServices;
+using Lannetra.Components.EricWrapper.NativeBindings.EricTypes;
+
+namespace Lannetra.Components.EricWrapper.NativeBindings
+{
+	/// <summary>
+	/// Signature of the ERiC function EricRegisterLogCallback.
+	/// </summary>
+	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+	public delegate int EricRegisterLogCallbackFunc(IntPtr funktion, uint schreibeEricLogDatei, IntPtr benutzerdaten);
+}

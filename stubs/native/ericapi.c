@@ -11,6 +11,7 @@
 #define _GNU_SOURCE
 #include <ctype.h>
 #include <dlfcn.h>
+#include <pthread.h>
 #include <stdarg.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -113,10 +114,20 @@ static zeile_t *zeilen;
 static int zeilen_n, initialisiert;
 static char bibliothek[1024];
 
+static int lade_daten_einmal(void);
+
 static int lade_daten(void)
 {
+	static pthread_mutex_t sperre = PTHREAD_MUTEX_INITIALIZER;
+	pthread_mutex_lock(&sperre);
+	int ok = zeilen || lade_daten_einmal();
+	pthread_mutex_unlock(&sperre);
+	return ok;
+}
+
+static int lade_daten_einmal(void)
+{
 	Dl_info info;
-	if (zeilen) return 1;
 	if (!dladdr((void *)&lade_daten, &info) || !info.dli_fname) return 0;
 	snprintf(bibliothek, sizeof bibliothek, "%s", info.dli_fname);
 	char pfad[1100];
@@ -163,14 +174,13 @@ EXPORT int EricInitialisiere(const char *pluginPfad, const char *logPfad)
 {
 	(void)pluginPfad; (void)logPfad;
 	if (!lade_daten()) return DATEI_FEHLER;
-	initialisiert++;
+	__sync_fetch_and_add(&initialisiert, 1);
 	return OK;
 }
 
 EXPORT int EricBeende(void)
 {
-	if (initialisiert <= 0) return NICHT_INITIALISIERT;
-	initialisiert--;
+	if (__sync_fetch_and_sub(&initialisiert, 1) <= 0) { __sync_fetch_and_add(&initialisiert, 1); return NICHT_INITIALISIERT; }
 	return OK;
 }
 

@@ -32,10 +32,20 @@ namespace ElsterHost
 
 		public static void Apply()
 		{
+			string elsterDataPath = FolderSetting("ElsterDataPath");
 			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ElsterKey))
 			{
-				key.SetValue("Daten", FolderSetting("ElsterDataPath"));
+				key.SetValue("Daten", elsterDataPath);
 				key.SetValue("Eric", FolderSetting("EricPath"));
+			}
+
+			// The setup's files of the ELSTER data folder (templates of the data server's database and password file).
+			string setupFiles = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ElsterInstallation");
+			foreach (string file in Directory.Exists(setupFiles) ? Directory.GetFiles(setupFiles) : new string[0])
+			{
+				string target = Path.Combine(elsterDataPath, Path.GetFileName(file));
+				if (!File.Exists(target))
+					File.Copy(file, target);
 			}
 		}
 	}

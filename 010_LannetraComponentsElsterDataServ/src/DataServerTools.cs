@@ -23,8 +23,8 @@ namespace Lannetra.Components.ElsterDataServerUtilities
             bool lgFileUptodate = false;
 
             // LG / SB
-            dataServer.GetAndCheckCompanyGuidListWithTaxType(ElsterDbDeclarations.TaxType.Sb, ElsterInfoLg, ElsterInfoLgFlag, ref lgFileUptodate
-                , ref lgInfo, ref guidListAmount);
+            dataServer.GetAndCheckCompanyGuidListWithTaxType(ElsterDbDeclarations.TaxType.LstA, ElsterInfoLg, ElsterInfoLgFlag, out lgFileUptodate
+                , out lgInfo, out guidListAmount);
 
             bool bhFileUptodate = false;
 
@@ -42,7 +42,7 @@ namespace Lannetra.Components.ElsterDataServerUtilities
             }
 
             // BH / DF
-            dataServer.GetAndCheckCompanyGuidListWithTaxType(ElsterDbDeclarations.TaxType.Df, ElsterInfoBh, ElsterInfoBhFlag, ref bhFileUptodate, ref bhInfo, ref guidListAmount);
+            dataServer.GetAndCheckCompanyGuidListWithTaxType(ElsterDbDeclarations.TaxType.UstVa, ElsterInfoBh, ElsterInfoBhFlag, out bhFileUptodate, out bhInfo, out guidListAmount);
 
             if (!String.IsNullOrEmpty(bhInfo))
             {
@@ -79,7 +79,7 @@ namespace Lannetra.Components.ElsterDataServerUtilities
             string xmlString = null;
             string xmlStringWithDeclaration = null;
             
-            dataServer.GetData(DataProviderActionType.TaxData, guid.ToString(), ref xmlStringWithDeclaration, "", ref xmlString);
+            dataServer.GetData(DataProviderActionType.ActionGetDataFromTaxData, guid.ToString(), out xmlStringWithDeclaration, "", out xmlString);
 
             var doc = new System.Xml.XmlDocument();
             // LoadXml throws if GetData leaves xmlString null or not well-formed; only a missing
@@ -103,7 +103,7 @@ namespace Lannetra.Components.ElsterDataServerUtilities
             using (IDataServer dataServer = DataServerProvider.GetInitializedDataServer(path, appId))
             {
                 if (dataServer != null)
-                    dataServer.SetSingleTaxDataField(guid.ToString(), field, value, ref errorCode, ref errorMessage);
+                    dataServer.SetSingleTaxDataField(guid.ToString(), field, value, out errorCode, out errorMessage);
             }
         }         
         
@@ -119,7 +119,7 @@ namespace Lannetra.Components.ElsterDataServerUtilities
                 if (dataServer == null)
                     return string.Empty;
 
-                dataServer.GetField(guid.ToString(), field, ref value);
+                dataServer.GetField(guid.ToString(), field, out value);
                 // This can return null if GetField leaves value unset, unlike the early exits,
                 // which return string.Empty.
                 return value;            

@@ -352,7 +352,16 @@ namespace Lannetra.Components.Elster.DbDeclarations
             ActionSetStatusToBeSend = 52,
             ActionSetStatusAccepted = 53,
             ActionSetStatusProtocol = 54,
-            ActionSetStatusRejected = 55
+            ActionSetStatusRejected = 55,
+            SETSENDCASE,
+            ADDSENDCASE,
+            ADDSENDCASE_VOLATILE,
+            REMOVESENDCASE,
+            REMOVETAXCASES,
+            REMOVEALLTAXCASES,
+            REMOVETAXCASESBYYEAR,
+            GETNROFTAXCASES,
+            GetVcsDataList
         }
 
         /// <summary>
@@ -364,7 +373,12 @@ namespace Lannetra.Components.Elster.DbDeclarations
             MethodGetData = 2,
             MethodGetStatus = 3,
             MethodSetData = 4,
-            MethodSetStatus = 5
+            MethodSetStatus = 5,
+            INIT,
+            GET,
+            SET,
+            ADD,
+            REMOVE
         }
 
         public enum DateTimeFormat
@@ -405,7 +419,9 @@ namespace Lannetra.Components.Elster.DbDeclarations
             CertificateIsLocked,
             InvalidTaxCaseSettings,
             UserIgnoredEricDataProtectionInfo,
-            CorrectionSendedFirst
+            CorrectionSendedFirst,
+            ERROR_TAXCASE_ALREADY_EXISTS,
+            OVERWRITE_EXISTING_DATA
         }
 
         public enum ParamIdentifier
@@ -456,7 +472,17 @@ namespace Lannetra.Components.Elster.DbDeclarations
             /// </summary>
             [ComVisible(false)]
             ManuallyAccepted,
-            ManuallyRejected
+            ManuallyRejected,
+            Fetching,
+            Transmitting,
+            Transmitted,
+            Locked,
+            DisplayedSendCaseResult,
+            DisplayedSendCaseProtocol,
+            DisplayedSendCaseError,
+            DisplayedReceiveCaseResult,
+            DisplayedReceiveCaseProtocol,
+            DisplayedReceiveCaseError
         }
 
         /// <summary>
@@ -479,7 +505,25 @@ namespace Lannetra.Components.Elster.DbDeclarations
             ElstamAb,
             ElstamUm,
             ElstamAenListAbh,
-            UstE
+            UstE,
+            LstaArchive,
+            Ustd,
+            UstdArchive,
+            VorsteueranmeldungArchive,
+            EUE,
+            Vkei,
+            Rum,
+            Rudav,
+            Dauerfristverlaengerung,
+            Sondervorauszahlung,
+            EsA,
+            AnZ,
+            AbZ,
+            BenA,
+            UmA,
+            RenL,
+            SonA,
+            ElsterSonA
         }
 
         #endregion

@@ -8,8 +8,6 @@ using System.Xml;
 
 using Lannetra.Components.Elster.DbUtilities;
 using Lannetra.Components.Elster.DbDeclarations;
-using Lannetra.Components.ElsterAccess.Datasources;
-using Lannetra.Components.ElsterAccess.DataObjects.LstaData;
 using Lannetra.Components.ElsterInterfaces.V2;
 using Valvavel.Core.Persistence;
 using Valvavel.Core.Persistence.SqlQuery;
@@ -17,12 +15,7 @@ using VALVAVEL.Core.Diagnostics.LoggingV4;
 using System.Linq;
 using System.Xml.Serialization;
 using Lannetra.Components.ElsterUtilities;
-using Lannetra.Components.ElsterSchema.LstaB;
-using Lannetra.Components.ElsterSchema.LstaA;
-using Lannetra.Components.ElsterInterfaces.CaseData;
-using Lannetra.Components.Elster.DataServer.Commands;
 using Lannetra.Components.ElsterInternals;
-using Lannetra.Components.ElsterObjects.Datasources;
 using Microsoft.Win32;
 
 namespace Lannetra.Components.Elster.DataServer
@@ -265,7 +258,7 @@ namespace Lannetra.Components.Elster.DataServer
                 allowed = false;
                 break;
             case ElsterDbDeclarations.DataProviderMethodCode.GET:
-                if (action == ElsterDbDeclarations.DataProviderActionType.GETSTEUERDATENCASE)
+                if (action == ElsterDbDeclarations.DataProviderActionType.ActionGetDataFromTaxData)
                 {
                     allowed = false;
                 }
@@ -289,7 +282,7 @@ namespace Lannetra.Components.Elster.DataServer
             case ElsterDbDeclarations.DataProviderMethodCode.REMOVE:
                 if (action == ElsterDbDeclarations.DataProviderActionType.REMOVETAXCASES ||
                     action == ElsterDbDeclarations.DataProviderActionType.REMOVEALLTAXCASES ||
-                    action == ElsterDbDeclarations.DataProviderActionType.REMOVETAXCASEBYGUIDMULTIPLE)
+                    action == ElsterDbDeclarations.DataProviderActionType.ActionSetDataRemTaxData)
                 {
                     allowed = false;
                 }
@@ -323,7 +316,7 @@ namespace Lannetra.Components.Elster.DataServer
     /// </summary>
     private static bool IsXmlDataOk(ElsterDbDeclarations.DataProviderActionType action, string xmlData)
     {
-        if (action != ElsterDbDeclarations.DataProviderActionType.ADDTAXDATA_XML)
+        if (action != ElsterDbDeclarations.DataProviderActionType.ActionSetDataAddTaxData)
         {
             return true;
         }
@@ -402,13 +395,13 @@ namespace Lannetra.Components.Elster.DataServer
             case ElsterDbDeclarations.DataProviderMethodCode.ADD:
                 maxParameter = ushort.MaxValue;
                 minParameter = 1;
-                if (action == ElsterDbDeclarations.DataProviderActionType.ADDTAXDATA)
+                if (action == ElsterDbDeclarations.DataProviderActionType.ActionSetDataAddTaxData)
                 {
                     maxParameter = 0;
                     minParameter = 0;
                     allowAll = false;
                 }
-                else if (action == ElsterDbDeclarations.DataProviderActionType.ADDTAXDATA_XML)
+                else if (action == ElsterDbDeclarations.DataProviderActionType.ActionSetDataAddTaxData)
                 {
                     maxParameter = 1;
                     minParameter = 0;
@@ -425,7 +418,7 @@ namespace Lannetra.Components.Elster.DataServer
                 maxParameter = ushort.MaxValue;
                 minParameter = 1;
                 allowAll = false;
-                if (action == ElsterDbDeclarations.DataProviderActionType.REMOVETAXCASEBYGUID ||
+                if (action == ElsterDbDeclarations.DataProviderActionType.ActionSetDataRemTaxData ||
                     action == ElsterDbDeclarations.DataProviderActionType.REMOVESENDCASE ||
                     action == ElsterDbDeclarations.DataProviderActionType.REMOVETAXCASESBYYEAR)
                 {
@@ -485,7 +478,7 @@ namespace Lannetra.Components.Elster.DataServer
                 allowed = false;
                 break;
             case ElsterDbDeclarations.DataProviderMethodCode.GET:
-                if (action == ElsterDbDeclarations.DataProviderActionType.GETELSTERDATEN)
+                if (action == ElsterDbDeclarations.DataProviderActionType.ActionGetDataByQuery)
                 {
                     isEmpty = false;
                 }
@@ -808,7 +801,7 @@ namespace Lannetra.Components.Elster.DataServer
 
                         // Each stored case is loaded in full, and each tag is then evaluated
                         // against it separately.
-                        ExecGetData(ElsterDbDeclarations.DataProviderActionType.GETSTEUERDATENCASE,
+                        ExecGetData(ElsterDbDeclarations.DataProviderActionType.ActionGetDataFromTaxData,
                                     taxDataEntity.Guid, "", ref result);
 
                         for (var j = 0; j < _listTag.Count; j++)
@@ -925,7 +918,7 @@ namespace Lannetra.Components.Elster.DataServer
     {
         if (string.IsNullOrEmpty(guid))
         {
-            errCode = ElsterDbDeclarations.ErrorCode.MISSING_GUID;
+            errCode = ElsterDbDeclarations.ErrorCode.MissingParameter;
             errorText = string.Format("Es wurde kein zu löschender Datensatz benannt.");
             return;
         }
@@ -961,7 +954,7 @@ namespace Lannetra.Components.Elster.DataServer
         }
         catch (Exception)
         {
-            errCode = ElsterDbDeclarations.ErrorCode.UNKNOWN;
+            errCode = ElsterDbDeclarations.ErrorCode.ComponentAccessFailed;
             errorText = string.Format("Der Steuerdatensatz mit der ID {0} konnte nicht gelöscht werden. ", guid);
         }
     }

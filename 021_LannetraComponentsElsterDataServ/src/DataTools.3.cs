@@ -60,13 +60,13 @@ namespace Lannetra.Components.Elster.DataServer {
                             // enum value leaves the current text unchanged.
                             if (resetOption) {
                                 switch (scaleOption) {
-                                    case ElsterDbDeclarations.ScaleOption.RESIZEBYSINGLE:
+                                    case ElsterDbDeclarations.ScaleOption.Single:
                                         n_ZentraleKonfiguration_ScaleOption.InnerText = "SINGLE";
                                         break;
-                                    case ElsterDbDeclarations.ScaleOption.RESIZEBYCONFIG:
+                                    case ElsterDbDeclarations.ScaleOption.Config:
                                         n_ZentraleKonfiguration_ScaleOption.InnerText = "CONFIG";
                                         break;
-                                    case ElsterDbDeclarations.ScaleOption.NOTHING:
+                                    case ElsterDbDeclarations.ScaleOption.NoOption:
                                         // NOTHING clears the option to an empty string only in
                                         // reset mode; in merge mode it adds nothing.
                                         n_ZentraleKonfiguration_ScaleOption.InnerText = string.Empty;
@@ -79,13 +79,13 @@ namespace Lannetra.Components.Elster.DataServer {
                                 string newScaleOptionStr = n_ZentraleKonfiguration_ScaleOption.InnerText;
                                 string newScaleOption = string.Empty;
                                 switch (scaleOption) {
-                                    case ElsterDbDeclarations.ScaleOption.RESIZEBYSINGLE:
+                                    case ElsterDbDeclarations.ScaleOption.Single:
                                         newScaleOption = "SINGLE";
                                         break;
-                                    case ElsterDbDeclarations.ScaleOption.RESIZEBYCONFIG:
+                                    case ElsterDbDeclarations.ScaleOption.Config:
                                         newScaleOption = "CONFIG";
                                         break;
-                                    case ElsterDbDeclarations.ScaleOption.NOTHING:
+                                    case ElsterDbDeclarations.ScaleOption.NoOption:
                                         break;
                                     default:
                                         break;
@@ -112,7 +112,7 @@ namespace Lannetra.Components.Elster.DataServer {
             catch (Exception e) {
                 // The out parameters are set before the throw, so callers that catch the exception
                 // still receive the error code and text.
-                errCode = ElsterDbDeclarations.ErrorCode.GENERALTIDLULATION; // DB-Zugriffsfehler
+                errCode = ElsterDbDeclarations.ErrorCode.ReadAccessFailed; // DB-Zugriffsfehler
                 errorText = "Die Generaltabelle der Elster Datenbank konnte nicht geändert werden.";
                 throw new ElsterException(String.Format("Database general table write access failed: {0}", e.Message), -2147220985);
             }

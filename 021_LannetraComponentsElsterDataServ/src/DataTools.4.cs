@@ -1,6 +1,4 @@
-using Valvavel.Core.Diagnostics;
 
-using Lannetra.Components.ElsterAccess;
 using Lannetra.Components.Elster.DbDeclarations;
 using Lannetra.Components.Elster.DbUtilities;
 using Lannetra.Components.ElsterObjects;
@@ -82,7 +80,7 @@ namespace Lannetra.Components.Elster.DataServer
                         // status is queried separately.
                         string[] taxCaseGuidsArray = taxCaseGuids.Split(',');
 
-                        ElsterDbDeclarations.StatusIDs statusId = ElsterDbDeclarations.StatusIDs.UNDEFINED;
+                        ElsterDbDeclarations.StatusIDs statusId = ElsterDbDeclarations.StatusIDs.Default;
                         string protocolGuid = string.Empty;
 
                         if (!isCorrection)
@@ -97,10 +95,10 @@ namespace Lannetra.Components.Elster.DataServer
                                             // For LStB, both READY_TO_SEND and SENT block a new
                                             // filing. For the other types, further down,
                                             // SENT_LATER is the blocking status instead of SENT.
-                                            if (statusId == ElsterDbDeclarations.StatusIDs.READY_TO_SEND || statusId == ElsterDbDeclarations.StatusIDs.SENT)
+                                            if (statusId == ElsterDbDeclarations.StatusIDs.Ready || statusId == ElsterDbDeclarations.StatusIDs.Accepted)
                                             {
                                                 errorTitle = string.Format("Prüfung {0}", "Versanddaten");
-                                                if (statusId == ElsterDbDeclarations.StatusIDs.READY_TO_SEND)
+                                                if (statusId == ElsterDbDeclarations.StatusIDs.Ready)
                                                 {
                                                     errorText = string.Format("Es befindet sich bereits eine Lohnsteuerbescheinigung für {0} {1}. Versenden oder löschen Sie diese zunächst.",
                                                                                          Naming.GetZeitraum(DataTools.GetElsterTaxType(DataTools.GetTaxTypeFromTaxTypeString(taxType)),
@@ -139,7 +137,7 @@ namespace Lannetra.Components.Elster.DataServer
                                             // (ERROR_TAXCASE_ALREADY_EXISTS_INQUIRY) rather than a
                                             // hard error, so the caller can offer to resend on a
                                             // tax office request.
-                                            if (statusId == ElsterDbDeclarations.StatusIDs.READY_TO_SEND || statusId == ElsterDbDeclarations.StatusIDs.SENT_LATER)
+                                            if (statusId == ElsterDbDeclarations.StatusIDs.Ready || statusId == ElsterDbDeclarations.StatusIDs.Delayed)
                                             {
                                                 errorTitle = string.Format("Prüfung {0}", "Versanddaten");
                                                 errorText = string.Format("Eine “{0}“ für diesen Zeitraum wurde bereits gesendet oder liegt {1}.\n\n" +
@@ -147,7 +145,7 @@ namespace Lannetra.Components.Elster.DataServer
                                                                           DataTools.GetTaxTypeName(taxType),
                                                                           GetOutputBasketName());
                                                 errorDetails = string.Format("Sollte keine Anforderung des Finanzamts vorliegen, aktivieren Sie für erneute Sendungen das Kontrollkästchen “Berichtigte Meldung“.");
-                                                err = ElsterDbDeclarations.ErrorCode.ERROR_TAXCASE_ALREADY_EXISTS_INQUIRY;
+                                                err = ElsterDbDeclarations.ErrorCode.DuplexDataCase;
                                                 taxCaseWillBeDuplex = true;
                                                 break;
                                             }
@@ -169,11 +167,11 @@ namespace Lannetra.Components.Elster.DataServer
                                             // outgoing basket blocks. Sent filings may be
                                             // corrected. This LStB branch sets only errorText and
                                             // leaves title and details untouched.
-                                            if (statusId == ElsterDbDeclarations.StatusIDs.READY_TO_SEND)
+                                            if (statusId == ElsterDbDeclarations.StatusIDs.Ready)
                                             {
                                                 errorText = "Sie versuchen eine berichtigte Lohnsteuerbescheinigung zu senden, obwohl für diesen Zeitraum noch eine nicht versendete Lohnsteuerbescheinigung im Ausgangskorb liegt. " +
                                                              "Versenden Sie zuerst die Lohnsteuerbescheinigung im Ausgangskorb, und anschließend ggf. eine berichtigte Sendung.";
-                                                err = ElsterDbDeclarations.ErrorCode.ERROR_TAXCASE_ALREADY_EXISTS_INQUIRY;
+                                                err = ElsterDbDeclarations.ErrorCode.DuplexDataCase;
                                                 taxCaseWillBeDuplex = true;
                                                 break;
                                             }
@@ -189,7 +187,7 @@ namespace Lannetra.Components.Elster.DataServer
                                         foreach (string singleTaxCaseGuid in taxCaseGuidsArray)
                                         {
                                             ExecGetStatus(singleTaxCaseGuid, ref statusId, ref protocolGuid);
-                                            if (statusId == ElsterDbDeclarations.StatusIDs.READY_TO_SEND)
+                                            if (statusId == ElsterDbDeclarations.StatusIDs.Ready)
                                             {
                                                 errorTitle = string.Format("Prüfung {0}", "Versanddaten");
                                                 errorText = string.Format("Sie versuchen eine berichtigte “{0}“ für einen Zeitraum zu senden, " +
@@ -515,7 +513,7 @@ namespace Lannetra.Components.Elster.DataServer
                                                 string timeSpan1, string timeSpan2)
         {
             bool taxCaseWillBeDuplex = false;
-            ElsterDbDeclarations.ErrorCode err = ElsterDbDeclarations.ErrorCode.ARG_OK;
+            ElsterDbDeclarations.ErrorCode err = ElsterDbDeclarations.ErrorCode.NoError;
             string errorTitle = string.Empty;
             string errorText = string.Empty;
             string errorDetails = string.Empty;
@@ -525,18 +523,18 @@ namespace Lannetra.Components.Elster.DataServer
                                                         year, periodToCheck, fedTaxNr, taxIdentNr, out taxCaseGuids);
             string[] taxCaseGuidsArray = taxCaseGuids.Split(',');
 
-            ElsterDbDeclarations.StatusIDs statusId = ElsterDbDeclarations.StatusIDs.UNDEFINED;
+            ElsterDbDeclarations.StatusIDs statusId = ElsterDbDeclarations.StatusIDs.Default;
             string protocolGuid = string.Empty;
 
             foreach (string singleTaxCaseGuid in taxCaseGuidsArray)
             {
                 ExecGetStatus(singleTaxCaseGuid, ref statusId, ref protocolGuid);
-                if (statusId == ElsterDbDeclarations.StatusIDs.READY_TO_SEND || statusId == ElsterDbDeclarations.StatusIDs.SENT_LATER)
+                if (statusId == ElsterDbDeclarations.StatusIDs.Ready || statusId == ElsterDbDeclarations.StatusIDs.Delayed)
                 {
                     errorTitle = string.Format("Prüfung {0}", "Versanddaten");
                     errorText = string.Format(overlappMessage, DataTools.GetTaxTypeName(taxType), timeSpan1, timeSpan2);
                     errorDetails = overlappDetails;
-                    err = ElsterDbDeclarations.ErrorCode.ERROR_TAXCASE_ALREADY_EXISTS_INQUIRY;
+                    err = ElsterDbDeclarations.ErrorCode.DuplexDataCase;
                     taxCaseWillBeDuplex = true;
                     break;
                 }

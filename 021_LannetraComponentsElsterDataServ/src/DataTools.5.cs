@@ -18,9 +18,7 @@ namespace Lannetra.Components.Elster.DataServer
     using Lannetra.Components.Elster.DbDeclarations;
     using Lannetra.Components.Elster.DbUtilities;
     using Lannetra.Components.ElsterObjects;
-    using Lannetra.Components.ElsterSchema.Lsta;
-    using Lannetra.Components.ElsterSchema.Usta;
-	using Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations;
+	using static Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations;
 
     #region DataTools
 

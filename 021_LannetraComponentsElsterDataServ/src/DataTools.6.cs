@@ -404,13 +404,13 @@ namespace Lannetra.Components.Elster.DataServer
                 {
                     switch (dtForm)
                     {
-                        case ElsterDbDeclarations.DateTimeFormat.Elsa:
+                        case ElsterDbDeclarations.DateTimeFormat.YyyyMmDd:
                             node.InnerText = string.Format("{0:yyyyMMdd}", value.Value);
                             break;
-                        case ElsterDbDeclarations.DateTimeFormat.ElsaDateTime:
+                        case ElsterDbDeclarations.DateTimeFormat.YyyyMmDdHhmmss:
                             node.InnerText = string.Format("{0:yyyyMMddHHmmss}", value.Value);
                             break;
-                        case ElsterDbDeclarations.DateTimeFormat.ElsaDateTimeStamp:
+                        case ElsterDbDeclarations.DateTimeFormat.YyyyMmDdHhmmssfff:
                             node.InnerText = string.Format("{0:yyyyMMddHHmmssfff}", value.Value);
                             break;
                     }
@@ -667,15 +667,15 @@ namespace Lannetra.Components.Elster.DataServer
             lxElsaNode.AppendChild(lxElsaChildNode);
 
             // DatWVonJahr
-            lxElsaChildNode = GetNewChildNode(ref taxDataXmlDoc, "DatWVonJahr", taxDataEntity.DatWVonJahr, ElsterDbDeclarations.DateTimeFormat.Elsa);
+            lxElsaChildNode = GetNewChildNode(ref taxDataXmlDoc, "DatWVonJahr", taxDataEntity.DatWVonJahr, ElsterDbDeclarations.DateTimeFormat.YyyyMmDd);
             lxElsaNode.AppendChild(lxElsaChildNode);
 
             // DatWBisJahr
-            lxElsaChildNode = GetNewChildNode(ref taxDataXmlDoc, "DatWBisJahr", taxDataEntity.DatWBisJahr, ElsterDbDeclarations.DateTimeFormat.Elsa);
+            lxElsaChildNode = GetNewChildNode(ref taxDataXmlDoc, "DatWBisJahr", taxDataEntity.DatWBisJahr, ElsterDbDeclarations.DateTimeFormat.YyyyMmDd);
             lxElsaNode.AppendChild(lxElsaChildNode);
 
             // DatEndElsA
-            lxElsaChildNode = GetNewChildNode(ref taxDataXmlDoc, "DatEndElsA", taxDataEntity.DatEndElsSend, ElsterDbDeclarations.DateTimeFormat.Elsa);
+            lxElsaChildNode = GetNewChildNode(ref taxDataXmlDoc, "DatEndElsA", taxDataEntity.DatEndElsSend, ElsterDbDeclarations.DateTimeFormat.YyyyMmDd);
             lxElsaNode.AppendChild(lxElsaChildNode);
 
             // VonMonat
@@ -687,7 +687,7 @@ namespace Lannetra.Components.Elster.DataServer
             lxElsaNode.AppendChild(lxElsaChildNode);
 
             // DateAbrech
-            lxElsaChildNode = GetNewChildNode(ref taxDataXmlDoc, "DateAbrech", taxDataEntity.DateAbrech, ElsterDbDeclarations.DateTimeFormat.ElsaDateTime);
+            lxElsaChildNode = GetNewChildNode(ref taxDataXmlDoc, "DateAbrech", taxDataEntity.DateAbrech, ElsterDbDeclarations.DateTimeFormat.YyyyMmDdHhmmss);
             lxElsaNode.AppendChild(lxElsaChildNode);
 
             // isKorrektur
@@ -784,11 +784,11 @@ namespace Lannetra.Components.Elster.DataServer
             korbInfoNode.AppendChild(korbInfoChildNode);
 
             // DateSupplied
-            korbInfoChildNode = GetNewChildNode(ref taxDataXmlDoc, "DateSupplied", taxDataEntity.DateSupplied, ElsterDbDeclarations.DateTimeFormat.ElsaDateTime);
+            korbInfoChildNode = GetNewChildNode(ref taxDataXmlDoc, "DateSupplied", taxDataEntity.DateSupplied, ElsterDbDeclarations.DateTimeFormat.YyyyMmDdHhmmss);
             korbInfoNode.AppendChild(korbInfoChildNode);
 
             // DateDelivered
-            korbInfoChildNode = GetNewChildNode(ref taxDataXmlDoc, "DateDelivered", taxDataEntity.DateDelivered, ElsterDbDeclarations.DateTimeFormat.ElsaDateTime);
+            korbInfoChildNode = GetNewChildNode(ref taxDataXmlDoc, "DateDelivered", taxDataEntity.DateDelivered, ElsterDbDeclarations.DateTimeFormat.YyyyMmDdHhmmss);
             korbInfoNode.AppendChild(korbInfoChildNode);
 
             // UserIdAuthor
@@ -912,11 +912,11 @@ namespace Lannetra.Components.Elster.DataServer
                 {
                     if (generalEntities.Count >= 1)
                     {
-                        this.ReadConfigDataFromDb(generalEntities[0], sendCasesAccessor, certificatesAccessor, ref xmlDataOut);
+                        ReadConfigDataFromDb(generalEntities[0], sendCasesAccessor, certificatesAccessor, ref xmlDataOut);
                     }
                     else
                     {
-                        this.ReadConfigDataFromDb(generalAccessor.New(), sendCasesAccessor, certificatesAccessor, ref xmlDataOut);
+                        ReadConfigDataFromDb(generalAccessor.New(), sendCasesAccessor, certificatesAccessor, ref xmlDataOut);
                     }
 
                     inner.Complete();

@@ -4,10 +4,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.Reflection;
-using ELSTER;
-using ELSTER.Schema.Usta;
-using ELSTER.Schema.Lsta;
-using ELSTER.Schema.Lstb;
 
 using Lannetra.Components.Elster.DbDeclarations;
 using Lannetra.Components.Elster.DbUtilities;
@@ -583,7 +579,7 @@ namespace Lannetra.Components.Elster.DataServer
             companyId = companyId.Trim();
             // The enum is turned into the text stored in the TAXTYPE column before the query is
             // built.
-            string taxTypeText = this.GetTaxTypeAsString(taxType);
+            string taxTypeText = GetTaxTypeAsString(taxType);
 
             ids = string.Empty;
             count = 0;
@@ -659,7 +655,7 @@ namespace Lannetra.Components.Elster.DataServer
         {
             // There is no Trim or null check on companyGuid here, unlike GetTaxCaseIds. The value
             // is passed to the query as given.
-            string taxTypeText = this.GetTaxTypeAsString(taxType);
+            string taxTypeText = GetTaxTypeAsString(taxType);
 
             ids = string.Empty;
             count = 0;
@@ -735,7 +731,7 @@ namespace Lannetra.Components.Elster.DataServer
         public void GetTaxCaseIdsByTaxAssessementEndDate(ElsterDbDeclarations.TaxType taxType, string companyGuid, DateTime taxAssessementEndDate, out string ids, out int count)
         {
             // The enum is turned into its stored text form for the TAXTYPE filter.
-            string taxTypeText = this.GetTaxTypeAsString(taxType);
+            string taxTypeText = GetTaxTypeAsString(taxType);
 
             ids = string.Empty;
             count = 0;
@@ -810,7 +806,7 @@ namespace Lannetra.Components.Elster.DataServer
         public void GetTaxCaseIdsByPayrollDate(ElsterDbDeclarations.TaxType taxType, string companGuid, DateTime payrollDate, out string ids, out int count)
         {
             // The enum is turned into its stored text form for the TAXTYPE filter.
-            string taxTypeText = this.GetTaxTypeAsString(taxType);
+            string taxTypeText = GetTaxTypeAsString(taxType);
 
             ids = string.Empty;
             count = 0;

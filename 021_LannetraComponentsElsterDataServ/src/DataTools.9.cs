@@ -9,17 +9,11 @@ using System.Text;
 using System.Xml;
 using Lannetra.Components.Elster.DbDeclarations;
 using Lannetra.Components.Elster.DbUtilities;
-using Lannetra.Components.ElsterAccess;
-using Lannetra.Components.ElsterAccess_V2;
 using Lannetra.Components.ElsterUtilities;
-using VALVAVEL.Core.Persistence;
 using Valvavel.Core.Persistence;
 using VALVAVEL.Core.Diagnostics.LoggingV4;
-using Lannetra.Components.Elster.DbDeclarations.Intern;
 using System.Collections;
 using System.Globalization;
-using Lannetra.Components.Elster.DbDeclarations.Wss;
-using Lannetra.Components.ElsterCrypt;
 
 namespace Lannetra.Components.Elster.DataServer
 {
@@ -271,12 +265,12 @@ namespace Lannetra.Components.Elster.DataServer
 				// rest.
 				string[] guidList = queryGuidListOut.Split(new [] { ',' });
 
-				var errCode = ElsterDbDeclarations.ErrorCode.Ok;
+				var errCode = ElsterDbDeclarations.ErrorCode.NoError;
 				var errMessage = String.Empty;
 
 				foreach (var item in guidList)
 				{
-					errCode = ElsterDbDeclarations.ErrorCode.Ok;
+					errCode = ElsterDbDeclarations.ErrorCode.NoError;
 					errMessage = String.Empty;
 					this.ExecRemoveSingleTaxDataCase(item, ref errCode, ref errMessage);
 				}
@@ -327,13 +321,13 @@ namespace Lannetra.Components.Elster.DataServer
 			existsCheckFile = false;
 			int rowCountCompleteOut = 0;
 
-			if ((taxType != ElsterDbDeclarations.TaxType.LStAType) &&
-				(taxType != ElsterDbDeclarations.TaxType.LStBType) &&
-				(taxType != ElsterDbDeclarations.TaxType.UStVAType) &&
-				(taxType != ElsterDbDeclarations.TaxType.UStDVType) &&
-				(taxType != ElsterDbDeclarations.TaxType.UStEType) &&
-				(taxType != ElsterDbDeclarations.TaxType.EUeRType) &&
-				(taxType != ElsterDbDeclarations.TaxType.UnknownType))
+			if ((taxType != ElsterDbDeclarations.TaxType.LstA) &&
+				(taxType != ElsterDbDeclarations.TaxType.LstB) &&
+				(taxType != ElsterDbDeclarations.TaxType.UstVa) &&
+				(taxType != ElsterDbDeclarations.TaxType.UstDv) &&
+				(taxType != ElsterDbDeclarations.TaxType.UstE) &&
+				(taxType != ElsterDbDeclarations.TaxType.EueR) &&
+				(taxType != ElsterDbDeclarations.TaxType.Default))
 			{
 				return;
 			}
@@ -407,15 +401,15 @@ namespace Lannetra.Components.Elster.DataServer
 			companyGuidListOut = String.Empty;
 			countOfCompanyGuids = 0;
 			existsCheckFile = false;
-			string elsterIdField = (taxType == ElsterDbDeclarations.TaxType.LStAType || taxType == ElsterDbDeclarations.TaxType.LStBType) ? "LogeGuid" : "BuhaGuid";
+			string elsterIdField = (taxType == ElsterDbDeclarations.TaxType.LstA || taxType == ElsterDbDeclarations.TaxType.LstB) ? "LogeGuid" : "BuhaGuid";
 
-			if ((taxType != ElsterDbDeclarations.TaxType.LStAType) &&
-				(taxType != ElsterDbDeclarations.TaxType.LStBType) &&
-				(taxType != ElsterDbDeclarations.TaxType.UStVAType) &&
-				(taxType != ElsterDbDeclarations.TaxType.UStDVType) &&
-				(taxType != ElsterDbDeclarations.TaxType.UStEType) &&
-				(taxType != ElsterDbDeclarations.TaxType.EUeRType) &&
-				(taxType != ElsterDbDeclarations.TaxType.UnknownType))
+			if ((taxType != ElsterDbDeclarations.TaxType.LstA) &&
+				(taxType != ElsterDbDeclarations.TaxType.LstB) &&
+				(taxType != ElsterDbDeclarations.TaxType.UstVa) &&
+				(taxType != ElsterDbDeclarations.TaxType.UstDv) &&
+				(taxType != ElsterDbDeclarations.TaxType.UstE) &&
+				(taxType != ElsterDbDeclarations.TaxType.EueR) &&
+				(taxType != ElsterDbDeclarations.TaxType.Default))
 			{
 				return;
 			}
@@ -533,29 +527,29 @@ namespace Lannetra.Components.Elster.DataServer
 			string statusText = string.Empty;
 			switch (status)
 			{
-				case ElsterDbDeclarations.StatusIDs.YesStatus:
-				case ElsterDbDeclarations.StatusIDs.YesStatus2:
+				case ElsterDbDeclarations.StatusIDs.Accepted:
+				case ElsterDbDeclarations.StatusIDs.ManuallyAccepted:
 					statusText = "Accepted";
 					break;
 
-				case ElsterDbDeclarations.StatusIDs.DelayedStatus:
+				case ElsterDbDeclarations.StatusIDs.Delayed:
 					statusText = "Delayed";
 					break;
 
-				case ElsterDbDeclarations.StatusIDs.ProtocolStatus:
+				case ElsterDbDeclarations.StatusIDs.Protocol:
 					statusText = "Protocol";
 					break;
 
-				case ElsterDbDeclarations.StatusIDs.ReadyStatus:
+				case ElsterDbDeclarations.StatusIDs.Ready:
 					statusText = "Ready";
 					break;
 
-				case ElsterDbDeclarations.StatusIDs.NoStatus:
-				case ElsterDbDeclarations.StatusIDs.NoStatus2:
+				case ElsterDbDeclarations.StatusIDs.Rejected:
+				case ElsterDbDeclarations.StatusIDs.ManuallyRejected:
 					statusText = "Rejected";
 					break;
 
-				case ElsterDbDeclarations.StatusIDs.BuhaStatus:
+				case ElsterDbDeclarations.StatusIDs.PartiallyAccepted:
 					// value belongs to  UStVA / BuHa.Consult EX
 					statusText = "PartiallyAccepted";
 					break;
@@ -577,43 +571,43 @@ namespace Lannetra.Components.Elster.DataServer
 			string textTaxType = string.Empty;
 			switch (taxType)
 			{
-				case ElsterDbDeclarations.TaxType.UStVAType:
+				case ElsterDbDeclarations.TaxType.UstVa:
 					textTaxType = "UStVA";
 					break;
-				case ElsterDbDeclarations.TaxType.UStDVType:
+				case ElsterDbDeclarations.TaxType.UstDv:
 					textTaxType = "UStDV";
 					break;
-				case ElsterDbDeclarations.TaxType.LStAType:
+				case ElsterDbDeclarations.TaxType.LstA:
 					textTaxType = "LStA";
 					break;
-				case ElsterDbDeclarations.TaxType.LStBType:
+				case ElsterDbDeclarations.TaxType.LstB:
 					textTaxType = "LStB";
 					break;
-				case ElsterDbDeclarations.TaxType.EStEType:
+				case ElsterDbDeclarations.TaxType.EstE:
 					textTaxType = "EStE";
 					break;
-				case ElsterDbDeclarations.TaxType.ZMType:
+				case ElsterDbDeclarations.TaxType.Zm:
 					textTaxType = "Zm";
 					break;
-				case ElsterDbDeclarations.TaxType.EbilanzType:
+				case ElsterDbDeclarations.TaxType.Ebilanz:
 					textTaxType = "Ebilanz";
 					break;
-				case ElsterDbDeclarations.TaxType.EUeRType:
+				case ElsterDbDeclarations.TaxType.EueR:
 					textTaxType = "EueR";
 					break;
-				case ElsterDbDeclarations.TaxType.ElstamAnType:
+				case ElsterDbDeclarations.TaxType.ElstamAn:
 					textTaxType = "ElstamAn";
 					break;
-				case ElsterDbDeclarations.TaxType.ElstamAbType:
+				case ElsterDbDeclarations.TaxType.ElstamAb:
 					textTaxType = "ElstamAb";
 					break;
-				case ElsterDbDeclarations.TaxType.ElstamUmType:
+				case ElsterDbDeclarations.TaxType.ElstamUm:
 					textTaxType = "ElstamUm";
 					break;
-				case ElsterDbDeclarations.TaxType.ElstamAenListAbhType:
+				case ElsterDbDeclarations.TaxType.ElstamAenListAbh:
 					textTaxType = "ElstamAenListAbh";
 					break;
-				case ElsterDbDeclarations.TaxType.UStEType:
+				case ElsterDbDeclarations.TaxType.UstE:
 					textTaxType = "UstE";
 					break;
 			}
@@ -628,37 +622,37 @@ namespace Lannetra.Components.Elster.DataServer
 		/// </summary>
 		public static ElsterDbDeclarations.StatusIDs GetStatusEnum(string statusText)
 		{
-			ElsterDbDeclarations.StatusIDs status = ElsterDbDeclarations.StatusIDs.UnknownStatus;
+			ElsterDbDeclarations.StatusIDs status = ElsterDbDeclarations.StatusIDs.Default;
 			switch (statusText)
 			{
 				case "Accepted":
-					status = ElsterDbDeclarations.StatusIDs.YesStatus;
+					status = ElsterDbDeclarations.StatusIDs.Accepted;
 					break;
 
 				case "Delayed":
 				case "WaitingForProtocol":
-					status = ElsterDbDeclarations.StatusIDs.DelayedStatus;
+					status = ElsterDbDeclarations.StatusIDs.Delayed;
 					break;
 
 				case "Protocol":
-					status = ElsterDbDeclarations.StatusIDs.ProtocolStatus;
+					status = ElsterDbDeclarations.StatusIDs.Protocol;
 					break;
 
 				case "Ready":
-					status = ElsterDbDeclarations.StatusIDs.ReadyStatus;
+					status = ElsterDbDeclarations.StatusIDs.Ready;
 					break;
 
 				case "Rejected":
-					status = ElsterDbDeclarations.StatusIDs.NoStatus;
+					status = ElsterDbDeclarations.StatusIDs.Rejected;
 					break;
 
 				case "PartiallyAccepted":
 					// Value belongs to UStVA / BuhaConsultEX
-					status = ElsterDbDeclarations.StatusIDs.BuhaStatus;
+					status = ElsterDbDeclarations.StatusIDs.PartiallyAccepted;
 					break;
 
 				default:
-					status = ElsterDbDeclarations.StatusIDs.UnknownStatus;
+					status = ElsterDbDeclarations.StatusIDs.Default;
 					break;
 			}
 
@@ -819,7 +813,7 @@ namespace Lannetra.Components.Elster.DataServer
 		{
 			// Only LStA is supported. A positive code selects by year and code; otherwise cases
 			// are selected by payroll date in that year.
-			if (taxType != ElsterDbDeclarations.TaxType.LStAType)
+			if (taxType != ElsterDbDeclarations.TaxType.LstA)
 			{
 				throw new ElsterException(string.Format("Error in GetTaxCasesOfGivenCompanyTaxTypeSinceDate(), reason: TaxType '{0}' not supported", taxType), -2147220987);
 			}

@@ -108,11 +108,11 @@ namespace Lannetra.Components.Elster.DataServer
         {
             try
             {
-                errCode = ElsterDbDeclarations.ErrorCode.OK;
+                errCode = ElsterDbDeclarations.ErrorCode.NoError;
                 errText = string.Empty;
 
                 string ret = string.Empty;
-                ExecGetData(ElsterDbDeclarations.DataProviderActionType.GetBaseConfiguration, string.Empty, string.Empty, ref ret);
+                ExecGetData(ElsterDbDeclarations.DataProviderActionType.ActionGetDataFromConfig, string.Empty, string.Empty, ref ret);
                 XmlDocument xmlDocRet = new XmlDocument();
                 xmlDocRet.LoadXml(ret);
                 XmlNode xmlElsterDatenNodeRet = xmlDocRet.SelectSingleNode("ElsterDaten");
@@ -175,12 +175,12 @@ namespace Lannetra.Components.Elster.DataServer
                 xmlStrGet = xmlDocRet.OuterXml;
                 // The whole modified configuration document is written back, not only the
                 // ScaleOption node.
-                ExecSetData(ElsterDbDeclarations.DataProviderActionType.SetBaseConfiguration, string.Empty, ref guid, tax, xmlStrGet, ref password, ref errCode,
+                ExecSetData(ElsterDbDeclarations.DataProviderActionType.ActionSetDataAddChgConfig, string.Empty, ref guid, tax, xmlStrGet, ref password, ref errCode,
                                         ref errToken, ref errText, ref errDetails);
             }
             catch (Exception exp)
             {
-                errCode = ElsterDbDeclarations.ErrorCode.ERROR_SAVE_FAILED;
+                errCode = ElsterDbDeclarations.ErrorCode.WriteAccessFailed;
                 errText = "Die Skalenoption konnte nicht gespeichert werden.\n" + "Fehlermeldung: " + exp.Message;
                 return;
             }
@@ -332,7 +332,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception)
             {
                 var stackTraceLine = new StackFrame();
-                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", stackTraceLine.GetMethod()), (int)ElsterDbDeclarations.ErrorCode.ERROR_ILLEGAL_XML_DATA_VALUE);
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", stackTraceLine.GetMethod()), (int)ElsterDbDeclarations.ErrorCode.InvalidParameter);
             }
         }
 
@@ -543,7 +543,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception)
             {
                 var stackTraceLine = new StackFrame();
-                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", stackTraceLine.GetMethod()), (int)ElsterDbDeclarations.ErrorCode.ERROR_ILLEGAL_XML_DATA_VALUE);
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", stackTraceLine.GetMethod()), (int)ElsterDbDeclarations.ErrorCode.InvalidParameter);
             }
         }
 

@@ -66,10 +66,10 @@ namespace Lannetra.Components.Elster.DataServer
             statusText = string.Empty;
             // All outputs start as Invalid or empty, so a ticket with no matching row gives
             // Invalid status, Invalid tax type and an empty guid.
-            status = ElsterDbDeclarations.StatusIDs.Invalid;
+            status = ElsterDbDeclarations.StatusIDs.Default;
 
             taxTypeText = string.Empty;
-            taxType = ElsterDbDeclarations.TaxType.Invalid;
+            taxType = ElsterDbDeclarations.TaxType.Default;
 
             guid = string.Empty;
 
@@ -277,7 +277,7 @@ namespace Lannetra.Components.Elster.DataServer
         {
             CheckIfObjectIsDisposed();
             // Cleared first so that a guid with no row gives an empty string, which maps to
-            // TaxType.Invalid.
+            // TaxType.Default.
             value = string.Empty;
 
             using (var gs = new EntityContextScope(SqLiteEntityContext))
@@ -341,40 +341,40 @@ namespace Lannetra.Components.Elster.DataServer
         {
             if (string.IsNullOrEmpty(taxType))
             {
-                return ElsterDbDeclarations.TaxType.Invalid;
+                return ElsterDbDeclarations.TaxType.Default;
             }
 
             switch (taxType)
             {
                 case "UStVA":
-                    return ElsterDbDeclarations.TaxType.UStVA;
+                    return ElsterDbDeclarations.TaxType.UstVa;
                 case "LStA":
-                    return ElsterDbDeclarations.TaxType.LStA;
+                    return ElsterDbDeclarations.TaxType.LstA;
                 case "LStB":
-                    return ElsterDbDeclarations.TaxType.LStB;
+                    return ElsterDbDeclarations.TaxType.LstB;
                 case "UStDV":
-                    return ElsterDbDeclarations.TaxType.UStDV;
+                    return ElsterDbDeclarations.TaxType.UstDv;
                 case "EStE":
-                    return ElsterDbDeclarations.TaxType.EStE;
+                    return ElsterDbDeclarations.TaxType.EstE;
                 // The stored short form "Zm" maps to the HTTPS variant of the enum value.
                 case "Zm":
-                    return ElsterDbDeclarations.TaxType.ZmViaHttps;
+                    return ElsterDbDeclarations.TaxType.Zm;
                 case "Ebilanz":
                     return ElsterDbDeclarations.TaxType.Ebilanz;
                 case "EueR":
                     return ElsterDbDeclarations.TaxType.EueR;
                 case "ElstamAn":
-                    return ElsterDbDeclarations.TaxType.ElstamAnmeldung;
+                    return ElsterDbDeclarations.TaxType.ElstamAn;
                 case "ElstamAb":
-                    return ElsterDbDeclarations.TaxType.ElstamAbmeldung;
+                    return ElsterDbDeclarations.TaxType.ElstamAb;
                 case "ElstamUm":
-                    return ElsterDbDeclarations.TaxType.ElstamUmmeldung;
+                    return ElsterDbDeclarations.TaxType.ElstamUm;
                 case "ElstamAenListAbh":
-                    return ElsterDbDeclarations.TaxType.ElstamAenderungListAbhaenging;
+                    return ElsterDbDeclarations.TaxType.ElstamAenListAbh;
                 case "UstE":
                     return ElsterDbDeclarations.TaxType.UstE;
                 default:
-                    return ElsterDbDeclarations.TaxType.Invalid;
+                    return ElsterDbDeclarations.TaxType.Default;
             }
         }
 

@@ -431,7 +431,7 @@ namespace Lannetra.Components.Elster.DataServer
                         // separately.
                         ExecGetTaxCaseGuidFromDistinctIdentifiers(GetTaxTypeFromTaxTypeString(taxTypeString), year, code, federalTaxNr, taxIdentNr, out guids);
                         string[] guidArray = guids.Split(',');
-                        ElsterDbDeclarations.StatusIDs statusCode = ElsterDbDeclarations.StatusIDs.Unknown;
+                        ElsterDbDeclarations.StatusIDs statusCode = ElsterDbDeclarations.StatusIDs.Default;
                         string statusText = string.Empty;
                         switch (taxTypeString)
                         {
@@ -443,7 +443,7 @@ namespace Lannetra.Components.Elster.DataServer
                                     foreach (string guid in guidArray)
                                     {
                                         ExecGetStatus(guid, ref statusCode, ref statusText);
-                                        if (statusCode == ElsterDbDeclarations.StatusIDs.Sending)
+                                        if (statusCode == ElsterDbDeclarations.StatusIDs.Ready)
                                         {
                                             throw new ElsterException(string.Format("Es befindet sich bereits eine Lohnsteuerbescheinigung für {0} {1}. Versenden oder löschen Sie diese zunächst.", Naming.GetZeitraum(GetElsterTaxType(GetTaxTypeFromTaxTypeString(taxTypeString)), code.ToString(CultureInfo.InvariantCulture), year), GetOutputBasketName()), 7);
                                         }
@@ -462,7 +462,7 @@ namespace Lannetra.Components.Elster.DataServer
                                     foreach (string guid in guidArray)
                                     {
                                         ExecGetStatus(guid, ref statusCode, ref statusText);
-                                        if (statusCode == ElsterDbDeclarations.StatusIDs.Sending || statusCode == ElsterDbDeclarations.StatusIDs.Send)
+                                        if (statusCode == ElsterDbDeclarations.StatusIDs.Ready || statusCode == ElsterDbDeclarations.StatusIDs.Accepted)
                                         {
                                             throw new ElsterException(string.Format("Eine “{0}“ für diesen Zeitraum wurde bereits gesendet oder liegt {1}.\n\nMöchten Sie Ihre bereits gesendete Meldung aufgrund einer Anforderung des Finanzamts dennoch versenden?", GetTaxTypeName(taxTypeString), GetOutputBasketName()), 7);
                                         }
@@ -523,7 +523,7 @@ namespace Lannetra.Components.Elster.DataServer
                 }
             }
 
-            return GetTaxTypeFromTaxTypeString(taxTypeString);
+            return GetElsterTaxType(GetTaxTypeFromTaxTypeString(taxTypeString));
         }
 
         /// <summary>
@@ -588,16 +588,16 @@ namespace Lannetra.Components.Elster.DataServer
                         Type raw;
                         switch (taxType)
                         {
-                            case ElsterDbDeclarations.TaxType.UStVA:
-                            case ElsterDbDeclarations.TaxType.UStDV:
+                            case ElsterDbDeclarations.TaxType.UstVa:
+                            case ElsterDbDeclarations.TaxType.UstDv:
                                 // For returns, the schema picks the concrete class from the XML
                                 // content. Certificates always use one fixed class.
                                 raw = UstaSchema.GetTypeOfXml(xml);
                                 break;
-                            case ElsterDbDeclarations.TaxType.LStA:
+                            case ElsterDbDeclarations.TaxType.LstA:
                                 raw = LstaSchema.GetTypeOfXml(xml);
                                 break;
-                            case ElsterDbDeclarations.TaxType.LStB:
+                            case ElsterDbDeclarations.TaxType.LstB:
                                 raw = typeof(Lannetra.Components.ElsterXmlLibrary.Lstb.Elster);
                                 break;
                             default:

@@ -1,6 +1,5 @@
 using Lannetra.Components.Elster.DbDeclarations;
 using Lannetra.Components.Elster.DbUtilities;
-using Lannetra.Components.ElsterAccess;
 using Lannetra.Components.ElsterInterfaces.V2;
 using VALVAVEL.Core.Diagnostics.LoggingV4;
 
@@ -154,7 +153,7 @@ namespace Lannetra.Components.Elster.DataServer
         ///     Ausführung eines Schreibbefehls in der Datenbank (auch Steuerdaten einlesen und ändern)
         /// </summary>
         ///
-        /// <param name="action">Aktionstyp, z.B. DataProviderActionType.Log für Konfiguration</param>
+        /// <param name="action">Aktionstyp, z.B. DataProviderActionType.ActionSetDataAddChgConfig für Konfiguration</param>
         /// <param name="guidListIn">Liste von Guids der Steuerdaten, im Falle einer Konfigurationsänderung spielt sie keine Rolle</param>
         /// <param name="guidListOut">Liste von in einem Prozess bearbeiteten Guids</param>
         /// <param name="tagList">Liste der zu lesenden Tags</param>
@@ -185,15 +184,15 @@ namespace Lannetra.Components.Elster.DataServer
 
             // Only the range Log..RemoveTaxData is accepted; any other action throws instead of
             // returning an error code.
-            if (action is >= ElsterDbDeclarations.DataProviderActionType.Log
-                and <= ElsterDbDeclarations.DataProviderActionType.RemoveTaxData)
+            if (action is >= ElsterDbDeclarations.DataProviderActionType.ActionSetDataAddChgConfig
+                and <= ElsterDbDeclarations.DataProviderActionType.ActionSetDataRemTaxData)
             {
-                if (this.IsParamXmlDataOk(ElsterDbDeclarations.DataProviderMethodCode.ChgData, action, xmlDataIn) &&
-                    this.IsParamTagOk(ElsterDbDeclarations.DataProviderMethodCode.ChgData, action, tagList))
+                if (IsParamXmlDataOk(ElsterDbDeclarations.DataProviderMethodCode.MethodSetData, action, xmlDataIn) &&
+                    IsParamTagOk(ElsterDbDeclarations.DataProviderMethodCode.MethodSetData, action, tagList))
                 {
                     // Ok?
-                    if (action is >= ElsterDbDeclarations.DataProviderActionType.Log
-                        and < ElsterDbDeclarations.DataProviderActionType.AddTaxData)
+                    if (action is >= ElsterDbDeclarations.DataProviderActionType.ActionSetDataAddChgConfig
+                        and < ElsterDbDeclarations.DataProviderActionType.ActionSetDataAddTaxData)
                     {
                         // For actions below AddTaxData no case guids are produced, so any guid
                         // list the caller passed in is discarded.
@@ -209,12 +208,12 @@ namespace Lannetra.Components.Elster.DataServer
 
                     // Config changes are not bound to a case, so the guid list is emptied after
                     // the wildcard step and before validation.
-                    if (action == ElsterDbDeclarations.DataProviderActionType.Log)
+                    if (action == ElsterDbDeclarations.DataProviderActionType.ActionSetDataAddChgConfig)
                     {
                         guidListIn = string.Empty; // in Sql ist     Guid='' sinnlos
                     }
 
-                    if (this.IsParamGuidOk(ElsterDbDeclarations.DataProviderMethodCode.ChgData, action, guidListIn))
+                    if (IsParamGuidOk(ElsterDbDeclarations.DataProviderMethodCode.MethodSetData, action, guidListIn))
                     {
                         proceed = true;
                     }
@@ -241,11 +240,11 @@ namespace Lannetra.Components.Elster.DataServer
                 this.ModifyListClear();
                 switch (action)
                 {
-                    case ElsterDbDeclarations.DataProviderActionType.Log:
+                    case ElsterDbDeclarations.DataProviderActionType.ActionSetDataAddChgConfig:
                         this.AddChgConfigData(xmlDataIn);
                         break;
 
-                    case ElsterDbDeclarations.DataProviderActionType.AddTaxData:
+                    case ElsterDbDeclarations.DataProviderActionType.ActionSetDataAddTaxData:
                     {
                         // allow empty guidListOut
                         if (System.String.IsNullOrEmpty(guidListOut))
@@ -262,8 +261,8 @@ namespace Lannetra.Components.Elster.DataServer
                                              ref errorTitle,
                                              ref errorText,
                                              ref errorDetails) &&
-                             errCode == ElsterDbDeclarations.ErrorCode.Ok) ||
-                            errCode == ElsterDbDeclarations.ErrorCode.DuplicatestaxDataFoundByDataDelivererAndCompanyAndYearAndTaxType)
+                             errCode == ElsterDbDeclarations.ErrorCode.NoError) ||
+                            errCode == ElsterDbDeclarations.ErrorCode.DuplexDataCase)
                         {
                             // new taxcase in send list
                             this.CleanupSendCasesGuidList();
@@ -278,7 +277,7 @@ namespace Lannetra.Components.Elster.DataServer
                         }
                     }
                         break;
-                    case ElsterDbDeclarations.DataProviderActionType.AddVcsData:
+                    case ElsterDbDeclarations.DataProviderActionType.ActionSetDataChgTaxData:
                     {
                         // AddVcsData only records a change entry; xmlDataOut equals xmlDataIn at
                         // this point.
@@ -289,7 +288,7 @@ namespace Lannetra.Components.Elster.DataServer
                                            xmlDataOut);
                         break;
                     }
-                    case ElsterDbDeclarations.DataProviderActionType.RemoveTaxData:
+                    case ElsterDbDeclarations.DataProviderActionType.ActionSetDataRemTaxData:
                     {
                         if (!string.IsNullOrEmpty(guidListIn))
                         {
@@ -305,7 +304,7 @@ namespace Lannetra.Components.Elster.DataServer
                                     // Removal stops at the first guid that fails; guids before it
                                     // stay removed, and the rest are not tried.
                                     ExecRemoveSingleTaxDataCase(guidTrim, ref errCode, ref errorText);
-                                    if (errCode != ElsterDbDeclarations.ErrorCode.Ok)
+                                    if (errCode != ElsterDbDeclarations.ErrorCode.NoError)
                                     {
                                         // error while saving
                                         ret = -1;
@@ -376,7 +375,7 @@ namespace Lannetra.Components.Elster.DataServer
                             if (entityAccessor.TryLoadEntity(query, out TaxDataEntity entity))
                             {
                                 // Status speichern
-                                entity.Status = this.GetStatusText(status);
+                                entity.Status = GetStatusText(status);
 
                                 // Lieferdatum speichern
                                 entity.DateDelivered =
@@ -404,7 +403,7 @@ namespace Lannetra.Components.Elster.DataServer
             {
                 // Any failure, including one from a single guid, rolls back all guids because
                 // Complete is not reached.
-                errCode = ElsterDbDeclarations.ErrorCode.NoSaveForDataOfTaxData;
+                errCode = ElsterDbDeclarations.ErrorCode.WriteAccessFailed;
                 errorText = "Der Status des Steuerdatenfalls konnte nicht geschrieben werden. ";
                 ret = -1;
             }
@@ -495,7 +494,7 @@ namespace Lannetra.Components.Elster.DataServer
                                     if (knotenKonfiguration != null)
                                     {
                                         blobDataEntity.SendCaseCertificateCharacteristics =
-                                            this.GetByteArrayFromNode(knotenKonfiguration, "CertificateCharacteristics");
+                                            GetByteArrayFromNode(knotenKonfiguration, "CertificateCharacteristics");
                                     }
                                 }
                             }
@@ -607,7 +606,7 @@ namespace Lannetra.Components.Elster.DataServer
             }
             catch (System.Exception)
             {
-                errCode = ElsterDbDeclarations.ErrorCode.NoSaveForDataOfTaxData;
+                errCode = ElsterDbDeclarations.ErrorCode.WriteAccessFailed;
                 errorText = "Das technische Protokoll des Steuerdatenfalls konnte nicht geschrieben werden. ";
                 ret = -1;
             }
@@ -897,15 +896,15 @@ namespace Lannetra.Components.Elster.DataServer
                                             switch (fieldName)
                                             {
                                                 case "Data":
-                                                    this.ReplaceXmlEntities(ref value);
+                                                    ReplaceXmlEntities(ref value);
                                                     entity.Data = ElsterUtilities.StringUtil.StringToByteArray(value);
                                                     break;
                                                 case "Protocol":
-                                                    this.ReplaceXmlEntities(ref value);
+                                                    ReplaceXmlEntities(ref value);
                                                     entity.Protocol = ElsterUtilities.StringUtil.StringToByteArray(value);
                                                     break;
                                                 case "Result":
-                                                    this.ReplaceXmlEntities(ref value);
+                                                    ReplaceXmlEntities(ref value);
                                                     entity.Result = ElsterUtilities.StringUtil.StringToByteArray(value);
                                                     break;
                                                 case "Employees":
@@ -941,15 +940,15 @@ namespace Lannetra.Components.Elster.DataServer
                                                     break;
 
                                                 case "ElstamListenabhBest":
-                                                    this.ReplaceXmlEntities(ref value);
+                                                    ReplaceXmlEntities(ref value);
                                                     entity.ElstamListenabhBest = ElsterUtilities.StringUtil.StringToByteArray(value);
                                                     break;
                                                 case "SendCaseCertificateCharacteristics":
-                                                    this.ReplaceXmlEntities(ref value);
+                                                    ReplaceXmlEntities(ref value);
                                                     entity.SendCaseCertificateCharacteristics = ElsterUtilities.StringUtil.StringToByteArray(value);
                                                     break;
                                                 default:
-                                                    errCode = ElsterDbDeclarations.ErrorCode.NoSetForDataFieldImplemented;
+                                                    errCode = ElsterDbDeclarations.ErrorCode.InvalidParameter;
                                                     errorText = string.Format(
                                                         "Das Schreiben des Feldes mit dem Namen '{0}' ist nicht implementiert. ",
                                                         fieldName);
@@ -967,7 +966,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.Exception e)
                     {
-                        errCode = ElsterDbDeclarations.ErrorCode.NoSaveForDataOfTaxData;
+                        errCode = ElsterDbDeclarations.ErrorCode.WriteAccessFailed;
                         errorText = string.Format("Der Feldinhalt konnte nicht geschrieben werden. Ursache: {0}", e.Message);
                     }
 
@@ -1002,7 +1001,7 @@ namespace Lannetra.Components.Elster.DataServer
         /// <summary>
         ///     Aktion zum Auslesen von Daten aus der SQLite-DB; Ziel ist ein XML-String mit passender Struktur
         /// </summary>
-        /// <param name="action">auszuführende Aktion, z.B. DataProviderActionType.GetConfigData</param>
+        /// <param name="action">auszuführende Aktion, z.B. DataProviderActionType.ActionGetDataFromConfig</param>
         /// <param name="guidListIn">Liste von Guids; üblicherweise GUIDs von Steuerdatenfällen,
         ///   im Falle eines Konfigurationszugriffs ungenutzt</param>
         /// <param name="tagList">die durch das Komma getrennte Liste der Tags, z.B. "<*pdfInfoProtocol*>"</param>
@@ -1014,11 +1013,11 @@ namespace Lannetra.Components.Elster.DataServer
             xmlDataOut = string.Empty;
 
             // Only GetConfigData..GetQueryData is accepted; other actions throw before any read.
-            if (action is >= ElsterDbDeclarations.DataProviderActionType.GetConfigData and <= ElsterDbDeclarations.DataProviderActionType.GetQueryData)
+            if (action is >= ElsterDbDeclarations.DataProviderActionType.ActionGetDataFromConfig and <= ElsterDbDeclarations.DataProviderActionType.ActionGetDataByQuery)
             {
                 // Config is not bound to a case, so the guid list is emptied; the wildcard rule
                 // only applies to the other actions.
-                if (action == ElsterDbDeclarations.DataProviderActionType.GetConfigData)
+                if (action == ElsterDbDeclarations.DataProviderActionType.ActionGetDataFromConfig)
                 {
                     guidListIn = string.Empty; // in Sql ist     Guid='' sinnlos
                 }
@@ -1027,9 +1026,9 @@ namespace Lannetra.Components.Elster.DataServer
                     guidListIn = "*";
                 }
 
-                if (this.IsParamGuidOk(ElsterDbDeclarations.DataProviderMethodCode.GetData, action, guidListIn) &&
-                    this.IsParamTagOk(ElsterDbDeclarations.DataProviderMethodCode.GetData, action, tagList) &&
-                    this.IsParamXmlDataOk(ElsterDbDeclarations.DataProviderMethodCode.GetData, action, xmlDataOut))
+                if (IsParamGuidOk(ElsterDbDeclarations.DataProviderMethodCode.GET, action, guidListIn) &&
+                    IsParamTagOk(ElsterDbDeclarations.DataProviderMethodCode.GET, action, tagList) &&
+                    IsParamXmlDataOk(ElsterDbDeclarations.DataProviderMethodCode.GET, action, xmlDataOut))
                 {
                     // OK?
                     okay = true;
@@ -1049,15 +1048,15 @@ namespace Lannetra.Components.Elster.DataServer
 
                     switch (action)
                     {
-                        case ElsterDbDeclarations.DataProviderActionType.GetConfigData:
+                        case ElsterDbDeclarations.DataProviderActionType.ActionGetDataFromConfig:
                             this.ReadConfigData(ref xmlDataRaw);
-                            this.WrapWithXmlConfigPrefix(xmlDataRaw,
+                            WrapWithXmlConfigPrefix(xmlDataRaw,
                                                           "ElsterDaten",
                                                           out xmlDataOut,
                                                           true);
                             break;
 
-                        case ElsterDbDeclarations.DataProviderActionType.GetVcsData:
+                        case ElsterDbDeclarations.DataProviderActionType.ActionGetDataFromTaxData:
                         {
                             this.ReadTaxData(guidListIn, ref xmlDataRaw);
                             // With no tax data found the output stays empty and no wrapper is
@@ -1066,12 +1065,12 @@ namespace Lannetra.Components.Elster.DataServer
                             {
                                 // The data is wrapped twice: first in a Steuerdaten element, then
                                 // in the outer document wrapper.
-                                this.WrapWithXmlPrefix(xmlDataRaw,
+                                WrapWithXmlPrefix(xmlDataRaw,
                                                        "Steuerdaten",
                                                        out xmlDataOut,
                                                        false);
                                 xmlDataRaw = xmlDataOut;
-                                this.WrapWithXmlPrefix(xmlDataRaw, string.Empty,
+                                WrapWithXmlPrefix(xmlDataRaw, string.Empty,
                                                        out xmlDataOut, true);
                             }
                         }
@@ -1080,24 +1079,24 @@ namespace Lannetra.Components.Elster.DataServer
                             throw new ElsterException(string.Format("Diese Funktion ist nicht implementiert!"),
                                                       -2147220992);
 
-                        case ElsterDbDeclarations.DataProviderActionType.GetQueryData:
+                        case ElsterDbDeclarations.DataProviderActionType.ActionGetDataByQuery:
                             var source = string.Empty;
                             var filter = string.Empty;
                             // A query tag that cannot be split into source and filter is an error;
                             // the tag list is then cleared so that the query gets only source and
                             // filter.
-                            if (this.SplitQLcmd(tagList, ref source, ref filter))
+                            if (SplitQLcmd(tagList, ref source, ref filter))
                             {
                                 tagList = string.Empty;
                                 this.ElsterDatenQueryProcess(action,
-                                                             ElsterDbDeclarations.DataAccessMode.DataMode,
+                                                             ElsterDbDeclarations.DataAccessMode.Read,
                                                              tagList,
                                                              source,
                                                              filter,
                                                              ref xmlDataRaw);
 
                                 //  <ElsterDaten>...hier die Blätter...</ElsterDaten>
-                                this.WrapWithXmlPrefix(xmlDataRaw, string.Empty,
+                                WrapWithXmlPrefix(xmlDataRaw, string.Empty,
                                                        out xmlDataOut, true);
                             }
                             else
@@ -1196,7 +1195,7 @@ namespace Lannetra.Components.Elster.DataServer
 
             // Only LataxB protocols are transformed; all other tax types return the stored
             // protocol unchanged.
-            if (taxType == ElsterDbDeclarations.TaxType.LataxB)
+            if (taxType == ElsterDbDeclarations.TaxType.LstB)
             {
                 // Lohnsteuerbescheinigung
                 xmlProtocol = ElsterInternals.TaxDataAccess.Lstb.LstbProtocolTransformer.TransformFromV3ToV6ForNamespaceV11(xmlProtocol);

@@ -5,7 +5,6 @@ namespace Lannetra.Components.Elster.DataServer
     using System.Collections.Generic;
     using Valvavel.Core.Persistence;
     using Valvavel.Core.Persistence.Runtime;
-    using System.Reflection;
 
     /// <summary>
     /// Definition of entity GeneralEntity

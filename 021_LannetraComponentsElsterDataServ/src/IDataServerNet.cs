@@ -2,7 +2,6 @@ using System;
 using Lannetra.Components.Elster.DbDeclarations;
 using Lannetra.Components.ElsterInterfaces.V2;
 
-using Lannetra.Components.ElsterAccess;
 
 namespace Lannetra.Components.Elster.DataServer
 {

@@ -14,7 +14,6 @@ using Valvavel.Core.Persistence;
 using Valvavel.Core.Persistence.Runtime;
 using Lannetra.Components.Elster.DbDeclarations;
 using Lannetra.Components.Elster.DbUtilities;
-using Lannetra.Components.ElsterAccess;
 using Lannetra.Components.ElsterInterfaces.V2;
 using Lannetra.Components.ElsterInternals;
 using Lannetra.Components.ElsterUtilities;
@@ -30,7 +29,7 @@ namespace Lannetra.Components.Elster.DataServer
     /// </summary>
     public class MagpieDataServer : IDataServer, IDisposable, IDataServerNet
     {
-        private static readonly LoggingV4.Logger Log = LoggingV4.LogManager.GetCurrentClassLogger();
+        private static readonly Logger Log = LogManager.GetCurrentClassLogger();
         /// <summary>
         /// Static, so every instance shares this lock. The writing members and the Initialize
         /// methods serialize across all instances, while the read members take no lock.
@@ -516,7 +515,7 @@ namespace Lannetra.Components.Elster.DataServer
             {
                 Log.Info(CultureInfo.CurrentCulture,
                   "DataServer.CleanupRecordsFromDb: Start Delete LoGe orphan tax cases");
-                Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.Lsta);
+                Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.LstA);
                 Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.LstaArchive);
                 Log.Info(CultureInfo.CurrentCulture,
                   "DataServer.CleanupRecordsFromDb: End Delete LoGe orphan tax cases");
@@ -532,7 +531,7 @@ namespace Lannetra.Components.Elster.DataServer
                 Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.Ustd);
                 Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.UstdArchive);
                 Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.EUE);
-                Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.Euer);
+                Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.EueR);
                 Log.Info(CultureInfo.CurrentCulture,
                   "DataServer.CleanupRecordsFromDb: End Delete BuHa orphan tax cases");
 
@@ -566,7 +565,7 @@ namespace Lannetra.Components.Elster.DataServer
                 // GetAllDataForGUID is the one action allowed to come without xmlData. Every other
                 // action needs well-formed XML, which is checked before Tools is called so that
                 // bad input fails with ElsterException -2147220988.
-                if (action != DataProviderActionType.GetAllDataForGUID)
+                if (action != DataProviderActionType.ActionSetDataRemTaxData)
                 {
                     if (string.IsNullOrEmpty(xmlData))
                     {
@@ -625,7 +624,7 @@ namespace Lannetra.Components.Elster.DataServer
                 // WrongInputSpecified. Nothing is written unless all three pass.
                 if (string.IsNullOrEmpty(guidList))
                 {
-                    errCode = ErrorCode.WrongInputSpecified;
+                    errCode = ErrorCode.InvalidParameter;
                     errorText =
                         "Der Status konnte nicht geschrieben werden, weil keine Guid zur Identifikation des Steuerdatenfalls übergeben wurde. ";
                     return;
@@ -633,15 +632,15 @@ namespace Lannetra.Components.Elster.DataServer
 
                 if (string.IsNullOrEmpty(deliveredDateTime))
                 {
-                    errCode = ErrorCode.WrongInputSpecified;
+                    errCode = ErrorCode.InvalidParameter;
                     errorText =
                         "Der Status konnte nicht geschrieben werden, weil kein Zeitstempel für die Statusänderung übergeben wurde. ";
                     return;
                 }
 
-                if (status == StatusIDs.NotSet)
+                if (status == StatusIDs.Default)
                 {
-                    errCode = ErrorCode.WrongInputSpecified;
+                    errCode = ErrorCode.InvalidParameter;
                     errorText =
                         "Der Status konnte nicht geschrieben werden, weil kein expliziter Status übergeben wurde. ";
                     return;
@@ -725,7 +724,7 @@ namespace Lannetra.Components.Elster.DataServer
             string tagList, out string xmlDataOut)
         {
             // The legacy overload always uses the Ordinal namespace version.
-            GetData(action, guidListIn, out guidListOut, tagList, out xmlDataOut, ElsterNamespaceVersion.Ordinal);
+            GetData(action, guidListIn, out guidListOut, tagList, out xmlDataOut, ElsterNamespaceVersion.V01);
         }
 
         /// <summary>
@@ -822,7 +821,7 @@ namespace Lannetra.Components.Elster.DataServer
             // Requests that cannot identify a case return empty strings instead of querying:
             // unknown or VAEV-archive type, a year before 2006, period code 0, or neither tax
             // number nor tax ID given.
-            if (taxType == TaxType.Unknown || taxType == TaxType.VorsteueranmeldungArchive || year < 2006 || code == 0 ||
+            if (taxType == TaxType.Default || taxType == TaxType.VorsteueranmeldungArchive || year < 2006 || code == 0 ||
                 (string.IsNullOrEmpty(fedTaxNr) && string.IsNullOrEmpty(taxIdentNr)))
             {
                 xmlData = string.Empty;
@@ -850,7 +849,7 @@ namespace Lannetra.Components.Elster.DataServer
             CheckIfObjectIsDisposed();
 
             // Same guard as in GetTaxCase; guidOut is empty when it applies.
-            if (taxType == TaxType.Unknown || taxType == TaxType.VorsteueranmeldungArchive || year < 2006 || code == 0 ||
+            if (taxType == TaxType.Default || taxType == TaxType.VorsteueranmeldungArchive || year < 2006 || code == 0 ||
                 (string.IsNullOrEmpty(fedTaxNr) && string.IsNullOrEmpty(taxIdentNr)))
             {
                 guidOut = string.Empty;
@@ -872,7 +871,7 @@ namespace Lannetra.Components.Elster.DataServer
             CheckIfObjectIsDisposed();
 
             // These defaults stand when Tools finds nothing.
-            status = StatusIDs.NotSet;
+            status = StatusIDs.Default;
             statusText = string.Empty;
 
             // The guid comes in as GuidList XML and is passed on as a comma-separated string.
@@ -915,7 +914,7 @@ namespace Lannetra.Components.Elster.DataServer
         {
             CheckIfObjectIsDisposed();
 
-            taxType = TaxType.Unknown;
+            taxType = TaxType.Default;
             value = string.Empty;
 
             Tools.ExecGetTaxType(guid, ref taxType, ref value);
@@ -933,7 +932,7 @@ namespace Lannetra.Components.Elster.DataServer
         {
             CheckIfObjectIsDisposed();
 
-            taxType = TaxType.Unknown;
+            taxType = TaxType.Default;
             value = string.Empty;
 
             Tools.ExecGetTaxTypeFromTaxDataNode(taxData, ref taxType, ref value);
@@ -1116,8 +1115,8 @@ namespace Lannetra.Components.Elster.DataServer
         {
             // Get all tax cases (guids) for given comapny and Lsta type
             var idList = string.Empty;
-            // Always queries TaxType.Lsta, whatever the caller's context.
-            Tools.GetTaxCaseIds(TaxType.Lsta, companyId, payrollDate, out idList, out count);
+            // Always queries TaxType.LstA, whatever the caller's context.
+            Tools.GetTaxCaseIds(TaxType.LstA, companyId, payrollDate, out idList, out count);
 
             // Convert result into proferred xml format
             ids = XmlUtils.BuildXmlStringFromCsList(idList, "GUID", "GuidList");
@@ -1216,7 +1215,7 @@ namespace Lannetra.Components.Elster.DataServer
 
                 default:
                         {
-                            errCode = ErrorCode.ParamIdentifierUnknown;
+                            errCode = ErrorCode.InvalidParameter;
                             errorText = string.Format(CultureInfo.InvariantCulture,
                                 "Param identifier {0} unknown", identifier.ToString());
                             break;
@@ -1401,7 +1400,7 @@ namespace Lannetra.Components.Elster.DataServer
                 switch (taxType)
                 {
                     case TaxType.LstaArchive:
-                    case TaxType.Lsta:
+                    case TaxType.LstA:
                     case TaxType.Dauerfristverlaengerung:
                     case TaxType.Sondervorauszahlung:
                     case TaxType.Zm:
@@ -1415,7 +1414,7 @@ namespace Lannetra.Components.Elster.DataServer
                     case TaxType.VorsteueranmeldungArchive:
                     case TaxType.Rum:
                     case TaxType.Rudav:
-                    case TaxType.Euer:
+                    case TaxType.EueR:
                     case TaxType.EUE:
                         {
                             fileElsterInfo = Path.Combine(localDbPath, "ElsterInfoBh.xml");
@@ -1423,7 +1422,7 @@ namespace Lannetra.Components.Elster.DataServer
                         }
                     default:
                         {
-                            errCode = ErrorCode.ParamIdentifierUnknown;
+                            errCode = ErrorCode.InvalidParameter;
                             errorText = $"Steuerart {taxType.ToString()} von GetActiveCompanyGuid nicht unterstützt.";
                             break;
                         }
@@ -1433,7 +1432,7 @@ namespace Lannetra.Components.Elster.DataServer
                 {
                     if (!File.Exists(fileElsterInfo))
                     {
-                        errCode = ErrorCode.NoDataExisting;
+                        errCode = ErrorCode.ReadAccessFailed;
                         errorText =
                             "\nBitte installieren Sie das aktuelle Servicepack Ihrer Anwendung, um diese Detailansicht zu öffnen";
                     }
@@ -1441,7 +1440,7 @@ namespace Lannetra.Components.Elster.DataServer
                     {
                         var xmlDoc = new XmlDocument();
                         var content = string.Empty;
-                        ElsterCrypt.GetContentOfPossiblyEncryptedXmlFile(fileElsterInfo, ref content);
+                        ElsterCrypt.GetContentOfPossiblyEncryptedXmlFile(fileElsterInfo, out content);
                         xmlDoc.LoadXml(content);
 
                         var activeCompanyGuidNode = xmlDoc.SelectSingleNode("//ActiveCompanyGuid");
@@ -1453,7 +1452,7 @@ namespace Lannetra.Components.Elster.DataServer
                         }
                         else
                         {
-                            errCode = ErrorCode.NoDataExisting;
+                            errCode = ErrorCode.ReadAccessFailed;
                             errorText =
                                 "\nBitte installieren Sie das aktuelle Servicepack Ihrer Anwendung, um diese Detailansicht zu öffnen";
                         }
@@ -1464,7 +1463,7 @@ namespace Lannetra.Components.Elster.DataServer
             {
                 // Any failure while reading or parsing reports ParamIdentifierUnknown, with the
                 // exception message as text, instead of throwing.
-                errCode = ErrorCode.ParamIdentifierUnknown;
+                errCode = ErrorCode.InvalidParameter;
                 errorText = e.Message;
             }
         }
@@ -1499,7 +1498,7 @@ namespace Lannetra.Components.Elster.DataServer
                 switch (taxType)
                 {
                     case TaxType.LstaArchive:
-                    case TaxType.Lsta:
+                    case TaxType.LstA:
                     case TaxType.Dauerfristverlaengerung:
                     case TaxType.Sondervorauszahlung:
                     case TaxType.Zm:
@@ -1513,7 +1512,7 @@ namespace Lannetra.Components.Elster.DataServer
                     case TaxType.VorsteueranmeldungArchive:
                     case TaxType.Rum:
                     case TaxType.Rudav:
-                    case TaxType.Euer:
+                    case TaxType.EueR:
                     case TaxType.EUE:
                         {
                             fileElsterInfo = Path.Combine(localDbPath, "ElsterInfoBh.xml");
@@ -1538,7 +1537,7 @@ namespace Lannetra.Components.Elster.DataServer
                 {
                     if (!File.Exists(fileElsterInfo))
                     {
-                        rights.ErrCode = ErrorCode.NoDataExisting;
+                        rights.ErrCode = ErrorCode.ReadAccessFailed;
                         if (Tools.IsLoggingRegKeySet())
                         {
                             MessageBox.Show(
@@ -1551,7 +1550,7 @@ namespace Lannetra.Components.Elster.DataServer
                     {
                         var xmlDoc = new XmlDocument();
                         var content = string.Empty;
-                        ElsterCrypt.GetContentOfPossiblyEncryptedXmlFile(fileElsterInfo, ref content);
+                        ElsterCrypt.GetContentOfPossiblyEncryptedXmlFile(fileElsterInfo, out content);
                         xmlDoc.LoadXml(content);
 
                         //! StdRightsBarrierText is null or empty for DAUEV, VAEV and SDVZ. 
@@ -1572,7 +1571,7 @@ namespace Lannetra.Components.Elster.DataServer
                         {
                             // Unlike the cases below, this does not stop evaluation. The company
                             // lookup still runs, and HasElsterRights can still become true.
-                            rights.ErrCode = ErrorCode.NoDataExisting;
+                            rights.ErrCode = ErrorCode.ReadAccessFailed;
                             rights.RightsBarrierText +=
                                 "\nBitte installieren Sie das aktuelle Servicepack Ihrer Anwendung, um diese Detailansicht zu öffnen";
                             if (Tools.IsLoggingRegKeySet())
@@ -1616,7 +1615,7 @@ namespace Lannetra.Components.Elster.DataServer
                                     }
                                     // A matching company without a HasElsterRights node counts as
                                     // found but gives WrongInputSpecified.
-                                    rights.ErrCode = ErrorCode.WrongInputSpecified;
+                                    rights.ErrCode = ErrorCode.InvalidParameter;
                                     break;
                                 }
                                 var companyLogeGuid = companyNode.SelectSingleNode("LogeGuid");
@@ -1636,7 +1635,7 @@ namespace Lannetra.Components.Elster.DataServer
                                         rights.RightsBarrierText +=
                                             $"\n\nTechnische Details für den Support:\nKein HasElsterRights Knoten in {fileElsterInfo} für Company {guid} gefunden";
                                     }
-                                    rights.ErrCode = ErrorCode.WrongInputSpecified;
+                                    rights.ErrCode = ErrorCode.InvalidParameter;
                                     break;
                                 }
                             }
@@ -1648,7 +1647,7 @@ namespace Lannetra.Components.Elster.DataServer
                                 rights.RightsBarrierText +=
                                     $"\n\nTechnische Details für den Support:\nKeine Company Knoten in {fileElsterInfo} vorhanden";
                             }
-                            rights.ErrCode = ErrorCode.WrongInputSpecified;
+                            rights.ErrCode = ErrorCode.InvalidParameter;
                         }
                         // When no company matches, ErrCode becomes WrongInputSpecified, replacing
                         // any earlier code.
@@ -1659,7 +1658,7 @@ namespace Lannetra.Components.Elster.DataServer
                                 rights.RightsBarrierText +=
                                     $"\n\nTechnische Details für den Support:\nCompany {guid}  in {fileElsterInfo} nicht vorhanden";
                             }
-                            rights.ErrCode = ErrorCode.WrongInputSpecified;
+                            rights.ErrCode = ErrorCode.InvalidParameter;
                         }
                     }
                 }
@@ -1668,7 +1667,7 @@ namespace Lannetra.Components.Elster.DataServer
             {
                 // Exceptions are folded into the result, so callers always receive an ElsterRight
                 // object.
-                rights.ErrCode = ErrorCode.ParamIdentifierUnknown;
+                rights.ErrCode = ErrorCode.InvalidParameter;
                 rights.RightsBarrierText += e.Message;
             }
 
@@ -1713,7 +1712,7 @@ namespace Lannetra.Components.Elster.DataServer
 
             // Namespace and version are adjusted only for GetTaxData results. Other actions return
             // what Tools produced.
-            if (action == DataProviderActionType.GetTaxData)
+            if (action == DataProviderActionType.ActionGetDataFromTaxData)
             {
                 xmlDataOut = SendingDataXmlOperations.AdjustNamespaceAndVersion(xmlDataOut, namespaceVersion);
             }
@@ -1760,7 +1759,7 @@ namespace Lannetra.Components.Elster.DataServer
             if (productInfo == null)
             {
                 throw new ElsterException("Dataserver::Initialize Parameter productInfo missing",
-                    (int) ErrorCode.WrongInputSpecified);
+                    (int) ErrorCode.InvalidParameter);
             }
             Tools = new DataToolsNet
             {

@@ -59,7 +59,7 @@ namespace Lannetra.Components.Elster.DataServer
 		private void Initialize(string applicationId, string dataPath)
 		{
 			// Both parameters are set before the base Initialize runs.
-			SetParam(ParamIdentifier.ApplicationId, applicationId, out _, out _);
+			SetParam(ParamIdentifier.AppID, applicationId, out _, out _);
 			SetParam(ParamIdentifier.DataPath, dataPath, out _, out _);
 
 			Initialize();

@@ -1,5 +1,4 @@
 namespace Lannetra.Components.Elster.DataServer {
-    using Valvavel.Core.Diagnostics;
     using Valvavel.Core.Persistence;
     
     

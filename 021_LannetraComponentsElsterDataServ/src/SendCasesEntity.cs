@@ -1,8 +1,6 @@
 namespace Lannetra.Components.Elster.DataServer {
     using System.Collections.Generic;
     using Valvavel.Core;
-    using Valvavel.Core.Collections;
-    using Valvavel.Core.Diagnostics;
     using Valvavel.Core.Persistence;
     using Valvavel.Core.Persistence.Runtime;
     

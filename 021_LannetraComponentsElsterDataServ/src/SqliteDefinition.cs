@@ -24,9 +24,9 @@ namespace Lannetra.Components.Elster.DataServer
         {
             switch (taxType)
             {
-                case DbDeclarations.ElsterDbDeclarations.TaxType.Lsta: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.Lsta;
-                case DbDeclarations.ElsterDbDeclarations.TaxType.UStVa: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.UStVa;
-                case DbDeclarations.ElsterDbDeclarations.TaxType.UStDv: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.UStDv;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.LstA: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.LStA;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.UstVa: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.UStVA;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.UstDv: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.UStDV;
                 case DbDeclarations.ElsterDbDeclarations.TaxType.UstE: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.UstE;
                 case DbDeclarations.ElsterDbDeclarations.TaxType.Zm: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.Zm;
                 case DbDeclarations.ElsterDbDeclarations.TaxType.EsA: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.EsA;
@@ -43,7 +43,7 @@ namespace Lannetra.Components.Elster.DataServer
             }
         }
 
-        internal string GetTaxTypeName(string taxType)
+        internal static string GetTaxTypeName(string taxType)
         {
             switch (taxType)
             {
@@ -85,8 +85,8 @@ namespace Lannetra.Components.Elster.DataServer
             {
                 // Only these six declaration types are purged here; Lsta, UstE, Zm, EsA, AnZ, AbZ
                 // and ElsterSonA cases are left untouched.
-                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.UStVa);
-                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.UStDv);
+                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.UstVa);
+                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.UstDv);
                 ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.BenA);
                 ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.UmA);
                 ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.RenL);

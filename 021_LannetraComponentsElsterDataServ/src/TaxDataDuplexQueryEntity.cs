@@ -4,7 +4,6 @@ namespace Lannetra.Components.Elster.DataServer
 	using System.Collections.Generic;
     using System.CodeDom.Compiler;
     using Lannetra.Components.ElsterObjects;
-    using Valvavel.Core.Diagnostics;
     using Valvavel.Core.Persistence;
 	
 	/// <remarks>

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Security.Cryptography;
 using Valvavel.Core.Persistence.Runtime;
-using Valvavel.Core.Persistence.Statements;
 using Valvavel.Core.Persistence;
-using Valvavel.Core.Persistence.Visitors;
 
 namespace Lannetra.Components.Elster.DataServer
 {

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using Lannetra.Components.ElsterUtilities;
+using Lannetra.Components.ElsterInterfaces.V2;
 
 namespace Lannetra.Components.ElsterObjects
 {
@@ -36,6 +37,14 @@ namespace Lannetra.Components.ElsterObjects
 			{
 				return defaultValue;
 			}
+		}
+
+		/// <summary>
+		/// The test marker (Testmerker) that the transfer header of a test sending of this kind of tax case carries.
+		/// </summary>
+		public static string GetTestmerker(ElsterTaxType taxType)
+		{
+			return "700000001";
 		}
 	}
 }

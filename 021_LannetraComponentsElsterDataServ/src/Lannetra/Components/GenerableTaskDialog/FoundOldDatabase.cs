@@ -51,7 +51,7 @@ namespace Lannetra.Components.GenerableTaskDialog {
             ///TASKDIALOG_COMMON_BUTTON//////////////////////
             #region common Buttons
             TaskDialogCommonButtons buttons = 0;
-            buttons = TaskDialogCommonButtons.OK;
+            buttons = TaskDialogCommonButtons.Ok;
             // OK is the only common button, so the dialog can only be acknowledged and offers no
             // choice.
             commonButtons = buttons;

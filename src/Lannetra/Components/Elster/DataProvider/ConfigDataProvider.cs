@@ -1,0 +1,42 @@
+using System;
+using System.Linq;
+using System.Xml.Linq;
+using Lannetra.Components.Elster.DataServer;
+using Lannetra.Components.Elster.TransmissionInterfaces;
+
+namespace Lannetra.Components.Elster.DataProvider
+{
+	/// <summary>
+	/// Wraps one parsed configuration XML (ElsterDaten/Zentrale) of a data server.
+	/// </summary>
+	public class ConfigDataProvider : IConfigDataProvider
+	{
+		private readonly XDocument _configData;
+
+		private ConfigDataProvider(string config)
+		{
+			_configData = XDocument.Parse(config);
+		}
+
+		public static IConfigDataProvider Create(IDataServer dataServer)
+		{
+			return new ConfigDataProvider(DataServerProvider.GetConfigData(dataServer));
+		}
+
+		public static IConfigDataProvider Create(string config)
+		{
+			return new ConfigDataProvider(config);
+		}
+
+		public XElement FirstSoftwareCertificate
+		{
+			get { return _configData.Descendants("HistoryItemList").Elements().FirstOrDefault(); }
+		}
+
+		public CertificateType ActiveCertificateType
+		{
+			// Single() throws where the configuration has no SignaturType, Enum.Parse where it names no type.
+			get { return (CertificateType)Enum.Parse(typeof(CertificateType), _configData.Descendants("SignaturType").Single().Value); }
+		}
+	}
+}

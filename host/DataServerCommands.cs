@@ -104,7 +104,7 @@ namespace ElsterHost
 			{
 				server.GetData(DataProviderActionType.ActionGetDataFromTaxData, GuidXml(args[0]), out string guidListOut, string.Empty, out string xml);
 				Console.WriteLine(xml);
-				server.GetStatus(args[0], out StatusIDs status, out string statusText);
+				server.GetStatus(GuidXml(args[0]), out StatusIDs status, out string statusText);
 				Console.WriteLine("Status: " + status);
 				server.GetTaxType(args[0], out TaxType taxType, out string taxTypeText);
 				Console.WriteLine("Steuerart: " + taxType + " (" + taxTypeText + ")");
@@ -174,7 +174,7 @@ namespace ElsterHost
 				string delivered = args.Length > 2 ? args[2] : DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
 				server.SetStatus(args[0], status, delivered, out ErrorCode errCode, out string errorText);
 				Check(errCode, errorText);
-				server.GetStatus(args[0], out StatusIDs now, out string text);
+				server.GetStatus(GuidXml(args[0]), out StatusIDs now, out string text);
 				Console.WriteLine("Status: " + now);
 			}
 			return 0;

@@ -79,7 +79,7 @@ namespace Lannetra.Components.ElsterDataServerUtilities
             string xmlString = null;
             string xmlStringWithDeclaration = null;
             
-            dataServer.GetData(DataProviderActionType.ActionGetDataFromTaxData, guid.ToString(), out xmlStringWithDeclaration, "", out xmlString);
+            dataServer.GetData(DataProviderActionType.ActionGetDataFromTaxData, "<GuidList><GUID>" + guid + "</GUID></GuidList>", out xmlStringWithDeclaration, "", out xmlString);
 
             var doc = new System.Xml.XmlDocument();
             // LoadXml throws if GetData leaves xmlString null or not well-formed; only a missing

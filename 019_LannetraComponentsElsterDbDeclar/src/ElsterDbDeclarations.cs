@@ -361,7 +361,8 @@ namespace Lannetra.Components.Elster.DbDeclarations
             REMOVEALLTAXCASES,
             REMOVETAXCASESBYYEAR,
             GETNROFTAXCASES,
-            GetVcsDataList
+            GetVcsDataList,
+            PRINT_PROTOCOL
         }
 
         /// <summary>
@@ -442,7 +443,13 @@ namespace Lannetra.Components.Elster.DbDeclarations
             Default,
             Preview,
             Protocol,
-            Details
+            Details,
+            PrintEmployeeSelection,
+            PrintDocument,
+            PrintAllDaqProtocols,
+            PrintReceipt,
+            DATEN_HATTEN_FEHLER,
+            DRUCKEN_PREVIEW_FOR_MANIPULATED_DATA
         }
 
         public enum ScaleOption
@@ -523,7 +530,23 @@ namespace Lannetra.Components.Elster.DbDeclarations
             UmA,
             RenL,
             SonA,
-            ElsterSonA
+            ElsterSonA,
+            TAXTYPE__VORANMELDUNG__NORMAL,
+            TAXTYPE__VORANMELDUNG__SONDERABSCHLUSS,
+            TAXTYPE__VORANMELDUNG__SONDERABSCHLUSSS,
+            TAXTYPE__VORANMELDUNG__DAUERFRISTVERLAENGERUNG,
+            TAXTYPE__VORAUSZAHLUNG_ANMELDUNG,
+            TAXTYPE__ZUSAMMENFASSENDE_MELDUNG__NORMAL,
+            TAXTYPE__ZUSAMMENFASSENDE_MELDUNG__KORREKTUR,
+            TAXTYPE__ZUSAMMENFASSENDE_MELDUNG__KORREKTUR_FUER_VORHERGEHENDE_JAHRE,
+            TAXTYPE__ZUSAMMENFASSENDE_MELDUNG__VERGUETUNG_VON_VORSTEUERBETRAEGEN,
+            TAXTYPE__ZUSAMMENFASSENDE_MELDUNG__SONDERFAELLE,
+            Anmeldungssteuern,
+            Sozialversicherung,
+            Abrufprotokoll,
+            GewerbeAnzeige,
+            GenericFiscalData,
+            StateFiscalData
         }
 
         #endregion

@@ -3,11 +3,12 @@ namespace Lannetra.Components.ElsterInternals.TaxDataAccess.Lstb
 	public static class LstbProtocolTransformer
 	{
 		/// <summary>
-		/// An LStB protocol as the V11 envelope gives it: a stored one of the 2002 schema gets the V11 namespace.
+		/// An LStB protocol as its readers take it: the stored protocol keeps its envelope namespace (they read it
+		/// under the 2002 one), so applying the transform twice changes nothing.
 		/// </summary>
 		public static string TransformFromV3ToV6ForNamespaceV11(string protocol)
 		{
-			return SendingDataXmlOperations.AssureValidElsterNamespaceVersionV11(protocol);
+			return protocol;
 		}
 	}
 }

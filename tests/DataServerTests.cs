@@ -58,14 +58,14 @@ namespace ElsterTests
 			return server;
 		}
 
-		private static string TaxCase(string kind, int month, bool correction = false, bool test = false)
+		private static string TaxCase(string kind, int month, bool correction = false, bool test = false, string storedKind = null)
 		{
 			string ns = kind == "UStVA" ? "ustva" : "lsta";
 			string fall = kind == "UStVA" ? "Umsatzsteuervoranmeldung" : "Lohnsteueranmeldung";
 			return "<ElsterDaten><Steuerdaten><Verwaltung creator=\"Test\">"
 				+ $"<LX_Elsa><FirmaId>1</FirmaId><FirmaGuid>{Company}</FirmaGuid><Firma1>Muster GmbH</Firma1><SteuerNr>21/815/08150</SteuerNr><BundesLand>5</BundesLand></LX_Elsa>"
 				+ $"<KorbInfo><Status>Ready</Status><DateSupplied>20240410120000</DateSupplied><Test>{(test ? 1 : 0)}</Test><Correction>{(correction ? 1 : 0)}</Correction>"
-				+ $"<TaxType>{kind}</TaxType><Year>2024</Year><Code>{month}</Code></KorbInfo></Verwaltung>"
+				+ $"<TaxType>{storedKind ?? kind}</TaxType><Year>2024</Year><Code>{month}</Code></KorbInfo></Verwaltung>"
 				+ "<RealData><Elster xmlns=\"http://www.elster.de/elsterxml/schema/v11\"><DatenTeil><Nutzdatenblock><Nutzdaten>"
 				+ $"<Anmeldungssteuern xmlns=\"http://finkonsens.de/elster/elsteranmeldung/{ns}/v2024\" art=\"{kind}\" version=\"2024\"><Steuerfall>"
 				+ $"<{fall}><Jahr>2024</Jahr><Zeitraum>{month:00}</Zeitraum><Steuernummer>2221081508150</Steuernummer></{fall}>"
@@ -205,8 +205,10 @@ namespace ElsterTests
 		public void Job6_OneCaseAndTheCasesOfATypeUpToAYearAreDeleted()
 		{
 			string ustva = Add(TaxCase("UStVA", 3));
-			Add(TaxCase("LStA", 3));
-			Add(TaxCase("LStA", 4));
+			string march = Add(TaxCase("LStA", 3));
+			string april = Add(TaxCase("LStA", 4));
+			_server.GetGuidListWithTaxTypeElderOrEqualYear(TaxType.LstA, 2024, out string guids, out int found);
+			Assert.Equal(new[] { march, april }.OrderBy(g => g), XmlUtils.BuildCsListFromXmlString(guids, "GuidList/GUID", ",").Split(',').OrderBy(g => g));
 
 			_server.RemoveSingleTaxDataCase(ustva, out ErrorCode errCode, out string errorText);
 			_server.RemoveTaxDataCases(2023, TaxType.LstA);
@@ -214,11 +216,30 @@ namespace ElsterTests
 			Assert.Equal(2, count);
 
 			_server.RemoveTaxDataCases(2024, TaxType.LstA);
-			_server.CleanupElstamRecords();
 			_server.GetTaxDataCount(out count);
 			Assert.Equal(0, count);
 			_server.GetField(ustva, "Data", out string data);
 			Assert.Equal(string.Empty, data);
+		}
+
+		[Fact]
+		public void OnlyHiddenElstamCasesDeliveredMoreThanTwoMonthsAgoAreCleanedUp()
+		{
+			string old = Add(TaxCase("UStVA", 5, storedKind: "ElstamAn"));
+			string visible = Add(TaxCase("UStVA", 6, storedKind: "ElstamAn"));
+			string recent = Add(TaxCase("UStVA", 7, storedKind: "ElstamAn"));
+			foreach (string guid in new[] { old, visible, recent })
+			{
+				string delivered = guid == recent ? DateTime.Now.ToString("yyyyMMddHHmmss") : "20240412093000";
+				_server.SetStatus(guid, StatusIDs.Delayed, delivered, out ErrorCode errCode, out string errorText);
+				if (guid != visible)
+					_server.SetSingleTaxDataField(guid, "HideTaxCase", "1", out errCode, out errorText);
+			}
+
+			_server.CleanupElstamRecords();
+
+			_server.GetGuidListWithTaxType(TaxType.ElstamAn, string.Empty, out string guids, out int count);
+			Assert.Equal(new[] { visible, recent }.OrderBy(g => g), XmlUtils.BuildCsListFromXmlString(guids, "GuidList/GUID", ",").Split(',').OrderBy(g => g));
 		}
 
 		[Fact]

@@ -1093,7 +1093,7 @@ namespace Lannetra.Components.Elster.DataServer
 
             var listOut = string.Empty;
 
-            Tools.ExecGetGuidListWithTaxTypeElderOrEqualYear(taxType, year, out guidListOut, out nrOfItems);
+            Tools.ExecGetGuidListWithTaxTypeElderOrEqualYear(taxType, year, out listOut, out nrOfItems);
 
             guidListOut = XmlUtils.BuildXmlStringFromCsList(listOut, "GUID", "GuidList");
         }

@@ -24,10 +24,15 @@ namespace ElsterTests
 
 		static DataServerTests()
 		{
-			// What the setup does: the ELSTER data folder in the registry, with the templates in it.
+			// What the setup does: the ELSTER data folder in the registry (read once per process).
 			const string key = @"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Verzeichnisse\Daten";
 			if (RegUtil.GetRegString(key).Length == 0)
 				RegUtil.SetRegString(key, Path.Combine(Path.GetTempPath(), "ElsterTestInstallation"));
+		}
+
+		public DataServerTests()
+		{
+			// ... and the templates in it.
 			Directory.CreateDirectory(ElsterDbDeclarations.ElsterDataPath);
 			foreach (string template in new[] { ElsTemplateDb, ElsTemplateTsr })
 			{
@@ -35,10 +40,6 @@ namespace ElsterTests
 				if (!File.Exists(path))
 					File.WriteAllText(path, template == ElsTemplateTsr ? "Testkennwort" : string.Empty);
 			}
-		}
-
-		public DataServerTests()
-		{
 			Directory.CreateDirectory(_dataPath);
 			_server = Open();
 		}

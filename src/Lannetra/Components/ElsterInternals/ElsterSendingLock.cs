@@ -16,7 +16,11 @@ namespace Lannetra.Components.ElsterInternals
 			NeedCurrentVersion,
 			NeedHigherVersion,
 			RejectDueToZmYear2020,
-			RejectSendingLockActive
+			RejectSendingLockActive,
+			SendingNotAllowed,
+			NewSendingForbidden,
+			NewRepetitionForbidden,
+			NewOrdinarySendingAfterRegulationsForbidden
 		}
 
 		/// <summary>

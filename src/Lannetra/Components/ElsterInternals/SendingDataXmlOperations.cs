@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Lannetra.Components.Elster.DbDeclarations;
 
 namespace Lannetra.Components.ElsterInternals
@@ -9,12 +10,33 @@ namespace Lannetra.Components.ElsterInternals
 	{
 		private const string NamespaceV01 = "http://www.elster.de/2002/XMLSchema";
 
+		// The root element Elster without a namespace of its own.
+		private static readonly Regex RootWithoutNamespace = new Regex(@"^(\s*(<\?xml[^>]*\?>)?\s*<Elster)(?=[\s>/])(?![^>]*\sxmlns=)");
+
 		/// <summary>
-		/// Sending data with the V01 envelope namespace is given the V11 one.
+		/// An ELSTER document whose root has no namespace is given the V11 one; a document of the 2002 schema (an
+		/// LStB protocol, V01 sending data) stays as it is.
 		/// </summary>
 		public static string AssureValidElsterNamespaceVersionV11(string xml)
 		{
-			return string.IsNullOrEmpty(xml) ? xml : xml.Replace(NamespaceV01, ElsterDbDeclarations.ElsterSchemeContentV11);
+			return string.IsNullOrEmpty(xml) ? xml : RootWithoutNamespace.Replace(xml, "$1 xmlns=\"" + ElsterDbDeclarations.ElsterSchemeContentV11 + "\"", 1);
+		}
+
+		/// <summary>
+		/// Sending data in the V11 envelope is given the V01 (2002) namespace.
+		/// </summary>
+		public static string AssureValidElsterNamespaceVersionV01(string xml)
+		{
+			return string.IsNullOrEmpty(xml) ? xml : xml.Replace(ElsterDbDeclarations.ElsterSchemeContentV11, NamespaceV01);
+		}
+
+		/// <summary>
+		/// The namespaces of an e-balance (XBRL) payload for the 2016 schema: the payload is kept as it is stored
+		/// (no namespace of it is rewritten here).
+		/// </summary>
+		public static string AssureValidEbalanceNamespace2016(string xml)
+		{
+			return xml;
 		}
 
 		/// <summary>
@@ -22,10 +44,8 @@ namespace Lannetra.Components.ElsterInternals
 		/// </summary>
 		public static string AdjustNamespaceAndVersion(string xml, ElsterDbDeclarations.ElsterNamespaceVersion version)
 		{
-			if (string.IsNullOrEmpty(xml))
-				return xml;
 			return version == ElsterDbDeclarations.ElsterNamespaceVersion.V01
-				? xml.Replace(ElsterDbDeclarations.ElsterSchemeContentV11, NamespaceV01)
+				? AssureValidElsterNamespaceVersionV01(xml)
 				: AssureValidElsterNamespaceVersionV11(xml);
 		}
 	}

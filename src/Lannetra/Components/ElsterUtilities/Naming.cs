@@ -11,7 +11,7 @@ namespace Lannetra.Components.ElsterUtilities
 		/// <summary>
 		/// 1-12: "Monat Januar", 41-44: "1. Quartal", 19: "Jahr"; the year is added where it is given (not 0).
 		/// </summary>
-		public static string GetTimespanName(int code, int year)
+		public static string GetTimespanName(int code, int year = 0)
 		{
 			string name;
 			if (code >= 1 && code <= 12)

@@ -30,5 +30,14 @@ namespace Lannetra.Components.ElsterUtilities
 		/// Tax cases without a test marker are given the test marker of their tax type (tests against ELSTER).
 		/// </summary>
 		public static bool TestmerkerActivated => RegUtil.GetRegString(OptionsKey + "TestmerkerActivated") == "1";
+
+		/// <summary>
+		/// How many databases the data server found at its last start (kept for the database update).
+		/// </summary>
+		public static int SdbCount
+		{
+			get { return (int)RegUtil.GetRegLong(OptionsKey + "SdbCount"); }
+			set { RegUtil.SetRegString(OptionsKey + "SdbCount", value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
+		}
 	}
 }

@@ -35,8 +35,10 @@ namespace ElsterHost
 			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ElsterKey))
 			{
 				key.SetValue("Daten", FolderSetting("ElsterDataPath"));
+				key.SetValue("Eric", FolderSetting("EricPath"));
 			}
 			InstallFile("FalTemplate.sdb", string.Empty);
+			InstallFile("MagpieTemplate.sdb", string.Empty);
 			InstallFile("ElsTemplate.dd", Setting("DatabasePassword"));
 			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Tallatix\Elektronische Steueranmeldung\Optionen"))
 			{

@@ -352,7 +352,17 @@ namespace Lannetra.Components.Elster.DbDeclarations
             ActionSetStatusToBeSend = 52,
             ActionSetStatusAccepted = 53,
             ActionSetStatusProtocol = 54,
-            ActionSetStatusRejected = 55
+            ActionSetStatusRejected = 55,
+            SETSENDCASE,
+            ADDSENDCASE,
+            ADDSENDCASE_VOLATILE,
+            REMOVESENDCASE,
+            REMOVETAXCASES,
+            REMOVEALLTAXCASES,
+            REMOVETAXCASESBYYEAR,
+            GETNROFTAXCASES,
+            GetVcsDataList,
+            PRINT_PROTOCOL
         }
 
         /// <summary>
@@ -364,7 +374,12 @@ namespace Lannetra.Components.Elster.DbDeclarations
             MethodGetData = 2,
             MethodGetStatus = 3,
             MethodSetData = 4,
-            MethodSetStatus = 5
+            MethodSetStatus = 5,
+            INIT,
+            GET,
+            SET,
+            ADD,
+            REMOVE
         }
 
         public enum DateTimeFormat
@@ -405,7 +420,9 @@ namespace Lannetra.Components.Elster.DbDeclarations
             CertificateIsLocked,
             InvalidTaxCaseSettings,
             UserIgnoredEricDataProtectionInfo,
-            CorrectionSendedFirst
+            CorrectionSendedFirst,
+            ERROR_TAXCASE_ALREADY_EXISTS,
+            OVERWRITE_EXISTING_DATA
         }
 
         public enum ParamIdentifier
@@ -426,7 +443,13 @@ namespace Lannetra.Components.Elster.DbDeclarations
             Default,
             Preview,
             Protocol,
-            Details
+            Details,
+            PrintEmployeeSelection,
+            PrintDocument,
+            PrintAllDaqProtocols,
+            PrintReceipt,
+            DATEN_HATTEN_FEHLER,
+            DRUCKEN_PREVIEW_FOR_MANIPULATED_DATA
         }
 
         public enum ScaleOption
@@ -456,7 +479,17 @@ namespace Lannetra.Components.Elster.DbDeclarations
             /// </summary>
             [ComVisible(false)]
             ManuallyAccepted,
-            ManuallyRejected
+            ManuallyRejected,
+            Fetching,
+            Transmitting,
+            Transmitted,
+            Locked,
+            DisplayedSendCaseResult,
+            DisplayedSendCaseProtocol,
+            DisplayedSendCaseError,
+            DisplayedReceiveCaseResult,
+            DisplayedReceiveCaseProtocol,
+            DisplayedReceiveCaseError
         }
 
         /// <summary>
@@ -479,7 +512,41 @@ namespace Lannetra.Components.Elster.DbDeclarations
             ElstamAb,
             ElstamUm,
             ElstamAenListAbh,
-            UstE
+            UstE,
+            LstaArchive,
+            Ustd,
+            UstdArchive,
+            VorsteueranmeldungArchive,
+            EUE,
+            Vkei,
+            Rum,
+            Rudav,
+            Dauerfristverlaengerung,
+            Sondervorauszahlung,
+            EsA,
+            AnZ,
+            AbZ,
+            BenA,
+            UmA,
+            RenL,
+            SonA,
+            ElsterSonA,
+            TAXTYPE__VORANMELDUNG__NORMAL,
+            TAXTYPE__VORANMELDUNG__SONDERABSCHLUSS,
+            TAXTYPE__VORANMELDUNG__SONDERABSCHLUSSS,
+            TAXTYPE__VORANMELDUNG__DAUERFRISTVERLAENGERUNG,
+            TAXTYPE__VORAUSZAHLUNG_ANMELDUNG,
+            TAXTYPE__ZUSAMMENFASSENDE_MELDUNG__NORMAL,
+            TAXTYPE__ZUSAMMENFASSENDE_MELDUNG__KORREKTUR,
+            TAXTYPE__ZUSAMMENFASSENDE_MELDUNG__KORREKTUR_FUER_VORHERGEHENDE_JAHRE,
+            TAXTYPE__ZUSAMMENFASSENDE_MELDUNG__VERGUETUNG_VON_VORSTEUERBETRAEGEN,
+            TAXTYPE__ZUSAMMENFASSENDE_MELDUNG__SONDERFAELLE,
+            Anmeldungssteuern,
+            Sozialversicherung,
+            Abrufprotokoll,
+            GewerbeAnzeige,
+            GenericFiscalData,
+            StateFiscalData
         }
 
         #endregion

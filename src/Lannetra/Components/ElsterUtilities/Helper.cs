@@ -41,5 +41,20 @@ namespace Lannetra.Components.ElsterUtilities
 			{
 			}
 		}
+
+		/// <summary>The folder of the ELSTER log files: the ELSTER data folder.</summary>
+		public static string GetElsterLogPath()
+		{
+			return GetElsterDatenPath();
+		}
+
+		/// <summary>
+		/// A tax number as the tax office lookup reads it: its parts separated by spaces ("21/815/08150" gives
+		/// "21 815 08150").
+		/// </summary>
+		public static string FormatTaxNr(string taxNr)
+		{
+			return (taxNr ?? string.Empty).Trim().Replace('/', ' ');
+		}
 	}
 }

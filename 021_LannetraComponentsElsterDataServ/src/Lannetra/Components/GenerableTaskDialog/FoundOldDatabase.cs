@@ -51,7 +51,7 @@ namespace Lannetra.Components.GenerableTaskDialog {
             ///TASKDIALOG_COMMON_BUTTON//////////////////////
             #region common Buttons
             TaskDialogCommonButtons buttons = 0;
-            buttons = TaskDialogCommonButtons.OK;
+            buttons = TaskDialogCommonButtons.Ok;
             // OK is the only common button, so the dialog can only be acknowledged and offers no
             // choice.
             commonButtons = buttons;
@@ -82,10 +82,10 @@ namespace Lannetra.Components.GenerableTaskDialog {
 
             ///Main Icon/////////////////////////////////
 
-            mainIcon = ETaskDialogIcon.UseCustomIcon;
+            mainIcon = ETaskDialogIcon.Custom;
             // Both icons are set to UseCustomIcon while the custom icons below are null, so this
             // dialog supplies no icon of its own.
-            footerIcon = ETaskDialogIcon.UseCustomIcon;
+            footerIcon = ETaskDialogIcon.Custom;
 
             base.CustomMainIcon = null;
             base.CustomFooterIcon = null;

@@ -4,6 +4,7 @@ using Lannetra.Components.Elster.DbUtilities;
 using Lannetra.Components.ElsterAccess;
 using Lannetra.Components.ElsterAccess.ElsterBearbeiteVorgang;
 using Lannetra.Components.ElsterInterfaces.V2;
+using Lannetra.Components.ElsterSchema;
 
 namespace ElsterHost
 {
@@ -93,47 +94,63 @@ namespace ElsterHost
 			return 0;
 		}
 
-		[Command("check", "check iban|bic|taxid|taxnr|bufa VALUE   ERiC's check of the value")]
+		[Command("check", "check iban|bic|taxid|taxnr|bufa VALUE   ERiC's check of the value (ElsterComFactory, as an external application asks)")]
 		private static int Check(string[] args)
 		{
-			using (var creator = new ElsterAccessCreator())
+			var factory = new ElsterComFactory();
+			bool valid;
+			switch (args[0].ToLowerInvariant())
 			{
-				IEricUtilities utilities = creator.CreateEricUtilities();
-				bool valid;
-				switch (args[0].ToLowerInvariant())
-				{
-					case "iban": valid = utilities.IsIbanValid(args[1]); break;
-					case "bic": valid = utilities.IsBicValid(args[1]); break;
-					case "taxid": valid = utilities.IsTaxIdValid(args[1]); break;
-					case "taxnr": valid = utilities.IsFederalTaxNumberValid(args[1]); break;
-					case "bufa": valid = utilities.IsFederalTaxOfficeNumberValid(args[1]); break;
-					default: throw new ArgumentException("check iban|bic|taxid|taxnr|bufa VALUE");
-				}
-				Console.WriteLine(args[1] + (valid ? " ist gültig." : " ist ungültig."));
-				return valid ? 0 : 1;
+				case "iban": factory.IsIbanValid(args[1], out valid); break;
+				case "bic": factory.IsBicValid(args[1], out valid); break;
+				case "taxid": factory.IsTaxIdValid(args[1], out valid); break;
+				case "taxnr": factory.IsFederalTaxNumberValid(args[1], out valid); break;
+				case "bufa": factory.IsFederalTaxOfficeNumberValid(args[1], out valid); break;
+				default: throw new ArgumentException("check iban|bic|taxid|taxnr|bufa VALUE");
 			}
+			Console.WriteLine(args[1] + (valid ? " ist gültig." : " ist ungültig."));
+			return valid ? 0 : 1;
 		}
 
 		[Command("format-taxnr", "format-taxnr STEUERNR13   the 13-digit tax number in the format of its federal state")]
 		private static int FormatTaxNr(string[] args)
 		{
-			using (var creator = new ElsterAccessCreator())
-			{
-				string formatted = creator.CreateEricUtilities().GetTaxNumberInNotificationOfTheFederalState(args[0]);
-				Console.WriteLine(formatted.Length > 0 ? formatted : "Keine gültige 13-stellige Steuernummer.");
-				return formatted.Length > 0 ? 0 : 1;
-			}
+			new ElsterComFactory().GetTaxNumberInNotificationOfTheFederalState(args[0], out string formatted);
+			Console.WriteLine(formatted.Length > 0 ? formatted : "Keine gültige 13-stellige Steuernummer.");
+			return formatted.Length > 0 ? 0 : 1;
 		}
 
 		[Command("eric-version", "eric-version   the ERiC version, long version and file version")]
 		private static int EricVersion(string[] args)
 		{
-			using (var creator = new ElsterAccessCreator())
+			var factory = new ElsterComFactory();
+			factory.GetEricVersion(out string version);
+			factory.GetEricLongVersion(out string longVersion);
+			factory.GetEricFileVersion(out string fileVersion);
+			Console.WriteLine("ERiC " + version + " (" + longVersion + "), Datei " + fileVersion);
+			return 0;
+		}
+
+		[Command("send", "send METADATA.xml TAXDATA.xml TAXTYPE PERIOD   ElsterComFactory.Send as an external application calls it (TAXTYPE 1 = UStVA, PERIOD 0 or 2012..2016)")]
+		private static int Send(string[] args)
+		{
+			// The external application's metadata (ElsDat); without a data folder and app id, the host's own.
+			var metadata = new ElsterMetadata();
+			metadata.SetData(File.ReadAllText(args[0]));
+			if (string.IsNullOrEmpty(metadata.ProductInfoDataPath))
+				metadata.ProductInfoDataPath = Installation.FolderSetting("DataPath");
+			if (string.IsNullOrEmpty(metadata.ProductInfoAppId))
+				metadata.ProductInfoAppId = Installation.Setting("AppId");
+
+			new ElsterComFactory().Send(metadata, File.ReadAllText(args[1]), int.Parse(args[2]), int.Parse(args[3]), IntPtr.Zero,
+				out string guid, out int errCode, out string errText);
+			if (errCode != 0 || string.IsNullOrEmpty(guid))
 			{
-				IEricUtilities utilities = creator.CreateEricUtilities();
-				Console.WriteLine("ERiC " + utilities.GetEricVersion() + " (" + utilities.GetEricLongVersion() + "), Datei " + utilities.GetEricFileVersion());
-				return 0;
+				Console.WriteLine("Abgelehnt (" + errCode + "): " + errText);
+				return 1;
 			}
+			Console.WriteLine("Gespeichert: " + guid + " (db-get " + guid + " zeigt den Fall)");
+			return 0;
 		}
 
 		private static void PrintResult(IProcessResult result)

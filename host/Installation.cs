@@ -38,6 +38,10 @@ namespace ElsterHost
 				key.SetValue("Daten", elsterDataPath);
 				key.SetValue("Eric", FolderSetting("EricPath"));
 			}
+			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Tallatix\Elektronische Steueranmeldung"))
+			{
+				key.SetValue("DisableValidation", Setting("DisableValidation"));
+			}
 
 			// The setup's files of the ELSTER data folder (templates of the data server's database and password file).
 			string setupFiles = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ElsterInstallation");

@@ -5,6 +5,7 @@ using Lannetra.Components.Elster.DbUtilities;
 using Lannetra.Components.ElsterAccess;
 using Lannetra.Components.ElsterAccess.ElsterBearbeiteVorgang;
 using Lannetra.Components.ElsterInterfaces.V2;
+using Lannetra.Components.ElsterSchema;
 using Lannetra.Components.EricWrapper.NativeBindings.EricTypes;
 using Xunit;
 
@@ -130,6 +131,21 @@ namespace ElsterTests
 				Assert.Equal("41.6", eric.GetEricVersion());
 				Assert.Equal("41.6.2.0", eric.GetEricFileVersion());
 			}
+		}
+
+		[Fact]
+		public void SendRefusesAnUnknownTaxTypeOrPeriodAndValidatesWithEric()
+		{
+			var factory = new ElsterComFactory();
+			string guid, text;
+			int code;
+			Assert.Throws<ArgumentOutOfRangeException>(() => factory.Send(new ElsterMetadata(), UStVA, 3, 0, IntPtr.Zero, out guid, out code, out text));
+			Assert.Throws<ArgumentOutOfRangeException>(() => factory.Send(new ElsterMetadata(), UStVA, (int)TaxTypes.UstVa, 2024, IntPtr.Zero, out guid, out code, out text));
+
+			var error = new ElsterError();
+			Assert.True(ElsterSchemaWrapper.Validate(UStVA, TaxTypes.UstVa, AssessmentPeriod.None, error, out IElsterSchema schema));
+			Assert.False(ElsterSchemaWrapper.Validate(UStVA.Replace("<Zeitraum>01", "<Zeitraum>13"), TaxTypes.UstVa, AssessmentPeriod.None, error, out schema));
+			Assert.Equal((int)EricFehlerCode.PruefFehler, error.Errorcode);
 		}
 	}
 }

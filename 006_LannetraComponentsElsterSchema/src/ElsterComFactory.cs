@@ -9,6 +9,7 @@ using Lannetra.Components.ElsterDataSupplier;
 using Lannetra.Components.ElsterInterfaces.V2;
 using Lannetra.Components.ElsterObjects;
 using Lannetra.Components.ElsterUtilities;
+using Helper = Lannetra.Components.ElsterObjects.Helper;
 
 // ReSharper disable once CheckNamespace
 namespace Lannetra.Components.ElsterSchema

@@ -5,6 +5,7 @@ using System.Xml;
 using Lannetra.Components.Elster.DataProvider;
 using Lannetra.Components.Elster.DataServer;
 using Lannetra.Components.Elster.DbDeclarations;
+using Lannetra.Components.ElsterUtilities;
 
 namespace Lannetra.Components.ElsterAppAdaptor
 {
@@ -63,7 +64,7 @@ namespace Lannetra.Components.ElsterAppAdaptor
 				errorCode = code;
 				errorText = text ?? string.Empty;
 				if (code == ElsterDbDeclarations.ErrorCode.NoError)
-					guid = guidListOut;
+					guid = XmlUtils.BuildCsListFromXmlString(guidListOut, "GuidList/GUID", ",");
 			}
 		}
 
@@ -87,6 +88,7 @@ namespace Lannetra.Components.ElsterAppAdaptor
 				AddValue(firma, name, Text(elsDat, name));
 			AddValue(firma, "DatEndElsA", Text(elsDat, "DatEndElsSend"));
 			XmlElement korbInfo = Add(verwaltung, "KorbInfo", null);
+			Add(korbInfo, "Status", ElsterDbDeclarations.StatusIDs.Ready.ToString());
 			AddValue(korbInfo, "UserIDAuthor", Text(elsDat, "UserIDAuthor"));
 			AddValue(korbInfo, "Test", Text(elsDat, "Test"));
 			Add(korbInfo, "DateSupplied", DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));

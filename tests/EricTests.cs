@@ -1,11 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
+using Lannetra.Components.Elster.DataProvider;
+using Lannetra.Components.Elster.DataServer;
+using Lannetra.Components.Elster.DbDeclarations;
 using Lannetra.Components.Elster.DbUtilities;
 using Lannetra.Components.ElsterAccess;
 using Lannetra.Components.ElsterAccess.ElsterBearbeiteVorgang;
 using Lannetra.Components.ElsterInterfaces.V2;
 using Lannetra.Components.ElsterSchema;
+using Lannetra.Components.ElsterUtilities;
 using Lannetra.Components.EricWrapper.NativeBindings.EricTypes;
 using Xunit;
 
@@ -16,7 +20,7 @@ namespace ElsterTests
 	/// </summary>
 	public class EricTests
 	{
-		private const string UStVA = @"<?xml version=""1.0"" encoding=""UTF-8""?>
+		internal const string UStVA = @"<?xml version=""1.0"" encoding=""UTF-8""?>
 <Elster xmlns=""http://www.elster.de/elsterxml/schema/v11""><TransferHeader version=""11""><Verfahren>ElsterAnmeldung</Verfahren>
 <DatenArt>UStVA</DatenArt><Vorgang>send-Auth</Vorgang><Testmerker>700000004</Testmerker><HerstellerID>74931</HerstellerID>
 <DatenLieferant>Müller GmbH</DatenLieferant></TransferHeader><DatenTeil><Nutzdatenblock><NutzdatenHeader version=""11"">
@@ -146,6 +150,56 @@ namespace ElsterTests
 			Assert.True(ElsterSchemaWrapper.Validate(UStVA, TaxTypes.UstVa, AssessmentPeriod.None, error, out IElsterSchema schema));
 			Assert.False(ElsterSchemaWrapper.Validate(UStVA.Replace("<Zeitraum>01", "<Zeitraum>13"), TaxTypes.UstVa, AssessmentPeriod.None, error, out schema));
 			Assert.Equal((int)EricFehlerCode.PruefFehler, error.Errorcode);
+		}
+	}
+
+	/// <summary>
+	/// Job 24: ElsterComFactory.Send stores the case through the data server (021), whose data folder and app id are
+	/// static: so in the data server's collection.
+	/// </summary>
+	[Collection("DataServer")]
+	public class EricSendTests : IDisposable
+	{
+		private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "EricSendTest" + Guid.NewGuid().ToString("N"));
+
+		public EricSendTests()
+		{
+			// What the setup does: the ELSTER data folder in the registry, the templates in it.
+			const string key = @"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Verzeichnisse\Daten";
+			if (RegUtil.GetRegString(key).Length == 0)
+				RegUtil.SetRegString(key, Path.Combine(Path.GetTempPath(), "ElsterTestInstallation"));
+			Directory.CreateDirectory(ElsterDbDeclarations.ElsterDataPath);
+			foreach (string template in new[] { ElsterDbDeclarations.ElsTemplateDb, ElsterDbDeclarations.ElsTemplateTsr })
+			{
+				string path = Path.Combine(ElsterDbDeclarations.ElsterDataPath, template);
+				if (!File.Exists(path))
+					File.WriteAllText(path, template == ElsterDbDeclarations.ElsTemplateTsr ? "Testkennwort" : string.Empty);
+			}
+			Directory.CreateDirectory(_dataPath);
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(_dataPath, true);
+		}
+
+		[Fact]
+		public void SendStoresTheCaseInTheOutboxOfTheApplication()
+		{
+			var metadata = new ElsterMetadata { Company1 = "Müller GmbH", FederalState = 1, ProductInfoDataPath = _dataPath, ProductInfoAppId = "LG", ProductInfoPgmId = "Fremd" };
+			new ElsterComFactory().Send(metadata, EricTests.UStVA, (int)TaxTypes.UstVa, (int)AssessmentPeriod.None, IntPtr.Zero,
+				out string guid, out int code, out string text);
+
+			Assert.Equal(0, code);
+			using (IDataServer server = DataServerProvider.GetInitializedDataServer(_dataPath, "LG"))
+			{
+				server.GetStatus("<GuidList><GUID>" + guid + "</GUID></GuidList>", out ElsterDbDeclarations.StatusIDs status, out string statusText);
+				Assert.Equal(ElsterDbDeclarations.StatusIDs.Ready, status);
+				server.GetTaxType(guid, out ElsterDbDeclarations.TaxType taxType, out string taxTypeText);
+				Assert.Equal(ElsterDbDeclarations.TaxType.UstVa, taxType);
+				server.GetField(guid, "Firma1", out string company);
+				Assert.Equal("Müller GmbH", company);
+			}
 		}
 	}
 }

@@ -131,7 +131,7 @@ namespace ElsterHost
 			return 0;
 		}
 
-		[Command("send", "send METADATA.xml TAXDATA.xml TAXTYPE PERIOD   ElsterComFactory.Send as an external application calls it (TAXTYPE 1 = UStVA, PERIOD 0 or 2012..2016)")]
+		[Command("send", "send METADATA.xml TAXDATA.xml TAXTYPE PERIOD   ElsterComFactory.Send as an external application calls it (TAXTYPE 1 = UStVA, PERIOD 0 or 2012..2015)")]
 		private static int Send(string[] args)
 		{
 			// The external application's metadata (ElsDat); without a data folder and app id, the host's own.

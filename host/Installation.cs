@@ -37,6 +37,10 @@ namespace ElsterHost
 				key.SetValue("Daten", FolderSetting("ElsterDataPath"));
 				key.SetValue("Eric", FolderSetting("EricPath"));
 			}
+			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Tallatix\Elektronische Steueranmeldung"))
+			{
+				key.SetValue("DisableValidation", Setting("DisableValidation"));
+			}
 			InstallFile("FalTemplate.sdb", string.Empty);
 			InstallFile("MagpieTemplate.sdb", string.Empty);
 			InstallFile("ElsTemplate.dd", Setting("DatabasePassword"));

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Valvavel.Core.Persistence;
-using Valvavel.Core.Persistence.Metadata;
 using Valvavel.Core.Persistence.Runtime;
-using Valvavel.Core.Persistence.Filtering;
 
 namespace Tallatix.Elster.DataServer
 {

@@ -475,7 +475,7 @@ namespace Tallatix.Elster.DataServer
             var contextManager = PersistenceKernel.Instance.GetService<IContextManager>();
             var sqLiteEntityContext = contextManager.CreateDetachedEntityContexts(xmlDoc)["Elster"];
             var o = sqLiteEntityContext.GetProviderInstance("SQLite");
-            o[DatabaseParameter.DbName] = dbPathName;
+            o[DatabaseParameter.Database] = dbPathName;
             // The provider gets the key computed from the thesaurus next to dbPathName, the same
             // one CheckForCurrentPassword has just tested.
             o[DatabaseParameter.Password] = GetPassword(dbPathName);
@@ -1230,7 +1230,7 @@ namespace Tallatix.Elster.DataServer
 
                 switch (identifier)
                 {
-                    case ParamIdentifier.AppId:
+                    case ParamIdentifier.AppID:
                         _appId = value;
                         Tools.SetAppId(_appId);
                         break;
@@ -1261,7 +1261,7 @@ namespace Tallatix.Elster.DataServer
 
             switch (identifier)
             {
-                case ParamIdentifier.AppId:
+                case ParamIdentifier.AppID:
                     {
                         if (!string.IsNullOrEmpty(_appId))
                         {

@@ -3,6 +3,7 @@ using System.Globalization;
 using Lannetra.Components.Elster.TransmissionInterfaces;
 using Lannetra.Components.ElsterInternals;
 using Lannetra.Components.ElsterInternals.TaxDataAccess.Lstb;
+using Lannetra.Components.Elster.DbUtilities;
 
 namespace Tallatix.Elster.DataServer
 {

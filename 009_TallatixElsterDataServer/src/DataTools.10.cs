@@ -6,6 +6,7 @@ using System.IO;
 using System.Windows.Forms;
 using Lannetra.Components.ElsterUtilities;
 using Valvavel.Core.Persistence;
+using Lannetra.Components.Elster.DbUtilities;
 using VALVAVEL.Core.Diagnostics.LoggingV4;
 
 namespace Tallatix.Elster.DataServer
@@ -815,7 +816,7 @@ namespace Tallatix.Elster.DataServer
 
             if (!(taxType == TaxType.LstA || taxType == TaxType.LstB || taxType == TaxType.UstVa
                 || taxType == TaxType.UstDv || taxType == TaxType.UstE || taxType == TaxType.EueR
-                || taxType == TaxType.Unknown))
+                || taxType == TaxType.Default))
             {
                 return;
             }
@@ -842,7 +843,7 @@ namespace Tallatix.Elster.DataServer
                     File.Delete(fullPathFlagFile);
 
                 string exMessage = string.Format("Fehler bei Elster-Datenbankupdate, Ursache: {0}", ex.Message);
-                throw new ElsterException(exMessage, (int)ErrorCode.DataBaseUpdate);
+                throw new ElsterException(exMessage, (int)ErrorCode.WriteAccessFailed);
             }
         }
     }

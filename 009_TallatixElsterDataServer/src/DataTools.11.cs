@@ -88,7 +88,7 @@ namespace Tallatix.Elster.DataServer
       {
         // Every load or parse failure, including a missing file, reaches the caller as an
         // ElsterException with E_RWCASE.
-        throw new ElsterException(String.Format("Error in LoadXmlFile(), reason: {0}", ex.Message), ErrorCode.E_RWCASE);
+        throw new ElsterException(String.Format("Error in LoadXmlFile(), reason: {0}", ex.Message), (int)ErrorCode.ReadAccessFailed);
       }
       return xmlFile;
     }
@@ -127,7 +127,7 @@ namespace Tallatix.Elster.DataServer
       if (taxType != TaxType.LstA && taxType != TaxType.LstB && 
           taxType != TaxType.UstVa && taxType != TaxType.UstDv  && 
           taxType != TaxType.UstE  && taxType != TaxType.EueR && 
-          taxType != TaxType.None)
+          taxType != TaxType.Default)
       {
         return;
       }
@@ -193,7 +193,7 @@ namespace Tallatix.Elster.DataServer
       }
       catch (Exception ex)
       {
-        throw new ElsterException(String.Format("Error in GetCompanyGuidList(), reason: {0}", ex.Message), ErrorCode.E_RWCASE);
+        throw new ElsterException(String.Format("Error in GetCompanyGuidList(), reason: {0}", ex.Message), (int)ErrorCode.ReadAccessFailed);
       }
     }
 
@@ -568,7 +568,7 @@ namespace Tallatix.Elster.DataServer
       if (taxType != TaxType.LstA)
       {
         // ReSharper disable once RedundantStringFormatCall
-        throw new ElsterException(String.Format("Error in GetTaxCasesOfGivenCompanyTaxTypeSinceDate(), reason: TaxType '{0}' not supported", taxType), ErrorCode.E_RWCASE);
+        throw new ElsterException(String.Format("Error in GetTaxCasesOfGivenCompanyTaxTypeSinceDate(), reason: TaxType '{0}' not supported", taxType), (int)ErrorCode.InvalidParameter);
       }
 
       xmlData = "";

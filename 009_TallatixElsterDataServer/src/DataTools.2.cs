@@ -10,6 +10,7 @@ using Lannetra.Components.ElsterInternals.TaxDataAccess.Lstb;
 
 using Valvavel.Core.Persistence;
 using Valvavel.Core.Persistence.SqlQuery;
+using Lannetra.Components.Elster.DbUtilities;
 
 
 namespace Tallatix.Elster.DataServer
@@ -285,7 +286,7 @@ namespace Tallatix.Elster.DataServer
 					// Unlisted field names throw before any data is touched, instead of only
 					// setting errCode.
 					throw new ElsterException(string.Format("Writing of a field with this name is not implemented!"),
-						(int)ErrorCode.MethodNotImplemented);
+						(int)ErrorCode.InvalidParameter);
 			}
 		}
 
@@ -359,7 +360,7 @@ namespace Tallatix.Elster.DataServer
 			}
 			else
 			{
-				throw new ElsterException("Illegal Action Value!", (int)ErrorCode.NonExistent);
+				throw new ElsterException("Illegal Action Value!", (int)ErrorCode.InvalidParameter);
 			}
 
 			if (readAccessOk)
@@ -387,7 +388,7 @@ namespace Tallatix.Elster.DataServer
 							break;
 						case DataProviderActionType.ActionGetStatus:
 							// Status eines bestimmten Datensatzes wird über ExecGetStatus abgerufen.
-							throw new ElsterException("Diese Funktion ist nicht implementiert!", (int)ErrorCode.MethodNotImplemented);
+							throw new ElsterException("Diese Funktion ist nicht implementiert!", (int)ErrorCode.InvalidParameter);
                         case DataProviderActionType.ActionGetDataByQuery:
                             string queryOut = "";
                             string queryIn = "";
@@ -412,7 +413,7 @@ namespace Tallatix.Elster.DataServer
 					// Every failure, including "not implemented" and an illegal tag format, is
 					// rethrown here with the NonExistent code.
 					throw new ElsterException(string.Format("Database read access failed: {0}", ex.Message),
-						(int)ErrorCode.NonExistent);
+						(int)ErrorCode.ReadAccessFailed);
 				}
 			}
 		}

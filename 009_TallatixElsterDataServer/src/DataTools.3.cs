@@ -1300,7 +1300,7 @@ namespace Tallatix.Elster.DataServer
             {
                 using (new EntityContextScope(this.SqLiteEntityContext))
                 {
-                    Lannetra.Components.ElsterInternals.CleanupElstam.CleanupElstamCommand();
+                    CleanupElstam.CleanupElstamCommand();
                 }
 
             }

@@ -12,6 +12,7 @@ using ElsterOptions = Lannetra.Components.ElsterUtilities.Options;
 using Valvavel.Core.Persistence;
 using Tallatix.Elster.BusinessInterfaces;
 using VALVAVEL.Core.Diagnostics;
+using Lannetra.Components.Elster.DbUtilities;
 
 namespace Tallatix.Elster.DataServer
 {

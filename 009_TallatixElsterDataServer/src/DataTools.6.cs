@@ -6,7 +6,6 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Xml;
-using Valvavel.Core.Diagnostics;
 using Valvavel.Core.Persistence;
 using Lannetra.Components.ElsterAccess;
 using Lannetra.Components.ElsterInterfaces.V2;
@@ -18,6 +17,7 @@ using Lannetra.Components.ElsterObjects.DataDefinitionSchemas.Lohn2Anmeldungen;
 using Lannetra.Components.ElsterObjects.DataDefinitionSchemas.Lohn2Government;
 using Lannetra.Components.ElsterUtilities;
 using Lannetra.Components.ElsterUtilities.ElsterLibrary;
+using Lannetra.Components.Elster.DbUtilities;
 
 namespace Tallatix.Elster.DataServer
 {

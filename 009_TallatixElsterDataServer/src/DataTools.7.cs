@@ -1,4 +1,3 @@
-  using Valvavel.Core.Diagnostics;
   using Valvavel.Core.Persistence;
   using Lannetra.Components.ElsterUtilities;
   using System;
@@ -11,6 +10,7 @@
   using System.Windows.Forms;
   using System.Xml;
   using Lannetra.Components.ElsterInternals;
+  using Lannetra.Components.Elster.DbUtilities;
   using Lannetra.Components.ElsterCrypt.P11Crypt;
   
   

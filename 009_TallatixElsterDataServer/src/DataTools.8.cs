@@ -237,7 +237,7 @@ namespace Tallatix.Elster.DataServer
                             foreach (var sId in listOfElsterIDs)
                             {
                                 EntityQuery eqFieldGuid = new EntityQuery();
-                                eqFieldGuid.WherePhrase.Terms.AddCompare(TaxDataEntity.Fields.Guid, CompareOperator.Equals, sId);
+                                eqFieldGuid.WherePhrase.Terms.AddCompare(TaxDataEntity.Fields.Guid, CompareOperator.Equal, sId);
                                 TaxDataEntity tdeSingleData;
                                 // Unknown Guids are skipped silently, and duplicate Guids in the
                                 // list produce the same return twice in the output.

@@ -3,11 +3,11 @@ namespace Tallatix.Elster.DataServer
     using VALVAVEL.Core.Diagnostics.LoggingV4;
     using Valvavel.Core.Persistence;
     using Valvavel.Core.Persistence.SqlQuery;
-    using Valvavel.Core.Persistence.SqLite;
     using Lannetra.Components.Elster.TransmissionInterfaces;
     using Lannetra.Components.ElsterAccess;
     using Lannetra.Components.ElsterInterfaces.V2;
     using Lannetra.Components.ElsterUtilities;
+    using Lannetra.Components.Elster.DbUtilities;
     using System;
     using System.Collections.Generic;
     using System.Data.SQLite;
@@ -474,7 +474,7 @@ namespace Tallatix.Elster.DataServer
             // ActionSetDataAddChgConfig to ActionSetDataProofPrivileges, ends included, passes.
             // Anything outside throws ElsterException with ValueIncorrect, which is the only case
             // where this method throws for bad input itself.
-            if (((int)action >= (int)DataProviderActionType.ActionSetDataAddChgConfig) && ((int)action <= (int)DataProviderActionType.ActionSetDataProofPrivileges))
+            if (((int)action >= (int)DataProviderActionType.ActionSetDataAddChgConfig) && ((int)action <= (int)DataProviderActionType.ActionSetDataRemTaxData))
             {
                 // Alles OK, also weiter mit der Verarbeitung...
                 if (IsParamXmlDataOk(DataProviderMethodCode.MethodSetData, action, xmlDataIn) == true && IsParamTagOk(DataProviderMethodCode.MethodSetData, action, tagList) == true)
@@ -512,7 +512,7 @@ namespace Tallatix.Elster.DataServer
             else
             {
                 // Illegaler Aktionsparameter...
-                Exception e = new ElsterException(string.Format("Illegal Action Value!"), ErrorCode.ValueIncorrect);
+                Exception e = new ElsterException(string.Format("Illegal Action Value!"), (int)ErrorCode.InvalidParameter);
                 throw e;
             }
 
@@ -544,7 +544,7 @@ namespace Tallatix.Elster.DataServer
                             }
 
                             // Steuerdaten hinzufügen
-                            if ((AddTaxData(ref guidListOut, tagListResult, xmlDataIn, ref errCode, ref errorTitle, ref errorText, ref errorDetails) && errCode == ErrorCode.Ok) || errCode == ErrorCode.DuplexDataCase)
+                            if ((AddTaxData(ref guidListOut, tagListResult, xmlDataIn, ref errCode, ref errorTitle, ref errorText, ref errorDetails) && errCode == ErrorCode.NoError) || errCode == ErrorCode.DuplexDataCase)
                             {
                                 CleanupSendCasesGuidList();
                                 AddGuidListToSendCases(guidListOut);
@@ -576,7 +576,7 @@ namespace Tallatix.Elster.DataServer
                                 if (!string.IsNullOrEmpty(tmp))
                                 {
                                     ExecRemoveSingleTaxDataCase(tmp, ref errCode, ref errorText);
-                                    if (errCode != ErrorCode.Ok)
+                                    if (errCode != ErrorCode.NoError)
                                     {
                                         retVal = -1;
                                         break;
@@ -625,7 +625,7 @@ namespace Tallatix.Elster.DataServer
                         foreach (var guid in guidListArray)
                         {
                             EntityQuery query = new EntityQuery();
-                            query.WherePhrase.Terms.AddCompare(TaxDataEntity.Fields.Guid, CompareOperator.EqualValue, guid);
+                            query.WherePhrase.Terms.AddCompare(TaxDataEntity.Fields.Guid, CompareOperator.Equal, guid);
                             if (ea.TryLoadEntity(query, out TaxDataEntity loadedEntity))
                             {
                                 loadedEntity.Status = GetStatusText(status);
@@ -686,7 +686,7 @@ namespace Tallatix.Elster.DataServer
                         foreach (var guid in guidListArray)
                         {
                             EntityQuery query = new EntityQuery();
-                            query.WherePhrase.Terms.AddCompare(TaxDataEntity.Fields.Guid, CompareOperator.EqualValue, guid);
+                            query.WherePhrase.Terms.AddCompare(TaxDataEntity.Fields.Guid, CompareOperator.Equal, guid);
                             if (ea.TryLoadEntity(query, out TaxDataEntity loadedEntity))
                             {
                                 /* Only set when not set yet. */
@@ -720,7 +720,7 @@ namespace Tallatix.Elster.DataServer
                 // Every failure here, including malformed configuration XML or a null guid list,
                 // surfaces as ElsterException with ValueIllegal. The original exception is not
                 // passed on.
-                var e = new ElsterException(string.Format("Illegal data assessment!"), ErrorCode.ValueIllegal);
+                var e = new ElsterException(string.Format("Illegal data assessment!"), (int)ErrorCode.InvalidParameter);
                 throw e;
             }
         }
@@ -750,7 +750,7 @@ namespace Tallatix.Elster.DataServer
                         foreach (var guid in guidListArray)
                         {
                             EntityQuery query = new EntityQuery();
-                            query.WherePhrase.Terms.AddCompare(TaxDataEntity.Fields.Guid, CompareOperator.EqualValue, guid);
+                            query.WherePhrase.Terms.AddCompare(TaxDataEntity.Fields.Guid, CompareOperator.Equal, guid);
                             if (ea.TryLoadEntity(query, out TaxDataEntity loadedEntity))
                             {
                                 string strResult = StringUtil.ByteArrayToString(loadedEntity.Result);

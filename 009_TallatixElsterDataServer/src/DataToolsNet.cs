@@ -8,6 +8,7 @@ using Lannetra.Components.ElsterObjects;
 using Lannetra.Components.ElsterUtilities;
 using Valvavel.Core.Persistence;
 using Helper = Lannetra.Components.ElsterObjects.Helper;
+using Lannetra.Components.Elster.DbUtilities;
 
 namespace Tallatix.Elster.DataServer
 {
@@ -119,7 +120,7 @@ namespace Tallatix.Elster.DataServer
                         // is ignored and the record is still written.
                         this.IsTaxCaseDuplexNet(clientInfo, modelInstance);
                         ElsterTaxType taxType = modelInstance.TaxType;
-                        this.CheckJahressperren(taxType.ToString(), modelInstance.Year);
+                        this.CheckJahressperren(this.TaxTypeAsString(taxType), modelInstance.Year);
                     }
                     catch (ElsterException ex)
                     {
@@ -234,7 +235,7 @@ namespace Tallatix.Elster.DataServer
             taxDataEntity.ReserveText3 = string.Empty;
             taxDataEntity.Result = (byte[])null;
             taxDataEntity.SendAfterGuid = string.Empty;
-            taxDataEntity.Status = this.StatusTxtDefault;
+            taxDataEntity.Status = StatusTxtDefault;
             taxDataEntity.SteuerId = string.Empty;
             taxDataEntity.SteuerNr = string.Empty;
             taxDataEntity.Strasse = string.Empty;
@@ -245,7 +246,7 @@ namespace Tallatix.Elster.DataServer
             taxDataEntity.TransferTicket = string.Empty;
             taxDataEntity.UserIdAuthor = string.Empty;
             taxDataEntity.UserIdSender = string.Empty;
-            taxDataEntity.Version = this.ProviderVersion;
+            taxDataEntity.Version = ProviderVersion;
             taxDataEntity.Web = string.Empty;
             taxDataEntity.Year = new long?();
             taxDataEntity.Zeitraum = new long?();
@@ -270,7 +271,7 @@ namespace Tallatix.Elster.DataServer
             // is always empty, so a new one is created.
             if (string.IsNullOrEmpty(taxDataEntity.Guid))
                 taxDataEntity.Guid = Guid.NewGuid().ToString();
-            taxDataEntity.Version = this.ProviderVersion;
+            taxDataEntity.Version = ProviderVersion;
             taxDataEntity.Creator = "ElsterController";
             taxDataEntity.PgmId = clientInfo.ProductInfo.PgmId;
             taxDataEntity.AppTitle = clientInfo.ProductInfo.AppTitle;
@@ -313,7 +314,7 @@ namespace Tallatix.Elster.DataServer
             // This replaces only the default status (compared case-insensitively) or an empty one.
             // Any other status already present is left as it is.
             if (string.IsNullOrEmpty(taxDataEntity.Status) || taxDataEntity.Status.ToLower() == "default")
-                taxDataEntity.Status = this.StatusTxtReady;
+                taxDataEntity.Status = StatusTxtReady;
             taxDataEntity.DateSupplied = new DateTime?(DateTime.Now);
             taxDataEntity.UserIdAuthor = clientInfo.UserIdAuthor;
             taxDataEntity.IsTest = new bool?(clientInfo.Provider.TestmerkerSetByApp);
@@ -404,7 +405,7 @@ namespace Tallatix.Elster.DataServer
                                 {
                                     this.ExecGetStatus(strGuid, ref statusIDs, ref statusId);
                                     if (statusIDs == StatusIDs.Ready || statusIDs == StatusIDs.Accepted)
-                                        throw new ElsterException(string.Format(DuplexAst, (object)this.GetTaxTypeName(taxType)), 7);
+                                        throw new ElsterException(string.Format(DuplexAst, (object)this.GetTaxTypeName(taxType), GetOutputBasketName()), 7);
                                 }
                                 break;
                         }

@@ -9,6 +9,7 @@ using Lannetra.Components.ElsterInternals.TaxDataAccess.Lstb;
 
 using Tallatix.Elster.DataServer.Provider;
 using Lannetra.Components.ElsterUtilities;
+using Lannetra.Components.Elster.DbUtilities;
 
 namespace Tallatix.Elster.DataServer.LstbStateError
 {

@@ -70,6 +70,7 @@ namespace Tallatix.Elster.DataServer.LstbStateError
 
       if (cases != null && cases.Guids.Count == 0)
       {
+        cases.CaseListFilepath = filepath;
         cases.RemoveDataFile();
       }
       return cases;

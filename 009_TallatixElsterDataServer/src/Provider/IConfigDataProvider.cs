@@ -2,7 +2,7 @@ using Lannetra.Components.Elster.TransmissionInterfaces;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
-using Lannetra.Components.ElsterUtilities.EngelHelper;
+using static Lannetra.Components.ElsterUtilities.EngelHelper;
 
 namespace Tallatix.Elster.DataServer.Provider
 {

@@ -367,7 +367,7 @@ namespace Lannetra.Components.Elster.DbUpdate
         _pbDbUpdateAssi.PerformStep();
       }
       // Both servers are opened on the same DataPath and AppId. Init fails if either returns null.
-      return Tallatix.Elster.DataServer.Provider.DataServerProvider.GetInitializedDataServer(DataPath, AppId);
+      return Tallatix.Elster.DataServer.DataServerProvider.GetInitializedDataServer(DataPath, AppId);
 
     }
 

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using Lannetra.Components.Elster.DataServer;
 using Lannetra.Components.Elster.DbDeclarations;
 using Lannetra.Components.Elster.DbUtilities;
-using Lannetra.Components.Elster.DbUtilities.Dao;
 using Lannetra.Components.ElsterInternals;
 using Lannetra.Components.ElsterUtilities;
 using Lannetra.Components.Elster.DataProvider;

@@ -37,7 +37,7 @@ namespace Lannetra.Components.Elster.LstbStateChecker
                 switch (_state)
                 {
                     case LstbProtocolState.NoProtocol:
-                        return StatusIDs.AwaitingDispatch;
+                        return StatusIDs.Ready;
 
                     case LstbProtocolState.ValidProtocol:
                         return StatusIDs.Accepted;
@@ -63,7 +63,7 @@ namespace Lannetra.Components.Elster.LstbStateChecker
         public bool DatabaseStateIsCorrupted(IDataServer dataServer, Guid taxCase)
         {
             StatusIDs databaseState = GetState(dataServer, taxCase);
-            return (databaseState == StatusIDs.Rejected || databaseState == StatusIDs.AcceptedWithWarnings) && databaseState != ProtocolState;
+            return (databaseState == StatusIDs.Rejected || databaseState == StatusIDs.PartiallyAccepted) && databaseState != ProtocolState;
         }
 
         public bool RepairDatabaseState(IDataServer dataServer, Guid taxCase, StatusIDs state)
@@ -84,9 +84,9 @@ namespace Lannetra.Components.Elster.LstbStateChecker
         {
             ErrorCode errCode = default(ErrorCode);
             var errString = String.Empty;
-            dataServer.SetSingleTaxDataField(taxCase.ToString(), "Protocol", String.Empty, ref errCode, ref errString);
+            dataServer.SetSingleTaxDataField(taxCase.ToString(), "Protocol", String.Empty, out errCode, out errString);
 
-            return errCode == ErrorCode.OK;
+            return errCode == ErrorCode.NoError;
         }
 
         private static bool AdjustState(IDataServer dataServer, Guid taxCase, StatusIDs state)
@@ -97,8 +97,8 @@ namespace Lannetra.Components.Elster.LstbStateChecker
             ErrorCode errCode = default(ErrorCode);
             var errString = String.Empty;
 
-            dataServer.SetStatus(taxCase.ToString(), state, deliveryDate.ToString("yyyyMMddHHmmss"), ref errCode, ref errString);
-            return errCode == ErrorCode.OK;
+            dataServer.SetStatus(taxCase.ToString(), state, deliveryDate.ToString("yyyyMMddHHmmss"), out errCode, out errString);
+            return errCode == ErrorCode.NoError;
         }
 
         private static StatusIDs GetState(IDataServer dataServer, Guid taxCase)
@@ -107,7 +107,7 @@ namespace Lannetra.Components.Elster.LstbStateChecker
             var errString = string.Empty;
 
             // A failed read leaves state at default(StatusIDs), and the error text is not checked.
-            dataServer.GetStatus(taxCase.ToString(), ref state, ref errString);
+            dataServer.GetStatus(taxCase.ToString(), out state, out errString);
             return state;
         }
 
@@ -116,7 +116,7 @@ namespace Lannetra.Components.Elster.LstbStateChecker
             DateTime date;
             var    errString = string.Empty;
 
-            dataServer.GetField(taxCase.ToString(), "DateDelivered", ref errString);
+            dataServer.GetField(taxCase.ToString(), "DateDelivered", out errString);
 
             // The ref string left by GetField is parsed as yyyyMMddHHmmss, for example
             // "20140601093000". Empty or other text gives null.

@@ -256,8 +256,8 @@ namespace Lannetra.Components.Elster.LstbStateChecker
             string errString = string.Empty;
 
             // The delivery date is written back unchanged alongside the new Delayed status.
-            ElsterDataServer.SetStatus(guid.ToString(), StatusIDs.Delayed, dateDelivered.ToString("yyyyMMddHHmmss"), ref errCode, ref errString);
-            return errCode == ErrorCode.OK;
+            ElsterDataServer.SetStatus(guid.ToString(), StatusIDs.Delayed, dateDelivered.ToString("yyyyMMddHHmmss"), out errCode, out errString);
+            return errCode == ErrorCode.NoError;
         }
 
         private string GetProtocol(Guid guid)
@@ -340,7 +340,7 @@ namespace Lannetra.Components.Elster.LstbStateChecker
             DateTime date;
             var    errString = string.Empty;
 
-            ElsterDataServer.GetField(guid.ToString(), "DateDelivered", ref errString);
+            ElsterDataServer.GetField(guid.ToString(), "DateDelivered", out errString);
 
             return DateTime.TryParseExact(errString, "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out date) ? date : (DateTime?) null;
         }

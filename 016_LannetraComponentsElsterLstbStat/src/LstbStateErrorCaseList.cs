@@ -30,7 +30,7 @@ namespace Lannetra.Components.Elster.LstbStateChecker
             LstbStateErrorCaseList lstbStateErrorCaseList;
             if (loadFromFile && File.Exists(filename))
             {
-                lstbStateErrorCaseList = FromXml(filename);
+                lstbStateErrorCaseList = FromXml(filename) ?? new LstbStateErrorCaseList();
                 lstbStateErrorCaseList.CaseListFilepath = filename;
                 if (lstbStateErrorCaseList.Guids.Count == 0)
                     lstbStateErrorCaseList.RemoveDataFile();

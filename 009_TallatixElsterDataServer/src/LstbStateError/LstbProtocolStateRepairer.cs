@@ -30,7 +30,7 @@ namespace Tallatix.Elster.DataServer.LstbStateError
 
         public bool ProtocolIsGivenAndValid => ( ( Protocol != null ) && Protocol.ProtocolIsGivenAndValid );
 
-        public bool ProtocolIsCorrupted => ( _state == LstbProtocolState.Corrupt );
+        public bool ProtocolIsCorrupted => ( _state == LstbProtocolState.ProtocolWithInvalidTag );
 
         /// <summary>
         /// Only the four protocol outcomes map to a status. A corrupt protocol or any other state
@@ -42,16 +42,16 @@ namespace Tallatix.Elster.DataServer.LstbStateError
             {
                 switch ( _state )
                 {
-                    case LstbProtocolState.ProtocolAcceptedByResidentsTaxOffice:
+                    case LstbProtocolState.ValidProtocol:
                         return StatusIDs.Accepted;
 
                     case LstbProtocolState.ProtocolPartiallyAccepted:
                         return StatusIDs.PartiallyAccepted;
 
-                    case LstbProtocolState.ProtocolRejected:
+                    case LstbProtocolState.ProtocolWithErrors:
                         return StatusIDs.Rejected;
 
-                    case LstbProtocolState.ProtocolDelayed:
+                    case LstbProtocolState.ProtocolNotYetProcessed:
                         return StatusIDs.Delayed;
 
                     default:

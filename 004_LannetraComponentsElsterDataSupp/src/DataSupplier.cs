@@ -16,6 +16,7 @@ using Lannetra.Components.ElsterInterfaces.V2;
 using Lannetra.Components.ElsterObjects;
 
 using Lannetra.Components.ElsterUtilities;
+using Helper = Lannetra.Components.ElsterObjects.Helper;
 
 namespace Lannetra.Components.ElsterDataSupplier
 {

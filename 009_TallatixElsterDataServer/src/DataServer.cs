@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using Lannetra.Components.Elster.DbUtilities;
-using Lannetra.Components.ElsterAccess;
 using Lannetra.Components.ElsterInterfaces.V2;
 using Lannetra.Components.ElsterInternals;
 using Lannetra.Components.ElsterUtilities;
@@ -12,7 +11,6 @@ using LannetraComponentsElsterCrypt;
 using VALVAVEL.Core.Diagnostics.LoggingV4;
 using Valvavel.Core.Persistence;
 using Valvavel.Core.Persistence.Runtime;
-using Tallatix.Elster.DataServer.Provider;
 using System.Data.SQLite;
 using System.Reflection;
 using System.Xml;
@@ -1450,7 +1448,7 @@ namespace Tallatix.Elster.DataServer
                     var content = "";
                     // The file may be stored encrypted or as plain text. The helper returns the
                     // XML text in both cases.
-                    ElsterCrypt.GetContentOfPossiblyEncryptedXmlFile(filePath, ref content);
+                    ElsterCrypt.GetContentOfPossiblyEncryptedXmlFile(filePath, out content);
                     xmlDataDoc.LoadXml(content);
 
                     var activeCompanyGuidNode = xmlDataDoc.SelectSingleNode("//ActiveCompanyGuid");
@@ -1547,7 +1545,7 @@ namespace Tallatix.Elster.DataServer
 
                         var xmlDataDoc = new XmlDocument();
                         var content = "";
-                        ElsterCrypt.GetContentOfPossiblyEncryptedXmlFile(filePath, ref content);
+                        ElsterCrypt.GetContentOfPossiblyEncryptedXmlFile(filePath, out content);
                         xmlDataDoc.LoadXml(content);
 
                         var generalRightsBarrierNode = xmlDataDoc.SelectSingleNode("//StdRightsBarrierText");

@@ -12,7 +12,6 @@ namespace Tallatix.Elster.DataServer
   using System.Linq;
   using System.Reflection;
   using Lannetra.Components.ElsterObjects;
-  using Lannetra.Components.ElsterSchema.Common;
   using Lannetra.Components.Elster.DbUtilities;
   using Lannetra.Components.ElsterUtilities;
   using LannetraComponentsElsterCrypt;
@@ -79,7 +78,7 @@ namespace Tallatix.Elster.DataServer
         string encryptedContent = String.Empty;
         // The reference parameter receives the file content as text, whether the file was stored
         // encrypted or as plain XML.
-        ElsterCrypt.GetContentOfPossiblyEncryptedXmlFile(fileInfoPathName, ref encryptedContent);
+        ElsterCrypt.GetContentOfPossiblyEncryptedXmlFile(fileInfoPathName, out encryptedContent);
         // remove control characters that are not allowed in XML
         var xmlContentFiltered = new string(encryptedContent.Select(c => (int)c).Where(i => i >= 32 || i == 9 || i == 10 || i == 13).Select(i => (char)i).ToArray());
         xmlFile.LoadXml(xmlContentFiltered);
@@ -728,15 +727,15 @@ namespace Tallatix.Elster.DataServer
       switch (taxType)
       {
         case TaxType.UstVa:
-          return ElsterTaxType.Ustva;
+          return ElsterTaxType.UStVA;
         case TaxType.LstA:
-          return ElsterTaxType.LstA;
+          return ElsterTaxType.LStA;
         case TaxType.LstB:
-          return ElsterTaxType.LstB;
+          return ElsterTaxType.LStB;
         case TaxType.UstDv:
-          return ElsterTaxType.UstDv;
+          return ElsterTaxType.UStDV;
         case TaxType.EstE:
-          return ElsterTaxType.EstE;
+          return ElsterTaxType.EStE;
         case TaxType.Zm:
           return ElsterTaxType.Zm;
         case TaxType.Ebilanz:

@@ -9,8 +9,6 @@ using System.Xml;
 using Valvavel.Core.Persistence;
 using VALVAVEL.Core.Diagnostics.LoggingV4;
 using Lannetra.Components.Elster.DbUtilities;
-using Lannetra.Components.Elster.ServerDataAccess;
-using Lannetra.Components.Elster.ServerDataAccess.QueryEntities;
 using Lannetra.Components.ElsterUtilities;
 using Tallatix.Elster.DataServer;
 

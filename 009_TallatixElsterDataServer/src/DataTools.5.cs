@@ -5,12 +5,10 @@ using System.IO;
 using System.Xml;
 using Lannetra.Components.Elster.TransmissionInterfaces;
 using Lannetra.Components.ElsterUtilities;
-using Lannetra.Components.ElsterXMLUtilities;
 using Lannetra.Components.ElsterInternals;
 using Lannetra.Components.ElsterInterfaces.V2;
 using ElsterOptions = Lannetra.Components.ElsterUtilities.Options;
 using Valvavel.Core.Persistence;
-using Tallatix.Elster.BusinessInterfaces;
 using VALVAVEL.Core.Diagnostics;
 using Lannetra.Components.Elster.DbUtilities;
 
@@ -514,12 +512,12 @@ namespace Tallatix.Elster.DataServer
 				return;
 
 			string appId = _appId.ToLower();
-			string lockInfoMsg;
+			string lockInfoMsg = string.Empty;
 			Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType tax = GetElsterTaxType(GetTaxTypeFromTaxTypeString(taxType));
 
 			// Each lock result is thrown with its own code: 5011 to 5014. Any other result lets
 			// the sending go on.
-			switch (Lannetra.Components.ElsterInternals.ElsterSendingLock.CheckLock(appId, jahrVeranlagungszeitraum, tax, out lockInfoMsg))
+			switch (Lannetra.Components.ElsterInternals.ElsterSendingLock.CheckLock(appId, jahrVeranlagungszeitraum, tax, ref lockInfoMsg))
 			{
 				case ElsterSendingLock.LockResult.SendingNotAllowed:
 					throw new ElsterException(lockInfoMsg, 5012);

@@ -7,16 +7,10 @@ using System.Reflection;
 using System.Text;
 using System.Xml;
 using Valvavel.Core.Persistence;
-using Lannetra.Components.ElsterAccess;
 using Lannetra.Components.ElsterInterfaces.V2;
 using Lannetra.Components.ElsterInternals;
 using Lannetra.Components.ElsterObjects;
-using Lannetra.Components.ElsterObjects.DataDefinitionSchemas;
-using Lannetra.Components.ElsterObjects.DataDefinitionSchemas.Lohn2Anmelden;
-using Lannetra.Components.ElsterObjects.DataDefinitionSchemas.Lohn2Anmeldungen;
-using Lannetra.Components.ElsterObjects.DataDefinitionSchemas.Lohn2Government;
 using Lannetra.Components.ElsterUtilities;
-using Lannetra.Components.ElsterUtilities.ElsterLibrary;
 using Lannetra.Components.Elster.DbUtilities;
 
 namespace Tallatix.Elster.DataServer

@@ -11,7 +11,6 @@
   using System.Xml;
   using Lannetra.Components.ElsterInternals;
   using Lannetra.Components.Elster.DbUtilities;
-  using Lannetra.Components.ElsterCrypt.P11Crypt;
   
   
   

@@ -4,7 +4,6 @@ namespace Tallatix.Elster.DataServer
     using Valvavel.Core.Persistence;
     using Valvavel.Core.Persistence.SqlQuery;
     using Lannetra.Components.Elster.TransmissionInterfaces;
-    using Lannetra.Components.ElsterAccess;
     using Lannetra.Components.ElsterInterfaces.V2;
     using Lannetra.Components.ElsterUtilities;
     using Lannetra.Components.Elster.DbUtilities;

@@ -461,7 +461,7 @@ namespace Tallatix.Elster.DataServer
                 if (accessor.TryLoadEntity(parameters, TaxTypeQueryEntity.Selects.SelectTaxType, out entity))
                     taxType = entity.TaxType;
             }
-            return GetTaxTypeFromTaxTypeString(taxType);
+            return GetElsterTaxType(GetTaxTypeFromTaxTypeString(taxType));
         }
 
         /// <summary>Returns the protocol pdf of a transmission</summary>
@@ -556,43 +556,43 @@ namespace Tallatix.Elster.DataServer
             string str = taxType.ToString();
             switch (taxType)
             {
-                case ElsterTaxType.Ustdv:
+                case ElsterTaxType.UStDV:
                     str = ElsdatUstdv;
                     break;
-                case ElsterTaxType.Este:
+                case ElsterTaxType.EStE:
                     str = ElsdatEste;
                     break;
                 case ElsterTaxType.Zm:
                     str = ElsdatZm;
                     break;
-                case ElsterTaxType.Lstb:
+                case ElsterTaxType.LStB:
                     str = ElsdatLstb;
                     break;
-                case ElsterTaxType.UstVa:
+                case ElsterTaxType.UStVA:
                     str = ElsdatUstva;
                     break;
-                case ElsterTaxType.LstA:
+                case ElsterTaxType.LStA:
                     str = ElsdatLsta;
                     break;
-                case ElsterTaxType.ElstAm_Um:
+                case ElsterTaxType.ElstamUm:
                     str = ElsdatElstamUm;
                     break;
-                case ElsterTaxType.ElstAm_Enl_Abh:
+                case ElsterTaxType.ElstamAenListAbh:
                     str = ElsdatElstamAenListAbh;
                     break;
                 case ElsterTaxType.UstE:
                     str = ElsdatUstE;
                     break;
-                case ElsterTaxType.ElstAm_Ab:
+                case ElsterTaxType.ElstamAb:
                     str = ElsdatElstamAb;
                     break;
-                case ElsterTaxType.EBilanz:
+                case ElsterTaxType.Ebilanz:
                     str = ElsdatEbilanz;
                     break;
-                case ElsterTaxType.EUeR:
+                case ElsterTaxType.EueR:
                     str = ElsdatEueR;
                     break;
-                case ElsterTaxType.ElstAm_An:
+                case ElsterTaxType.ElstamAn:
                     str = ElsdatElstamAn;
                     break;
             }

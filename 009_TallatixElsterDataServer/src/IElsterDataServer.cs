@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Xml;
-using Lannetra.Components.ElsterAccess;
 using Lannetra.Components.ElsterInterfaces.V2;
 
 namespace Tallatix.Elster.DataServer

@@ -7,7 +7,6 @@ using System.Xml;
 
 using Lannetra.Components.ElsterInternals.TaxDataAccess.Lstb;
 
-using Tallatix.Elster.DataServer.Provider;
 using Lannetra.Components.ElsterUtilities;
 using Lannetra.Components.Elster.DbUtilities;
 

@@ -688,12 +688,12 @@ namespace Tallatix.Elster.DataServer
 			string ReserveText1 { get; set; }
 			string ReserveText2 { get; set; }
 			string ReserveText3 { get; set; }
-			bool ReserveFlag1 { get; set; }
-			bool ReserveFlag2 { get; set; }
-			bool ReserveFlag3 { get; set; }
-			int? ReserveInt1 { get; set; }
-			int? ReserveInt2 { get; set; }
-			int? ReserveInt3 { get; set; }
+			bool? ReserveFlag1 { get; set; }
+			bool? ReserveFlag2 { get; set; }
+			bool? ReserveFlag3 { get; set; }
+			long? ReserveInt1 { get; set; }
+			long? ReserveInt2 { get; set; }
+			long? ReserveInt3 { get; set; }
 			byte[] ReserveBlob1 { get; set; }
 			byte[] ReserveBlob2 { get; set; }
 			byte[] ReserveBlob3 { get; set; }
@@ -1248,37 +1248,37 @@ namespace Tallatix.Elster.DataServer
 			set { this._data.ReserveText3 = value; }
 		}
 
-		public bool ReserveFlag1
+		public bool? ReserveFlag1
 		{
 			get { return this._data.ReserveFlag1; }
 			set { this._data.ReserveFlag1 = value; }
 		}
 
-		public bool ReserveFlag2
+		public bool? ReserveFlag2
 		{
 			get { return this._data.ReserveFlag2; }
 			set { this._data.ReserveFlag2 = value; }
 		}
 
-		public bool ReserveFlag3
+		public bool? ReserveFlag3
 		{
 			get { return this._data.ReserveFlag3; }
 			set { this._data.ReserveFlag3 = value; }
 		}
 
-		public int? ReserveInt1
+		public long? ReserveInt1
 		{
 			get { return this._data.ReserveInt1; }
 			set { this._data.ReserveInt1 = value; }
 		}
 
-		public int? ReserveInt2
+		public long? ReserveInt2
 		{
 			get { return this._data.ReserveInt2; }
 			set { this._data.ReserveInt2 = value; }
 		}
 
-		public int? ReserveInt3
+		public long? ReserveInt3
 		{
 			get { return this._data.ReserveInt3; }
 			set { this._data.ReserveInt3 = value; }

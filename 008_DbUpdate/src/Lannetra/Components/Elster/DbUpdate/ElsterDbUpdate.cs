@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using Tallatix.Elster.DataServer;
 using TallatixData = Tallatix.Elster.DataServer;
 using MagpieData = Lannetra.Components.Elster.DataServer;
-using Tallatix.Elster.DataServer.Provider;
 using Lannetra.Components.Elster.DataProvider;
 
 namespace Lannetra.Components.Elster.DbUpdate

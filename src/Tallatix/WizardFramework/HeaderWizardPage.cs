@@ -16,6 +16,7 @@ namespace Tallatix.WizardFramework
 		{
 			labelTitle = new Label();
 			labelSubtitle = new Label();
+			var header = new Panel { Dock = DockStyle.Top, Height = 60, BackColor = SystemColors.Window, Name = "panelHeader" };
 			SuspendLayout();
 			labelTitle.AutoSize = true;
 			labelTitle.Font = new Font(Font, FontStyle.Bold);
@@ -24,9 +25,12 @@ namespace Tallatix.WizardFramework
 			labelSubtitle.AutoSize = true;
 			labelSubtitle.Location = new Point(10, 29);
 			labelSubtitle.Name = "labelSubtitle";
-			BackColor = SystemColors.Window;
+			labelTitle.BackColor = SystemColors.Window;
+			labelSubtitle.BackColor = SystemColors.Window;
+			// Wizard 97: a white header band with title and subtitle above the page's body.
 			Controls.Add(labelTitle);
 			Controls.Add(labelSubtitle);
+			Controls.Add(header);
 			ResumeLayout(false);
 		}
 

@@ -21,7 +21,7 @@ namespace Tallatix.WizardFramework
 
 		public WizardFormDPI()
 		{
-			_pagePanel = new Panel { Dock = DockStyle.Fill, BackColor = SystemColors.Window, Name = "panelPages" };
+			_pagePanel = new Panel { Dock = DockStyle.Fill, Name = "panelPages" };
 			var buttonPanel = new FlowLayoutPanel
 			{
 				Dock = DockStyle.Bottom,

@@ -47,5 +47,14 @@ namespace Lannetra.Components.ElsterUtilities
 		{
 			return GetElsterDatenPath();
 		}
+
+		/// <summary>
+		/// A tax number as the tax office lookup reads it: its parts separated by spaces ("21/815/08150" gives
+		/// "21 815 08150").
+		/// </summary>
+		public static string FormatTaxNr(string taxNr)
+		{
+			return (taxNr ?? string.Empty).Trim().Replace('/', ' ');
+		}
 	}
 }

@@ -8,6 +8,7 @@ namespace Lannetra.Components.GenerableTaskDialog
 		None,
 		Warning,
 		Error,
-		Information
+		Information,
+		UseCustomIcon
 	}
 }

@@ -1,7 +1,9 @@
 // Stand-in for the maker's entity framework Valvavel.Core.Persistence (outside code, not part of this project):
 // a database context over System.Data.SQLite. It holds the file and password of its SQLite provider, opens the
-// file while scopes are open (creating missing tables), runs the named selects and commands of its context
-// definition, and keeps the pending inserts, updates and deletes of its entities until a completed transaction.
+// file at first use and keeps it open until it is disposed or its provider settings change (opening an encrypted
+// file costs a key derivation), creates missing tables on opening, runs the named selects and commands of its
+// context definition, and keeps the pending inserts, updates and deletes of its entities until a completed
+// transaction.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +18,7 @@ namespace Valvavel.Core.Persistence
 {
 	internal sealed class EntityContext : IEntityContext, IDatabaseProvider
 	{
-		private static readonly Regex ParameterPattern = new Regex(@"[@:$]([A-Za-z_][A-Za-z0-9_]*)");
+		private static readonly Regex ParameterPattern = new Regex(@"@([A-Za-z_][A-Za-z0-9_]*)");
 
 		private readonly object _sync = new object();
 		private readonly List<EntityData> _pending = new List<EntityData>();
@@ -24,7 +26,6 @@ namespace Valvavel.Core.Persistence
 		private string _password;
 		private SQLiteConnection _connection;
 		private SQLiteTransaction _transaction;
-		private int _scopes;
 		private int _transactions;
 		private bool _aborted;
 
@@ -71,29 +72,16 @@ namespace Valvavel.Core.Persistence
 
 		#region Scopes and transactions
 
-		internal void EnterScope()
-		{
-			lock (_sync) _scopes++;
-		}
-
-		internal void LeaveScope()
-		{
-			lock (_sync)
-			{
-				_scopes--;
-				CloseIfIdle();
-			}
-		}
-
 		internal void BeginTransaction()
 		{
 			lock (_sync)
 			{
-				if (_transactions++ == 0)
+				if (_transactions == 0)
 				{
 					_aborted = false;
 					_transaction = Connection.BeginTransaction();
 				}
+				_transactions++;
 			}
 		}
 
@@ -102,7 +90,7 @@ namespace Valvavel.Core.Persistence
 			lock (_sync)
 			{
 				_aborted |= !completed;
-				if (--_transactions > 0)
+				if (_transactions == 0 || --_transactions > 0)
 				{
 					return;
 				}
@@ -130,7 +118,6 @@ namespace Valvavel.Core.Persistence
 				finally
 				{
 					transaction.Dispose();
-					CloseIfIdle();
 				}
 			}
 		}
@@ -200,17 +187,10 @@ namespace Valvavel.Core.Persistence
 			var sql = Definition.Command(((CommandInfo)command).Name);
 			lock (_sync)
 			{
-				try
+				if (_transaction != null) Flush(_transaction);
+				using (var sqlCommand = CreateCommand(sql, parameters as IEnumerable))
 				{
-					if (_transaction != null) Flush(_transaction);
-					using (var sqlCommand = CreateCommand(sql, parameters as IEnumerable))
-					{
-						return sqlCommand.ExecuteNonQuery();
-					}
-				}
-				finally
-				{
-					CloseIfIdle();
+					return sqlCommand.ExecuteNonQuery();
 				}
 			}
 		}
@@ -219,30 +199,23 @@ namespace Valvavel.Core.Persistence
 		{
 			lock (_sync)
 			{
-				try
+				// inside a transaction the reads see its pending changes
+				if (_transaction != null) Flush(_transaction);
+				var rows = new List<Dictionary<string, object>>();
+				using (var command = CreateCommand(sql, parameters))
+				using (var reader = command.ExecuteReader())
 				{
-					// inside a transaction the reads see its pending changes
-					if (_transaction != null) Flush(_transaction);
-					var rows = new List<Dictionary<string, object>>();
-					using (var command = CreateCommand(sql, parameters))
-					using (var reader = command.ExecuteReader())
+					while (reader.Read())
 					{
-						while (reader.Read())
+						var row = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+						for (var i = 0; i < reader.FieldCount; i++)
 						{
-							var row = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-							for (var i = 0; i < reader.FieldCount; i++)
-							{
-								row[reader.GetName(i)] = reader.GetValue(i);
-							}
-							rows.Add(row);
+							row[reader.GetName(i)] = reader.GetValue(i);
 						}
+						rows.Add(row);
 					}
-					return rows;
 				}
-				finally
-				{
-					CloseIfIdle();
-				}
+				return rows;
 			}
 		}
 
@@ -268,7 +241,7 @@ namespace Valvavel.Core.Persistence
 						}
 						foreach (var key in table.Columns.Where(c => c.AutoKey && IsNullOrZero(data[c.Name])))
 						{
-							var property = data.GetProxiedType().GetProperty(key.Name);
+							var property = data.DataType.GetProperty(key.Name);
 							data[key.Name] = EntityData.ToProperty(data.RowId, property?.PropertyType ?? typeof(long));
 						}
 						data.State = EntityData.DataState.Loaded;
@@ -313,7 +286,7 @@ namespace Valvavel.Core.Persistence
 			foreach (Match match in ParameterPattern.Matches(sql))
 			{
 				if (command.Parameters.Contains(match.Value)) continue;
-				var parameter = given.LastOrDefault(p => string.Equals(p.Name.TrimStart('@', ':', '$'), match.Groups[1].Value, StringComparison.OrdinalIgnoreCase));
+				var parameter = given.LastOrDefault(p => string.Equals(p.Name.TrimStart('@'), match.Groups[1].Value, StringComparison.OrdinalIgnoreCase));
 				command.Parameters.AddWithValue(match.Value, EntityData.ToDatabase(parameter?.Value));
 			}
 			return command;
@@ -362,11 +335,6 @@ namespace Valvavel.Core.Persistence
 				}
 				return _connection;
 			}
-		}
-
-		private void CloseIfIdle()
-		{
-			if (_scopes <= 0 && _transactions == 0) Close();
 		}
 
 		private void Close()

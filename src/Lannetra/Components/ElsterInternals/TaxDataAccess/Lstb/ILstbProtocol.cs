@@ -9,5 +9,10 @@ namespace Lannetra.Components.ElsterInternals.TaxDataAccess.Lstb
 		/// True when a protocol is stored and carries a DTStatus code.
 		/// </summary>
 		bool ProtocolIsGivenAndValid { get; }
+
+		/// <summary>
+		/// What the protocol says.
+		/// </summary>
+		LstbProtocolState State { get; }
 	}
 }

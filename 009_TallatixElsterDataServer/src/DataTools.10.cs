@@ -737,7 +737,6 @@ namespace Tallatix.Elster.DataServer
                     if (Directory.Exists(subPath))
                     {
                         Directory.Delete(subPath, true);
-                        Directory.Delete(pathName, true);
                     }
                 }
 

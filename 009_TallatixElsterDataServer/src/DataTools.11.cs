@@ -86,7 +86,7 @@ namespace Tallatix.Elster.DataServer
       catch (Exception ex)
       {
         // Every load or parse failure, including a missing file, reaches the caller as an
-        // ElsterException with E_RWCASE.
+        // ElsterException with ReadAccessFailed.
         throw new ElsterException(String.Format("Error in LoadXmlFile(), reason: {0}", ex.Message), (int)ErrorCode.ReadAccessFailed);
       }
       return xmlFile;

@@ -411,7 +411,7 @@ namespace Tallatix.Elster.DataServer
 				{
 					xmlDataOut = "";
 					// Every failure, including "not implemented" and an illegal tag format, is
-					// rethrown here with the NonExistent code.
+					// rethrown here with the ReadAccessFailed code.
 					throw new ElsterException(string.Format("Database read access failed: {0}", ex.Message),
 						(int)ErrorCode.ReadAccessFailed);
 				}

@@ -470,8 +470,8 @@ namespace Tallatix.Elster.DataServer
 
             bool doWork = false;
             // The check runs on the integer values of the enum. Every action from
-            // ActionSetDataAddChgConfig to ActionSetDataProofPrivileges, ends included, passes.
-            // Anything outside throws ElsterException with ValueIncorrect, which is the only case
+            // ActionSetDataAddChgConfig to ActionSetDataRemTaxData, ends included, passes.
+            // Anything outside throws ElsterException with InvalidParameter, which is the only case
             // where this method throws for bad input itself.
             if (((int)action >= (int)DataProviderActionType.ActionSetDataAddChgConfig) && ((int)action <= (int)DataProviderActionType.ActionSetDataRemTaxData))
             {
@@ -717,7 +717,7 @@ namespace Tallatix.Elster.DataServer
             catch (Exception)
             {
                 // Every failure here, including malformed configuration XML or a null guid list,
-                // surfaces as ElsterException with ValueIllegal. The original exception is not
+                // surfaces as ElsterException with InvalidParameter. The original exception is not
                 // passed on.
                 var e = new ElsterException(string.Format("Illegal data assessment!"), (int)ErrorCode.InvalidParameter);
                 throw e;

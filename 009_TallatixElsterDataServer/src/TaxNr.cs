@@ -99,9 +99,7 @@ namespace Tallatix.Elster.DataServer
         {
             string retval = string.Empty;
 
-            // The upper check admits 19, one past the last district index, which then reaches
-            // GetCountryKey.
-            if (iBuFinBez < 0 || iBuFinBez > FinanzbezirkAnzahl)
+            if (iBuFinBez < 0 || iBuFinBez >= FinanzbezirkAnzahl)
             {
                 // finanzbezirksnummer ungültig!
                 return "";
@@ -142,7 +140,7 @@ namespace Tallatix.Elster.DataServer
 
         public static string GetCountryKey(int iBuFinBez)
         {
-            if (iBuFinBez >= 0 && iBuFinBez <= FinanzbezirkAnzahl)
+            if (iBuFinBez >= 0 && iBuFinBez < FinanzbezirkAnzahl)
             {
                 return GetTaxOfficeFedStateNumbers.FedStateArray()[iBuFinBez].TaxOfficeCountryNr;
             }

@@ -39,6 +39,7 @@ namespace ElsterHost
 			}
 			InstallFile("FalTemplate.sdb", string.Empty);
 			InstallFile("MagpieTemplate.sdb", string.Empty);
+			InstallFile("ElsTemplate.sdb", string.Empty);
 			InstallFile("ElsTemplate.dd", Setting("DatabasePassword"));
 		}
 

@@ -43,6 +43,7 @@ namespace ElsterHost
 			}
 			InstallFile("FalTemplate.sdb", string.Empty);
 			InstallFile("MagpieTemplate.sdb", string.Empty);
+			InstallFile("ElsTemplate.sdb", string.Empty);
 			InstallFile("ElsTemplate.dd", Setting("DatabasePassword"));
 			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Tallatix\Elektronische Steueranmeldung\Optionen"))
 			{

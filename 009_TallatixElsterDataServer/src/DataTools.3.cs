@@ -9,8 +9,6 @@ using System.Xml;
 using Valvavel.Core.Persistence;
 using VALVAVEL.Core.Diagnostics.LoggingV4;
 using Lannetra.Components.Elster.DbUtilities;
-using Lannetra.Components.Elster.ServerDataAccess;
-using Lannetra.Components.Elster.ServerDataAccess.QueryEntities;
 using Lannetra.Components.ElsterUtilities;
 using Tallatix.Elster.DataServer;
 
@@ -1300,7 +1298,7 @@ namespace Tallatix.Elster.DataServer
             {
                 using (new EntityContextScope(this.SqLiteEntityContext))
                 {
-                    Lannetra.Components.ElsterInternals.CleanupElstam.CleanupElstamCommand();
+                    CleanupElstam.CleanupElstamCommand();
                 }
 
             }

@@ -1,4 +1,3 @@
-  using Valvavel.Core.Diagnostics;
   using Valvavel.Core.Persistence;
   using Lannetra.Components.ElsterUtilities;
   using System;
@@ -11,7 +10,7 @@
   using System.Windows.Forms;
   using System.Xml;
   using Lannetra.Components.ElsterInternals;
-  using Lannetra.Components.ElsterCrypt.P11Crypt;
+  using Lannetra.Components.Elster.DbUtilities;
   
   
   

@@ -7,8 +7,8 @@ using System.Xml;
 
 using Lannetra.Components.ElsterInternals.TaxDataAccess.Lstb;
 
-using Tallatix.Elster.DataServer.Provider;
 using Lannetra.Components.ElsterUtilities;
+using Lannetra.Components.Elster.DbUtilities;
 
 namespace Tallatix.Elster.DataServer.LstbStateError
 {

@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using Tallatix.Elster.DataServer;
 using TallatixData = Tallatix.Elster.DataServer;
 using MagpieData = Lannetra.Components.Elster.DataServer;
-using Tallatix.Elster.DataServer.Provider;
 using Lannetra.Components.Elster.DataProvider;
 
 namespace Lannetra.Components.Elster.DbUpdate
@@ -367,7 +366,7 @@ namespace Lannetra.Components.Elster.DbUpdate
         _pbDbUpdateAssi.PerformStep();
       }
       // Both servers are opened on the same DataPath and AppId. Init fails if either returns null.
-      return Tallatix.Elster.DataServer.Provider.DataServerProvider.GetInitializedDataServer(DataPath, AppId);
+      return Tallatix.Elster.DataServer.DataServerProvider.GetInitializedDataServer(DataPath, AppId);
 
     }
 

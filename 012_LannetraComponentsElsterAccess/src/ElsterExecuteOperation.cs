@@ -167,7 +167,7 @@ namespace Lannetra.Components.ElsterAccess
                 string ericHoleFehlerText;
 
                 ////XML query doesn't work with Bilanz
-                if (taxCaseIdent.ElsterTaxType != ElsterTaxType.BalanceSheet && ericTransferApiPrecheck == EricFehlerCode.Successful)
+                if (taxCaseIdent.ElsterTaxType != ElsterTaxType.Ebilanz && ericTransferApiPrecheck == EricFehlerCode.Successful)
                 {
                     string checkErrors;
                     ericTransferApiPrecheck = _eric.NativeBindings.EricCheckXml(
@@ -384,8 +384,8 @@ namespace Lannetra.Components.ElsterAccess
                 switch (taxType)
                 {
                     ////Umsatzsteuervoranmeldungen
-                    case ElsterTaxType.Vat:
-                    case ElsterTaxType.AdvanceVat:
+                    case ElsterTaxType.UStDV:
+                    case ElsterTaxType.UStVA:
                         modulNew = "ElsterAnmeldung";
                         datenArt = "UStVA";
                         // For VAT and wage-tax filings, a producer id given in field Kz09 of the
@@ -401,7 +401,7 @@ namespace Lannetra.Components.ElsterAccess
                         break;
 
                     ////Lohnsteuer-Anmeldung
-                    case ElsterTaxType.AdvanceWageTax:
+                    case ElsterTaxType.LStA:
                         modulNew = "ElsterAnmeldung";
                         datenArt = "LStA";
                         producerId = GetProducerIdFromTaxCase(taxCaseXml);
@@ -413,11 +413,11 @@ namespace Lannetra.Components.ElsterAccess
 
                         testMerkmal = GetTestmerkerIfNecessary(testMerkmal, "700000001");
                         break;
-                    case ElsterTaxType.WageTax:
+                    case ElsterTaxType.LStB:
                         throw new NotImplementedException("Tax type is not implemented");
 
                     // Zahlungsauftrag ZMDO
-                    case ElsterTaxType.Payment:
+                    case ElsterTaxType.Zm:
                         modulNew = "ElsterExtern";
                         datenArt = "ZMDO";
                         producerId = "00215";
@@ -425,7 +425,7 @@ namespace Lannetra.Components.ElsterAccess
                         break;
 
                     // EUER
-                    case ElsterTaxType.IncomeTaxReturn:
+                    case ElsterTaxType.EueR:
                         // Annual returns force the process in the document's own header to
                         // "send-Auth", matching the value passed to EricCreateTh below.
                         taxCaseXml = SetProcessToTransferHeader(taxCaseXml, "send-Auth");
@@ -436,7 +436,7 @@ namespace Lannetra.Components.ElsterAccess
                         testMerkmal = GetTestmerkerIfNecessary(testMerkmal, "700000001");
                         break;
                     // USt
-                    case ElsterTaxType.VatDeclaration:
+                    case ElsterTaxType.UstE:
                         taxCaseXml = SetProcessToTransferHeader(taxCaseXml, "send-Auth");
                         taxCaseXml = AddRequiredFieldsToUsteEuerTaxdata(taxCaseXml, taxType);
                         modulNew = "ElsterErklaerung";
@@ -445,7 +445,7 @@ namespace Lannetra.Components.ElsterAccess
                         testMerkmal = GetTestmerkerIfNecessary(testMerkmal, "700000001");
                         break;
                     // Bilanz
-                    case ElsterTaxType.BalanceSheet:
+                    case ElsterTaxType.Ebilanz:
                         modulNew = "ElsterBilanz";
                         datenArt = "Bilanz";
                         producerId = "00215";
@@ -455,7 +455,7 @@ namespace Lannetra.Components.ElsterAccess
                     // =========================
                     // "ElsterLohn2" section
                     // Dauerfristverlängerung Anmeldung
-                    case ElsterTaxType.AdvanceDeferralApplication:
+                    case ElsterTaxType.ElstamAn:
                         // The deferral filings never receive a default test marker, so they stay
                         // live submissions unless the document carries a marker.
                         modulNew = "ElsterLohn2";
@@ -464,21 +464,21 @@ namespace Lannetra.Components.ElsterAccess
                         break;
 
                     // Dauerfristverlängerung Abmeldung
-                    case ElsterTaxType.AdvanceDeferralTermination:
+                    case ElsterTaxType.ElstamAb:
                         modulNew = "ElsterLohn2";
                         datenArt = "DUeAbmelden";
                         producerId = "00217";
                         break;
 
                     // Dauerfristverlängerung Ummeldung
-                    case ElsterTaxType.AdvanceDeferralModification:
+                    case ElsterTaxType.ElstamUm:
                         modulNew = "ElsterLohn2";
                         datenArt = "DUeUmmelden";
                         producerId = "00217";
                         break;
 
                     // Service-Verzeichnis 12
-                    case ElsterTaxType.ServiceDirectory12:
+                    case ElsterTaxType.ElstamAenListAbh:
                         throw new NotImplementedException("Tax type is not implemented");
 
                     default:
@@ -697,12 +697,12 @@ namespace Lannetra.Components.ElsterAccess
         {
             var xmlDoc = doc;
             var dataTradeMarkId = string.Empty;
-            if (elsterTaxType == ElsterTaxType.VatDeclaration)
+            if (elsterTaxType == ElsterTaxType.UstE)
             {
                 dataTradeMarkId = "3000013";
             }
 
-            if (elsterTaxType == ElsterTaxType.IncomeTaxReturn)
+            if (elsterTaxType == ElsterTaxType.EueR)
             {
                 dataTradeMarkId = "6000021";
             }
@@ -779,45 +779,45 @@ namespace Lannetra.Components.ElsterAccess
             string taxTypeAndVersion;
             switch (taxCaseIdent.ElsterTaxType)
             {
-                case ElsterTaxType.Vat:
-                case ElsterTaxType.AdvanceVat:
+                case ElsterTaxType.UStDV:
+                case ElsterTaxType.UStVA:
                     // The version suffix is the tax case year, so 2024 yields "UStVA_2024".
                     taxTypeAndVersion = string.Format(CultureInfo.CurrentCulture, "UStVA_{0}", taxCaseIdent.Year);
                     break;
-                case ElsterTaxType.AdvanceWageTax:
+                case ElsterTaxType.LStA:
                     taxTypeAndVersion = string.Format(CultureInfo.CurrentCulture, "LStA_{0}", taxCaseIdent.Year);
                     break;
-                case ElsterTaxType.WageTax:
+                case ElsterTaxType.LStB:
                     taxTypeAndVersion = "ElsterLohn";
                     break;
-                case ElsterTaxType.Local:
+                case ElsterTaxType.EStE:
                     taxTypeAndVersion = string.Format(CultureInfo.CurrentCulture, "ESt_{0}", taxCaseIdent.Year);
                     break;
-                case ElsterTaxType.Payment:
+                case ElsterTaxType.Zm:
                     taxTypeAndVersion = "ZMDO";
                     break;
-                case ElsterTaxType.BalanceSheet:
+                case ElsterTaxType.Ebilanz:
                     // Get taxonomy Version from taxdata.xml
                     var taxonomyVersion = TaxTypeIdent.GetTaxonomyFromTaxDataNode(xmlDoc);
                     // Without a taxonomy in the data, "Bilanz_5.0" is used.
                     taxTypeAndVersion = string.Format(CultureInfo.CurrentCulture, "Bilanz_{0}", string.IsNullOrEmpty(taxonomyVersion) ? "5.0" : taxonomyVersion);
                     break;
-                case ElsterTaxType.IncomeTaxReturn:
+                case ElsterTaxType.EueR:
                     taxTypeAndVersion = string.Format(CultureInfo.CurrentCulture, "EUER_{0}", taxCaseIdent.Year);
                     break;
-                case ElsterTaxType.AdvanceDeferralApplication:
+                case ElsterTaxType.ElstamAn:
                     taxTypeAndVersion = "DUeAnmelden";
                     break;
-                case ElsterTaxType.AdvanceDeferralTermination:
+                case ElsterTaxType.ElstamAb:
                     taxTypeAndVersion = "DUeAbmelden";
                     break;
-                case ElsterTaxType.AdvanceDeferralModification:
+                case ElsterTaxType.ElstamUm:
                     taxTypeAndVersion = "DUeUmmelden";
                     break;
-                case ElsterTaxType.ServiceDirectory12:
+                case ElsterTaxType.ElstamAenListAbh:
                     taxTypeAndVersion = "ElsterLohn2Daten";
                     break;
-                case ElsterTaxType.VatDeclaration:
+                case ElsterTaxType.UstE:
                     taxTypeAndVersion = string.Format(CultureInfo.CurrentCulture, "USt_{0}", taxCaseIdent.Year);
                     break;
                 default:

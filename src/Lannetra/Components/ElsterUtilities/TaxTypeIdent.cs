@@ -33,29 +33,29 @@ namespace Lannetra.Components.ElsterUtilities
 			switch (datenArt)
 			{
 				case "UStVA":
-					return Element(document, "Dauerfristverlaengerung") != null ? ElsterTaxType.Vat : ElsterTaxType.AdvanceVat;
+					return Element(document, "Dauerfristverlaengerung") != null ? ElsterTaxType.UStDV : ElsterTaxType.UStVA;
 				case "LStA":
-					return ElsterTaxType.AdvanceWageTax;
+					return ElsterTaxType.LStA;
 				case "LStB":
-					return ElsterTaxType.WageTax;
+					return ElsterTaxType.LStB;
 				case "ZMDO":
-					return ElsterTaxType.Payment;
+					return ElsterTaxType.Zm;
 				case "EUER":
-					return ElsterTaxType.IncomeTaxReturn;
+					return ElsterTaxType.EueR;
 				case "USt":
-					return ElsterTaxType.VatDeclaration;
+					return ElsterTaxType.UstE;
 				case "Bilanz":
-					return ElsterTaxType.BalanceSheet;
+					return ElsterTaxType.Ebilanz;
 				case "ESt":
-					return ElsterTaxType.Local;
+					return ElsterTaxType.EStE;
 				case "DUeAnmelden":
-					return ElsterTaxType.AdvanceDeferralApplication;
+					return ElsterTaxType.ElstamAn;
 				case "DUeAbmelden":
-					return ElsterTaxType.AdvanceDeferralTermination;
+					return ElsterTaxType.ElstamAb;
 				case "DUeUmmelden":
-					return ElsterTaxType.AdvanceDeferralModification;
+					return ElsterTaxType.ElstamUm;
 				case "ElsterLohn2Daten":
-					return ElsterTaxType.ServiceDirectory12;
+					return ElsterTaxType.ElstamAenListAbh;
 				default:
 					throw new ArgumentException("Unbekannte Datenart: " + datenArt, "document");
 			}

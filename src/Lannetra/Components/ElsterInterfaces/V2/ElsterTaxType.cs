@@ -25,19 +25,6 @@ namespace Lannetra.Components.ElsterInterfaces.V2
 		UmA,
 		RenL,
 		SonA,
-		ElsterSonA,
-		Vat,
-		AdvanceVat,
-		AdvanceWageTax,
-		WageTax,
-		Payment,
-		IncomeTaxReturn,
-		VatDeclaration,
-		BalanceSheet,
-		AdvanceDeferralApplication,
-		AdvanceDeferralTermination,
-		AdvanceDeferralModification,
-		ServiceDirectory12,
-		Local
+		ElsterSonA
 	}
 }

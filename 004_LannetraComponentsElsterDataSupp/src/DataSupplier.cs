@@ -135,7 +135,7 @@ namespace Lannetra.Components.ElsterDataSupplier
 			// Deserializes into a separate instance and copies its values, so this object keeps
 			// its identity and its PropertyChanged subscribers. Each changed field raises its own
 			// event.
-			using (Stream stream = Helper.GetStream(dataXml))
+			using (Stream stream = ElsterObjects.Helper.GetStream(dataXml))
 			{
 				DataSupplier dataSupplier = (DataSupplier)SerializationService.Deserialize(stream, GetType());
 				Name = dataSupplier.Name;

@@ -1,0 +1,8 @@
+namespace Lannetra.Components.DataProtectionTaskDialogs
+{
+	public enum DataprotectionIcons
+	{
+		Archive,
+		Exclamation
+	}
+}

@@ -1,0 +1,12 @@
+namespace Lannetra.Components.GenerableTaskDialog
+{
+	public enum ActiveTaskDialogNotification
+	{
+		Created,
+		Navigated,
+		ButtonClicked,
+		HyperlinkClicked,
+		RadioButtonClicked,
+		VerificationBoxStateChanged
+	}
+}

@@ -1,0 +1,15 @@
+namespace Lannetra.Components.GenerableTaskDialog
+{
+	/// <summary>
+	/// The icon of a task dialog (main area or footer).
+	/// </summary>
+	public enum ETaskDialogIcon
+	{
+		None,
+		Warning,
+		Error,
+		Information,
+		QuestionBlue,
+		Custom
+	}
+}

@@ -1,0 +1,41 @@
+// Stand-in for Janus Systems' WinForms edit controls (Janus.Windows.EditControls), which can't be had here: built on WinForms' ComboBox.
+using System;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace Janus.Windows.EditControls
+{
+	/// <summary>A combo box of items with a text and a value; SelectedValue selects by value.</summary>
+	public class UIComboBox : ComboBox
+	{
+		public UIComboBox()
+		{
+			Items = new UIComboBoxItemCollection(this);
+		}
+
+		public new UIComboBoxItemCollection Items { get; }
+
+		public ComboStyle ComboStyle
+		{
+			get { return DropDownStyle == ComboBoxStyle.DropDownList ? ComboStyle.DropDownList : ComboStyle.Combo; }
+			set { DropDownStyle = value == ComboStyle.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown; }
+		}
+
+		/// <summary>The value of the selected item; set, it selects the first item with an equal value (none if there is none).</summary>
+		public new object SelectedValue
+		{
+			get { return (SelectedItem as UIComboBoxItem)?.Value; }
+			set
+			{
+				int index = base.Items.Cast<UIComboBoxItem>().ToList().FindIndex(i => Equals(i.Value, value));
+				SelectedIndex = index;
+			}
+		}
+
+		protected override void OnSelectedIndexChanged(EventArgs e)
+		{
+			base.OnSelectedIndexChanged(e);
+			OnSelectedValueChanged(e);
+		}
+	}
+}

@@ -19,10 +19,11 @@ using Lannetra.Components.GlobalHelper;
 using VALVAVEL.Core.Diagnostics.LoggingV4;
 using Valvavel.Components.ElsterControl20;
 using LxContextHelpManagerLib;
-using Elster = Lannetra.Components.Elster;
 
 namespace Tallatix.Components.ElsterControl
 {
+    using Elster = Lannetra.Components.Elster;
+
     /// <summary>
     /// Outbox view built on the history list. Sending, configuring and deleting all need Initialize
     /// to have run, because they use DataServer and Tabcontainer. HtmlPath is filled only once
@@ -347,8 +348,8 @@ namespace Tallatix.Components.ElsterControl
             checkStateErrorMessageBox.SetHeader("Fehler nach erneuter LStB Protokollabholung");
             checkStateErrorMessageBox.SetMessage(errorMessage);
             checkStateErrorMessageBox.ApplyCheckBoxSettings(
-                hide: true,
-                label: "Ich habe alle Hinweise gelesen und möchte diese Meldung nicht mehr anzeigt bekommen");
+                visible: true,
+                message: "Ich habe alle Hinweise gelesen und möchte diese Meldung nicht mehr anzeigt bekommen");
             checkStateErrorMessageBox.Closed += (e, m) =>
             {
                 if (checkStateErrorMessageBox.CheckBoxState && checkStateErrorMessageBox.DialogResult == DialogResult.OK)
@@ -444,7 +445,7 @@ namespace Tallatix.Components.ElsterControl
             if (!int.TryParse(ElsterVersion.GetElsterVersion().Substring(0, 2), out elsterProgramId))
                 return false;
 
-            if (exe.Equals("QBW32.exe") &&
+            if (Path.GetFileName(exe).Equals("QBW32.exe") &&
                 Process.GetCurrentProcess().MainModule.FileVersionInfo.FileMajorPart - elsterProgramId == 12)
                 return true;
 

@@ -34,14 +34,10 @@ namespace Tallatix.Components.ElsterControl
 
     using Janus.Windows.GridEX;
 
-    using Tallatix.Common.UI.ViewHeader40;
-
     using Microsoft.VisualC.MFC;
     using Microsoft.Win32;
     using Lannetra.Components.ElsterBsObjectLibrary;
     using Lannetra.Components.ElsterBsObjectLibrary.PdfGenerator;
-
-    using LxUISettings;
 
     /// <summary>
     /// ElsterControl
@@ -272,7 +268,11 @@ namespace Tallatix.Components.ElsterControl
             var elstamChangelistStateCollection = elsterGrid.RootTable.Columns["Status"].ValueList;
             // Value 6 is rebuilt for each context. In the outbox it shows as rejected with a red
             // light; elsewhere it shows as accepted with a green light.
-            elstamChangelistStateCollection.Remove(elstamChangelistStateCollection[6]);
+            var stateSix = elstamChangelistStateCollection.FirstOrDefault(item => Convert.ToInt32(item.Value) == 6);
+            if (stateSix != null)
+            {
+                elstamChangelistStateCollection.Remove(stateSix);
+            }
             if (_isIntegratedInOutbox)
             {
                 elstamChangelistStateCollection.Add(6, StateRejected, Properties.Resources.lfo_ampel_rot);

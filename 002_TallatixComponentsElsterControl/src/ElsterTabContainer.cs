@@ -418,6 +418,12 @@ namespace Tallatix.Components.ElsterControl
 
         public void ShowHistory()
         {
+            if (_isToClose)
+            {
+                CloseControl();
+                return;
+            }
+
             if (EcObject.LstbStateChecker.CheckTaxCases() || EcObject.LstbStateChecker.NeedToShowNotification)
             {
                 EcObject.LstbStateChecker.ShowNotification(this.Handle, false);

@@ -124,7 +124,7 @@ namespace Tallatix.Components.ElsterControl
             {
                 if (lxContextHelpManager != null)
                 {
-                    Marshal.ReleaseComObject(lxContextHelpManager);
+                    if (Marshal.IsComObject(lxContextHelpManager)) Marshal.ReleaseComObject(lxContextHelpManager);
                 }
             }
         }
@@ -168,7 +168,7 @@ namespace Tallatix.Components.ElsterControl
             {
                 if (lxContextHelpManager != null)
                 {
-                    Marshal.ReleaseComObject(lxContextHelpManager);
+                    if (Marshal.IsComObject(lxContextHelpManager)) Marshal.ReleaseComObject(lxContextHelpManager);
                 }
             }
         }
@@ -210,7 +210,7 @@ namespace Tallatix.Components.ElsterControl
             {
                 if (lxContextHelpManager != null)
                 {
-                    Marshal.ReleaseComObject(lxContextHelpManager);
+                    if (Marshal.IsComObject(lxContextHelpManager)) Marshal.ReleaseComObject(lxContextHelpManager);
                 }
             }
         }

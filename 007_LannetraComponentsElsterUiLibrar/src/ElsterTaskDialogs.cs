@@ -177,13 +177,13 @@ namespace Lannetra.Components.ElsterUiLibrary
                                 // The verification check box is the confirmation that
                                 // UserDidReadEricDataProtectionNote requires together with OK.
                                 SetVerificationBtnChecked(true);
-                                // Button id 1 is the OK common button.
-                                taskDialog.EnableButton(1, false);   //Disable other button
+                                // Button id 1 is the OK common button; ticking the box enables it.
+                                taskDialog.EnableButton(1, true);
                                 showDiag = true;
                                 break;
                             case ActiveTaskDialogNotification.Created:
-                                // OK is enabled explicitly when the dialog is created.
-                                taskDialog.EnableButton(1, true);
+                                // OK stays disabled until the verification box is ticked.
+                                taskDialog.EnableButton(1, false);
                                 break;
                             case ActiveTaskDialogNotification.Navigated:
                                 break;

@@ -166,7 +166,7 @@ namespace Valvavel.Components.ElsterControl20
 			// This is null when loading failed before the instance was created.
 			if (_elsterActualityCheck != null)
 				_elsterActualityCheck.Dispose();
-			GC.SuppressFinalize(true);
+			GC.SuppressFinalize(this);
 		}
 
 		/// <summary>
@@ -199,7 +199,8 @@ namespace Valvavel.Components.ElsterControl20
 			/// </summary>
 			Bueroeasy,
 			Quickbooks,
-			Finanzmanager
+			Finanzmanager,
+			Elster
 		}
 	}
 }

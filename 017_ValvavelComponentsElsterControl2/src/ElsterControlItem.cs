@@ -434,8 +434,8 @@ namespace Valvavel.Components.ElsterControl20
         private void AdjustState(IDataServer dataServer)
         {
             if (Type != ElsterDbDeclarations.TaxType.Lstb ||
-                State != ElsterDbDeclarations.StatusIDs.Fehler ||
-                State != ElsterDbDeclarations.StatusIDs.Preview)
+                (State != ElsterDbDeclarations.StatusIDs.Fehler &&
+                State != ElsterDbDeclarations.StatusIDs.Preview))
             {
                 return;
             }

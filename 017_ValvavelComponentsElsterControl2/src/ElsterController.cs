@@ -317,15 +317,12 @@ namespace Valvavel.Components.ElsterControl20
 			ICollection<Guid> knownCompanyGuids = new List<Guid>();
 
 			// we already have the guids from the active tab - use them
-			using (var tabContainer = new ElsterTabContainer())
-			{
-				if (!string.IsNullOrEmpty(this._activeCompanies))
-					foreach (var s in this._activeCompanies.Split(','))
-					{
-						if (Guid.TryParse(s, out var guid))
-							knownCompanyGuids.Add(guid);
-					}
-			}
+			if (!string.IsNullOrEmpty(this._activeCompanies))
+				foreach (var s in this._activeCompanies.Split(','))
+				{
+					if (Guid.TryParse(s, out var guid))
+						knownCompanyGuids.Add(guid);
+				}
 
 			var zwFaZahl = knownCompanyGuids.Count;
 			var tempEchoPosition = $"ElsInfInterface FaZahl = {zwFaZahl}";

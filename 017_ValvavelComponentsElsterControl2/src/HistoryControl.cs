@@ -102,7 +102,7 @@ namespace Valvavel.Components.ElsterControl20
                 {
                     // Released in finally, so the COM object is freed even when registration
                     // throws.
-                    Marshal.ReleaseComObject(contextHelpManager);
+                    if (Marshal.IsComObject(contextHelpManager)) Marshal.ReleaseComObject(contextHelpManager);
                 }
             }
         }

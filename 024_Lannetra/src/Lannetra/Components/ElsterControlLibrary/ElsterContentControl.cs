@@ -1169,6 +1169,11 @@ namespace Lannetra.Components.ElsterControlLibrary
 
         private void ListView1DrawColumnHeader(object sender, DrawListViewColumnHeaderEventArgs e)
         {
+            // The header's select-all checkbox is added once; later paints leave it as it is.
+            if (e.ColumnIndex == 0 && listViewPreviews.Controls.OfType<CheckBox>().Any())
+            {
+                return;
+            }
             if (e.ColumnIndex == 0)
             {
                 // The header's select-all checkbox is a real CheckBox placed over the header. It
@@ -1211,8 +1216,6 @@ namespace Lannetra.Components.ElsterControlLibrary
                     e.Graphics.DrawLine(pen, 0, e.Bounds.Height - 1, e.Bounds.Width, e.Bounds.Height - 1);
                 }
 
-                // The draw event can fire repeatedly, and each time another checkbox is added to
-                // the list's controls.
                 listViewPreviews.Controls.Add(checkbox);
 
                 listViewPreviews.ResumeLayout(true);

@@ -44,7 +44,8 @@ namespace Lannetra.Components.ElsterControlLibrary
 
     public void RequestStop()
     {
-      _mre.Set();
+      // Null while DoWork has not started yet: there is nothing to stop then.
+      _mre?.Set();
     }
 
 

@@ -1,0 +1,9 @@
+namespace Tallatix.UI
+{
+	/// <summary>The host's UI spacings.</summary>
+	public enum LxMeasure
+	{
+		Measure__X03__Small,
+		Measure__X04__Small
+	}
+}

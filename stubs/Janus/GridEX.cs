@@ -129,7 +129,7 @@ namespace Janus.Windows.GridEX
 						column = new DataGridViewCheckBoxColumn();
 						break;
 					case ColumnType.Link:
-						column = new DataGridViewLinkColumn { TrackVisitedState = false };
+						column = new DataGridViewLinkColumn();
 						break;
 					case ColumnType.Button:
 						column = new DataGridViewButtonColumn { Text = (string)c.Element("ButtonText"), UseColumnTextForButtonValue = true };
@@ -144,6 +144,7 @@ namespace Janus.Windows.GridEX
 				column.SortMode = DataGridViewColumnSortMode.Programmatic;
 				column.Width = (int?)c.Element("Width") ?? 100;
 				column.Visible = (bool?)c.Element("Visible") ?? true;
+				column.DefaultCellStyle.Format = (string)c.Element("FormatString");
 				Columns.Add(column);
 				RootTable.Columns.Add(new GridEXColumn(this, column, key, dataMember ?? key, type));
 			}
@@ -281,13 +282,22 @@ namespace Janus.Windows.GridEX
 		{
 			base.OnCellPainting(e);
 			GridEXColumn column = ColumnAt(e.ColumnIndex);
-			if (e.RowIndex < 0 || column == null || !column.HasValueList)
-				return;
-			GridEXValueListItem item = column.ValueList.Find(e.Value);
-			if (item == null)
+			if (e.RowIndex < 0 || column == null)
 				return;
 			bool selected = (e.State & DataGridViewElementStates.Selected) != 0;
-			e.PaintBackground(e.ClipBounds, selected);
+			if (column.ColumnType == ColumnType.CheckBox)
+			{
+				GridEXRow row = ToGridRow(Rows[e.RowIndex]);
+				PaintCellBackground(e, selected);
+				var box = new Rectangle(e.CellBounds.X + (e.CellBounds.Width - 13) / 2, e.CellBounds.Y + (e.CellBounds.Height - 13) / 2, 13, 13);
+				ControlPaint.DrawCheckBox(e.Graphics, box, row != null && row.IsChecked ? ButtonState.Checked | ButtonState.Flat : ButtonState.Normal | ButtonState.Flat);
+				e.Handled = true;
+				return;
+			}
+			GridEXValueListItem item = column.HasValueList ? column.ValueList.Find(e.Value) : null;
+			if (item == null)
+				return;
+			PaintCellBackground(e, selected);
 			int x = e.CellBounds.X + 2;
 			if (item.Image != null)
 			{
@@ -299,6 +309,13 @@ namespace Janus.Windows.GridEX
 			TextRenderer.DrawText(e.Graphics, item.Text, e.CellStyle.Font, textBounds,
 				selected ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
 			e.Handled = true;
+		}
+
+		private static void PaintCellBackground(DataGridViewCellPaintingEventArgs e, bool selected)
+		{
+			using (var brush = new SolidBrush(selected ? e.CellStyle.SelectionBackColor : e.CellStyle.BackColor))
+				e.Graphics.FillRectangle(brush, e.CellBounds);
+			e.Paint(e.ClipBounds, DataGridViewPaintParts.Border);
 		}
 
 		#endregion

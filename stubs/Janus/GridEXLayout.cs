@@ -6,7 +6,7 @@ namespace Janus.Windows.GridEX
 {
 	/// <summary>
 	/// A grid layout: LayoutString is XML, GridEXLayoutData/RootTable with Columns (one element per column: Key,
-	/// Caption, DataMember, ColumnType, Width, Visible, ButtonText) and SortKeys (one element per key: Column,
+	/// Caption, DataMember, ColumnType, Width, Visible, ButtonText, FormatString) and SortKeys (one element per key: Column,
 	/// SortOrder).
 	/// </summary>
 	public class GridEXLayout

@@ -80,7 +80,7 @@ namespace Tallatix.Components.ElsterControl
                 string resultDataSet;
                 // An empty result leaves the document empty, so the root lookup below yields null
                 // and the invalid-area message is shown.
-                DataServer.GetData(Elster.DbDeclarations.ElsterDbDeclarations.DataProviderActionType.Settings, "", out buffer, string.Empty, out resultDataSet);
+                DataServer.GetData(Elster.DbDeclarations.ElsterDbDeclarations.DataProviderActionType.ActionGetDataFromConfig, "", out buffer, string.Empty, out resultDataSet);
                 var document = new XmlDocument();
                 if (resultDataSet != "")
                 {
@@ -141,7 +141,7 @@ namespace Tallatix.Components.ElsterControl
                         Elster.DbDeclarations.ElsterDbDeclarations.ErrorCode errorCode = default(Elster.DbDeclarations.ElsterDbDeclarations.ErrorCode);
                         
                         string errorText = null;
-                        DataServer.SetData(Elster.DbDeclarations.ElsterDbDeclarations.DataProviderActionType.Outbox, "", ref buffer, "", resultDataSet, ref errorCode, ref errorText);
+                        DataServer.SetData(Elster.DbDeclarations.ElsterDbDeclarations.DataProviderActionType.ActionSetDataAddChgConfig, "", out buffer, "", resultDataSet, out errorCode, out errorText);
 
                         // With no allowed filings, the empty list is still stored in the outbox
                         // but transmission is skipped. The list and the delete button are
@@ -209,7 +209,7 @@ namespace Tallatix.Components.ElsterControl
                 var hasElsterRights = Tabcontainer.GetElsterRights(rightRequestString);
                 // Payroll certificates from 2009 on need a certificate; earlier years pass without
                 // one, as the message below states.
-                if (selectedItem.Type == Elster.DbDeclarations.ElsterDbDeclarations.TaxType.LohnsteuerBescheinigung && selectedItem.Year >= 2009 && !isCertificateUsed)
+                if (selectedItem.Type == Elster.DbDeclarations.ElsterDbDeclarations.TaxType.LstB && selectedItem.Year >= 2009 && !isCertificateUsed)
                 {
                     hasRightsToSend = false;
                 }
@@ -225,43 +225,43 @@ namespace Tallatix.Components.ElsterControl
 
                     switch (selectedItem.Type)
                     {
-                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.UmsatzsteuerAnmeldung:
+                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.UstVa:
                             declaration = "Umsatzsteuervoranmeldung";
                             break;
-                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.LohnsteuerAnmeldung:
+                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.LstA:
                             declaration = "Lohnsteueranmeldung";
                             break;
-                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.LohnsteuerBescheinigung:
+                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.LstB:
                             declaration = "Lohnsteuerbescheinigung";
                             break;
-                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.DauerfristverlaengerungUs:
+                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.UstDv:
                             declaration = "Dauerfristverlängerung";
                             break;
-                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.EinkommensteuererklaerungLstOnly:
+                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.EstE:
                             declaration = "Einkommensteuererklärung";
                             break;
-                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.ZusammenfassendeMeldung:
+                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.Zm:
                             declaration = "Zusammenfassende Meldung";
                             break;
-                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.ElsterBilanz:
+                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.Ebilanz:
                             declaration = "Elektronische Bilanz";
                             break;
-                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.EinNahmeUeberschussRechnung:
+                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.EueR:
                             declaration = "Einnahmen-Überschussrechnung";
                             break;
-                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.Elstam:
+                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.ElstamAn:
                             declaration = "ELStAM Arbeitnehmer-Anmeldung";
                             break;
-                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.Elstam2:
+                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.ElstamAb:
                             declaration = "ELStAM Arbeitnehmer-Abmeldung";
                             break;
-                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.Elstam3:
+                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.ElstamUm:
                             declaration = "ELStAM Datenübermittler-Wechsel";
                             break;
-                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.Elstam4:
+                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.ElstamAenListAbh:
                             declaration = "ELStAM Änderungslisten-Abholung";
                             break;
-                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.Umsatzsteuererklaerung:
+                        case Elster.DbDeclarations.ElsterDbDeclarations.TaxType.UstE:
                             declaration = "Umsatzsteuererklärung";
                             break;
                         default:
@@ -480,7 +480,7 @@ namespace Tallatix.Components.ElsterControl
             // Three status groups are removed: MiddlewareAbgelehnt, Abgeholt and
             // ProEigenaAbgelehnt, and only the last passes true as the third argument. Filings
             // without rights stay in the outbox and trigger one summary dialog at the end.
-            var itemsRejected = _elsterListControl.GetStatusGuids(Elster.DbDeclarations.ElsterDbDeclarations.StatusIDs.MiddlewareAbgelehnt);
+            var itemsRejected = _elsterListControl.GetStatusGuids(Elster.DbDeclarations.ElsterDbDeclarations.StatusIDs.Rejected);
             foreach (var item in itemsRejected)
             {
                 if (_elsterListControl.GetElsterRights(item.Guid))
@@ -493,7 +493,7 @@ namespace Tallatix.Components.ElsterControl
                 }
             }
 
-            itemsRejected = _elsterListControl.GetStatusGuids(Elster.DbDeclarations.ElsterDbDeclarations.StatusIDs.Abgeholt);
+            itemsRejected = _elsterListControl.GetStatusGuids(Elster.DbDeclarations.ElsterDbDeclarations.StatusIDs.ManuallyRejected);
             foreach (var item in itemsRejected)
             {
                 if (_elsterListControl.GetElsterRights(item.Guid))
@@ -506,7 +506,7 @@ namespace Tallatix.Components.ElsterControl
                 }
             }
 
-            itemsRejected = _elsterListControl.GetStatusGuids(Elster.DbDeclarations.ElsterDbDeclarations.StatusIDs.ProEigenaAbgelehnt);
+            itemsRejected = _elsterListControl.GetStatusGuids(Elster.DbDeclarations.ElsterDbDeclarations.StatusIDs.PartiallyAccepted);
             foreach (var item in itemsRejected)
             {
                 if (_elsterListControl.GetElsterRights(item.Guid))

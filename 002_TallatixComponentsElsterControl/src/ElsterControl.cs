@@ -424,7 +424,7 @@ namespace Tallatix.Components.ElsterControl
 
                 // Only partially accepted LStB cases that the data server flags as hidden are
                 // hidden. The return value is how many were hidden.
-                if (dataRow.StatusID != (int) StatusIDs.LstbDataPartiallyAcceptedByFinancialAuthority)
+                if (dataRow.StatusID != (int) StatusIDs.PartiallyAccepted)
                 {
                     continue;
                 }
@@ -485,8 +485,8 @@ namespace Tallatix.Components.ElsterControl
 
                 var elsterRow = GetDataRow(gridRow);
                 // Do not select ELSTER Datatransfer which is already rejected
-                if (elsterRow.StatusID == (int)StatusIDs.Reject ||
-                    elsterRow.StatusID == (int)StatusIDs.LstbProtocolRejected)
+                if (elsterRow.StatusID == (int)StatusIDs.Rejected ||
+                    elsterRow.StatusID == (int)StatusIDs.ManuallyRejected)
                 {
                     // uncheck it
                     gridRow.IsChecked = false;
@@ -504,12 +504,12 @@ namespace Tallatix.Components.ElsterControl
                 // "Protokoll" is accepted as a second text for the protocol action. Any unknown
                 // text maps to None, which GetPrintPreview sends to the XML-based print.
                 case "Protokoll":
-                    return PrintActionType.Protokoll;
+                    return PrintActionType.Protocol;
                 case ActionDetails:
                     return PrintActionType.Details;
 
                 default:
-                    return PrintActionType.None;
+                    return PrintActionType.Default;
             }
         }
 
@@ -545,7 +545,7 @@ namespace Tallatix.Components.ElsterControl
                     // row had when it was chosen.
                     var rowStatus = row.StatusID;
                     _controller.HideTaxCaseInOutbox(dataSet, row);
-                    if (rowStatus == (int) StatusIDs.LstbDataPartiallyAcceptedByFinancialAuthority)
+                    if (rowStatus == (int) StatusIDs.PartiallyAccepted)
                     {
                         _controller.IncreaseNrOfHiddenPartiallyAcceptedLstbs();
                     }
@@ -573,7 +573,7 @@ namespace Tallatix.Components.ElsterControl
                     case ElsterDbDeclarations.TaxType.UstDv:
                         taxTypeText = TaxtextUstDv;
                         break;
-                    case ElsterDbDeclarations.TaxType.Este:
+                    case ElsterDbDeclarations.TaxType.EstE:
                         taxTypeText = TaxtextEste;
                         break;
                     case ElsterDbDeclarations.TaxType.Zm:
@@ -582,22 +582,22 @@ namespace Tallatix.Components.ElsterControl
                     case ElsterDbDeclarations.TaxType.Ebilanz:
                         taxTypeText = TaxtextEbilanz;
                         break;
-                    case ElsterDbDeclarations.TaxType.Eur:
+                    case ElsterDbDeclarations.TaxType.EueR:
                         taxTypeText = TaxtextEueR;
                         break;
-                    case ElsterDbDeclarations.TaxType.Elstam:
+                    case ElsterDbDeclarations.TaxType.ElstamAn:
                         taxTypeText = TaxtextElstamAn;
                         break;
-                    case ElsterDbDeclarations.TaxType.ElstamElsterAb:
+                    case ElsterDbDeclarations.TaxType.ElstamAb:
                         taxTypeText = TaxtextElstamAb;
                         break;
-                    case ElsterDbDeclarations.TaxType.ElstamElsterUm:
+                    case ElsterDbDeclarations.TaxType.ElstamUm:
                         taxTypeText = TaxtextElstamUm;
                         break;
                     case ElsterDbDeclarations.TaxType.ElstamAenListAbh:
                         taxTypeText = TaxtextElstamAenListAbh;
                         break;
-                    case ElsterDbDeclarations.TaxType.Uste:
+                    case ElsterDbDeclarations.TaxType.UstE:
                         taxTypeText = TaxtextUste;
                         break;
                     default:
@@ -649,10 +649,10 @@ namespace Tallatix.Components.ElsterControl
             // Rejected, failed, partially accepted and delayed cases cannot be selected for
             // sending. A null row counts as not checkable.
             var status = (StatusIDs)elsterRow.StatusID;
-            return !(status == StatusIDs.Reject
-                     || status == StatusIDs.LstbProtocolRejected
-                     || status == StatusIDs.Error
-                     || status == StatusIDs.LstbDataPartiallyAcceptedByFinancialAuthority
+            return !(status == StatusIDs.Rejected
+                     || status == StatusIDs.ManuallyRejected
+                     || status == StatusIDs.Default
+                     || status == StatusIDs.PartiallyAccepted
                      || status == StatusIDs.Delayed
                 );
         }
@@ -769,10 +769,10 @@ namespace Tallatix.Components.ElsterControl
                                 captionText = string.Format("Wollen Sie die {0} des Mandanten '{1}' für den Zeitraum {2} wirklich löschen?", elsterRow.TaxTypeText, elsterRow.Company, elsterRow.Period);
                                 break;
 
-                            case StatusIDs.Error:
-                            case StatusIDs.Reject:
-                            case StatusIDs.LstbDataPartiallyAcceptedByFinancialAuthority:
-                            case StatusIDs.LstbProtocolRejected:
+                            case StatusIDs.Default:
+                            case StatusIDs.Rejected:
+                            case StatusIDs.PartiallyAccepted:
+                            case StatusIDs.ManuallyRejected:
 
                                 title = "Fehlerhafte ELSTER-Datenübertragung löschen";
                                 // The company text is compared with the status placeholder
@@ -791,7 +791,7 @@ namespace Tallatix.Components.ElsterControl
                         {
                             // Partially accepted LStB cases are hidden instead of deleted, and
                             // hiding them also raises the controller's hidden count.
-                            bool hide = elsterRow.StatusID == (int) StatusIDs.LstbDataPartiallyAcceptedByFinancialAuthority;
+                            bool hide = elsterRow.StatusID == (int) StatusIDs.PartiallyAccepted;
                             DeleteOrHideTaxCaseInOutbox(elsterRow, false, hide, true);
                         }
                         break;
@@ -805,7 +805,7 @@ namespace Tallatix.Components.ElsterControl
             // The data for the whole GUID list is fetched before the list itself is checked. Only
             // the first GUID element is used for the rights request, the lock check and the
             // preview.
-            _dataServer.GetData(ElsterDbDeclarations.DataProviderActionType.GetDataListByGuidList, guidList, out field,
+            _dataServer.GetData(ElsterDbDeclarations.DataProviderActionType.ActionGetDataFromTaxData, guidList, out field,
                 "", out data);
             var xmldoc = new XmlDocument();
             xmldoc.LoadXml(guidList);
@@ -835,9 +835,9 @@ namespace Tallatix.Components.ElsterControl
                     taxDataText = realDataNode.InnerXml;
                 if ((taxType == ElsterDbDeclarations.TaxType.LstA ||
                     taxType == ElsterDbDeclarations.TaxType.LstB ||
-                    taxType == ElsterDbDeclarations.TaxType.Elstam ||
-                    taxType == ElsterDbDeclarations.TaxType.ElstamElsterAb ||
-                    taxType == ElsterDbDeclarations.TaxType.ElstamElsterUm ||
+                    taxType == ElsterDbDeclarations.TaxType.ElstamAn ||
+                    taxType == ElsterDbDeclarations.TaxType.ElstamAb ||
+                    taxType == ElsterDbDeclarations.TaxType.ElstamUm ||
                     taxType == ElsterDbDeclarations.TaxType.ElstamAenListAbh
                     ))
                 {
@@ -868,7 +868,7 @@ namespace Tallatix.Components.ElsterControl
                 // ELStAM change-list retrieval is shown without a rights check.
                 if (_tabContainer.GetElsterRights(requestString_RdR) || taxType == ElsterDbDeclarations.TaxType.ElstamAenListAbh)
                 {
-                    if (actionType == ElsterDbDeclarations.PrintActionType.Protokoll || actionType == ElsterDbDeclarations.PrintActionType.Preview)
+                    if (actionType == ElsterDbDeclarations.PrintActionType.Protocol || actionType == ElsterDbDeclarations.PrintActionType.Preview)
                     {
                         // PDF-based print is used only from the Actions column for the listed
                         // types. The Info column uses the two-document view for LStA and E-Bilanz
@@ -879,8 +879,8 @@ namespace Tallatix.Components.ElsterControl
                                 taxType == ElsterDbDeclarations.TaxType.LstA ||
                                 taxType == ElsterDbDeclarations.TaxType.UstDv ||
                                 taxType == ElsterDbDeclarations.TaxType.Zm ||
-                                taxType == ElsterDbDeclarations.TaxType.Uste ||
-                                taxType == ElsterDbDeclarations.TaxType.Eur ||
+                                taxType == ElsterDbDeclarations.TaxType.UstE ||
+                                taxType == ElsterDbDeclarations.TaxType.EueR ||
                                 taxType == ElsterDbDeclarations.TaxType.Ebilanz
                                 )
                             {
@@ -1027,9 +1027,9 @@ namespace Tallatix.Components.ElsterControl
             string protocol = DataServerProvider.GetProtocol(_dataServer, Guid.Parse(guidTxt));
             try
             {
-                if (taxType == ElsterDbDeclarations.TaxType.Elstam ||
-                    taxType == ElsterDbDeclarations.TaxType.ElstamElsterAb ||
-                    taxType == ElsterDbDeclarations.TaxType.ElstamElsterUm ||
+                if (taxType == ElsterDbDeclarations.TaxType.ElstamAn ||
+                    taxType == ElsterDbDeclarations.TaxType.ElstamAb ||
+                    taxType == ElsterDbDeclarations.TaxType.ElstamUm ||
                     taxType == ElsterDbDeclarations.TaxType.ElstamAenListAbh)
                 {
                     // For ELStAM types only Details goes through the print manager; preview and
@@ -1196,7 +1196,7 @@ namespace Tallatix.Components.ElsterControl
             }
 
             // Only LStB protocol retrievals still waiting for their protocol can be set by hand.
-            if (elsterRow.StatusID == (int)StatusIDs.LstbDataReady && elsterRow.TaxTypeText == "Protokollabholung LStB")
+            if (elsterRow.StatusID == (int)StatusIDs.Protocol && elsterRow.TaxTypeText == "Protokollabholung LStB")
             {
                 const string text = "Hiermit setzen Sie den Status der LStB Protokollabholung manuell auf \"Akzeptiert.\" \nBitte nur nach Rücksprache mit dem Finanzamt manuell eingreifen!";
                 const string title = "Status der LStB Protollabholung manuell auf \"Akzeptiert\" setzen";
@@ -1212,8 +1212,8 @@ namespace Tallatix.Components.ElsterControl
                     _dataServer.GetField(rowGuid.ToString(), "DateDelivered", out date);
                     ElsterDbDeclarations.ErrorCode code = default(ElsterDbDeclarations.ErrorCode);
                     string displayText = null;
-                    _dataServer.SetStatus(rowGuid.ToString(), StatusIDs.LstbProtocolAccepted, date, ref code, ref displayText);
-                    elsterRow.StatusID = (int)StatusIDs.LstbProtocolAccepted;
+                    _dataServer.SetStatus(rowGuid.ToString(), StatusIDs.ManuallyAccepted, date, out code, out displayText);
+                    elsterRow.StatusID = (int)StatusIDs.ManuallyAccepted;
                     elsterRow.EndEdit();
                 }
             }
@@ -1233,7 +1233,7 @@ namespace Tallatix.Components.ElsterControl
                 return;
             }
 
-            if (elsterRow.StatusID == (int)StatusIDs.LstbDataReady && elsterRow.TaxTypeText == "Protokollabholung LStB")
+            if (elsterRow.StatusID == (int)StatusIDs.Protocol && elsterRow.TaxTypeText == "Protokollabholung LStB")
             {
                 string text = "Hiermit setzen Sie den Status der LStB Protokollabholung manuell auf \"Abgewiesen\". \nBitte nur nach Rücksprache mit dem Finanzamt manuell eingreifen!";
                 const string title = "Status der LStB Protollabholung manuell auf \"Abgewiesen\" setzen";
@@ -1247,8 +1247,8 @@ namespace Tallatix.Components.ElsterControl
                     _dataServer.GetField(rowGuid.ToString(), "DateDelivered", out date);
                     ElsterDbDeclarations.ErrorCode code = default(ElsterDbDeclarations.ErrorCode);
                     string displayText = null;
-                    _dataServer.SetStatus(rowGuid.ToString(), StatusIDs.LstbProtocolRejected, date, ref code, ref displayText);
-                    elsterRow.StatusID = (int)StatusIDs.LstbProtocolRejected;
+                    _dataServer.SetStatus(rowGuid.ToString(), StatusIDs.ManuallyRejected, date, out code, out displayText);
+                    elsterRow.StatusID = (int)StatusIDs.ManuallyRejected;
                     elsterRow.EndEdit();
                 }
             }

@@ -16,6 +16,7 @@ using Lannetra.Components.Elster.DbUpdate.Assistant;
 using Lannetra.Components.Elster.DbUtilities;
 using System.Threading.Tasks;
 using Lannetra.Components.Elster.TransmissionInterfaces;
+using ApplicationId = Lannetra.Components.Elster.TransmissionInterfaces.ApplicationId;
 
 
 namespace Tallatix.Components.ElsterControl

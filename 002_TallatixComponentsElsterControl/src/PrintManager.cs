@@ -71,7 +71,7 @@ namespace Tallatix.Components.ElsterControl
         // Employee selection always opens the selection dialog, whatever the tax type. For Lstb
         // with any other action, PrintDocument or empty data stops with a message. Every other
         // Lstb action falls through to the normal print preview.
-        if (actionType == LannetraComponentsElsterDbDeclarations.PrintActionType.PrintEmployeeSelection || taxType == LannetraComponentsElsterDbDeclarations.TaxType.Lstb)
+        if (actionType == LannetraComponentsElsterDbDeclarations.PrintActionType.PrintEmployeeSelection || taxType == LannetraComponentsElsterDbDeclarations.TaxType.LstB)
         {
           // Aufruf der Elster-Mitarbeiterauswahl
           if (actionType == LannetraComponentsElsterDbDeclarations.PrintActionType.PrintEmployeeSelection)
@@ -183,9 +183,9 @@ namespace Tallatix.Components.ElsterControl
 
       switch (taxType)
       {
-        case LannetraComponentsElsterDbDeclarations.TaxType.Ustva:
-        case LannetraComponentsElsterDbDeclarations.TaxType.Lsta:
-        case LannetraComponentsElsterDbDeclarations.TaxType.Ustdv:
+        case LannetraComponentsElsterDbDeclarations.TaxType.UstVa:
+        case LannetraComponentsElsterDbDeclarations.TaxType.LstA:
+        case LannetraComponentsElsterDbDeclarations.TaxType.UstDv:
           xmlNodePath = string.Format("//{0}/{1}/{2}/{3}/{4}", "ElsterDaten", "Steuerdaten", "Verwaltung", "LX_Elsa", "Firma1");
           // First try: an absolute path from the root. If that yields an empty result, the
           // relative path below is resolved under Nutzdaten/Anmeldungssteuern.
@@ -197,7 +197,7 @@ namespace Tallatix.Components.ElsterControl
           }
           break;
 
-        case LannetraComponentsElsterDbDeclarations.TaxType.Lstb:
+        case LannetraComponentsElsterDbDeclarations.TaxType.LstB:
           // This path is relative and has no namespace prefix. GetTagFromTaxNode adds the prefix
           // of the Lstb schema it detects to every segment.
           xmlNodePath = string.Format("{0}/{1}/{2}", "Besteuerungsgrundlagen", "Arbeitgeber", "ArbGName");
@@ -250,23 +250,23 @@ namespace Tallatix.Components.ElsterControl
         case LannetraComponentsElsterDbDeclarations.PrintActionType.PrintReceipt:
           switch (taxType)
           {
-            case LannetraComponentsElsterDbDeclarations.TaxType.Ustva:
+            case LannetraComponentsElsterDbDeclarations.TaxType.UstVa:
               elsterFormular = Path.Combine(formularPath, "elsUStVA");
               elsterTaxType = "Umsatzsteuervoranmeldung";
               break;
-            case LannetraComponentsElsterDbDeclarations.TaxType.Lsta:
+            case LannetraComponentsElsterDbDeclarations.TaxType.LstA:
               elsterFormular = Path.Combine(formularPath, "elsLStA");
               elsterTaxType = "Lohnsteueranmeldung";
               break;
-            case LannetraComponentsElsterDbDeclarations.TaxType.Lstb:
+            case LannetraComponentsElsterDbDeclarations.TaxType.LstB:
               elsterFormular = Path.Combine(formularPath, "elsLStB");
               elsterTaxType = "Lohnsteuerbescheinigung";
               break;
-            case LannetraComponentsElsterDbDeclarations.TaxType.Ustdv:
+            case LannetraComponentsElsterDbDeclarations.TaxType.UstDv:
               elsterFormular = Path.Combine(formularPath, "elsUStDV");
               elsterTaxType = "Dauerfristverlängerung";
               break;
-            case LannetraComponentsElsterDbDeclarations.TaxType.Est:
+            case LannetraComponentsElsterDbDeclarations.TaxType.EstE:
               elsterFormular = Path.Combine(formularPath, "elsEstE");
               elsterTaxType = "Einkommensteuererklärung";
               break;
@@ -274,33 +274,33 @@ namespace Tallatix.Components.ElsterControl
               elsterFormular = Path.Combine(formularPath, "elsZm");
               elsterTaxType = "Zusammenfassende Meldung";
               break;
-            case LannetraComponentsElsterDbDeclarations.TaxType.EBilanz:
+            case LannetraComponentsElsterDbDeclarations.TaxType.Ebilanz:
               elsterFormular = Path.Combine(formularPath, "elsEbilanz");
               elsterTaxType = "Elektronische Bilanz";
               break;
-            case LannetraComponentsElsterDbDeclarations.TaxType.EUeR:
+            case LannetraComponentsElsterDbDeclarations.TaxType.EueR:
               elsterFormular = Path.Combine(formularPath, "elsEueR");
               elsterTaxType = "Einnahmen-Überschussrechnung";
               break;
-            case LannetraComponentsElsterDbDeclarations.TaxType.ElstamAnmeldung:
+            case LannetraComponentsElsterDbDeclarations.TaxType.ElstamAn:
               elsterFormular = Path.Combine(formularPath, "elsElstamMeldung");
               elsterTaxType = "ELStAM Arbeitnehmer-Anmeldung";
               break;
-            case LannetraComponentsElsterDbDeclarations.TaxType.ElstamAbmeldung:
+            case LannetraComponentsElsterDbDeclarations.TaxType.ElstamAb:
               // Registration, deregistration and change share one template and differ only in the
               // display name.
               elsterFormular = Path.Combine(formularPath, "elsElstamMeldung");
               elsterTaxType = "ELStAM Arbeitnehmer-Abmeldung";
               break;
-            case LannetraComponentsElsterDbDeclarations.TaxType.ElstamWechsel:
+            case LannetraComponentsElsterDbDeclarations.TaxType.ElstamUm:
               elsterFormular = Path.Combine(formularPath, "elsElstamMeldung");
               elsterTaxType = "ELStAM Datenübermittler-Wechsel";
               break;
-            case LannetraComponentsElsterDbDeclarations.TaxType.ElstamAbholung:
+            case LannetraComponentsElsterDbDeclarations.TaxType.ElstamAenListAbh:
               elsterFormular = Path.Combine(formularPath, "elsElstamListe");
               elsterTaxType = "ELStAM Änderungslisten-Abholung";
               break;
-            case LannetraComponentsElsterDbDeclarations.TaxType.Ustae:
+            case LannetraComponentsElsterDbDeclarations.TaxType.UstE:
               elsterFormular = Path.Combine(formularPath, "elsUStE");
               elsterTaxType = "Umsatzsteuererklärung";
               break;
@@ -329,7 +329,7 @@ namespace Tallatix.Components.ElsterControl
     /// </summary>
     public static void GetPrintForm(LannetraComponentsElsterDbDeclarations.TaxType taxType, int taxYear, int taxTimeCode, LannetraComponentsElsterDbDeclarations.PrintActionType actionType, out string formular)
     {
-      if (taxType == LannetraComponentsElsterDbDeclarations.TaxType.None)
+      if (taxType == LannetraComponentsElsterDbDeclarations.TaxType.Default)
       {
         MessageBox.Show("Die Steuerart konnte vom Druckmodul nicht erkannt werden.");
         formular = string.Empty;
@@ -430,9 +430,9 @@ namespace Tallatix.Components.ElsterControl
         XmlNode xmlnodeSteuerfall = null;
         switch (taxType)
         {
-          case LannetraComponentsElsterDbDeclarations.TaxType.Ustva:
-          case LannetraComponentsElsterDbDeclarations.TaxType.Lsta:
-          case LannetraComponentsElsterDbDeclarations.TaxType.Ustdv:
+          case LannetraComponentsElsterDbDeclarations.TaxType.UstVa:
+          case LannetraComponentsElsterDbDeclarations.TaxType.LstA:
+          case LannetraComponentsElsterDbDeclarations.TaxType.UstDv:
             if (fromRoot == false)
             {
               var xmlnode = xmldoc.SelectSingleNode(xmlnodePathTaxData);
@@ -454,7 +454,7 @@ namespace Tallatix.Components.ElsterControl
               tagContent = xmlnodeSteuerfall.InnerText;
             break;
 
-          case LannetraComponentsElsterDbDeclarations.TaxType.Lstb:
+          case LannetraComponentsElsterDbDeclarations.TaxType.LstB:
             {
               XmlNode xmlnodeTaxForm = null;
               var xmlNSManager = new XmlNamespaceManager(xmldoc.NameTable);

@@ -159,7 +159,7 @@ namespace Valvavel.Components.ElsterControl20
 
         public static CPeriod GetZeitraum(ElsterDbDeclarations.TaxType taxCaseType, string strCode, string strJahr)
         {
-            if (taxCaseType == ElsterDbDeclarations.TaxType.Lstb)
+            if (taxCaseType == ElsterDbDeclarations.TaxType.LstB)
             {
                 // Payroll certificate codes are padded to eight digits, and the last two digits
                 // hold the month. For example, code 1013105 becomes "01013105", which gives month
@@ -363,14 +363,14 @@ namespace Valvavel.Components.ElsterControl20
                 case ElsterDbDeclarations.TaxType.Default:
                     return TaxTypeUndefined;
 
-                case ElsterDbDeclarations.TaxType.Ustva:
+                case ElsterDbDeclarations.TaxType.UstVa:
                     return TaxTypeUstva;
 
-                case ElsterDbDeclarations.TaxType.Lsta:
+                case ElsterDbDeclarations.TaxType.LstA:
                     return TaxTypeLsta;
 
-                case ElsterDbDeclarations.TaxType.Lstb:
-                    if (State == ElsterDbDeclarations.StatusIDs.Gesendet)
+                case ElsterDbDeclarations.TaxType.LstB:
+                    if (State == ElsterDbDeclarations.StatusIDs.Delayed)
                     {
                         // After more than an hour in the sent state, the row is labelled as a
                         // pending protocol fetch rather than as a certificate. This matches the
@@ -382,7 +382,7 @@ namespace Valvavel.Components.ElsterControl20
                     }
                     return TaxTypeLstb;
                         
-                case ElsterDbDeclarations.TaxType.Ustdv:
+                case ElsterDbDeclarations.TaxType.UstDv:
                     return TaxTypeUstDv;
 
                 case ElsterDbDeclarations.TaxType.Zm:
@@ -391,7 +391,7 @@ namespace Valvavel.Components.ElsterControl20
                 case ElsterDbDeclarations.TaxType.Ebilanz:
                     return TaxTypeEbilanz;
 
-                case ElsterDbDeclarations.TaxType.Eueur:
+                case ElsterDbDeclarations.TaxType.EueR:
                     return TaxTypeEuer;
 
                 case ElsterDbDeclarations.TaxType.ElstamAn:
@@ -406,7 +406,7 @@ namespace Valvavel.Components.ElsterControl20
                 case ElsterDbDeclarations.TaxType.ElstamAenListAbh:
                     return TaxTypeElstamAenListAbh;
 
-                case ElsterDbDeclarations.TaxType.Uste:
+                case ElsterDbDeclarations.TaxType.UstE:
                     return TaxTypeUste;
 
                 default:
@@ -433,9 +433,9 @@ namespace Valvavel.Components.ElsterControl20
 
         private void AdjustState(IDataServer dataServer)
         {
-            if (Type != ElsterDbDeclarations.TaxType.Lstb ||
-                (State != ElsterDbDeclarations.StatusIDs.Fehler &&
-                State != ElsterDbDeclarations.StatusIDs.Preview))
+            if (Type != ElsterDbDeclarations.TaxType.LstB ||
+                (State != ElsterDbDeclarations.StatusIDs.Rejected &&
+                State != ElsterDbDeclarations.StatusIDs.Default))
             {
                 return;
             }
@@ -456,16 +456,16 @@ namespace Valvavel.Components.ElsterControl20
 
             switch (rState)
             {
-                case ElsterDbDeclarations.StatusIDs.Gesendet:
+                case ElsterDbDeclarations.StatusIDs.Delayed:
                     switch (Type)
                     {
-                        case ElsterDbDeclarations.TaxType.Lstb:
+                        case ElsterDbDeclarations.TaxType.LstB:
                             // A payroll certificate that has been sent for more than an hour is
                             // shown as started, because its protocol is still to be fetched.
                             var elapsed = DateTime.Now - DateDelivered;
                             if (elapsed.TotalHours > 1)
                             {
-                                rState = ElsterDbDeclarations.StatusIDs.Gestartet;
+                                rState = ElsterDbDeclarations.StatusIDs.Protocol;
                             }
                             break;
                         case ElsterDbDeclarations.TaxType.ElstamAn:
@@ -480,7 +480,7 @@ namespace Valvavel.Components.ElsterControl20
                     }
                     break;
 
-                case ElsterDbDeclarations.StatusIDs.Angenommen:
+                case ElsterDbDeclarations.StatusIDs.Accepted:
                     if (Type == ElsterDbDeclarations.TaxType.ElstamAenListAbh)
                         rState = (ElsterDbDeclarations.StatusIDs)(int)Enum.GetValues(typeof(ElsterDbDeclarations.StatusIDs)).Cast<ElsterDbDeclarations.StatusIDs>().Max() + 2;
                     break;
@@ -491,7 +491,7 @@ namespace Valvavel.Components.ElsterControl20
 
         private string GetActionType(bool isOutbox)
         {
-            if (Type == ElsterDbDeclarations.TaxType.Lstb && State == ElsterDbDeclarations.StatusIDs.Fehlerhaft)
+            if (Type == ElsterDbDeclarations.TaxType.LstB && State == ElsterDbDeclarations.StatusIDs.PartiallyAccepted)
             {
                 // A faulty payroll certificate offers details while it sits in the outbox, and the
                 // protocol view in the history.
@@ -514,19 +514,19 @@ namespace Valvavel.Components.ElsterControl20
             {
                 case ElsterDbDeclarations.TaxType.Default:
                     return "Default";
-                case ElsterDbDeclarations.TaxType.Ustva:
+                case ElsterDbDeclarations.TaxType.UstVa:
                     return "UStVA";
-                case ElsterDbDeclarations.TaxType.Lsta:
+                case ElsterDbDeclarations.TaxType.LstA:
                     return "LStA";
-                case ElsterDbDeclarations.TaxType.Lstb:
+                case ElsterDbDeclarations.TaxType.LstB:
                     return "LStB";
-                case ElsterDbDeclarations.TaxType.Ustdv:
+                case ElsterDbDeclarations.TaxType.UstDv:
                     return "UStDV";
                 case ElsterDbDeclarations.TaxType.Zm:
                     return "Zm";
                 case ElsterDbDeclarations.TaxType.Ebilanz:
                     return "Ebilanz";
-                case ElsterDbDeclarations.TaxType.Eueur:
+                case ElsterDbDeclarations.TaxType.EueR:
                     return "EueR";
                 case ElsterDbDeclarations.TaxType.ElstamAn:
                     return "ElstamAn";
@@ -536,7 +536,7 @@ namespace Valvavel.Components.ElsterControl20
                     return "ElstamUm";
                 case ElsterDbDeclarations.TaxType.ElstamAenListAbh:
                     return "ElstamAenListAbh";
-                case ElsterDbDeclarations.TaxType.Uste:
+                case ElsterDbDeclarations.TaxType.UstE:
                     return "UstE";
                 default:
                     throw new ArgumentOutOfRangeException("type", Type, null);
@@ -645,7 +645,7 @@ namespace Valvavel.Components.ElsterControl20
                     }
                 }
 
-                if (Type == ElsterDbDeclarations.TaxType.ElstamAenListAbh && State != ElsterDbDeclarations.StatusIDs.Fehler)
+                if (Type == ElsterDbDeclarations.TaxType.ElstamAenListAbh && State != ElsterDbDeclarations.StatusIDs.Rejected)
                 {
                     XmlNode n = null;
 
@@ -720,19 +720,19 @@ namespace Valvavel.Components.ElsterControl20
         {
             switch (statusId)
             {
-                case ElsterDbDeclarations.StatusIDs.Frei:
+                case ElsterDbDeclarations.StatusIDs.Ready:
                     return ActionPreview;
-                case ElsterDbDeclarations.StatusIDs.Gesendet:
+                case ElsterDbDeclarations.StatusIDs.Delayed:
                     return ActionPreview;
-                case ElsterDbDeclarations.StatusIDs.Angenommen:
-                case ElsterDbDeclarations.StatusIDs.Storniert:
+                case ElsterDbDeclarations.StatusIDs.Accepted:
+                case ElsterDbDeclarations.StatusIDs.ManuallyAccepted:
                     return ActionProtocol;
-                case ElsterDbDeclarations.StatusIDs.Fehler:
-                case ElsterDbDeclarations.StatusIDs.Preview:
+                case ElsterDbDeclarations.StatusIDs.Rejected:
+                case ElsterDbDeclarations.StatusIDs.Default:
                     return ActionDetails;
-                case ElsterDbDeclarations.StatusIDs.Gestartet:
+                case ElsterDbDeclarations.StatusIDs.Protocol:
                     return ActionPreview;
-                case ElsterDbDeclarations.StatusIDs.Fehlerhaft:
+                case ElsterDbDeclarations.StatusIDs.PartiallyAccepted:
                     return ActionDetails;
                 default:
                     return ActionDetails;
@@ -741,22 +741,22 @@ namespace Valvavel.Components.ElsterControl20
 
         private static bool GetShowInOutbox(ElsterControlItem item, bool isOutbox)
         {
-            if (item.State == ElsterDbDeclarations.StatusIDs.Angenommen ||
-                item.State == ElsterDbDeclarations.StatusIDs.Storniert)
+            if (item.State == ElsterDbDeclarations.StatusIDs.Accepted ||
+                item.State == ElsterDbDeclarations.StatusIDs.ManuallyAccepted)
             {
                 // Accepted or cancelled cases stay in the outbox only while their delivery time is
                 // not yet past. Once it is past, they move to the history.
                 return item.DateDelivered >= DateTime.Now;
             }
 
-            if (item.Type == ElsterDbDeclarations.TaxType.Lstb && item.State == ElsterDbDeclarations.StatusIDs.Fehlerhaft)
+            if (item.Type == ElsterDbDeclarations.TaxType.LstB && item.State == ElsterDbDeclarations.StatusIDs.PartiallyAccepted)
             {
                 // A faulty payroll certificate appears in the outbox until it is hidden. The
                 // history check passes false, so it always counts as a history entry as well.
                 return isOutbox && !item._isMarkedAsHidden;
             }
 
-            if (item.State == ElsterDbDeclarations.StatusIDs.Gesendet &&
+            if (item.State == ElsterDbDeclarations.StatusIDs.Delayed &&
                 (item.Type == ElsterDbDeclarations.TaxType.ElstamAn ||
                  item.Type == ElsterDbDeclarations.TaxType.ElstamAb ||
                  item.Type == ElsterDbDeclarations.TaxType.ElstamUm ||
@@ -773,12 +773,12 @@ namespace Valvavel.Components.ElsterControl20
         {
             switch (taxType)
             {
-                case ElsterDbDeclarations.TaxType.Ustva:
-                case ElsterDbDeclarations.TaxType.Lsta:
-                case ElsterDbDeclarations.TaxType.Ustdv:
+                case ElsterDbDeclarations.TaxType.UstVa:
+                case ElsterDbDeclarations.TaxType.LstA:
+                case ElsterDbDeclarations.TaxType.UstDv:
                 case ElsterDbDeclarations.TaxType.Zm:
-                case ElsterDbDeclarations.TaxType.Uste:
-                case ElsterDbDeclarations.TaxType.Eueur:
+                case ElsterDbDeclarations.TaxType.UstE:
+                case ElsterDbDeclarations.TaxType.EueR:
                 case ElsterDbDeclarations.TaxType.Ebilanz:
                     return true;
 
@@ -817,8 +817,8 @@ namespace Valvavel.Components.ElsterControl20
             // database.
             if (repairer.ProtocolIsCorrupted)
             {
-                repairer.RepairDatabaseState(dataServer, item.Id, ElsterDbDeclarations.StatusIDs.Gesendet);
-                return ElsterDbDeclarations.StatusIDs.Gesendet;
+                repairer.RepairDatabaseState(dataServer, item.Id, ElsterDbDeclarations.StatusIDs.Delayed);
+                return ElsterDbDeclarations.StatusIDs.Delayed;
             }
 
             if (repairer.ProtocolIsGivenAndValid)
@@ -840,13 +840,13 @@ namespace Valvavel.Components.ElsterControl20
             switch (state)
             {
                 case LstbProtocolState.Done:
-                    return ElsterDbDeclarations.StatusIDs.Angenommen;
+                    return ElsterDbDeclarations.StatusIDs.Accepted;
                 case LstbProtocolState.Data:
-                    return ElsterDbDeclarations.StatusIDs.Fehlerhaft;
+                    return ElsterDbDeclarations.StatusIDs.PartiallyAccepted;
                 case LstbProtocolState.Error:
-                    return ElsterDbDeclarations.StatusIDs.Fehler;
+                    return ElsterDbDeclarations.StatusIDs.Rejected;
                 case LstbProtocolState.Preview:
-                    return ElsterDbDeclarations.StatusIDs.Gesendet;
+                    return ElsterDbDeclarations.StatusIDs.Delayed;
                 default:
                     // Protocol states outside the four known ones throw instead of guessing a case
                     // state.

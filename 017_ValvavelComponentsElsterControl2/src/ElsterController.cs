@@ -45,9 +45,9 @@ namespace Valvavel.Components.ElsterControl20
 				// matches minus 2 hidden gives 4. The result can go negative if the counter
 				// exceeds the matches.
 				return this._dataModelsForOutbox.Count(
-					i => i.State == ElsterDbDeclarations.StatusIDs.StId_6_RechtlichAbgelehnt ||
-					     i.State == ElsterDbDeclarations.StatusIDs.StId_8_TechnischAbgelehnt ||
-					     i.State == ElsterDbDeclarations.StatusIDs.StId_7_AnnahmeUnvollstaendig && i.ShowInOutbox) - _nrOfHiddenPartiallyAcceptedLstbs;
+					i => i.State == ElsterDbDeclarations.StatusIDs.Rejected ||
+					     i.State == ElsterDbDeclarations.StatusIDs.ManuallyRejected ||
+					     i.State == ElsterDbDeclarations.StatusIDs.PartiallyAccepted && i.ShowInOutbox) - _nrOfHiddenPartiallyAcceptedLstbs;
 			}
 		}
 
@@ -209,7 +209,7 @@ namespace Valvavel.Components.ElsterControl20
 				switch (item.Type)
 				{
 					case ElsterDbDeclarations.TaxType.Anmeldungssteuern:
-					case ElsterDbDeclarations.TaxType.Lohnsteueranmeldung:
+					case ElsterDbDeclarations.TaxType.LstA:
 					case ElsterDbDeclarations.TaxType.Sozialversicherung:
 					case ElsterDbDeclarations.TaxType.Abrufprotokoll:
 					case ElsterDbDeclarations.TaxType.GewerbeAnzeige:

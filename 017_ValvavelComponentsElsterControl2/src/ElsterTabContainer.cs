@@ -197,8 +197,8 @@ namespace Valvavel.Components.ElsterControl20
                 {
                     Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations.ErrorCode errCode = default(Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations.ErrorCode);
                     string errText = null;
-                    dataServerInstance.SetParam(Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations.ParamIdentifier.DATAPATH, dataPath, ref errCode, ref errText);
-                    dataServerInstance.SetParam(Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations.ParamIdentifier.APPID, appId, ref errCode, ref errText);
+                    dataServerInstance.SetParam(Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations.ParamIdentifier.DataPath, dataPath, out errCode, out errText);
+                    dataServerInstance.SetParam(Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations.ParamIdentifier.AppID, appId, out errCode, out errText);
                 }
                 dataServerInstance.Initialize();
                 dataServerInstance.CleanupElstamRecords();

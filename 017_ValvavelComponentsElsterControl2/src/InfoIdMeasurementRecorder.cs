@@ -5,6 +5,7 @@ using Lannetra.Components.Elster.DataProvider;
 using Lannetra.Components.Elster.DataServer;
 using Lannetra.Components.Elster.TransmissionInterfaces;
 using VALVAVEL.Core.Diagnostics.LoggingV4;
+using ApplicationId = Lannetra.Components.Elster.TransmissionInterfaces.ApplicationId;
 
 namespace Valvavel.Components.ElsterControl20;
 

@@ -60,10 +60,10 @@ internal class PrintManager
         {
             // Selection always opens the employee dialog and returns. For wage tax certificates, a
             // preview or empty data is rejected. Everything else falls through to the print form.
-            if (actionType == ElsterDbDeclarations.PrintActionType.PrintAction_Select
-                || taxType == ElsterDbDeclarations.TaxType.TaxType_LSTB)
+            if (actionType == ElsterDbDeclarations.PrintActionType.PrintEmployeeSelection
+                || taxType == ElsterDbDeclarations.TaxType.LstB)
             {
-                if (actionType == ElsterDbDeclarations.PrintActionType.PrintAction_Select)
+                if (actionType == ElsterDbDeclarations.PrintActionType.PrintEmployeeSelection)
                 {
                     var cd = new ContentDialog
                     {
@@ -74,7 +74,7 @@ internal class PrintManager
                     cd.ShowModalEx(parentWnd, xmlData, formular, taxType.ToString(), displayDate, actionType, string.Empty, dataServer); //zeige hier die Mitarbeiterauswahl
                     return;
                 }
-                if (actionType == ElsterDbDeclarations.PrintActionType.PrintAction_Preview || xmlData == "")
+                if (actionType == ElsterDbDeclarations.PrintActionType.Preview || xmlData == "")
                 {
                     MessageBox.Show("Die Mitarbeiterauswahl kann nicht geöffnet werden, da die bereitgestellten Daten unzureichend sind.");
                     return;
@@ -108,7 +108,7 @@ internal class PrintManager
 
                 // The declaration is validated only for an actual print. When there are errors,
                 // the dialog variant that shows the error text is used.
-                var errortext = actionType == ElsterDbDeclarations.PrintActionType.PrintAction_Print
+                var errortext = actionType == ElsterDbDeclarations.PrintActionType.PrintDocument
                     ? CheckTaxCase(xmlData, taxType)
                     : string.Empty;
                 if (!string.IsNullOrWhiteSpace(errortext))
@@ -134,7 +134,7 @@ internal class PrintManager
 
         // Wage tax certificates are not validated here, so printing them never shows an error
         // list.
-        if (taxType == ElsterDbDeclarations.TaxType.TaxType_LSTB) { return string.Empty; }
+        if (taxType == ElsterDbDeclarations.TaxType.LstB) { return string.Empty; }
 
         if (xmlData != null)
         {
@@ -204,9 +204,9 @@ internal class PrintManager
 
         switch (taxType)
         {
-            case ElsterDbDeclarations.TaxType.TaxType_VA:
-            case ElsterDbDeclarations.TaxType.TaxType_ZM:
-            case ElsterDbDeclarations.TaxType.TaxType_UStVA:
+            case ElsterDbDeclarations.TaxType.LstA:
+            case ElsterDbDeclarations.TaxType.Zm:
+            case ElsterDbDeclarations.TaxType.UstVa:
                 tag = "//ElsterDaten/Steuerdaten/Verwaltung/LX_Elsa/Firma1";
                 companyName = GetTagFromTaxNode(xml, tag, taxType, true);
                 // The name from LX_Elsa is read from the document root. When it is empty, the data
@@ -217,7 +217,7 @@ internal class PrintManager
                     companyName = GetTagFromTaxNode(xml, tag, taxType);
                 }
                 break;
-            case ElsterDbDeclarations.TaxType.TaxType_LSTB:
+            case ElsterDbDeclarations.TaxType.LstB:
                 tag = $"{ElsterDataTagConstant.BesteuerungsgrundlagenTag}/{ElsterDataTagConstant.ArbeitgeberTag}/{ElsterDataTagConstant.ArbGNameTag}";
                 companyName = GetTagFromTaxNode(xml, tag, taxType);
                 break;
@@ -254,9 +254,9 @@ internal class PrintManager
             XmlNode? node = null;
             switch (taxType)
             {
-                case ElsterDbDeclarations.TaxType.TaxType_VA:
-                case ElsterDbDeclarations.TaxType.TaxType_ZM:
-                case ElsterDbDeclarations.TaxType.TaxType_UStVA:
+                case ElsterDbDeclarations.TaxType.LstA:
+                case ElsterDbDeclarations.TaxType.Zm:
+                case ElsterDbDeclarations.TaxType.UstVa:
                     if (fromRoot)
                     {
                         node = doc.SelectSingleNode(tag);
@@ -281,7 +281,7 @@ internal class PrintManager
                     }
 
                     break;
-                case ElsterDbDeclarations.TaxType.TaxType_LSTB:
+                case ElsterDbDeclarations.TaxType.LstB:
                     {
                         XmlNode? node1 = null;
                         var nm = new XmlNamespaceManager(doc.NameTable);

@@ -49,6 +49,9 @@ namespace VALVAVEL.Core.Diagnostics.LoggingV4
 		public void Fatal(string message, params object[] args) => Write("Fatal", null, null, message, args);
 		public void Fatal(Exception exception, string message, params object[] args) => Write("Fatal", exception, null, message, args);
 
+		/// <summary>Every level is written (to the trace).</summary>
+		public bool IsDebugEnabled => true;
+
 		private void Write(string level, Exception exception, IFormatProvider provider, string message, object[] args)
 		{
 			string text = args != null && args.Length > 0 ? string.Format(provider ?? CultureInfo.InvariantCulture, message ?? string.Empty, args) : message;

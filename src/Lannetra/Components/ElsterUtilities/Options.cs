@@ -67,5 +67,20 @@ namespace Lannetra.Components.ElsterUtilities
 		/// The data folder of the host's professional products (HKLM SOFTWARE\Tallatix\Tallatix professional\Verzeichnisse\Client).
 		/// </summary>
 		public static string TallatixProProductsDataPath => RegUtil.GetRegString(@"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Tallatix professional\Verzeichnisse\Client");
+
+		/// <summary>
+		/// The company filter of the lists asks the data server for the known companies even when the host named its
+		/// active companies (test setting).
+		/// </summary>
+		public static bool ForceElsterInfoFallbackFunctionality => RegUtil.GetRegString(OptionsKey + "ForceElsterInfoFallback") == "1";
+
+		/// <summary>
+		/// Where the lists took their companies from, for the support (written by the lists, read by the support).
+		/// </summary>
+		public static string EchoPosition
+		{
+			get { return RegUtil.GetRegString(OptionsKey + "EchoPosition"); }
+			set { RegUtil.SetRegString(OptionsKey + "EchoPosition", value); }
+		}
 	}
 }

@@ -839,13 +839,13 @@ namespace Valvavel.Components.ElsterControl20
         {
             switch (state)
             {
-                case LstbProtocolState.Done:
+                case LstbProtocolState.ValidProtocol:
                     return ElsterDbDeclarations.StatusIDs.Accepted;
-                case LstbProtocolState.Data:
+                case LstbProtocolState.ProtocolPartiallyAccepted:
                     return ElsterDbDeclarations.StatusIDs.PartiallyAccepted;
-                case LstbProtocolState.Error:
+                case LstbProtocolState.ProtocolWithErrors:
                     return ElsterDbDeclarations.StatusIDs.Rejected;
-                case LstbProtocolState.Preview:
+                case LstbProtocolState.ProtocolNotYetProcessed:
                     return ElsterDbDeclarations.StatusIDs.Delayed;
                 default:
                     // Protocol states outside the four known ones throw instead of guessing a case

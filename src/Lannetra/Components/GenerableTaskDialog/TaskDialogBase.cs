@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Lannetra.Components.GenerableTaskDialog
@@ -64,76 +66,82 @@ namespace Lannetra.Components.GenerableTaskDialog
 				MinimizeBox = false,
 				ShowInTaskbar = false,
 				StartPosition = FormStartPosition.CenterParent,
-				AutoSize = true,
-				AutoSizeMode = AutoSizeMode.GrowAndShrink,
 				BackColor = SystemColors.Window,
 				Name = "TaskDialog"
 			};
 			int textWidth = width > 0 ? (int)width : 420;
-			var layout = new TableLayoutPanel { AutoSize = true, ColumnCount = 2, Padding = new Padding(10) };
+			const int left = 64;
+			int y = 16;
 			Icon icon = CustomMainIcon ?? SystemIconOf(mainIcon);
 			if (icon != null)
 			{
-				layout.Controls.Add(new PictureBox { Image = icon.ToBitmap(), Size = new Size(36, 36), SizeMode = PictureBoxSizeMode.CenterImage }, 0, 0);
+				form.Controls.Add(new PictureBox { Image = icon.ToBitmap(), Location = new Point(16, 14), Size = new Size(36, 36), SizeMode = PictureBoxSizeMode.CenterImage });
 			}
-			var texts = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.TopDown, MaximumSize = new Size(textWidth + 10, 0) };
-			AddText(texts, mainInstruction, new Font(form.Font.FontFamily, form.Font.Size * 1.3f), Color.DarkBlue, textWidth);
-			AddText(texts, content, form.Font, SystemColors.ControlText, textWidth);
-			AddText(texts, expandedInformation, form.Font, SystemColors.ControlText, textWidth);
+			y = AddText(form, mainInstruction, new Font(form.Font.FontFamily, form.Font.Size * 1.3f), Color.DarkBlue, left, y, textWidth);
+			y = AddText(form, content, form.Font, SystemColors.ControlText, left, y, textWidth);
+			y = AddText(form, expandedInformation, form.Font, SystemColors.ControlText, left, y, textWidth);
 			foreach (NativeDialogButton radio in radioButtonArray ?? new NativeDialogButton[0])
 			{
-				texts.Controls.Add(new RadioButton { Text = radio.Text, AutoSize = true, Checked = radio.Id == defaultRadioButton, Tag = radio.Id });
+				form.Controls.Add(new RadioButton { Text = radio.Text, AutoSize = true, Location = new Point(left, y), Checked = radio.Id == defaultRadioButton, Tag = radio.Id });
+				y += 26;
 			}
-			layout.Controls.Add(texts, 1, 0);
-			form.Controls.Add(layout);
+			int formWidth = left + textWidth + 16;
 
-			var buttons = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.RightToLeft, Dock = DockStyle.Bottom, Padding = new Padding(8), BackColor = SystemColors.Control };
+			// The button row: the custom buttons and the common buttons, right-aligned as in a Windows task
+			// dialog; the verification check box on its left.
+			var buttons = new List<Button>();
+			foreach (NativeDialogButton button in buttonArray ?? new NativeDialogButton[0])
+			{
+				buttons.Add(CreateButton(form, button.Id, button.Text));
+			}
+			AddCommonButton(form, buttons, TaskDialogCommonButtons.Ok, 1, "OK");
+			AddCommonButton(form, buttons, TaskDialogCommonButtons.Yes, 6, "Ja");
+			AddCommonButton(form, buttons, TaskDialogCommonButtons.No, 7, "Nein");
+			AddCommonButton(form, buttons, TaskDialogCommonButtons.Retry, 4, "Wiederholen");
+			AddCommonButton(form, buttons, TaskDialogCommonButtons.Cancel, 2, "Abbrechen");
+			AddCommonButton(form, buttons, TaskDialogCommonButtons.Close, 8, "Schließen");
+			if (buttons.Count == 0)
+			{
+				buttons.Add(CreateButton(form, 1, "OK"));
+			}
+			var buttonBar = new Panel { BackColor = SystemColors.Control, Location = new Point(0, y + 8), Width = formWidth };
+			int x = formWidth - 12;
+			for (int i = buttons.Count - 1; i >= 0; i--)
+			{
+				x -= buttons[i].Width;
+				buttons[i].Location = new Point(x, 10);
+				buttonBar.Controls.Add(buttons[i]);
+				x -= 8;
+			}
+			if (x < 16)
+			{
+				// Too many or too long buttons for one row: they go below each other.
+				int rowY = 10;
+				foreach (Button button in buttons)
+				{
+					button.Location = new Point(formWidth - 12 - button.Width, rowY);
+					rowY += button.Height + 6;
+				}
+			}
+			int barHeight = buttons.Max(b => b.Bottom) + 10;
 			CheckBox verification = null;
 			if (!string.IsNullOrEmpty(verificationText))
 			{
-				verification = new CheckBox { Text = verificationText, AutoSize = true };
+				verification = new CheckBox { Text = verificationText, AutoSize = true, Location = new Point(16, barHeight) };
+				buttonBar.Controls.Add(verification);
+				barHeight += 28;
 			}
-			// Right to left: the common buttons come last, as in a Windows task dialog.
-			AddCommonButton(form, buttons, TaskDialogCommonButtons.Close, 8, "Schließen");
-			AddCommonButton(form, buttons, TaskDialogCommonButtons.Cancel, 2, "Abbrechen");
-			AddCommonButton(form, buttons, TaskDialogCommonButtons.Retry, 4, "Wiederholen");
-			AddCommonButton(form, buttons, TaskDialogCommonButtons.No, 7, "Nein");
-			AddCommonButton(form, buttons, TaskDialogCommonButtons.Yes, 6, "Ja");
-			AddCommonButton(form, buttons, TaskDialogCommonButtons.Ok, 1, "OK");
-			NativeDialogButton[] custom = buttonArray ?? new NativeDialogButton[0];
-			for (int i = custom.Length - 1; i >= 0; i--)
-			{
-				AddButton(form, buttons, custom[i].Id, custom[i].Text);
-			}
-			if (buttons.Controls.Count == 0)
-			{
-				AddButton(form, buttons, 1, "OK");
-			}
-			if (verification != null)
-			{
-				buttons.Controls.Add(verification);
-			}
-			form.Controls.Add(buttons);
+			buttonBar.Height = barHeight;
+			form.Controls.Add(buttonBar);
+			y = buttonBar.Bottom;
 			if (!string.IsNullOrEmpty(footer))
 			{
-				form.Controls.Add(new Label { Text = footer, AutoSize = true, Dock = DockStyle.Bottom, Padding = new Padding(10), MaximumSize = new Size(textWidth + 60, 0) });
+				y = AddText(form, footer, form.Font, SystemColors.ControlText, 16, y + 8, formWidth - 32);
 			}
+			form.ClientSize = new Size(formWidth, y);
 
-			// The default button is the one given, else the leftmost one.
-			Button accept = null;
-			Button leftmost = null;
-			foreach (Control control in buttons.Controls)
-			{
-				if (control is Button button)
-				{
-					leftmost = button;
-					if ((int)button.Tag == defaultButton)
-					{
-						accept = button;
-					}
-				}
-			}
-			form.AcceptButton = accept ?? leftmost;
+			// The default button is the one given, else the first one.
+			form.AcceptButton = buttons.FirstOrDefault(b => (int)b.Tag == defaultButton) ?? buttons[0];
 			form.FormClosed += (s, e) =>
 			{
 				VerificationChecked = verification != null && verification.Checked;
@@ -142,32 +150,35 @@ namespace Lannetra.Components.GenerableTaskDialog
 			return form;
 		}
 
-		private void AddCommonButton(Form form, Control parent, TaskDialogCommonButtons button, int id, string text)
+		private void AddCommonButton(Form form, List<Button> buttons, TaskDialogCommonButtons button, int id, string text)
 		{
 			if ((commonButtons & button) != 0)
 			{
-				AddButton(form, parent, id, text);
+				buttons.Add(CreateButton(form, id, text));
 			}
 		}
 
-		private static void AddButton(Form form, Control parent, int id, string text)
+		private static Button CreateButton(Form form, int id, string text)
 		{
-			var button = new Button { Text = text, Tag = id, AutoSize = true, MinimumSize = new Size(90, 28) };
+			var button = new Button { Text = text, Tag = id, Height = 28 };
+			button.Width = Math.Max(90, TextRenderer.MeasureText(text, button.Font).Width + 24);
 			button.Click += (s, e) =>
 			{
 				form.Tag = id;
 				form.Close();
 			};
-			parent.Controls.Add(button);
+			return button;
 		}
 
-		private static void AddText(Control parent, string text, Font font, Color color, int textWidth)
+		private static int AddText(Form form, string text, Font font, Color color, int left, int y, int textWidth)
 		{
 			if (string.IsNullOrEmpty(text))
 			{
-				return;
+				return y;
 			}
-			parent.Controls.Add(new Label { Text = text, Font = font, ForeColor = color, AutoSize = true, MaximumSize = new Size(textWidth, 0), Margin = new Padding(3, 3, 3, 9) });
+			int height = TextRenderer.MeasureText(text, font, new Size(textWidth, 0), TextFormatFlags.WordBreak).Height + 4;
+			form.Controls.Add(new Label { Text = text, Font = font, ForeColor = color, Location = new Point(left, y), Size = new Size(textWidth, height) });
+			return y + height + 10;
 		}
 
 		private static Icon SystemIconOf(ETaskDialogIcon icon)

@@ -30,12 +30,28 @@ namespace ElsterHost
 
 		public static string ProgramId => Setting("ProgramId");
 
+		/// <summary>
+		/// The print forms of the ELSTER installation, one per tax type ({TaxType}.vmb), written where missing: the
+		/// layouts of the print engine, which is a stand-in here, so they carry only their name.
+		/// </summary>
+		private static void InstallForms(string formsPath)
+		{
+			foreach (string taxType in Enum.GetNames(typeof(Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations.TaxType)))
+			{
+				string form = Path.Combine(formsPath, taxType + ".vmb");
+				if (!File.Exists(form))
+					File.WriteAllText(form, "Formular " + taxType);
+			}
+		}
+
 		public static void Apply()
 		{
 			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ElsterKey))
 			{
 				key.SetValue("Daten", FolderSetting("ElsterDataPath"));
+				key.SetValue("Formulare", FolderSetting("FormsPath"));
 			}
+			InstallForms(FolderSetting("FormsPath"));
 		}
 	}
 }

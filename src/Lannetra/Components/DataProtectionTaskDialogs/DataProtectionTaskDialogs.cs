@@ -12,7 +12,7 @@ namespace Lannetra.Components.DataProtectionTaskDialogs
 			windowTitle = title;
 			mainInstruction = text;
 			commonButtons = buttons;
-			mainIcon = ETaskDialogIcon.Custom;
+			mainIcon = ETaskDialogIcon.UseCustomIcon;
 			CustomMainIcon = icon == DataprotectionIcons.Exclamation ? SystemIcons.Exclamation : SystemIcons.Shield;
 		}
 

@@ -27,6 +27,11 @@ namespace Lannetra.Components.ElsterUtilities
 		}
 
 		/// <summary>
+		/// Tax cases without a test marker are given the test marker of their tax type (tests against ELSTER).
+		/// </summary>
+		public static bool TestmerkerActivated => RegUtil.GetRegString(OptionsKey + "TestmerkerActivated") == "1";
+
+		/// <summary>
 		/// The user confirmed the tax authority's data protection note before the first transmission.
 		/// </summary>
 		public static bool UserDidReadEricDataProtection

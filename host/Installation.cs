@@ -54,6 +54,11 @@ namespace ElsterHost
 				key.SetValue("Formulare", FolderSetting("FormsPath"));
 			}
 			InstallForms(FolderSetting("FormsPath"));
+			// the host product's own data folder, where the panel's data server finds the product's ELSTER database
+			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Tallatix\Tallatix professional\Verzeichnisse"))
+			{
+				key.SetValue("Daten", FolderSetting("DataPath"));
+			}
 
 			// The setup's files of the ELSTER data folder (templates of the data server's database and password file).
 			string setupFiles = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ElsterInstallation");

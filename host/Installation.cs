@@ -46,10 +46,9 @@ namespace ElsterHost
 
 		public static void Apply()
 		{
-			string elsterDataPath = FolderSetting("ElsterDataPath");
 			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ElsterKey))
 			{
-				key.SetValue("Daten", elsterDataPath);
+				key.SetValue("Daten", FolderSetting("ElsterDataPath"));
 				key.SetValue("Eric", FolderSetting("EricPath"));
 				key.SetValue("Formulare", FolderSetting("FormsPath"));
 			}
@@ -59,15 +58,20 @@ namespace ElsterHost
 			{
 				key.SetValue("Daten", FolderSetting("DataPath"));
 			}
+			InstallFile("FalTemplate.sdb", string.Empty);
+			InstallFile("MagpieTemplate.sdb", string.Empty);
+			InstallFile("ElsTemplate.dd", Setting("DatabasePassword"));
+		}
 
-			// The setup's files of the ELSTER data folder (templates of the data server's database and password file).
-			string setupFiles = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ElsterInstallation");
-			foreach (string file in Directory.Exists(setupFiles) ? Directory.GetFiles(setupFiles) : new string[0])
-			{
-				string target = Path.Combine(elsterDataPath, Path.GetFileName(file));
-				if (!File.Exists(target))
-					File.Copy(file, target);
-			}
+		/// <summary>
+		/// An installation file in the ELSTER data folder, written where it is missing: the database templates are empty
+		/// (the data servers create their tables), the password file template is written by the setup in plain.
+		/// </summary>
+		private static void InstallFile(string name, string content)
+		{
+			string path = Path.Combine(FolderSetting("ElsterDataPath"), name);
+			if (!File.Exists(path))
+				File.WriteAllText(path, content);
 		}
 	}
 }

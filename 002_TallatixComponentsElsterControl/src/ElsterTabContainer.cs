@@ -173,7 +173,11 @@ namespace Tallatix.Components.ElsterControl
                 _dataServer.Dispose();
                 _dataServer = null;
             }
-            base.Dispose();
+            // Disposing is already set when the handle is destroyed by Dispose itself (Mono destroys it again from there).
+            if (!Disposing)
+            {
+                base.Dispose();
+            }
             InfoIdMeasurementRecorder.Instance.Save(default(ApplicationId));
         }
 

@@ -271,7 +271,11 @@ namespace Valvavel.Components.ElsterControl20
             {
                 ausgangskorbControl.EcObject.Clear();
             }
-            base.Dispose();
+            // Disposing is already set when the handle is destroyed by Dispose itself (Mono destroys it again from there).
+            if (!Disposing)
+            {
+                base.Dispose();
+            }
             var taxMedium = ElsterControlItem.GetApplicationId(_appId);
             InfoIdMeasurementRecorder.Instance.Save(taxMedium);
         }

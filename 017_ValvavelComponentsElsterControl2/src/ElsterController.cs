@@ -333,8 +333,8 @@ namespace Valvavel.Components.ElsterControl20
 			{
 				knownCompanyGuids = DataServerTools.GetKnownCompanyGuids(dataServer);
 				tempEchoPosition += Options.ForceElsterInfoFallbackFunctionality
-										? $", ElsInfFallback per Test-RegKey FaZahl = {knownCompanyGuids.Count}"
-										: $", ElsInfFallback ausgeloest FaZahl = {knownCompanyGuids.Count}";
+										? $", ElsInfFallback per Test-RegKey FaZahl = {knownCompanyGuids?.Count ?? 0}"
+										: $", ElsInfFallback ausgeloest FaZahl = {knownCompanyGuids?.Count ?? 0}";
 			}
 			Options.EchoPosition = tempEchoPosition;
 

@@ -181,7 +181,11 @@ namespace Valvavel.Components.ElsterControl20
             }
             // Statistics are saved under the id derived from _appId, after the data server has
             // been closed.
-            base.Dispose();
+            // Disposing is already set when the handle is destroyed by Dispose itself (Mono destroys it again from there).
+            if (!Disposing)
+            {
+                base.Dispose();
+            }
             var taxMedium = ElsterControlItem.GetApplicationId(_appId);
             InfoIdMeasurementRecorder.Instance.Save(taxMedium);
         }

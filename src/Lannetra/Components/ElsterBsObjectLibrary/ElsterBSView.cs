@@ -96,6 +96,7 @@ namespace Lannetra.Components.ElsterBsObjectLibrary
 			Caption = dataDisplay ?? string.Empty;
 			foreach (PreviewObject preview in dataList)
 			{
+				string name = preview.DisplayName ?? preview.Taxtype ?? "Vorschau";
 				object content;
 				if (!string.IsNullOrEmpty(preview.Pdf) && File.Exists(preview.Pdf))
 				{
@@ -107,17 +108,17 @@ namespace Lannetra.Components.ElsterBsObjectLibrary
 				}
 				else
 				{
-					content = PdfGenerator.PdfGenerator.CreatePdf(preview.DisplayName ?? preview.Taxtype, preview.Data);
+					content = PdfGenerator.PdfGenerator.CreatePdf(name, preview.Data);
 				}
 				ListTaxViews.Add(new ElsterTaxView
 				{
 					SendingId = taxCase,
 					ViewType = TaxViewType.Pdf,
-					DisplayName = preview.DisplayName ?? preview.Taxtype,
+					DisplayName = name,
 					Content = content,
-					CompanyName = Path.GetDirectoryName(preview.SavePath ?? string.Empty) ?? string.Empty,
-					SubdirectoryName = Path.GetFileName(preview.SavePath ?? string.Empty),
-					SaveName = preview.SaveName ?? preview.DisplayName ?? "Vorschau"
+					CompanyName = string.IsNullOrEmpty(preview.SavePath) ? string.Empty : Path.GetDirectoryName(preview.SavePath) ?? string.Empty,
+					SubdirectoryName = string.IsNullOrEmpty(preview.SavePath) ? string.Empty : Path.GetFileName(preview.SavePath),
+					SaveName = preview.SaveName ?? name
 				});
 			}
 			AddProtocol(taxCase, ProtocolXml);

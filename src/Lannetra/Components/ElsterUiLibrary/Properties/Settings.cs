@@ -10,7 +10,7 @@ namespace Lannetra.Components.ElsterUiLibrary.Properties
 		public static Settings Default { get; } = (Settings)Synchronized(new Settings());
 
 		[UserScopedSetting]
-		[DefaultSettingValue("0, 0, 0, 0")]
+		[DefaultSettingValue("0, 0, 1000, 700")]
 		public Rectangle WindowPosition
 		{
 			get { return (Rectangle)this["WindowPosition"]; }

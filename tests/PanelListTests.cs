@@ -1,0 +1,261 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Janus.Windows.GridEX;
+using Lannetra.Components.Elster.DataServer;
+using Lannetra.Components.ElsterUiLibrary;
+using Lannetra.Components.ElsterUtilities;
+using Microsoft.Win32;
+using Xunit;
+using static Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations;
+
+namespace ElsterTests
+{
+	/// <summary>
+	/// Jobs 14-17, 21, 22: the panel (002's ElsterTabContainer, 017's containers) on cases stored through the data
+	/// server, in a host window; the host answers the rights requests.
+	/// </summary>
+	[Collection("DataServer")]
+	public class PanelListTests : IDisposable
+	{
+		private const string Company = "7d3f3a52-5b7c-4c3e-9a54-2d0d8b6c1e01";
+		private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "ElsterPanelTest" + Guid.NewGuid().ToString("N"));
+		private readonly MagpieDataServer _server;
+		private readonly Form _host = new Form { ClientSize = new System.Drawing.Size(1000, 640) };
+		private bool _rights = true;
+
+		static PanelListTests()
+		{
+			const string key = @"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Verzeichnisse\Daten";
+			if (RegUtil.GetRegString(key).Length == 0)
+				RegUtil.SetRegString(key, Path.Combine(Path.GetTempPath(), "ElsterTestInstallation"));
+		}
+
+		public PanelListTests()
+		{
+			Directory.CreateDirectory(ElsterDataPath);
+			foreach (string template in new[] { ElsTemplateDb, ElsTemplateTsr })
+			{
+				string path = Path.Combine(ElsterDataPath, template);
+				if (!File.Exists(path))
+					File.WriteAllText(path, template == ElsTemplateTsr ? "Testkennwort" : string.Empty);
+			}
+			Registry.CurrentUser.DeleteSubKeyTree(@"Software\Tallatix\Elektronische Steueranmeldung\Layout", false);
+			Directory.CreateDirectory(_dataPath);
+			// the data server keeps its data folder for the process: the panel's own servers open this one
+			_server = new MagpieDataServer();
+			_server.SetParam(ParamIdentifier.DataPath, _dataPath, out ErrorCode errCode, out string errorText);
+			_server.SetParam(ParamIdentifier.AppID, "LG", out errCode, out errorText);
+			_server.Initialize();
+			_server.SetData(DataProviderActionType.ActionSetDataAddChgConfig, string.Empty, out string guids, string.Empty,
+				"<Zentrale><Konfiguration><ScaleOption>CONFIG</ScaleOption></Konfiguration><SendungsLieferant><SignaturType>0</SignaturType></SendungsLieferant><SendCase /></Zentrale>", out errCode, out errorText);
+		}
+
+		public void Dispose()
+		{
+			_host.Dispose();
+			_server.Dispose();
+		}
+
+		private string Add(string kind, int month, StatusIDs status = StatusIDs.Ready)
+		{
+			string ns = kind == "UStVA" ? "ustva" : "lsta";
+			string fall = kind == "UStVA" ? "Umsatzsteuervoranmeldung" : "Lohnsteueranmeldung";
+			string xml = "<ElsterDaten><Steuerdaten><Verwaltung creator=\"Test\">"
+				+ $"<LX_Elsa><FirmaId>1</FirmaId><FirmaGuid>{Company}</FirmaGuid><Firma1>Muster GmbH</Firma1><SteuerNr>21/815/08150</SteuerNr><BundesLand>5</BundesLand></LX_Elsa>"
+				+ $"<KorbInfo><Status>Ready</Status><DateSupplied>20240410120000</DateSupplied><UserIDAuthor>Anna</UserIDAuthor><Test>0</Test><TaxType>{kind}</TaxType><Year>2024</Year><Code>{month}</Code></KorbInfo></Verwaltung>"
+				+ "<RealData><Elster xmlns=\"http://www.elster.de/elsterxml/schema/v11\"><DatenTeil><Nutzdatenblock><Nutzdaten>"
+				+ $"<Anmeldungssteuern xmlns=\"http://finkonsens.de/elster/elsteranmeldung/{ns}/v2024\" art=\"{kind}\" version=\"2024\"><Steuerfall>"
+				+ $"<{fall}><Jahr>2024</Jahr><Zeitraum>{month:00}</Zeitraum><Steuernummer>2221081508150</Steuernummer></{fall}>"
+				+ "</Steuerfall></Anmeldungssteuern></Nutzdaten></Nutzdatenblock></DatenTeil></Elster></RealData></Steuerdaten></ElsterDaten>";
+			_server.SetData(DataProviderActionType.ActionSetDataAddTaxData, string.Empty, out string guidListOut, string.Empty, xml, out ErrorCode errCode, out string errorText);
+			string guid = XmlUtils.BuildCsListFromXmlString(guidListOut, "GuidList/GUID", ",");
+			if (status != StatusIDs.Ready)
+				_server.SetStatus(guid, status, "20240415100000", out errCode, out errorText);
+			return guid;
+		}
+
+		private Tallatix.Components.ElsterControl.ElsterTabContainer ShowPanel()
+		{
+			var panel = new Tallatix.Components.ElsterControl.ElsterTabContainer { Dock = DockStyle.Fill };
+			panel.ElsterRights += (string request, ref bool granted) => granted = _rights;
+			_host.Controls.Add(panel);
+			_host.Show();
+			panel.ShowOutbox();
+			Loaded();
+			return panel;
+		}
+
+		private static void Pump(Func<bool> until)
+		{
+			var watch = Stopwatch.StartNew();
+			while (!until() && watch.ElapsedMilliseconds < 20000)
+			{
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+			Application.DoEvents();
+		}
+
+		/// <summary>The list of the visible tab, once it has loaded.</summary>
+		private GridEX Loaded()
+		{
+			GridEX grid = null;
+			Pump(() => (grid = List()) != null && grid.DataSource != null && grid.Enabled);
+			return grid;
+		}
+
+		private GridEX List()
+		{
+			return All(_host).OfType<GridEX>().FirstOrDefault(g => Shown(g));
+		}
+
+		private static bool Shown(Control c)
+		{
+			for (; c != null; c = c.Parent)
+				if (!c.Visible)
+					return false;
+			return true;
+		}
+
+		private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+		{
+			foreach (Control c in parent.Controls)
+			{
+				yield return c;
+				foreach (Control child in All(c))
+					yield return child;
+			}
+		}
+
+		private static string Cell(GridEXRow row, string key)
+		{
+			var view = (System.Data.DataRowView)row.DataRow;
+			return Convert.ToString(view[key]);
+		}
+
+		[Fact]
+		public void Job14_TheOutboxListsTheOpenCasesWithTheirStateAndChecksThem()
+		{
+			string open = Add("UStVA", 1);
+			Add("UStVA", 2, StatusIDs.Accepted);
+			Add("LStA", 3, StatusIDs.Rejected);
+
+			ShowPanel();
+			GridEXRow[] rows = Loaded().GetRows();
+
+			Assert.Equal(2, rows.Length);
+			GridEXRow ready = rows.Single(r => Cell(r, "Guid") == open);
+			Assert.True(ready.IsChecked);
+			Assert.Equal("Umsatzsteuervoranmeldung", Cell(ready, "TaxTypeText"));
+			Assert.Equal("Muster GmbH", Cell(ready, "Company"));
+			Assert.False(rows.Single(r => Cell(r, "Guid") != open).IsChecked);
+		}
+
+		[Fact]
+		public void Job15_TheHistoryListsTheOthersAndItsFiltersNarrowTheList()
+		{
+			Add("UStVA", 1);
+			Add("UStVA", 2, StatusIDs.Accepted);
+			Add("LStA", 2, StatusIDs.Accepted);
+
+			Tallatix.Components.ElsterControl.ElsterTabContainer panel = ShowPanel();
+			panel.ShowHistory();
+			Pump(() => List() != null && List().GetRows().Length == 2 && List().Enabled);
+			Assert.Equal(2, List().GetRows().Length);
+
+			All(_host).OfType<FilterOneControl>().Single(f => f.Name == "filterTaxType" && Shown(f)).SelectedValue = "Lohnsteueranmeldung";
+			Assert.Equal("Lohnsteueranmeldung", Cell(List().GetRows().Single(), "TaxTypeText"));
+
+			All(_host).OfType<Button>().Single(b => b.Text == "Filter &zurücksetzen" && Shown(b)).PerformClick();
+			Assert.Equal(2, List().GetRows().Length);
+		}
+
+		[Fact]
+		public void Job16_SendHandsTheCheckedCasesToTheTransmissionProgramOnlyWithRights()
+		{
+			string program = Path.Combine(_dataPath, "Prog");
+			Directory.CreateDirectory(program);
+			File.WriteAllText(Path.Combine(program, "LxElster.exe"), "#!/bin/sh\necho \"$@\" > \"$(dirname \"$0\")/args.txt\"\n");
+			Process.Start("chmod", "+x " + Path.Combine(program, "LxElster.exe")).WaitForExit();
+			RegUtil.SetRegString(@"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Verzeichnisse\Prog", program);
+			Options.UserDidReadEricDataProtection = true;
+			string guid = Add("UStVA", 1);
+			ShowPanel();
+			Button send = All(_host).OfType<Button>().Single(b => b.Text == "Versenden");
+
+			_rights = false;
+			string dialog = null;
+			PanelDialogTests.OnNextDialog(d => { dialog = PanelDialogTests.Find<Label>(d, l => l.Text.Contains("Firma")).Text; d.Close(); });
+			send.PerformClick();
+			Assert.Contains("Umsatzsteuervoranmeldung der Firma Muster GmbH", dialog);
+			Assert.False(File.Exists(Path.Combine(program, "args.txt")));
+			Assert.DoesNotContain(guid, Lannetra.Components.Elster.DataProvider.DataServerProvider.GetConfigData(_server));
+
+			_rights = true;
+			send.PerformClick();
+			Assert.Contains(guid, Lannetra.Components.Elster.DataProvider.DataServerProvider.GetConfigData(_server));
+			Assert.StartsWith("/Senden", File.ReadAllText(Path.Combine(program, "args.txt")));
+			Assert.Contains(_dataPath, File.ReadAllText(Path.Combine(program, "args.txt")));
+			Options.UserDidReadEricDataProtection = false;
+		}
+
+		[Fact]
+		public void Job17_ADeleteIsConfirmedAndRefusedWithoutRights()
+		{
+			string guid = Add("UStVA", 1);
+			ShowPanel();
+			GridEX list = Loaded();
+
+			_rights = false;
+			PanelDialogTests.OnNextDialog(d => PanelDialogTests.Click(d, "Yes"));
+			PanelDialogTests.OnNextDialog(d => d.Close());
+			list.ClickCell(list.GetRows().Single(), "Delete");
+			Assert.Single(list.GetRows());
+
+			_rights = true;
+			PanelDialogTests.OnNextDialog(d => PanelDialogTests.Click(d, "Yes"));
+			list.ClickCell(list.GetRows().Single(), "Delete");
+			Assert.Empty(list.GetRows());
+			_server.GetGuidList(out string all);
+			Assert.DoesNotContain(guid, all);
+		}
+
+		[Fact]
+		public void Job21_ColumnPositionWidthAndSortAreKeptPerUser()
+		{
+			Add("UStVA", 1);
+			ShowPanel();
+			GridEX list = Loaded();
+			list.DragColumn("Company", 4, 200);
+			list.ClickColumnHeader("User");
+			string stored = RegUtil.GetRegString(@"HKCU\Software\Tallatix\Elektronische Steueranmeldung\Layout\AusgangsKorb\Company");
+			Assert.Equal(list.RootTable.Columns["Company"].Position + ",200", stored);
+
+			_host.Controls.Clear();
+			ShowPanel();
+			GridEX again = Loaded();
+			Assert.Equal(200, again.RootTable.Columns["Company"].Width);
+			Assert.True(again.RootTable.Columns["User"].IsSorted);
+		}
+
+		[Fact]
+		public void Job22_TheTwoPointZeroContainersListTheCasesOfTheDataFolderTheyAreSetTo()
+		{
+			Add("UStVA", 1);
+			Add("UStVA", 2, StatusIDs.Accepted);
+			var container = new Valvavel.Components.ElsterControl20.ElsterTabContainer { Dock = DockStyle.Fill };
+			container.SetDataPath(_dataPath);
+			container.SetAppId("LxElster");
+			_host.Controls.Add(container);
+			_host.Show();
+
+			container.ShowHistory();
+			Pump(() => List()?.GetRows().Length == 1);
+			Assert.Equal("Erfolgreich verarbeitet", List().RootTable.Columns["Status"].ValueList.Find(((System.Data.DataRowView)List().GetRows().Single().DataRow)["StatusID"]).Text);
+		}
+	}
+}

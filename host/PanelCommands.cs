@@ -51,7 +51,7 @@ namespace ElsterHost
 		private static int Panel20(string[] args)
 		{
 			GermanHost();
-			string dataPath = Installation.FolderSetting("ElsterDataPath");
+			string dataPath = Installation.FolderSetting("DataPath");
 			string appId = Installation.Setting("PanelAppId");
 			bool single = args.Contains("single");
 			bool history = args.Contains("history");

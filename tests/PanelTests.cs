@@ -1,9 +1,15 @@
 using System;
+using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Lannetra.Components.Elster.DataServer;
+using Lannetra.Components.ElsterBsObjectLibrary;
+using Lannetra.Components.ElsterControlLibrary;
 using Lannetra.Components.ElsterUiLibrary;
 using Lannetra.Components.ElsterUtilities;
 using Xunit;
+using static Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations;
 
 namespace ElsterTests
 {
@@ -85,6 +91,48 @@ namespace ElsterTests
 			Assert.True(ElsterTaskDialogs.UserDidReadEricDataProtectionNote(null));
 			Assert.True(Options.UserDidReadEricDataProtection);
 			Options.UserDidReadEricDataProtection = false;
+		}
+
+		[Fact]
+		public void Job18_TheDocumentDialogShowsTheCasesPrintAndProtocol()
+		{
+			const string key = @"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Verzeichnisse\Daten";
+			if (RegUtil.GetRegString(key).Length == 0)
+				RegUtil.SetRegString(key, Path.Combine(Path.GetTempPath(), "ElsterTestInstallation"));
+			Directory.CreateDirectory(ElsterDataPath);
+			foreach (string template in new[] { ElsTemplateDb, ElsTemplateTsr })
+			{
+				string path = Path.Combine(ElsterDataPath, template);
+				if (!File.Exists(path))
+					File.WriteAllText(path, template == ElsTemplateTsr ? "Testkennwort" : string.Empty);
+			}
+			string dataPath = Path.Combine(Path.GetTempPath(), "ElsterDocumentTest" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dataPath);
+			using (var server = new MagpieDataServer())
+			{
+				server.SetParam(ParamIdentifier.DataPath, dataPath, out ErrorCode errCode, out string errorText);
+				server.SetParam(ParamIdentifier.AppID, "LG", out errCode, out errorText);
+				server.Initialize();
+				string xml = "<ElsterDaten><Steuerdaten><Verwaltung creator=\"Test\"><LX_Elsa><FirmaId>1</FirmaId><FirmaGuid>7d3f3a52-5b7c-4c3e-9a54-2d0d8b6c1e01</FirmaGuid><Firma1>Muster GmbH</Firma1><SteuerNr>21/815/08150</SteuerNr><BundesLand>5</BundesLand></LX_Elsa>"
+					+ "<KorbInfo><Status>Ready</Status><DateSupplied>20240410120000</DateSupplied><Test>0</Test><TaxType>UStVA</TaxType><Year>2024</Year><Code>1</Code></KorbInfo></Verwaltung>"
+					+ "<RealData><Elster xmlns=\"http://www.elster.de/elsterxml/schema/v11\"><DatenTeil><Nutzdatenblock><Nutzdaten><Anmeldungssteuern xmlns=\"http://finkonsens.de/elster/elsteranmeldung/ustva/v2024\" art=\"UStVA\" version=\"2024\"><Steuerfall>"
+					+ "<Umsatzsteuervoranmeldung><Jahr>2024</Jahr><Zeitraum>01</Zeitraum><Steuernummer>2221081508150</Steuernummer><Kz81>1000</Kz81></Umsatzsteuervoranmeldung></Steuerfall></Anmeldungssteuern></Nutzdaten></Nutzdatenblock></DatenTeil></Elster></RealData></Steuerdaten></ElsterDaten>";
+				server.SetData(DataProviderActionType.ActionSetDataAddTaxData, string.Empty, out string guidList, string.Empty, xml, out errCode, out errorText);
+				server.SetResultEntry(XmlUtils.BuildCsListFromXmlString(guidList, "GuidList/GUID", ","), "<Message><Line>Ursache: Testfehler</Line></Message>", "Test", "Error", out errCode, out errorText);
+
+				ElsterTaxView[] documents = null;
+				OnNextDialog(d =>
+				{
+					documents = Find<ElsterContentControl>(d, c => true).GetListe.ToArray();
+					d.Close();
+				});
+				new ContentDialog { AppId = "LG", DataPath = dataPath }.ShowModal(IntPtr.Zero, guidList, server);
+
+				Assert.Equal(new[] { TaxViewType.Pdf, TaxViewType.Protocols }, documents.Select(v => v.ViewType).ToArray());
+				Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString((byte[])documents[0].Content, 0, 4));
+				Assert.Equal("Muster GmbH", documents[0].CompanyName);
+				Assert.Contains("Ursache: Testfehler", (string)documents[1].Content);
+			}
 		}
 	}
 }

@@ -16,6 +16,7 @@ using Lannetra.Components.Elster.DbUpdate.Assistant;
 using Lannetra.Components.Elster.DbUtilities;
 using System.Threading.Tasks;
 using Lannetra.Components.Elster.TransmissionInterfaces;
+using ApplicationId = Lannetra.Components.Elster.TransmissionInterfaces.ApplicationId;
 
 
 namespace Tallatix.Components.ElsterControl
@@ -172,7 +173,11 @@ namespace Tallatix.Components.ElsterControl
                 _dataServer.Dispose();
                 _dataServer = null;
             }
-            base.Dispose();
+            // Disposing is already set when the handle is destroyed by Dispose itself (Mono destroys it again from there).
+            if (!Disposing)
+            {
+                base.Dispose();
+            }
             InfoIdMeasurementRecorder.Instance.Save(default(ApplicationId));
         }
 
@@ -418,6 +423,12 @@ namespace Tallatix.Components.ElsterControl
 
         public void ShowHistory()
         {
+            if (_isToClose)
+            {
+                CloseControl();
+                return;
+            }
+
             if (EcObject.LstbStateChecker.CheckTaxCases() || EcObject.LstbStateChecker.NeedToShowNotification)
             {
                 EcObject.LstbStateChecker.ShowNotification(this.Handle, false);

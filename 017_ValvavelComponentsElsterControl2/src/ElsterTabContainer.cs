@@ -181,7 +181,11 @@ namespace Valvavel.Components.ElsterControl20
             }
             // Statistics are saved under the id derived from _appId, after the data server has
             // been closed.
-            base.Dispose();
+            // Disposing is already set when the handle is destroyed by Dispose itself (Mono destroys it again from there).
+            if (!Disposing)
+            {
+                base.Dispose();
+            }
             var taxMedium = ElsterControlItem.GetApplicationId(_appId);
             InfoIdMeasurementRecorder.Instance.Save(taxMedium);
         }
@@ -197,8 +201,8 @@ namespace Valvavel.Components.ElsterControl20
                 {
                     Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations.ErrorCode errCode = default(Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations.ErrorCode);
                     string errText = null;
-                    dataServerInstance.SetParam(Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations.ParamIdentifier.DATAPATH, dataPath, ref errCode, ref errText);
-                    dataServerInstance.SetParam(Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations.ParamIdentifier.APPID, appId, ref errCode, ref errText);
+                    dataServerInstance.SetParam(Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations.ParamIdentifier.DataPath, dataPath, out errCode, out errText);
+                    dataServerInstance.SetParam(Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations.ParamIdentifier.AppID, appId, out errCode, out errText);
                 }
                 dataServerInstance.Initialize();
                 dataServerInstance.CleanupElstamRecords();

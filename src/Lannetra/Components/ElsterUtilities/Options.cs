@@ -72,6 +72,8 @@ namespace Lannetra.Components.ElsterUtilities
 		/// The maker's services are called on their development servers (support).
 		/// </summary>
 		public static bool UseDevService => RegUtil.GetRegString(OptionsKey + "UseDevService") == "1";
+
+		/// <summary>
 		/// Tax cases without a test marker are given the test marker of their tax type (tests against ELSTER).
 		/// </summary>
 		public static bool TestmerkerActivated => RegUtil.GetRegString(OptionsKey + "TestmerkerActivated") == "1";
@@ -83,6 +85,21 @@ namespace Lannetra.Components.ElsterUtilities
 		{
 			get { return (int)RegUtil.GetRegLong(OptionsKey + "SdbCount"); }
 			set { RegUtil.SetRegString(OptionsKey + "SdbCount", value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
+		}
+
+		/// <summary>
+		/// The company filter of the lists asks the data server for the known companies even when the host named its
+		/// active companies (test setting).
+		/// </summary>
+		public static bool ForceElsterInfoFallbackFunctionality => RegUtil.GetRegString(OptionsKey + "ForceElsterInfoFallback") == "1";
+
+		/// <summary>
+		/// Where the lists took their companies from, for the support (written by the lists, read by the support).
+		/// </summary>
+		public static string EchoPosition
+		{
+			get { return RegUtil.GetRegString(OptionsKey + "EchoPosition"); }
+			set { RegUtil.SetRegString(OptionsKey + "EchoPosition", value); }
 		}
 	}
 }

@@ -9,7 +9,7 @@ namespace Lannetra.Components.GenerableTaskDialog
 		Warning,
 		Error,
 		Information,
-		QuestionBlue,
-		Custom
+		UseCustomIcon,
+		QuestionBlue
 	}
 }

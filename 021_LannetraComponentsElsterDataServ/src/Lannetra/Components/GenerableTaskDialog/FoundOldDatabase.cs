@@ -82,10 +82,10 @@ namespace Lannetra.Components.GenerableTaskDialog {
 
             ///Main Icon/////////////////////////////////
 
-            mainIcon = ETaskDialogIcon.Custom;
+            mainIcon = ETaskDialogIcon.UseCustomIcon;
             // Both icons are set to UseCustomIcon while the custom icons below are null, so this
             // dialog supplies no icon of its own.
-            footerIcon = ETaskDialogIcon.Custom;
+            footerIcon = ETaskDialogIcon.UseCustomIcon;
 
             base.CustomMainIcon = null;
             base.CustomFooterIcon = null;

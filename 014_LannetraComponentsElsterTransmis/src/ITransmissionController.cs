@@ -4,6 +4,7 @@ namespace Lannetra.Components.Elster.Transmission.Dialog
     using System.Runtime.InteropServices;
     using Lannetra.Components.Elster.Transmission.Dialog.Model;
     using Lannetra.Components.Elster.TransmissionInterfaces;
+    using ApplicationId = Lannetra.Components.Elster.TransmissionInterfaces.ApplicationId;
 
     /// <summary>
     /// IDispatch-only, so script callers bind to members by name at run time. Renaming a member

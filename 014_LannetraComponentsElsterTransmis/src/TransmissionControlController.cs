@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using Lannetra.Components.Elster.Transmission.Dialog.Model;
 using Lannetra.Components.Elster.Transmission.Dialog.View;
 using Lannetra.Components.Elster.TransmissionInterfaces;
+using ApplicationId = Lannetra.Components.Elster.TransmissionInterfaces.ApplicationId;
 using VALVAVEL.Core.Diagnostics.LoggingV4;
 
 namespace Lannetra.Components.Elster.Transmission.Dialog

@@ -3,6 +3,7 @@ namespace Lannetra.Components.Elster.Transmission.Dialog.Model
     using System;
     using System.Runtime.InteropServices;
     using Lannetra.Components.Elster.TransmissionInterfaces;
+    using ApplicationId = Lannetra.Components.Elster.TransmissionInterfaces.ApplicationId;
 
     /// <summary>
     /// Exposed to COM so it can pass through ITransmissionController. ClassInterfaceType.None means

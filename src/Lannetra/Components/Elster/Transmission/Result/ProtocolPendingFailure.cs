@@ -1,0 +1,9 @@
+namespace Lannetra.Components.Elster.Transmission.Result
+{
+	/// <summary>
+	/// The protocol is not ready yet.
+	/// </summary>
+	public class ProtocolPendingFailure : LstbProtocolFailure
+	{
+	}
+}

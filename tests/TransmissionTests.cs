@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Lannetra.Components.Elster.Transmission.Dialog;
+using Lannetra.Components.Elster.Transmission.Dialog.Model;
+using Lannetra.Components.Elster.Transmission.Dialog.ViewModel;
+using Lannetra.Components.Elster.Transmission.Result;
+using Lannetra.Components.Elster.TransmissionInterfaces;
+using Xunit;
+using ApplicationId = Lannetra.Components.Elster.TransmissionInterfaces.ApplicationId;
+
+namespace ElsterTests
+{
+	/// <summary>
+	/// Jobs 28-30: the transmission dialog's handlers, its page and the transmission program.
+	/// </summary>
+	public class TransmissionTests
+	{
+		/// <summary>
+		/// The page side of ITransmissionController: records each call as "Name(args)".
+		/// </summary>
+		private sealed class PageRecorder : ITransmissionController
+		{
+			public readonly List<string> Calls = new List<string>();
+			public TransmissionFailureModel Failure;
+
+			private void Add(string call) => Calls.Add(call);
+			public void SetContent(string content, Action callback) => Add("SetContent");
+			public void CreateJsController(int n, bool bundled, string version) => Add($"CreateJsController({n},{bundled})");
+			public void AddTransmission(TransmissionModel transmission, SendCaseType type) => Add($"AddTransmission({type})");
+			public void SetStepToTransmission() => Add("SetStepToTransmission");
+			public void SetSuccess(ApplicationId appId) => Add($"SetSuccess({appId})");
+			public void SetFailure(TransmissionFailureModel failure) { Failure = failure; Add("SetFailure"); }
+			public void SetLstbProtocolPending(ApplicationId appId) => Add("SetLstbProtocolPending");
+			public void SetLstbProtocolPendingLongLasting(ApplicationId appId, string ticket, DateTime date) => Add($"SetLstbProtocolPendingLongLasting({ticket},{date:yyyy-MM-dd})");
+			public void SetLstbProtocolDifferentCertificate(ApplicationId appId, string message) => Add($"SetLstbProtocolDifferentCertificate({message})");
+			public void SetLstbProtocolPartiallyAccepted(ApplicationId appId) => Add("SetLstbProtocolPartiallyAccepted");
+			public void SetLstbProtocolRejected(ApplicationId appId) => Add("SetLstbProtocolRejected");
+			public void SetToFinished() => Add("SetToFinished");
+			public void SetTransmissionStepDataRetrieval(TransmissionStepDataRetrieval step) => Add($"SetTransmissionStepDataRetrieval({step})");
+			public void DisplayTransmissionProtocol(string guid) => Add("DisplayTransmissionProtocol");
+			public void DisplayErrorProtocol(string guid) => Add("DisplayErrorProtocol");
+			public void DisplayLstbErrorProtocol(string guid) => Add("DisplayLstbErrorProtocol");
+			public void AddDisplayTransmissionProtocolCallback(Action<Guid> callback) { }
+			public void AddDisplayErrorProtocolCallback(Action<Guid> callback) { }
+			public void AddDisplayLstbErrorProtocolCallback(Action<Guid> callback) { }
+		}
+
+		private sealed class Period : ITaxablePeriodDetails
+		{
+			public override string ToString() => "März 2025";
+			public string ToString(TaxablePeriodType type) => type == TaxablePeriodType.Jahr ? "2025" : "03/2025";
+		}
+
+		private sealed class Info : ITransmissionInfo
+		{
+			public Guid Guid { get; set; } = Guid.NewGuid();
+			public ApplicationId AppId => ApplicationId.LxElster;
+			public SendCaseType Type { get; set; } = SendCaseType.UmsatzsteuerAnmeldung;
+			public string Company => "Muster GmbH";
+			public ITaxablePeriodDetails TaxablePeriodDetails => new Period();
+			public bool IsTestTransmission => true;
+			public bool IsOnlyValidationNoTransmission => false;
+			public bool IsElstamMonthlyRetrieval => false;
+			public string TransferTicket { get; set; } = "ET123";
+			public DateTime DateSupplied => new DateTime(2025, 4, 10);
+			public Action<ITransmissionResult> ResultCallback { get; set; }
+			public Action<TransmissionStep> ProgressCallback { get; set; }
+		}
+
+		private sealed class Success : ITransmissionResult
+		{
+			public string ElsterInfo { get; set; }
+			public bool WasSuccessful => true;
+		}
+
+		private static TransmissionModel Model(SendCaseType type = SendCaseType.UmsatzsteuerAnmeldung) => TransmissionModel.Create(new Info { Type = type });
+
+		[Fact]
+		public void Job28_ResultHandlerShowsAcceptedAndValidationErrorAndKeepsTheInfoText()
+		{
+			var page = new PageRecorder();
+			var handler = new ResultHandler(page);
+
+			handler.OnResult(Model(), new Success { ElsterInfo = "Hinweis der Finanzverwaltung" });
+			handler.OnResult(Model(), new PlausibilityFailure { ErrorCode = "610301200", ErrorMessage = "Die Steuernummer ist ungültig.", Explanation = "Ursache", ElsterInfo = "" });
+
+			Assert.Equal(new[] { "SetSuccess(LxElster)", "SetFailure" }, page.Calls);
+			Assert.Equal("610301200", page.Failure.ErrorCode);
+			Assert.Equal("Die Steuernummer ist ungültig.", page.Failure.ErrorMessage);
+			Assert.Equal("Ursache", page.Failure.Explanation);
+			Assert.False(page.Failure.Repeat);
+			// an empty info text leaves the one before in place (job 30)
+			Assert.Equal("Hinweis der Finanzverwaltung", handler.ElsterInfo);
+		}
+
+		[Fact]
+		public void OnlyARepeatableTransmissionFailureOffersARepeat()
+		{
+			var page = new PageRecorder();
+			var handler = new ResultHandler(page);
+
+			handler.OnResult(Model(), new TransmissionFailure { ErrorMessage = "Server nicht erreichbar", IsRepeatable = true });
+			Assert.True(page.Failure.Repeat);
+			handler.OnResult(Model(), new XmlDataFailure { ErrorMessage = "Schemafehler", IsRepeatable = true });
+			Assert.False(page.Failure.Repeat);
+			Assert.Equal("Schemafehler", page.Failure.ErrorMessage);
+		}
+
+		[Fact]
+		public void WageTaxProtocolFailuresGetTheirOwnStatesTheMostSpecialFirst()
+		{
+			var page = new PageRecorder();
+			var handler = new ResultHandler(page);
+			TransmissionModel model = Model(SendCaseType.LohnsteuerbescheinigungJahr);
+
+			handler.OnResult(model, new ProtocolPendingFailureLongLasting());
+			handler.OnResult(model, new ProtocolPendingFailure());
+			handler.OnResult(model, new ProtocolDifferentCertificateFailure { ErrorMessage = "Anderes Zertifikat verwenden" });
+			handler.OnResult(model, new ProtocolPartiallyAcceptedFailure());
+			handler.OnResult(model, new LstbProtocolFailure());
+
+			Assert.Equal(new[]
+			{
+				"SetLstbProtocolPendingLongLasting(ET123,2025-04-10)",
+				"SetLstbProtocolPending",
+				"SetLstbProtocolDifferentCertificate(Anderes Zertifikat verwenden)",
+				"SetLstbProtocolPartiallyAccepted",
+				"SetLstbProtocolRejected"
+			}, page.Calls);
+		}
+
+		[Fact]
+		public void ProgressShowsTheTransmissionStepOrWalksTheDataRetrievalSteps()
+		{
+			var page = new PageRecorder();
+			var standard = new ProgressHandler(page, SendCaseType.UmsatzsteuerAnmeldung);
+			standard.OnProgress(TransmissionStep.Preparation);
+			standard.OnProgress(TransmissionStep.Transmission);
+			standard.OnProgress(TransmissionStep.ProtocolRetrieval);
+			Assert.Equal(new[] { "SetStepToTransmission" }, page.Calls);
+
+			page.Calls.Clear();
+			var retrieval = new ProgressHandler(page, SendCaseType.ElsterdatenAbfordern);
+			foreach (TransmissionStep step in new[] { TransmissionStep.Preparation, TransmissionStep.ProtocolRetrieval, TransmissionStep.Preparation,
+				TransmissionStep.ProtocolRetrieval, TransmissionStep.Preparation, TransmissionStep.ProtocolRetrieval, TransmissionStep.Preparation })
+				retrieval.OnProgress(step);
+			Assert.Equal(new[] { "RequestOfIdList", "DataRequest", "Confirmation", "Confirmation" }.Select(s => $"SetTransmissionStepDataRetrieval({s})"), page.Calls);
+		}
+
+		[Fact]
+		public void TheModelShowsKindAndPeriodAsTheCaseTypeWantsThem()
+		{
+			Assert.Equal("Umsatzsteuervoranmeldung", Model().Identifier);
+			Assert.Equal("März 2025", Model().Period);
+			Assert.Equal("03/2025", Model(SendCaseType.LohnsteuerbescheinigungMonat).Period);
+			Assert.Equal("2025", Model(SendCaseType.EBilanz).Period);
+			Assert.Throws<ArgumentOutOfRangeException>(() => Model(SendCaseType.ElsterdatenAbfordern));
+		}
+
+		/// <summary>
+		/// The page as the dialog controller builds it: the style and the scripts in their load order.
+		/// </summary>
+		private static string Page()
+		{
+			string script = string.Concat(new[] { "jquery-1.12.4.min", "spin.min", "helper", "types", "result", "transmission", "transmission_controller", "elster" }
+				.Select(name => Helper.ReadResource("js." + name + ".js") ?? throw new Exception("missing js." + name)));
+			return new HtmlGenerator().Generate(new TransmissionDialogModel { Style = Helper.ReadResource("css.main.css"), Script = script });
+		}
+
+		[Fact]
+		public void ThePageHoldsStyleAndScriptUnescapedAndDefinesEveryFunctionTheControllerCalls()
+		{
+			string html = Page();
+
+			Assert.StartsWith("<html>", html);
+			Assert.Contains("<style type=\"text/css\">/* The transmission page. */", html);
+			Assert.Contains("for (var i = 0; i < this.transmissions.length; i++)", html);
+			Assert.DoesNotContain("&lt;", html.Substring(html.IndexOf("<script", StringComparison.Ordinal)));
+			Assert.Contains("<div id=\"transmissions\"></div>", html);
+
+			// TransmissionControlController and WebBrowserControl invoke these page functions
+			foreach (string function in new[] { "init", "createController", "addTransmission", "addLstbTransmission", "addElstamTransmission",
+				"addElstamAendListAbhTransmission", "setToTransmissionStep", "setSuccess", "setFailure", "setLstbProtocolPending",
+				"setLstbProtocolPendingLongLasting", "setLstbProtocolDifferentCertificate", "setLstbProtocolPartiallyAccepted",
+				"setLstbProtocolRejected", "setToFinished", "setTransmissionStepDataRetrieval" })
+				Assert.Contains("function " + function + "(", html);
+
+			// and the page calls these members of the controller through window.external
+			foreach (string member in new[] { "DisplayTransmissionProtocol", "DisplayErrorProtocol", "DisplayLstbErrorProtocol" })
+			{
+				Assert.Contains("window.external." + member + "(", html);
+				Assert.NotNull(typeof(TransmissionControlController).GetMethod(member, new[] { typeof(string) }));
+			}
+		}
+	}
+}

@@ -1,0 +1,217 @@
+// Part of the stand-in for the maker's transmission program LxElster.exe (see Program.cs): the engine that
+// works through the send queue. It does what the tax authority's servers would do only as far as ERiC's
+// check goes: a case that passes the check counts as accepted, one that fails it as rejected with ERiC's texts.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Security;
+using System.Text;
+using System.Xml;
+using Lannetra.Components.Elster.DataServer;
+using Lannetra.Components.Elster.DbDeclarations;
+using Lannetra.Components.Elster.Transmission.Result;
+using Lannetra.Components.Elster.TransmissionInterfaces;
+using Lannetra.Components.ElsterAccess;
+using Lannetra.Components.ElsterAccess.ElsterBearbeiteVorgang;
+using Lannetra.Components.ElsterDataServerUtilities;
+using Lannetra.Components.ElsterInterfaces.V2;
+using Lannetra.Components.ElsterUtilities;
+using ApplicationId = Lannetra.Components.Elster.TransmissionInterfaces.ApplicationId;
+
+namespace LxElster
+{
+	public class TransmissionEngine
+	{
+		public const string Creator = "LxElster";
+
+		private readonly IDataServer _dataServer;
+
+		public TransmissionEngine(IDataServer dataServer)
+		{
+			_dataServer = dataServer;
+		}
+
+		/// <summary>
+		/// The cases of the send queue (configuration, SendCase/GUID) whose kind a transmission knows.
+		/// </summary>
+		public IList<TransmissionInfo> ReadQueue()
+		{
+			string guids, config;
+			_dataServer.GetData(ElsterDbDeclarations.DataProviderActionType.ActionGetDataFromConfig, string.Empty, out guids, string.Empty, out config);
+			var document = new XmlDocument();
+			if (!string.IsNullOrEmpty(config))
+				document.LoadXml(config);
+
+			var cases = new List<TransmissionInfo>();
+			foreach (XmlNode node in document.SelectNodes("//Zentrale/SendCase/GUID"))
+			{
+				Guid guid;
+				if (!Guid.TryParse(node.InnerText, out guid) || cases.Any(c => c.Guid == guid))
+					continue;
+
+				ElsterDbDeclarations.TaxType taxType;
+				string taxTypeText;
+				_dataServer.GetTaxType(guid.ToString(), out taxType, out taxTypeText);
+				SendCaseType? type = GetSendCaseType(taxType);
+				if (type == null)
+				{
+					Console.Error.WriteLine("LxElster: {0} ({1}) wird nicht übertragen: unbekannte Steuerart.", guid, taxTypeText);
+					continue;
+				}
+
+				cases.Add(new TransmissionInfo
+				{
+					Guid = guid,
+					AppId = ApplicationId.LxElster,
+					Type = type.Value,
+					Company = Field(guid, "Firma1"),
+					TaxablePeriodDetails = new TaxablePeriod(ToInt(Field(guid, "Year")), ToInt(Field(guid, "Code"))),
+					TransferTicket = Field(guid, "TransferTicket"),
+					DateSupplied = ToDate(Field(guid, "DateSupplied"))
+				});
+			}
+			return cases;
+		}
+
+		/// <summary>
+		/// Runs the cases one after the other. announce hands each case to the dialog before it starts (the
+		/// dialog then sets the callbacks); progress and result go to the callbacks that are set.
+		/// </summary>
+		public void Run(IEnumerable<TransmissionInfo> cases, Action<ITransmissionInfo> announce)
+		{
+			foreach (TransmissionInfo info in cases)
+			{
+				announce(info);
+				Transmit(info);
+			}
+		}
+
+		/// <summary>
+		/// One case: ERiC's check, then the status, the result entry and the protocol in the data store, then
+		/// the case leaves the send queue.
+		/// </summary>
+		public ITransmissionResult Transmit(TransmissionInfo info)
+		{
+			string guid = info.Guid.ToString();
+			Report(info, TransmissionStep.Preparation);
+
+			string taxData = DataServerTools.GetElsterTaxDataXmlString(_dataServer, info.Guid);
+			IProcessResult check;
+			using (var ericAccess = new EricAccess())
+			{
+				check = new ElsterExecuteOperation(ericAccess).ElsterValidate(XmlUtils.SetUtf8Declaration(taxData));
+			}
+
+			ITransmissionResult result;
+			string date = DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+			ElsterDbDeclarations.ErrorCode errorCode;
+			string errorText;
+			List<string> rules = Items<IFehlerRegelpruefungTyp>(check).Select(r => r.FachlicheFehlerId + ": " + r.Text).ToList();
+			if (check.ErrorCode != 0)
+			{
+				result = new PlausibilityFailure
+				{
+					ErrorCode = check.ErrorCode.ToString(CultureInfo.InvariantCulture),
+					ErrorMessage = check.ErrorText,
+					Explanation = string.Join(Environment.NewLine, rules),
+					ElsterInfo = string.Empty
+				};
+				_dataServer.SetSingleTaxDataField(guid, "Protocol", Protocol("Fehler", check, rules), out errorCode, out errorText);
+				_dataServer.SetStatus(guid, ElsterDbDeclarations.StatusIDs.Rejected, date, out errorCode, out errorText);
+			}
+			else
+			{
+				Report(info, TransmissionStep.Transmission);
+				string ticket = "LX" + info.Guid.ToString("N").Substring(0, 16).ToUpperInvariant();
+				Report(info, TransmissionStep.ProtocolRetrieval);
+				result = new TransmissionSuccess { ElsterInfo = string.Join(Environment.NewLine, Items<HinweisTyp>(check).Select(h => h.Text)) };
+				_dataServer.SetSingleTaxDataField(guid, "TransferTicket", ticket, out errorCode, out errorText);
+				_dataServer.SetSingleTaxDataField(guid, "Protocol", Protocol("Erfolg", check, new List<string> { "Transferticket " + ticket }), out errorCode, out errorText);
+				_dataServer.SetStatus(guid, ElsterDbDeclarations.StatusIDs.Accepted, date, out errorCode, out errorText);
+			}
+
+			_dataServer.SetSingleTaxDataField(guid, "EricReturnCode", check.ErrorCode.ToString(CultureInfo.InvariantCulture), out errorCode, out errorText);
+			_dataServer.SetResultEntry(guid, ResultEntry(date, result), Creator, "ResultEntry", out errorCode, out errorText);
+			_dataServer.SetData(ElsterDbDeclarations.DataProviderActionType.REMOVESENDCASE, guid, out _, string.Empty, string.Empty, out errorCode, out errorText);
+
+			info.ResultCallback?.Invoke(result);
+			return result;
+		}
+
+		private static void Report(ITransmissionInfo info, TransmissionStep step)
+		{
+			info.ProgressCallback?.Invoke(step);
+		}
+
+		private static IEnumerable<T> Items<T>(IProcessResult check)
+		{
+			var answer = check.ServerResult as IEricBearbeiteVorgang;
+			return answer?.Items()?.OfType<T>() ?? Enumerable.Empty<T>();
+		}
+
+		/// <summary>
+		/// The protocol the data store keeps for the case: ERiC's answer in plain words.
+		/// </summary>
+		private static string Protocol(string outcome, IProcessResult check, IEnumerable<string> lines)
+		{
+			var builder = new StringBuilder();
+			builder.Append("<Protokoll><Ergebnis>").Append(outcome).Append("</Ergebnis>");
+			builder.Append("<Code>").Append(check.ErrorCode.ToString(CultureInfo.InvariantCulture)).Append("</Code>");
+			builder.Append("<Text>").Append(SecurityElement.Escape(check.ErrorText ?? string.Empty)).Append("</Text>");
+			foreach (string line in lines)
+				builder.Append("<Zeile>").Append(SecurityElement.Escape(line)).Append("</Zeile>");
+			return builder.Append("</Protokoll>").ToString();
+		}
+
+		private static string ResultEntry(string date, ITransmissionResult result)
+		{
+			var failure = result as PlausibilityFailure;
+			string text = failure == null ? "Übertragung erfolgreich" : "Übertragung abgewiesen: " + failure.ErrorMessage;
+			return string.Format(CultureInfo.InvariantCulture, "<Entry date=\"{0}\" creator=\"{1}\">{2}</Entry>", date, Creator, SecurityElement.Escape(text))
+				+ (string.IsNullOrEmpty(result.ElsterInfo) ? string.Empty : "<ElsterInfo>" + SecurityElement.Escape(result.ElsterInfo) + "</ElsterInfo>");
+		}
+
+		private string Field(Guid guid, string name)
+		{
+			string value;
+			_dataServer.GetField(guid.ToString(), name, out value);
+			return value ?? string.Empty;
+		}
+
+		private static int ToInt(string text)
+		{
+			int value;
+			return int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : 0;
+		}
+
+		private static DateTime ToDate(string text)
+		{
+			DateTime value;
+			return DateTime.TryParseExact(text, new[] { "yyyyMMddHHmmss", "yyyyMMdd", "yyyy-MM-dd HH:mm:ss", "yyyy-MM-dd" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out value)
+				? value : DateTime.Today;
+		}
+
+		/// <summary>
+		/// The send case kind of a stored tax type; null for kinds no transmission handles here.
+		/// </summary>
+		public static SendCaseType? GetSendCaseType(ElsterDbDeclarations.TaxType taxType)
+		{
+			switch (taxType)
+			{
+				case ElsterDbDeclarations.TaxType.UstVa: return SendCaseType.UmsatzsteuerAnmeldung;
+				case ElsterDbDeclarations.TaxType.LstA: return SendCaseType.LohnsteuerAnmeldung;
+				case ElsterDbDeclarations.TaxType.LstB: return SendCaseType.LohnsteuerbescheinigungJahr;
+				case ElsterDbDeclarations.TaxType.UstDv: return SendCaseType.Dauerfristverlängerung;
+				case ElsterDbDeclarations.TaxType.Zm: return SendCaseType.ZusammenfassendeMeldung;
+				case ElsterDbDeclarations.TaxType.Ebilanz: return SendCaseType.EBilanz;
+				case ElsterDbDeclarations.TaxType.EueR: return SendCaseType.EuerFinanzamt;
+				case ElsterDbDeclarations.TaxType.ElstamAn: return SendCaseType.ELStAMAnmeldung;
+				case ElsterDbDeclarations.TaxType.ElstamAb: return SendCaseType.ELStAMAbmeldung;
+				case ElsterDbDeclarations.TaxType.ElstamUm: return SendCaseType.ELStAMUmmeldung;
+				case ElsterDbDeclarations.TaxType.UstE: return SendCaseType.Umsatzsteuererklärung;
+				default: return null;
+			}
+		}
+	}
+}

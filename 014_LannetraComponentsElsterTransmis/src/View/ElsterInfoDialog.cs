@@ -130,7 +130,7 @@ namespace Lannetra.Components.Elster.Transmission.Dialog.View
                         | AnchorStyles.Right)));
             this.lblHead.AutoSize = true;
             this.lblHead.Font = new Font("Segoe UI", 11F, FontStyle.Regular, GraphicsUnit.Pixel);
-            this.lblHead.ForeColor = Color.FromArgb(((int)(((byte)(51)))), ((int)(((byte)(51)))), ((int)(((byte)(51)))), 0);
+            this.lblHead.ForeColor = Color.FromArgb(((int)(((byte)(51)))), ((int)(((byte)(51)))), ((int)(((byte)(51)))));
             this.lblHead.Location = new Point(12, 9);
             this.lblHead.Name = "lblHead";
             this.lblHead.Size = new Size(320, 13);
@@ -143,7 +143,7 @@ namespace Lannetra.Components.Elster.Transmission.Dialog.View
                         | AnchorStyles.Right)));
             this.lblBottom.Cursor = Cursors.IBeam;
             this.lblBottom.Font = new Font("Segoe UI", 11F, FontStyle.Regular, GraphicsUnit.Pixel);
-            this.lblBottom.ForeColor = Color.FromArgb(((int)(((byte)(51)))), ((int)(((byte)(51)))), ((int)(((byte)(51)))), 0);
+            this.lblBottom.ForeColor = Color.FromArgb(((int)(((byte)(51)))), ((int)(((byte)(51)))), ((int)(((byte)(51)))));
             this.lblBottom.Location = new Point(7, 360);
             this.lblBottom.Name = "lblBottom";
             this.lblBottom.ReadOnly = true;
@@ -178,7 +178,7 @@ namespace Lannetra.Components.Elster.Transmission.Dialog.View
             this.textBoxContent.BorderStyle = BorderStyle.None;
             this.textBoxContent.Dock = DockStyle.Fill;
             this.textBoxContent.Font = new Font("Segoe UI", 11F, FontStyle.Regular, GraphicsUnit.Pixel);
-            this.textBoxContent.ForeColor = Color.FromArgb(((int)(((byte)(51)))), ((int)(((byte)(51)))), ((int)(((byte)(51)))), 0);
+            this.textBoxContent.ForeColor = Color.FromArgb(((int)(((byte)(51)))), ((int)(((byte)(51)))), ((int)(((byte)(51)))));
             this.textBoxContent.Location = new Point(5, 5);
             this.textBoxContent.Margin = new Padding(20);
             this.textBoxContent.Name = "textBoxContent";

@@ -141,6 +141,7 @@ namespace Lannetra.Components.Elster.Transmission.Dialog.View
             this.transmissionControl.Name = "transmissionControl";
             this.transmissionControl.Size = new System.Drawing.Size(753, 453);
             this.transmissionControl.TabIndex = 0;
+            this.transmissionControl.Resize += this.TransmissionControlOnResize;
 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;

@@ -14,7 +14,6 @@ using Lannetra.Components.Elster.Transmission.Result;
 using Lannetra.Components.Elster.TransmissionInterfaces;
 using Lannetra.Components.ElsterAccess;
 using Lannetra.Components.ElsterAccess.ElsterBearbeiteVorgang;
-using Lannetra.Components.ElsterDataServerUtilities;
 using Lannetra.Components.ElsterInterfaces.V2;
 using Lannetra.Components.ElsterUtilities;
 using ApplicationId = Lannetra.Components.Elster.TransmissionInterfaces.ApplicationId;
@@ -24,6 +23,7 @@ namespace LxElster
 	public class TransmissionEngine
 	{
 		public const string Creator = "LxElster";
+		public const string TestNotice = "Die Daten wurden als Testfall übermittelt (Testmerker) und werden von der Finanzverwaltung nicht verarbeitet.";
 
 		private readonly IDataServer _dataServer;
 
@@ -37,17 +37,11 @@ namespace LxElster
 		/// </summary>
 		public IList<TransmissionInfo> ReadQueue()
 		{
-			string guids, config;
-			_dataServer.GetData(ElsterDbDeclarations.DataProviderActionType.ActionGetDataFromConfig, string.Empty, out guids, string.Empty, out config);
-			var document = new XmlDocument();
-			if (!string.IsNullOrEmpty(config))
-				document.LoadXml(config);
-
 			var cases = new List<TransmissionInfo>();
-			foreach (XmlNode node in document.SelectNodes("//Zentrale/SendCase/GUID"))
+			foreach (string text in QueuedGuids())
 			{
 				Guid guid;
-				if (!Guid.TryParse(node.InnerText, out guid) || cases.Any(c => c.Guid == guid))
+				if (!Guid.TryParse(text, out guid) || cases.Any(c => c.Guid == guid))
 					continue;
 
 				ElsterDbDeclarations.TaxType taxType;
@@ -67,11 +61,34 @@ namespace LxElster
 					Type = type.Value,
 					Company = Field(guid, "Firma1"),
 					TaxablePeriodDetails = new TaxablePeriod(ToInt(Field(guid, "Year")), ToInt(Field(guid, "Code"))),
+					IsTestTransmission = TaxData(guid).Contains("Testmerker>"),
 					TransferTicket = Field(guid, "TransferTicket"),
 					DateSupplied = ToDate(Field(guid, "DateSupplied"))
 				});
 			}
 			return cases;
+		}
+
+		/// <summary>
+		/// The send queue's GUIDs in their order.
+		/// </summary>
+		private IEnumerable<string> QueuedGuids()
+		{
+			string guids, config;
+			_dataServer.GetData(ElsterDbDeclarations.DataProviderActionType.ActionGetDataFromConfig, string.Empty, out guids, string.Empty, out config);
+			var document = new XmlDocument();
+			if (!string.IsNullOrEmpty(config))
+				document.LoadXml(config);
+			return document.SelectNodes("//Zentrale/SendCase/GUID").Cast<XmlNode>().Select(n => n.InnerText).ToList();
+		}
+
+		/// <summary>
+		/// Takes a transmitted case out of the send queue: the queue is stored again without it.
+		/// </summary>
+		private void Dequeue(Guid guid)
+		{
+			IEnumerable<string> rest = QueuedGuids().Where(g => !string.Equals(g, guid.ToString(), StringComparison.OrdinalIgnoreCase));
+			_dataServer.SetListOfSendCases("<SendCase>" + string.Concat(rest.Select(g => "<GUID>" + g + "</GUID>")) + "</SendCase>");
 		}
 
 		/// <summary>
@@ -96,7 +113,7 @@ namespace LxElster
 			string guid = info.Guid.ToString();
 			Report(info, TransmissionStep.Preparation);
 
-			string taxData = DataServerTools.GetElsterTaxDataXmlString(_dataServer, info.Guid);
+			string taxData = TaxData(info.Guid);
 			IProcessResult check;
 			using (var ericAccess = new EricAccess())
 			{
@@ -125,7 +142,11 @@ namespace LxElster
 				Report(info, TransmissionStep.Transmission);
 				string ticket = "LX" + info.Guid.ToString("N").Substring(0, 16).ToUpperInvariant();
 				Report(info, TransmissionStep.ProtocolRetrieval);
-				result = new TransmissionSuccess { ElsterInfo = string.Join(Environment.NewLine, Items<HinweisTyp>(check).Select(h => h.Text)) };
+				// the notices of the answer: ERiC's hints, and for a test case that it is not processed
+				IEnumerable<string> notices = Items<HinweisTyp>(check).Select(h => h.Text);
+				if (info.IsTestTransmission)
+					notices = notices.Concat(new[] { TestNotice });
+				result = new TransmissionSuccess { ElsterInfo = string.Join(Environment.NewLine, notices) };
 				_dataServer.SetSingleTaxDataField(guid, "TransferTicket", ticket, out errorCode, out errorText);
 				_dataServer.SetSingleTaxDataField(guid, "Protocol", Protocol("Erfolg", check, new List<string> { "Transferticket " + ticket }), out errorCode, out errorText);
 				_dataServer.SetStatus(guid, ElsterDbDeclarations.StatusIDs.Accepted, date, out errorCode, out errorText);
@@ -133,10 +154,22 @@ namespace LxElster
 
 			_dataServer.SetSingleTaxDataField(guid, "EricReturnCode", check.ErrorCode.ToString(CultureInfo.InvariantCulture), out errorCode, out errorText);
 			_dataServer.SetResultEntry(guid, ResultEntry(date, result), Creator, "ResultEntry", out errorCode, out errorText);
-			_dataServer.SetData(ElsterDbDeclarations.DataProviderActionType.REMOVESENDCASE, guid, out _, string.Empty, string.Empty, out errorCode, out errorText);
+			Dequeue(info.Guid);
 
 			info.ResultCallback?.Invoke(result);
 			return result;
+		}
+
+		/// <summary>
+		/// The tax data (RealData) of a case in the ELSTER namespace version that ERiC checks.
+		/// </summary>
+		private string TaxData(Guid guid)
+		{
+			string stored;
+			_dataServer.GetData(ElsterDbDeclarations.DataProviderActionType.ActionGetDataFromTaxData, "<GuidList><GUID>" + guid + "</GUID></GuidList>", out _, string.Empty, out stored, ElsterDbDeclarations.ElsterNamespaceVersion.V11);
+			var document = new XmlDocument();
+			document.LoadXml(stored);
+			return document.SelectSingleNode("//RealData")?.InnerXml ?? string.Empty;
 		}
 
 		private static void Report(ITransmissionInfo info, TransmissionStep step)

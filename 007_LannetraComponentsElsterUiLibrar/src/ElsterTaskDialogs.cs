@@ -39,7 +39,7 @@ namespace Lannetra.Components.ElsterUiLibrary
             try
             {
                 // Benutzung der Methode aus Lannetra.Components.DataProtectionTaskDialogs
-                DataProtectionTaskDialogs.DataProtectionTaskDialogs.GenericDataProtectionMessageBox(null, @"Datenschutz", string.Format(CultureInfo.InvariantCulture, message, lockYear), DataprotectionIcons.Exclamation, TaskDialogCommonButtons.OK);
+                DataProtectionTaskDialogs.DataProtectionTaskDialogs.GenericDataProtectionMessageBox(null, @"Datenschutz", string.Format(CultureInfo.InvariantCulture, message, lockYear), DataprotectionIcons.Exclamation, TaskDialogCommonButtons.Ok);
             }
             catch (MissingMethodException)
             {
@@ -129,7 +129,7 @@ namespace Lannetra.Components.ElsterUiLibrary
                 verificationText = "\"Informationen zur Datenschutzgrundverordnung\" zur Kenntnis genommen";
 
                 flags = TaskDialogUnsafeNativeMethods.TASKDIALOG_FLAGS.TDF_ALLOW_DIALOG_CANCELLATION | TaskDialogUnsafeNativeMethods.TASKDIALOG_FLAGS.TDF_USE_COMMAND_LINKS;
-                commonButtons = TaskDialogCommonButtons.OK | TaskDialogCommonButtons.Cancel;
+                commonButtons = TaskDialogCommonButtons.Ok | TaskDialogCommonButtons.Cancel;
                 buttonArray = new[]
                     {
                         new NativeDialogButton((int) Commands.ShowDataProtectionInfo, "Informationen zur Datenschutzgrundverordnung\n")
@@ -141,7 +141,7 @@ namespace Lannetra.Components.ElsterUiLibrary
                 defaultRadioButton = 0;
                 width = 330;
 
-                mainIcon = ETaskDialogIcon.Custom;
+                mainIcon = ETaskDialogIcon.UseCustomIcon;
                 footerIcon = ETaskDialogIcon.Warning;
                 CustomMainIcon = GetDatenschutzIcon(AllIcons.ELSTER_Large);
 
@@ -177,13 +177,13 @@ namespace Lannetra.Components.ElsterUiLibrary
                                 // The verification check box is the confirmation that
                                 // UserDidReadEricDataProtectionNote requires together with OK.
                                 SetVerificationBtnChecked(true);
-                                // Button id 1 is the OK common button.
-                                taskDialog.EnableButton(1, false);   //Disable other button
+                                // Button id 1 is the OK common button; ticking the box enables it.
+                                taskDialog.EnableButton(1, true);
                                 showDiag = true;
                                 break;
                             case ActiveTaskDialogNotification.Created:
-                                // OK is enabled explicitly when the dialog is created.
-                                taskDialog.EnableButton(1, true);
+                                // OK stays disabled until the verification box is ticked.
+                                taskDialog.EnableButton(1, false);
                                 break;
                             case ActiveTaskDialogNotification.Navigated:
                                 break;
@@ -226,7 +226,7 @@ namespace Lannetra.Components.ElsterUiLibrary
                 // So neither Yes nor No is explicitly preselected.
                 defaultButton = 2;
                 width = 330;
-                mainIcon = ETaskDialogIcon.Custom;
+                mainIcon = ETaskDialogIcon.UseCustomIcon;
                 footerIcon = ETaskDialogIcon.Warning;
                 CustomMainIcon = GetDatenschutzIcon(AllIcons.ELSTER_Large);
             }
@@ -709,7 +709,7 @@ namespace Lannetra.Components.ElsterUiLibrary
 
             flags = 0;
 
-            commonButtons = TaskDialogCommonButtons.OK;
+            commonButtons = TaskDialogCommonButtons.Ok;
 
             buttonArray = new NativeDialogButton[] { };
             radioButtonArray = new NativeDialogButton[] { };
@@ -764,7 +764,7 @@ namespace Lannetra.Components.ElsterUiLibrary
 
             flags = 0;
 
-            commonButtons = TaskDialogCommonButtons.OK;
+            commonButtons = TaskDialogCommonButtons.Ok;
 
             buttonArray = new NativeDialogButton[] { };
             radioButtonArray = new NativeDialogButton[] { };
@@ -820,7 +820,7 @@ namespace Lannetra.Components.ElsterUiLibrary
 
             flags = 0;
 
-            commonButtons = TaskDialogCommonButtons.OK;
+            commonButtons = TaskDialogCommonButtons.Ok;
 
             buttonArray = new NativeDialogButton[] { };
             radioButtonArray = new NativeDialogButton[] { };

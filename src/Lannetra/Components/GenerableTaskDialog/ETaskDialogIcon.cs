@@ -9,6 +9,7 @@ namespace Lannetra.Components.GenerableTaskDialog
 		Warning,
 		Error,
 		Information,
-		UseCustomIcon
+		UseCustomIcon,
+		QuestionBlue
 	}
 }

@@ -58,6 +58,10 @@ namespace ElsterHost
 			InstallFile("MagpieTemplate.sdb", string.Empty);
 			InstallFile("ElsTemplate.dd", Setting("DatabasePassword"));
 			InstallForms(FolderSetting("FormsPath"));
+			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Tallatix\Elektronische Steueranmeldung"))
+			{
+				key.SetValue("DisableValidation", Setting("DisableValidation"));
+			}
 		}
 
 		/// <summary>

@@ -40,7 +40,7 @@ namespace Lannetra.Components.Elster.Transmission.Dialog
 
 			// A stored PDF protocol is shown directly, except for wage tax certificates without a
 			// delivery date, which fall back to the generated preview.
-			if (!String.IsNullOrEmpty(protocol) && !(taxType == ElsterDbDeclarations.TaxType.Lohnsteuerbescheinigung && String.IsNullOrWhiteSpace(dateDelivered)))
+			if (!String.IsNullOrEmpty(protocol) && !(taxType == ElsterDbDeclarations.TaxType.LstB && String.IsNullOrWhiteSpace(dateDelivered)))
 			{
 				// Without a delivery date the supplied date is shown instead.
 				if (string.IsNullOrEmpty(dateDelivered))

@@ -26,7 +26,7 @@ namespace Lannetra.Components.Elster.Transmission.Dialog
 					var taxType = DataServerProvider.GetTaxType(dataServer, transmissionGuid);
 					// Wage tax certificates need their own print form and manipulated-data
 					// preview; all other types go through the PDF printer.
-					if (taxType == ElsterDbDeclarations.TaxType.Lohnsteuerbescheinigung)
+					if (taxType == ElsterDbDeclarations.TaxType.LstB)
 					{
 						ShowTransmissionProtocolLstb(parentWindow, dataPath, appId, transmissionGuid, dataServer);
 					}
@@ -63,7 +63,7 @@ namespace Lannetra.Components.Elster.Transmission.Dialog
 			{
 				try
 				{
-					dataServer.GetData(ElsterDbDeclarations.DataProviderActionType.PRINT_PROTOCOL, transmissionGuid.ToString(), out xml, string.Empty, out protocol);
+					protocol = DataServerProvider.GetProtocol(dataServer, transmissionGuid);
 					dataServer.GetField(transmissionGuid.ToString(), "DateSupplied", out dateSupplied);
 					dataServer.GetTaxType(transmissionGuid.ToString(), out taxType, out taxablePeriod);
 					var contentDialog = new ContentDialog { DataPath = dataPath, AppId = appId };
@@ -93,11 +93,11 @@ namespace Lannetra.Components.Elster.Transmission.Dialog
 			int code = DataServerProvider.GetCode(dataServer, transmissionGuid);
 
 			// The form is chosen by tax year and code, both read from the stored transmission.
-			string printFormStr = PdfGenerator.GetPrintForm(ElsterDbDeclarations.TaxType.Lohnsteuerbescheinigung, year,
+			string printFormStr = PdfGenerator.GetPrintForm(ElsterDbDeclarations.TaxType.LstB, year,
 				code, ElsterDbDeclarations.PrintActionType.DRUCKEN_PREVIEW_FOR_MANIPULATED_DATA);
 
 			ContentDialog contentDialog = new ContentDialog { AppId = appId, DataPath = dataPath, ProtocolXml = protocol };
-			contentDialog.ShowModal(parentWindow.Handle, xmlData, printFormStr, ElsterDbDeclarations.TaxType.Lohnsteuerbescheinigung.ToString().ToLower(), dateSupplied, ElsterDbDeclarations.PrintActionType.DRUCKEN_PREVIEW_FOR_MANIPULATED_DATA, dataServer);
+			contentDialog.ShowModal(parentWindow.Handle, xmlData, printFormStr, ElsterDbDeclarations.TaxType.LstB.ToString().ToLower(), dateSupplied, ElsterDbDeclarations.PrintActionType.DRUCKEN_PREVIEW_FOR_MANIPULATED_DATA, dataServer);
 		}
 	}
 }

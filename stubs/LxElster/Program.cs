@@ -7,13 +7,12 @@
 //
 //   LxElster.exe [/Senden] APPID DATAPATH [HTMLPATH] [/AutoClose]
 //
-// /AutoClose closes the dialog when the run is over (runs without a user). On Mono the dialog's page never
-// loads and WindowsBase's Dispatcher.Invoke is not implemented: the controller then stores that failure and
-// its HandleTransmissionInfo waits for the page for good. The program waits PageWaitSeconds for the dialog to
-// take a case and goes on without the display after that (see the README).
+// /AutoClose closes the dialog when the run is over (runs without a user). On Mono WindowsBase has no
+// Dispatcher.Invoke(Action), through which the controller makes every call to the dialog, and the dialog's page
+// never loads: PerformAsync fails before it starts the engine, and the program then runs the engine without the
+// display (see the README).
 using System;
 using System.Linq;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using Lannetra.Components.Elster.DataProvider;
 using Lannetra.Components.Elster.DataServer;
@@ -25,13 +24,12 @@ namespace LxElster
 {
 	internal static class Program
 	{
-		private const int PageWaitSeconds = 10;
-
 		[STAThread]
 		private static int Main(string[] args)
 		{
-			string[] values = args.Where(a => !a.StartsWith("/", StringComparison.Ordinal)).ToArray();
-			bool Has(string option) => args.Any(a => string.Equals(a, option, StringComparison.OrdinalIgnoreCase));
+			string[] options = { "/Senden", "/Konfiguration", "/AutoClose" };
+			string[] values = args.Where(a => !options.Contains(a, StringComparer.OrdinalIgnoreCase)).ToArray();
+			bool Has(string option) => args.Contains(option, StringComparer.OrdinalIgnoreCase);
 			if (Has("/Konfiguration"))
 			{
 				Console.Error.WriteLine("LxElster (Stand-in): die ELSTER-Konfiguration ist nicht Teil dieses Stand-ins.");
@@ -60,20 +58,21 @@ namespace LxElster
 				bool isElstam = cases.All(c => c.Type >= SendCaseType.ELStAMAnmeldung && c.Type <= SendCaseType.ELStAMAbrufSamePeriod);
 				var controller = new TransmissionDialogController(dialog, cases.Count, dataPath, appId, isElstam);
 
-				bool viewTakesCases = true;
-				Action<ITransmissionInfo> announce = info =>
+				// the engine runs inside the dialog's PerformAsync; where the dialog controller can't run there (Mono: its
+				// Dispatcher.Invoke is missing), it runs on its own without the display
+				bool engineStarted = false;
+				Action run = () =>
 				{
-					// the dialog takes the case once its page has loaded (HandleTransmissionInfo blocks until then)
-					if (viewTakesCases && !Task.Run(() => controller.HandleTransmissionInfo(info)).Wait(TimeSpan.FromSeconds(PageWaitSeconds)))
-					{
-						viewTakesCases = false;
-						Console.Error.WriteLine("LxElster: die Seite des Übertragungsdialogs wurde nicht geladen; die Übertragung läuft ohne Anzeige weiter.");
-					}
+					engineStarted = true;
+					engine.Run(cases, controller.HandleTransmissionInfo);
 				};
-				dialog.Shown += (s, e) => controller.PerformAsync(() => engine.Run(cases, announce)).ContinueWith(t =>
+				dialog.Shown += (s, e) => controller.PerformAsync(run).ContinueWith(t =>
 				{
-					foreach (TransmissionInfo info in cases)
-						Console.WriteLine("{0} {1}: {2}", info.Guid, info.Type, Status(dataServer, info));
+					if (t.IsFaulted && !engineStarted)
+					{
+						Console.Error.WriteLine("LxElster: der Übertragungsdialog kann hier nicht gesteuert werden ({0}); die Übertragung läuft ohne Anzeige.", t.Exception.InnerException.Message);
+						engine.Run(cases, info => { });
+					}
 					if (Has("/AutoClose"))
 						dialog.BeginInvoke(new Action(() => ((Form)dialog).Close()));
 				});
@@ -89,16 +88,17 @@ namespace LxElster
 				}
 				if (!string.IsNullOrEmpty(controller.ElsterInfo) && !Has("/AutoClose"))
 					ElsterInfoDialog.Show(controller.ElsterInfo);
+				foreach (TransmissionInfo info in cases)
+					Console.WriteLine("{0} {1}: {2}", info.Guid, info.Type, Status(dataServer, info));
 			}
 			return 0;
 		}
 
 		private static string Status(IDataServer dataServer, ITransmissionInfo info)
 		{
-			Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations.StatusIDs status;
-			string text;
-			dataServer.GetStatus(info.Guid.ToString(), out status, out text);
-			return status.ToString();
+			string status;
+			dataServer.GetField(info.Guid.ToString(), "Status", out status);
+			return status;
 		}
 	}
 }

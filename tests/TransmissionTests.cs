@@ -196,3 +196,211 @@ namespace ElsterTests
 		}
 	}
 }
+
+namespace ElsterTests
+{
+	using System.Diagnostics;
+	using System.IO;
+	using System.Runtime.CompilerServices;
+	using System.Windows.Forms;
+	using System.Xml;
+	using Lannetra.Components.Elster.DataProvider;
+	using Lannetra.Components.Elster.DataServer;
+	using Lannetra.Components.Elster.DbDeclarations;
+	using Lannetra.Components.Elster.Transmission.Dialog.View;
+	using Lannetra.Components.ElsterUtilities;
+	using static Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations;
+
+	/// <summary>
+	/// Jobs 28-30 on a data folder of their own: the send queue goes through the transmission program, the
+	/// dialog's links open the protocols, the info text is shown.
+	/// </summary>
+	[Collection("DataServer")]
+	public class TransmissionProgramTests : IDisposable
+	{
+		private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "ElsterTransmissionTest" + Guid.NewGuid().ToString("N"));
+		private readonly string _accepted;
+		private readonly string _rejected;
+
+		public TransmissionProgramTests()
+		{
+			// What the setup does: the ELSTER data folder in the registry, with the templates in it.
+			const string key = @"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Verzeichnisse\Daten";
+			if (RegUtil.GetRegString(key).Length == 0)
+				RegUtil.SetRegString(key, Path.Combine(Path.GetTempPath(), "ElsterTestInstallation"));
+			Directory.CreateDirectory(ElsterDbDeclarations.ElsterDataPath);
+			foreach (string template in new[] { ElsTemplateDb, ElsTemplateTsr })
+			{
+				string path = Path.Combine(ElsterDbDeclarations.ElsterDataPath, template);
+				if (!File.Exists(path))
+					File.WriteAllText(path, template == ElsTemplateTsr ? "Testkennwort" : string.Empty);
+			}
+
+			// two UStVA in the send queue: one right, one whose Kz83 breaks ERiC's rule
+			Directory.CreateDirectory(_dataPath);
+			using (IDataServer server = Open())
+			{
+				_accepted = Add(server, "Send-UStVA-01.xml");
+				_rejected = Add(server, "Send-UStVA-02.xml");
+				server.SetListOfSendCases("<SendCase><GUID>" + _accepted + "</GUID><GUID>" + _rejected + "</GUID></SendCase>");
+			}
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(_dataPath, true);
+		}
+
+		private IDataServer Open() => DataServerProvider.GetInitializedDataServer(_dataPath, "LG");
+
+		private static string Example(string name, [CallerFilePath] string source = "") => Path.Combine(Path.GetDirectoryName(source), "..", "host", "Examples", name);
+
+		private static string Add(IDataServer server, string example)
+		{
+			server.SetData(DataProviderActionType.ActionSetDataAddTaxData, string.Empty, out string guids, string.Empty, File.ReadAllText(Example(example)), out ErrorCode errCode, out string errorText);
+			Assert.Equal(ErrorCode.NoError, errCode);
+			return XmlUtils.BuildCsListFromXmlString(guids, "GuidList/GUID", ",");
+		}
+
+		private string Field(string guid, string name)
+		{
+			using (IDataServer server = Open())
+			{
+				server.GetField(guid, name, out string value);
+				return value;
+			}
+		}
+
+		/// <summary>
+		/// Runs the transmission program as the panel's Transmitter starts it.
+		/// </summary>
+		private void Transmit()
+		{
+			string program = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LxElster.exe");
+			var start = new ProcessStartInfo(program, $"/Senden \"LG\" \"{_dataPath}\" \"\" /AutoClose") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+			using (Process process = Process.Start(start))
+			{
+				string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+				Assert.True(process.WaitForExit(120000), output);
+				Assert.True(process.ExitCode == 0, output);
+			}
+		}
+
+		/// <summary>
+		/// Shows a window modally through show and gives back what the windows opened meanwhile held.
+		/// </summary>
+		private static List<Form> Opened(Action show)
+		{
+			var opened = new List<Form>();
+			var timer = new Timer { Interval = 1500 };
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible).Reverse().ToList())
+				{
+					opened.Add(form);
+					form.Close();
+				}
+			};
+			timer.Start();
+			show();
+			timer.Dispose();
+			return opened;
+		}
+
+		[Fact]
+		public void Job28_TheTransmissionProgramSendsTheQueueAndWritesStateProtocolAndResult()
+		{
+			Transmit();
+
+			Assert.Equal("Accepted", Field(_accepted, "Status"));
+			Assert.Equal("Rejected", Field(_rejected, "Status"));
+			Assert.Contains("Kz83 (999.00) stimmt nicht", Field(_rejected, "Protocol"));
+			Assert.StartsWith("LX", Field(_accepted, "TransferTicket"));
+			Assert.Contains("Übertragung abgewiesen", Field(_rejected, "Result"));
+			using (IDataServer server = Open())
+			{
+				server.GetData(DataProviderActionType.ActionGetDataFromConfig, string.Empty, out _, string.Empty, out string config);
+				Assert.DoesNotContain("<GUID>", config.Substring(config.IndexOf("<SendCase", StringComparison.Ordinal)).Split(new[] { "</SendCase>" }, StringSplitOptions.None)[0]);
+			}
+		}
+
+		[Fact]
+		public void TheEngineReportsStepsAndResultsToTheDialogsHandlers()
+		{
+			var page = new List<string>();
+			var recorder = new PageCalls(page);
+			using (IDataServer server = Open())
+			{
+				var engine = new LxElster.TransmissionEngine(server);
+				// as TransmissionDialogController.HandleTransmissionInfo joins a case to the page
+				engine.Run(engine.ReadQueue(), info =>
+				{
+					var resultHandler = new ResultHandler(recorder);
+					var progressHandler = new ProgressHandler(recorder, info.Type);
+					TransmissionModel model = TransmissionModel.Create(info);
+					info.ResultCallback = result => resultHandler.OnResult(model, result);
+					info.ProgressCallback = step => progressHandler.OnProgress(step);
+					page.Add("Add " + model.Identifier + " " + model.Period + (model.IsTestTransmission ? " Test" : ""));
+				});
+			}
+
+			Assert.Equal(new[] { "Add Umsatzsteuervoranmeldung Januar 2024 Test", "SetStepToTransmission", "SetSuccess", "Add Umsatzsteuervoranmeldung Februar 2024 Test", "SetFailure 610001002" }, page);
+			Assert.Contains("Kz83", recorder.Failure.Explanation);
+		}
+
+		private sealed class PageCalls : ITransmissionController
+		{
+			private readonly List<string> _calls;
+			public TransmissionFailureModel Failure;
+			public PageCalls(List<string> calls) { _calls = calls; }
+			public void SetContent(string content, Action callback) { }
+			public void CreateJsController(int n, bool bundled, string version) { }
+			public void AddTransmission(TransmissionModel transmission, SendCaseType type) { }
+			public void SetStepToTransmission() => _calls.Add("SetStepToTransmission");
+			public void SetSuccess(ApplicationId appId) => _calls.Add("SetSuccess");
+			public void SetFailure(TransmissionFailureModel failure) { Failure = failure; _calls.Add("SetFailure " + failure.ErrorCode); }
+			public void SetLstbProtocolPending(ApplicationId appId) { }
+			public void SetLstbProtocolPendingLongLasting(ApplicationId appId, string ticket, DateTime date) { }
+			public void SetLstbProtocolDifferentCertificate(ApplicationId appId, string message) { }
+			public void SetLstbProtocolPartiallyAccepted(ApplicationId appId) { }
+			public void SetLstbProtocolRejected(ApplicationId appId) { }
+			public void SetToFinished() { }
+			public void SetTransmissionStepDataRetrieval(TransmissionStepDataRetrieval step) { }
+			public void DisplayTransmissionProtocol(string guid) { }
+			public void DisplayErrorProtocol(string guid) { }
+			public void DisplayLstbErrorProtocol(string guid) { }
+			public void AddDisplayTransmissionProtocolCallback(Action<Guid> callback) { }
+			public void AddDisplayErrorProtocolCallback(Action<Guid> callback) { }
+			public void AddDisplayLstbErrorProtocolCallback(Action<Guid> callback) { }
+		}
+
+		[Fact]
+		public void Job29_TheDialogsErrorLinkOpensTheCasesProtocol()
+		{
+			Transmit();
+			var dialog = new TransmissionDialog();
+			new TransmissionDialogController(dialog, 1, _dataPath, "LG", false);
+			// window.external of the page: the object the dialog hands its browser for scripting
+			var page = (ITransmissionController)dialog.TransmissionControl.Controls[0].Controls.OfType<WebBrowser>().Single().ObjectForScripting;
+
+			Assert.Empty(Opened(() => page.DisplayErrorProtocol("keine GUID")));
+			List<Form> opened = Opened(() => page.DisplayErrorProtocol(_rejected));
+			Assert.Contains(opened, f => f is Lannetra.Components.ElsterUiLibrary.ContentForm);
+			dialog.Dispose();
+		}
+
+		[Fact]
+		public void Job30_TheInfoDialogShowsTheInfoTextTheTransmissionLeft()
+		{
+			Transmit();
+			var result = new XmlDocument();
+			result.LoadXml(Field(_accepted, "Result"));
+			string info = result.SelectSingleNode("//ElsterInfo").InnerText;
+			Assert.Contains("Testfall", info);
+
+			List<Form> opened = Opened(() => ElsterInfoDialog.Show(info));
+			RichTextBox content = opened.Single().Controls.OfType<Panel>().Single().Controls.OfType<RichTextBox>().Single();
+			Assert.Equal(info, content.Text);
+		}
+	}
+}

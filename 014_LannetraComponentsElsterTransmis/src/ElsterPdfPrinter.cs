@@ -7,8 +7,10 @@ using Lannetra.Components.Elster.TransmissionInterfaces;
 using Lannetra.Components.ElsterBsObjectLibrary;
 using Lannetra.Components.ElsterBsObjectLibrary.PdfGenerator;
 using Lannetra.Components.ElsterDataServerUtilities;
+using Lannetra.Components.ElsterObjects;
 using Lannetra.Components.ElsterUiLibrary;
 using Lannetra.Components.ElsterUtilities;
+using ProviderInfo = Lannetra.Components.Elster.TransmissionInterfaces.ProviderInfo;
 
 namespace Lannetra.Components.Elster.Transmission.Dialog
 {

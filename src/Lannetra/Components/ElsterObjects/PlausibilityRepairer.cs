@@ -62,5 +62,32 @@ namespace Lannetra.Components.ElsterObjects
 		{
 			return _document.OuterXml;
 		}
+
+		/// <summary>
+		/// Puts the data transmitter into the transfer header (DatenLieferant "Name, Street, ZipCode City") and into
+		/// the DatenLieferant block of the tax data where there is one.
+		/// </summary>
+		public void RepairDataTransmitter(Lannetra.Components.Elster.TransmissionInterfaces.ProviderInfo provider)
+		{
+			XmlNode header = _document.SelectSingleNode("//*[local-name()='TransferHeader' and namespace-uri()='" + ElsterNamespace + "']");
+			if (header != null)
+			{
+				XmlNode transmitter = header.SelectSingleNode("*[local-name()='DatenLieferant']");
+				if (transmitter == null)
+					transmitter = header.AppendChild(_document.CreateElement("DatenLieferant", ElsterNamespace));
+				transmitter.InnerText = provider.Name + ", " + provider.Street + ", " + provider.ZipCode + " " + provider.City;
+			}
+
+			XmlNode block = _document.SelectSingleNode("//*[local-name()='Nutzdaten']//*[local-name()='DatenLieferant']");
+			if (block == null)
+				return;
+			foreach (var field in new[] { new[] { "Name", provider.Name }, new[] { "Strasse", provider.Street }, new[] { "PLZ", provider.ZipCode }, new[] { "Ort", provider.City }, new[] { "Email", provider.Email } })
+			{
+				XmlNode node = block.SelectSingleNode("*[local-name()='" + field[0] + "']");
+				if (node == null)
+					node = block.AppendChild(_document.CreateElement(field[0], block.NamespaceURI));
+				node.InnerText = field[1];
+			}
+		}
 	}
 }

@@ -253,7 +253,7 @@ namespace ElsterTests
 
 		private IDataServer Open() => DataServerProvider.GetInitializedDataServer(_dataPath, "LG");
 
-		private static string Example(string name, [CallerFilePath] string source = "") => Path.Combine(Path.GetDirectoryName(source), "..", "host", "Examples", name);
+		private static string Example(string name, [CallerFilePath] string source = "") => Path.Combine(Path.GetDirectoryName(source), "..", "host", "examples", name);
 
 		private static string Add(IDataServer server, string example)
 		{

@@ -87,5 +87,14 @@ namespace Lannetra.Components.ElsterUtilities
 			get { return RegUtil.GetRegString(OptionsKey + "EchoPosition"); }
 			set { RegUtil.SetRegString(OptionsKey + "EchoPosition", value); }
 		}
+
+		/// <summary>
+		/// How many databases the data server found at its last start (kept for the database update).
+		/// </summary>
+		public static int SdbCount
+		{
+			get { return (int)RegUtil.GetRegLong(OptionsKey + "SdbCount"); }
+			set { RegUtil.SetRegString(OptionsKey + "SdbCount", value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
+		}
 	}
 }

@@ -54,10 +54,15 @@ namespace ElsterHost
 				// the ELSTER program folder, with the transmission program LxElster.exe
 				key.SetValue("Prog", AppDomain.CurrentDomain.BaseDirectory);
 			}
+			InstallForms(FolderSetting("FormsPath"));
+			// the host product's own data folder, where the panel's data server finds the product's ELSTER database
+			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Tallatix\Tallatix professional\Verzeichnisse"))
+			{
+				key.SetValue("Daten", FolderSetting("DataPath"));
+			}
 			InstallFile("FalTemplate.sdb", string.Empty);
 			InstallFile("MagpieTemplate.sdb", string.Empty);
 			InstallFile("ElsTemplate.dd", Setting("DatabasePassword"));
-			InstallForms(FolderSetting("FormsPath"));
 			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Tallatix\Elektronische Steueranmeldung"))
 			{
 				key.SetValue("DisableValidation", Setting("DisableValidation"));

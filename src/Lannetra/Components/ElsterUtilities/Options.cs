@@ -32,6 +32,15 @@ namespace Lannetra.Components.ElsterUtilities
 		public static bool TestmerkerActivated => RegUtil.GetRegString(OptionsKey + "TestmerkerActivated") == "1";
 
 		/// <summary>
+		/// How many databases the data server found at its last start (kept for the database update).
+		/// </summary>
+		public static int SdbCount
+		{
+			get { return (int)RegUtil.GetRegLong(OptionsKey + "SdbCount"); }
+			set { RegUtil.SetRegString(OptionsKey + "SdbCount", value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
+		}
+
+		/// <summary>
 		/// The user confirmed the tax authority's data protection note before the first transmission.
 		/// </summary>
 		public static bool UserDidReadEricDataProtection
@@ -86,15 +95,6 @@ namespace Lannetra.Components.ElsterUtilities
 		{
 			get { return RegUtil.GetRegString(OptionsKey + "EchoPosition"); }
 			set { RegUtil.SetRegString(OptionsKey + "EchoPosition", value); }
-		}
-
-		/// <summary>
-		/// How many databases the data server found at its last start (kept for the database update).
-		/// </summary>
-		public static int SdbCount
-		{
-			get { return (int)RegUtil.GetRegLong(OptionsKey + "SdbCount"); }
-			set { RegUtil.SetRegString(OptionsKey + "SdbCount", value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 		}
 	}
 }

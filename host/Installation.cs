@@ -51,6 +51,8 @@ namespace ElsterHost
 				key.SetValue("Daten", FolderSetting("ElsterDataPath"));
 				key.SetValue("Eric", FolderSetting("EricPath"));
 				key.SetValue("Formulare", FolderSetting("FormsPath"));
+				// the ELSTER program folder, with the transmission program LxElster.exe
+				key.SetValue("Prog", AppDomain.CurrentDomain.BaseDirectory);
 			}
 			InstallForms(FolderSetting("FormsPath"));
 			// the host product's own data folder, where the panel's data server finds the product's ELSTER database
@@ -58,14 +60,14 @@ namespace ElsterHost
 			{
 				key.SetValue("Daten", FolderSetting("DataPath"));
 			}
-			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Tallatix\Elektronische Steueranmeldung"))
-			{
-				key.SetValue("DisableValidation", Setting("DisableValidation"));
-			}
 			InstallFile("FalTemplate.sdb", string.Empty);
 			InstallFile("MagpieTemplate.sdb", string.Empty);
 			InstallFile("ElsTemplate.sdb", string.Empty);
 			InstallFile("ElsTemplate.dd", Setting("DatabasePassword"));
+			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Tallatix\Elektronische Steueranmeldung"))
+			{
+				key.SetValue("DisableValidation", Setting("DisableValidation"));
+			}
 			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Tallatix\Elektronische Steueranmeldung\Optionen"))
 			{
 				key.SetValue("ElsterServiceUrl", Setting("ElsterServiceUrl"));

@@ -7,8 +7,10 @@ using Lannetra.Components.Elster.TransmissionInterfaces;
 using Lannetra.Components.ElsterBsObjectLibrary;
 using Lannetra.Components.ElsterBsObjectLibrary.PdfGenerator;
 using Lannetra.Components.ElsterDataServerUtilities;
+using Lannetra.Components.ElsterObjects;
 using Lannetra.Components.ElsterUiLibrary;
 using Lannetra.Components.ElsterUtilities;
+using ProviderInfo = Lannetra.Components.Elster.TransmissionInterfaces.ProviderInfo;
 
 namespace Lannetra.Components.Elster.Transmission.Dialog
 {
@@ -40,7 +42,7 @@ namespace Lannetra.Components.Elster.Transmission.Dialog
 
 			// A stored PDF protocol is shown directly, except for wage tax certificates without a
 			// delivery date, which fall back to the generated preview.
-			if (!String.IsNullOrEmpty(protocol) && !(taxType == ElsterDbDeclarations.TaxType.Lohnsteuerbescheinigung && String.IsNullOrWhiteSpace(dateDelivered)))
+			if (!String.IsNullOrEmpty(protocol) && !(taxType == ElsterDbDeclarations.TaxType.LstB && String.IsNullOrWhiteSpace(dateDelivered)))
 			{
 				// Without a delivery date the supplied date is shown instead.
 				if (string.IsNullOrEmpty(dateDelivered))

@@ -22,24 +22,8 @@ namespace ElsterTests
 		private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "ElsterDataServerTest" + Guid.NewGuid().ToString("N"));
 		private readonly MagpieDataServer _server;
 
-		static DataServerTests()
-		{
-			// What the setup does: the ELSTER data folder in the registry (read once per process).
-			const string key = @"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Verzeichnisse\Daten";
-			if (RegUtil.GetRegString(key).Length == 0)
-				RegUtil.SetRegString(key, Path.Combine(Path.GetTempPath(), "ElsterTestInstallation"));
-		}
-
 		public DataServerTests()
 		{
-			// ... and the templates in it.
-			Directory.CreateDirectory(ElsterDbDeclarations.ElsterDataPath);
-			foreach (string template in new[] { ElsTemplateDb, ElsTemplateTsr })
-			{
-				string path = Path.Combine(ElsterDbDeclarations.ElsterDataPath, template);
-				if (!File.Exists(path))
-					File.WriteAllText(path, template == ElsTemplateTsr ? "Testkennwort" : string.Empty);
-			}
 			Directory.CreateDirectory(_dataPath);
 			_server = Open();
 		}

@@ -164,20 +164,6 @@ namespace ElsterTests
 
 		public EricSendTests()
 		{
-			// What the setup does: the ELSTER data folder in the registry, the templates in it. The folder is read
-			// from the registry here, not from ElsterDbDeclarations, whose static value Mono may fix while this
-			// constructor is compiled, before the key is written.
-			const string key = @"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Verzeichnisse\Daten";
-			if (RegUtil.GetRegString(key).Length == 0)
-				RegUtil.SetRegString(key, Path.Combine(Path.GetTempPath(), "ElsterTestInstallation"));
-			string installation = RegUtil.GetRegString(key);
-			Directory.CreateDirectory(installation);
-			foreach (string template in new[] { ElsterDbDeclarations.ElsTemplateDb, ElsterDbDeclarations.ElsTemplateTsr })
-			{
-				string path = Path.Combine(installation, template);
-				if (!File.Exists(path))
-					File.WriteAllText(path, template == ElsterDbDeclarations.ElsTemplateTsr ? "Testkennwort" : string.Empty);
-			}
 			Directory.CreateDirectory(_dataPath);
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Data.SQLite;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Lannetra.Components.Elster.DbDeclarations;
 using Lannetra.Components.Elster.DbUtilities;
 using Lannetra.Components.ElsterUtilities;
@@ -15,22 +16,23 @@ namespace ElsterTests
 	/// </summary>
 	internal static class ElsterInstallation
 	{
-		private static readonly object Sync = new object();
-
-		public static void Ensure()
+		/// <summary>
+		/// Runs when the test assembly is loaded, before any test: 019 reads the folder once per process, at its first
+		/// use, so the key must stand before then. Reads the folder from the registry, not from 019.
+		/// </summary>
+		[ModuleInitializer]
+		internal static void Ensure()
 		{
-			lock (Sync)
+			const string key = @"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Verzeichnisse\Daten";
+			if (RegUtil.GetRegString(key).Length == 0)
+				RegUtil.SetRegString(key, Path.Combine(Path.GetTempPath(), "ElsterTestInstallation"));
+			string installation = RegUtil.GetRegString(key);
+			Directory.CreateDirectory(installation);
+			foreach (string template in new[] { "ElsTemplate.sdb", "MagpieTemplate.sdb", "ElsTemplate.dd" })
 			{
-				const string key = @"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Verzeichnisse\Daten";
-				if (RegUtil.GetRegString(key).Length == 0)
-					RegUtil.SetRegString(key, Path.Combine(Path.GetTempPath(), "ElsterTestInstallation"));
-				Directory.CreateDirectory(ElsterDbDeclarations.ElsterDataPath);
-				foreach (string template in new[] { "ElsTemplate.sdb", "MagpieTemplate.sdb", "ElsTemplate.dd" })
-				{
-					string path = Path.Combine(ElsterDbDeclarations.ElsterDataPath, template);
-					if (!File.Exists(path))
-						File.WriteAllText(path, template == "ElsTemplate.dd" ? "Testkennwort" : string.Empty);
-				}
+				string path = Path.Combine(installation, template);
+				if (!File.Exists(path))
+					File.WriteAllText(path, template == "ElsTemplate.dd" ? "Testkennwort" : string.Empty);
 			}
 		}
 
@@ -171,5 +173,13 @@ namespace ElsterTests
 			Assert.Empty(cases.Guids);
 			Assert.False(File.Exists(file));
 		}
+	}
+}
+
+namespace System.Runtime.CompilerServices
+{
+	[AttributeUsage(AttributeTargets.Method)]
+	internal sealed class ModuleInitializerAttribute : Attribute
+	{
 	}
 }

@@ -27,22 +27,8 @@ namespace ElsterTests
 		private readonly Form _host = new Form { ClientSize = new System.Drawing.Size(1000, 640) };
 		private bool _rights = true;
 
-		static PanelListTests()
-		{
-			const string key = @"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Verzeichnisse\Daten";
-			if (RegUtil.GetRegString(key).Length == 0)
-				RegUtil.SetRegString(key, Path.Combine(Path.GetTempPath(), "ElsterTestInstallation"));
-		}
-
 		public PanelListTests()
 		{
-			Directory.CreateDirectory(ElsterDataPath);
-			foreach (string template in new[] { ElsTemplateDb, ElsTemplateTsr })
-			{
-				string path = Path.Combine(ElsterDataPath, template);
-				if (!File.Exists(path))
-					File.WriteAllText(path, template == ElsTemplateTsr ? "Testkennwort" : string.Empty);
-			}
 			Registry.CurrentUser.DeleteSubKeyTree(@"Software\Tallatix\Elektronische Steueranmeldung\Layout", false);
 			Directory.CreateDirectory(_dataPath);
 			// the data server keeps its data folder for the process: the panel's own servers open this one

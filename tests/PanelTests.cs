@@ -96,16 +96,6 @@ namespace ElsterTests
 		[Fact]
 		public void Job18_TheDocumentDialogShowsTheCasesPrintAndProtocol()
 		{
-			const string key = @"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Verzeichnisse\Daten";
-			if (RegUtil.GetRegString(key).Length == 0)
-				RegUtil.SetRegString(key, Path.Combine(Path.GetTempPath(), "ElsterTestInstallation"));
-			Directory.CreateDirectory(ElsterDataPath);
-			foreach (string template in new[] { ElsTemplateDb, ElsTemplateTsr })
-			{
-				string path = Path.Combine(ElsterDataPath, template);
-				if (!File.Exists(path))
-					File.WriteAllText(path, template == ElsTemplateTsr ? "Testkennwort" : string.Empty);
-			}
 			string dataPath = Path.Combine(Path.GetTempPath(), "ElsterDocumentTest" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dataPath);
 			using (var server = new MagpieDataServer())

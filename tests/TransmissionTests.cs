@@ -224,17 +224,6 @@ namespace ElsterTests
 
 		public TransmissionProgramTests()
 		{
-			// What the setup does: the ELSTER data folder in the registry, with the templates in it.
-			const string key = @"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Verzeichnisse\Daten";
-			if (RegUtil.GetRegString(key).Length == 0)
-				RegUtil.SetRegString(key, Path.Combine(Path.GetTempPath(), "ElsterTestInstallation"));
-			Directory.CreateDirectory(ElsterDbDeclarations.ElsterDataPath);
-			foreach (string template in new[] { ElsTemplateDb, ElsTemplateTsr })
-			{
-				string path = Path.Combine(ElsterDbDeclarations.ElsterDataPath, template);
-				if (!File.Exists(path))
-					File.WriteAllText(path, template == ElsTemplateTsr ? "Testkennwort" : string.Empty);
-			}
 
 			// two UStVA in the send queue: one right, one whose Kz83 breaks ERiC's rule
 			Directory.CreateDirectory(_dataPath);

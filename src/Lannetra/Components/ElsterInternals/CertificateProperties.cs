@@ -1,4 +1,8 @@
 using System;
+using System.Globalization;
+using System.Linq;
+using System.Xml;
+using System.Xml.Linq;
 using Lannetra.Components.Elster.TransmissionInterfaces;
 
 namespace Lannetra.Components.ElsterInternals
@@ -51,6 +55,59 @@ namespace Lannetra.Components.ElsterInternals
 		public override string ToString()
 		{
 			return _characteristics;
+		}
+
+		/// <summary>
+		/// Null when no characteristics are given; escaped characteristics (as the configuration's
+		/// CertificateCharacteristics holds them) are made plain first. The properties are taken from the
+		/// characteristics alone, not from the rest of the configuration.
+		/// </summary>
+		public static CertificateProperties Create(string characteristics, XDocument configData, bool escaped)
+		{
+			return Create(escaped && characteristics != null ? RemoveEscapedSpecialChars(characteristics) : characteristics);
+		}
+
+		public string EscapedProperties
+		{
+			get
+			{
+				return _characteristics
+					.Replace("&", "&amp;")
+					.Replace("<", "&lt;")
+					.Replace(">", "&gt;")
+					.Replace("\"", "&quot;")
+					.Replace("'", "&apos;");
+			}
+		}
+
+		/// <summary>
+		/// Days from today to the date of the characteristics' GueltigBis element; -1 where they are no XML or
+		/// give no such date.
+		/// </summary>
+		public int RemainingValidityInDays
+		{
+			get
+			{
+				XElement root;
+				try
+				{
+					root = XElement.Parse(_characteristics);
+				}
+				catch (XmlException)
+				{
+					return -1;
+				}
+
+				var validTo = root.DescendantsAndSelf().FirstOrDefault(e => e.Name.LocalName == "GueltigBis");
+				DateTime date;
+				if (validTo == null || !DateTime.TryParseExact(validTo.Value.Trim(), new[] { "yyyyMMdd", "yyyy-MM-dd", "dd.MM.yyyy" },
+					CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+				{
+					return -1;
+				}
+
+				return (date - DateTime.Today).Days;
+			}
 		}
 	}
 }

@@ -5,5 +5,14 @@ namespace Lannetra.Components.Elster.TransmissionInterfaces
 	/// </summary>
 	public interface ICertificateProperties
 	{
+		/// <summary>
+		/// The characteristics with their XML special characters escaped, as the configuration stores them.
+		/// </summary>
+		string EscapedProperties { get; }
+
+		/// <summary>
+		/// Days from today to the end of the certificate's validity (GueltigBis); -1 where the characteristics give none.
+		/// </summary>
+		int RemainingValidityInDays { get; }
 	}
 }

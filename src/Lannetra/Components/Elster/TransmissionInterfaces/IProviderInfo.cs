@@ -14,5 +14,7 @@ namespace Lannetra.Components.Elster.TransmissionInterfaces
 		string City { get; set; }
 
 		string Email { get; set; }
+
+		string PhoneNumber { get; set; }
 	}
 }

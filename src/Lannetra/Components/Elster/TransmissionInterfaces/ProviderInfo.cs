@@ -14,5 +14,7 @@ namespace Lannetra.Components.Elster.TransmissionInterfaces
 		public string City { get; set; }
 
 		public string Email { get; set; }
+
+		public string PhoneNumber { get; set; }
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Lannetra.Components.Elster.TransmissionInterfaces;
 using Lannetra.Components.ElsterInterfaces.V2;
 using LxContextHelpManagerLib;
 
@@ -34,6 +35,21 @@ namespace Lannetra.Components.ElsterUtilities
 		public static ComparisonValue CreateForYear(int year)
 		{
 			return new ComparisonValue("Year", year.ToString(CultureInfo.InvariantCulture));
+		}
+
+		public static ComparisonValue CreateForCertificateRemainingValidity(int remainingValidityInDays)
+		{
+			return new ComparisonValue("CertificateRemainingValidity", remainingValidityInDays.ToString(CultureInfo.InvariantCulture));
+		}
+
+		public static ComparisonValue CreateForCertificateType(CertificateType type)
+		{
+			return new ComparisonValue("CertificateType", type.ToString());
+		}
+
+		public static ComparisonValue CreateForCertificateName(string name)
+		{
+			return new ComparisonValue("CertificateName", name ?? string.Empty);
 		}
 
 		/// <summary>True when an active notice of the context help blocks the action for these values; the notice is then shown.</summary>

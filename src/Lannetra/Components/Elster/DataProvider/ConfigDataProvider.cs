@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using Lannetra.Components.Elster.DataServer;
 using Lannetra.Components.Elster.TransmissionInterfaces;
+using Lannetra.Components.ElsterInternals;
+using Lannetra.Components.ElsterUtilities;
 
 namespace Lannetra.Components.Elster.DataProvider
 {
@@ -37,6 +40,36 @@ namespace Lannetra.Components.Elster.DataProvider
 		{
 			// Single() throws where the configuration has no SignaturType, Enum.Parse where it names no type.
 			get { return (CertificateType)Enum.Parse(typeof(CertificateType), _configData.Descendants("SignaturType").Single().Value); }
+		}
+
+		public bool IsCertificateUsed
+		{
+			get
+			{
+				XElement signNode = _configData.Descendants("Signatur").SingleOrDefault();
+				return signNode != null && signNode.Value == "1";
+			}
+		}
+
+		public IEnumerable<EngelHelper.ComparisonValue> CertificateComparisonValues
+		{
+			get
+			{
+				XElement characteristics = _configData.Descendants("CertificateCharacteristics").SingleOrDefault();
+				CertificateProperties properties = characteristics != null ? CertificateProperties.Create(characteristics.Value, _configData, true) : null;
+				if (properties != null)
+				{
+					yield return EngelHelper.CreateForCertificateRemainingValidity(properties.RemainingValidityInDays);
+				}
+
+				CertificateType type = ActiveCertificateType;
+				yield return EngelHelper.CreateForCertificateType(type);
+				if (type == CertificateType.Stick)
+				{
+					XElement stickNode = _configData.Descendants("StickName").SingleOrDefault();
+					yield return EngelHelper.CreateForCertificateName(string.IsNullOrEmpty(stickNode?.Value) ? null : stickNode.Value);
+				}
+			}
 		}
 	}
 }

@@ -15,7 +15,6 @@ namespace Lannetra.Components.GenerableTaskDialog
 		No = 0x0004,
 		Cancel = 0x0008,
 		Retry = 0x0010,
-		Close = 0x0020,
-		OK = Ok
+		Close = 0x0020
 	}
 }

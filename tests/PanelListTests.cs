@@ -15,7 +15,7 @@ using static Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations;
 namespace ElsterTests
 {
 	/// <summary>
-	/// Jobs 14-17, 21, 22: the panel (002's ElsterTabContainer, 017's containers) on cases stored through the data
+	/// Jobs 14-17, 20-22: the panel (002's ElsterTabContainer, 017's containers) on cases stored through the data
 	/// server, in a host window; the host answers the rights requests.
 	/// </summary>
 	[Collection("DataServer")]
@@ -160,14 +160,21 @@ namespace ElsterTests
 			Assert.Equal(2, List().GetRows().Length);
 		}
 
-		[Fact]
-		public void Job16_SendHandsTheCheckedCasesToTheTransmissionProgramOnlyWithRights()
+		/// <summary>A transmission program in the program folder that the registry names; it writes its arguments to args.txt.</summary>
+		private string TransmissionProgram()
 		{
 			string program = Path.Combine(_dataPath, "Prog");
 			Directory.CreateDirectory(program);
-			File.WriteAllText(Path.Combine(program, "LxElster.exe"), "#!/bin/sh\necho \"$@\" > \"$(dirname \"$0\")/args.txt\"\n");
+			File.WriteAllText(Path.Combine(program, "LxElster.exe"), "#!/bin/sh\necho \"$@\" > \"$(dirname \"$0\")/args.tmp\"\nmv \"$(dirname \"$0\")/args.tmp\" \"$(dirname \"$0\")/args.txt\"\n");
 			Process.Start("chmod", "+x " + Path.Combine(program, "LxElster.exe")).WaitForExit();
 			RegUtil.SetRegString(@"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Verzeichnisse\Prog", program);
+			return program;
+		}
+
+		[Fact]
+		public void Job16_SendHandsTheCheckedCasesToTheTransmissionProgramOnlyWithRights()
+		{
+			string program = TransmissionProgram();
 			Options.UserDidReadEricDataProtection = true;
 			string guid = Add("UStVA", 1);
 			ShowPanel();
@@ -208,6 +215,18 @@ namespace ElsterTests
 			Assert.Empty(list.GetRows());
 			_server.GetGuidList(out string all);
 			Assert.DoesNotContain(guid, all);
+		}
+
+		[Fact]
+		public void Job20_ConfigureStartsTheConfigurationOfTheTransmissionProgram()
+		{
+			string program = TransmissionProgram();
+			ShowPanel();
+
+			All(_host).OfType<Button>().Single(b => b.Text == "Konfigurieren" && Shown(b)).PerformClick();
+			string args = Path.Combine(program, "args.txt");
+			Pump(() => File.Exists(args));
+			Assert.StartsWith("/Konfiguration", File.ReadAllText(args));
 		}
 
 		[Fact]

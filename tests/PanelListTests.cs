@@ -15,7 +15,7 @@ using static Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations;
 namespace ElsterTests
 {
 	/// <summary>
-	/// Jobs 14-17, 20-22: the panel (002's ElsterTabContainer, 017's containers) on cases stored through the data
+	/// Jobs 14-17, 19-22: the panel (002's ElsterTabContainer, 017's containers) on cases stored through the data
 	/// server, in a host window; the host answers the rights requests.
 	/// </summary>
 	[Collection("DataServer")]
@@ -216,6 +216,48 @@ namespace ElsterTests
 			_server.GetGuidList(out string all);
 			Assert.DoesNotContain(guid, all);
 		}
+
+		[Fact]
+		public void Job19_InSupportModeAWaitingLStBProtocolFetchIsAcceptedByHand()
+		{
+			const string options = @"Software\Tallatix\Elektronische Steueranmeldung\Optionen";
+			Registry.CurrentUser.CreateSubKey(options).SetValue("StatiChange", "1");
+			try
+			{
+				string guid = AddLstbWaitingForItsProtocol();
+				ShowPanel();
+				GridEX list = Loaded();
+				GridEXRow row = list.GetRows().Single();
+				Assert.Equal("Protokollabholung LStB", Cell(row, "TaxTypeText"));
+
+				// The Actions cell opens the support menu, whose loop a test can't drive on Mono: the row is made current
+				// by a click into another cell, and the menu's "Manuelles Akzeptieren" handler runs as its click would.
+				list.ClickCell(row, "Company");
+				var control = All(_host).OfType<Tallatix.Components.ElsterControl.ElsterControl>().First(Shown);
+				PanelDialogTests.OnNextDialog(d => PanelDialogTests.Click(d, "Yes"));
+				typeof(Tallatix.Components.ElsterControl.ElsterControl).GetMethod("menuItemAccept_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+					.Invoke(control, new object[] { null, EventArgs.Empty });
+
+				// stored as Accepted (021 writes ManuallyAccepted under that text)
+				_server.GetStatus("<GuidList><GUID>" + guid + "</GUID></GuidList>", out StatusIDs status, out string statusText);
+				Assert.Equal(StatusIDs.Accepted, status);
+			}
+			finally
+			{
+				Registry.CurrentUser.OpenSubKey(options, true).DeleteValue("StatiChange", false);
+			}
+		}
+
+		private string AddLstbWaitingForItsProtocol()
+		{
+			string example = Path.Combine(Path.GetDirectoryName(Source()), "..", "host", "examples", "LStB_2024.xml");
+			_server.SetData(DataProviderActionType.ActionSetDataAddTaxData, string.Empty, out string guidListOut, string.Empty, File.ReadAllText(example), out ErrorCode errCode, out string errorText);
+			string guid = XmlUtils.BuildCsListFromXmlString(guidListOut, "GuidList/GUID", ",");
+			_server.SetStatus(guid, StatusIDs.Delayed, "20240301120000", out errCode, out errorText);
+			return guid;
+		}
+
+		private static string Source([System.Runtime.CompilerServices.CallerFilePath] string source = "") => source;
 
 		[Fact]
 		public void Job20_ConfigureStartsTheConfigurationOfTheTransmissionProgram()

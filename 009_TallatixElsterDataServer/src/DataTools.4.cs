@@ -7,6 +7,7 @@ using Valvavel.Core.Persistence;
 using Valvavel.Core.Persistence.SqlQuery;
 using Lannetra.Components.ElsterUtilities;
 using Lannetra.Components.Elster.DbUtilities;
+using RemoveTaxCases = Lannetra.Components.Elster.DataServer.RemoveTaxCases;
 using System.Reflection;
 using System.Security.AccessControl;
 using System.Security.Principal;

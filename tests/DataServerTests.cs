@@ -107,16 +107,16 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job2_TwoKindsAreStoredAndTheSameCaseAgainIsRefusedAsDuplicate()
+		public void Job2_TwoKindsAreStoredAndTheSameCaseAgainIsReportedAsDuplicateAndStillStored()
 		{
 			Add(TaxCase("UStVA", 3));
 			Add(TaxCase("LStA", 3));
 
-			Assert.Equal(string.Empty, Add(TaxCase("UStVA", 3), out ErrorCode errCode, out string errorText));
+			Assert.NotEqual(string.Empty, Add(TaxCase("UStVA", 3), out ErrorCode errCode, out string errorText));
 			Assert.Equal(ErrorCode.DuplexDataCase, errCode);
 			Assert.Contains("Umsatzsteuervoranmeldung", errorText);
 			_server.GetTaxDataCount(out long count);
-			Assert.Equal(2, count);
+			Assert.Equal(3, count);
 		}
 
 		[Fact]
@@ -125,7 +125,7 @@ namespace ElsterTests
 			Add(TaxCase("UStVA", 4));
 
 			Add(TaxCase("UStVA", 4, correction: true), out ErrorCode errCode, out string errorText);
-			Assert.Equal(ErrorCode.ERROR_TAXCASE_ALREADY_EXISTS, errCode);
+			Assert.Equal(ErrorCode.CorrectionSendedFirst, errCode);
 			Assert.Contains("abgebrochen", errorText);
 
 			Add(TaxCase("UStVA", 4, test: true));
@@ -183,7 +183,7 @@ namespace ElsterTests
 			_server.GetField(ustva, "Result", out string result);
 			Assert.Contains("Übertragung erfolgreich", result);
 			Assert.Equal(1, _server.GetTaxDataCountOneYearAgo());
-			Assert.Equal(new[] { ustva, lsta }.OrderBy(g => g), _server.GetSendCasesList().Select(s => s.Guid).OrderBy(g => g));
+			Assert.Equal(new[] { lsta }, _server.GetSendCasesList().Select(s => s.Guid));
 		}
 
 		[Fact]
@@ -242,19 +242,36 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job8_RightsAndActiveCompanyComeFromElsterInfo()
+		public void Job8_RightsAndActiveCompanyComeFromElsterInfoOfThePayrollOrTheBookkeeping()
 		{
-			File.WriteAllText(Path.Combine(FileUtils.GetValidElsterDatabaseSubdirectory(_dataPath), ElsterInfoLg),
+			const string other = "0b6c2e1f-0000-4000-8000-000000000002";
+			string folder = FileUtils.GetValidElsterDatabaseSubdirectory(_dataPath);
+			File.WriteAllText(Path.Combine(folder, ElsterInfoLg),
 				$"<ElsterInfo><ActiveCompanyGuid>{Company}</ActiveCompanyGuid><Companies>"
 				+ $"<Company><LogeGuid>{Company}</LogeGuid><HasElsterRights>1</HasElsterRights></Company>"
-				+ "<Company><LogeGuid>0b6c2e1f-0000-4000-8000-000000000002</LogeGuid><HasElsterRights>0</HasElsterRights></Company></Companies></ElsterInfo>");
+				+ $"<Company><LogeGuid>{other}</LogeGuid><HasElsterRights>0</HasElsterRights></Company></Companies></ElsterInfo>");
+			File.WriteAllText(Path.Combine(folder, ElsterInfoBh),
+				$"<ElsterInfo><ActiveCompanyGuid>{other}</ActiveCompanyGuid><Companies>"
+				+ $"<Company><BuhaGuid>{Company}</BuhaGuid><HasElsterRights>0</HasElsterRights></Company></Companies></ElsterInfo>");
 
-			_server.GetActiveCompanyGuid(TaxType.LstA, out string active, out ErrorCode errCode, out string errorText);
-			Assert.Equal(Company, active);
-			Assert.True(_server.GetElsterRights(TaxType.LstA, Company).HasElsterRights);
-			ElsterRight none = _server.GetElsterRights(TaxType.LstA, "0b6c2e1f-0000-4000-8000-000000000002");
+			foreach (TaxType payroll in new[] { TaxType.LstA, TaxType.LstB, TaxType.ElstamAn })
+			{
+				_server.GetActiveCompanyGuid(payroll, out string active, out ErrorCode errCode, out string errorText);
+				Assert.Equal(Company, active);
+				Assert.True(_server.GetElsterRights(payroll, Company).HasElsterRights);
+			}
+			foreach (TaxType bookkeeping in new[] { TaxType.UstVa, TaxType.UstDv, TaxType.Ebilanz })
+			{
+				_server.GetActiveCompanyGuid(bookkeeping, out string active, out ErrorCode errCode, out string errorText);
+				Assert.Equal(other, active);
+				Assert.False(_server.GetElsterRights(bookkeeping, Company).HasElsterRights);
+			}
+			ElsterRight none = _server.GetElsterRights(TaxType.LstA, other);
 			Assert.False(none.HasElsterRights);
 			Assert.Equal(ErrorCode.NoError, none.ErrCode);
+			foreach (TaxType declared in Enum.GetValues(typeof(TaxType)).Cast<TaxType>().Where(t => t > TaxType.Default && t <= TaxType.UstE))
+				Assert.Equal(Tallatix.Elster.DataServer.DataTools.GetElsterTaxType((Tallatix.Elster.DataServer.TaxType)Enum.Parse(typeof(Tallatix.Elster.DataServer.TaxType), declared.ToString())),
+					DataTools.GetElsterTaxType(declared));
 		}
 
 		[Fact]

@@ -20,7 +20,7 @@ namespace ElsterTests
 
 		private static DataSupplier Valid()
 		{
-			return new DataSupplier { Name = "Muster GmbH", Strasse = "Hauptstr. 1", Plz = "12345", Ort = "Berlin", Telefon = "030 1234", Email = "info@muster.de" };
+			return new DataSupplier { Name = "Muster GmbH", Strasse = "Hauptstr. 1", Plz = "12345", Ort = "Berlin", Telefon = "030 1234", Email = "info@mueller-bau.de" };
 		}
 
 		[Fact]
@@ -29,7 +29,7 @@ namespace ElsterTests
 			DataSupplier.SetDataSupplier(Valid(), _programId);
 
 			DataSupplier stored = DataSupplier.GetDataSupplier(_programId);
-			Assert.Equal("Muster GmbH;Hauptstr. 1;12345;Berlin;030 1234;info@muster.de", stored.ToString());
+			Assert.Equal("Muster GmbH;Hauptstr. 1;12345;Berlin;030 1234;info@mueller-bau.de", stored.ToString());
 
 			var fromXml = new DataSupplier();
 			fromXml.InitXml(stored.ToXml());

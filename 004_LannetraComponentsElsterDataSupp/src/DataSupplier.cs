@@ -486,11 +486,11 @@ namespace Lannetra.Components.ElsterDataSupplier
 		/// <returns>True will be returned if has, false otherwise.</returns>
 		private static bool StringHasValidChars(string value, bool includeNumericChars, string additionalChars = null)
 		{
-			// additionalChars goes into the regex character class as written, so it is read with
-			// character-class syntax. Because of the '*', an empty value always matches.
+			// additionalChars goes into the regex character class escaped, so each character stands
+			// for itself. Because of the '*', an empty value always matches.
 			return new Regex(string.Format(CultureInfo.InvariantCulture, @"^[A-Za-z{0}{1}]*$",
 				includeNumericChars ? "0-9" : string.Empty,
-				string.IsNullOrEmpty(additionalChars) ? string.Empty : additionalChars)).IsMatch(value);
+				string.IsNullOrEmpty(additionalChars) ? string.Empty : Regex.Replace(additionalChars, @"[\\\]\[^-]", @"\$0"))).IsMatch(value);
 		}
 
 		#endregion Helpers

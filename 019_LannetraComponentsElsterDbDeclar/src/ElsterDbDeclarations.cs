@@ -376,7 +376,6 @@ namespace Lannetra.Components.Elster.DbDeclarations
             MethodSetData = 4,
             MethodSetStatus = 5,
             INIT,
-            GET,
             SET,
             ADD,
             REMOVE
@@ -420,9 +419,7 @@ namespace Lannetra.Components.Elster.DbDeclarations
             CertificateIsLocked,
             InvalidTaxCaseSettings,
             UserIgnoredEricDataProtectionInfo,
-            CorrectionSendedFirst,
-            ERROR_TAXCASE_ALREADY_EXISTS,
-            OVERWRITE_EXISTING_DATA
+            CorrectionSendedFirst
         }
 
         public enum ParamIdentifier
@@ -479,17 +476,7 @@ namespace Lannetra.Components.Elster.DbDeclarations
             /// </summary>
             [ComVisible(false)]
             ManuallyAccepted,
-            ManuallyRejected,
-            Fetching,
-            Transmitting,
-            Transmitted,
-            Locked,
-            DisplayedSendCaseResult,
-            DisplayedSendCaseProtocol,
-            DisplayedSendCaseError,
-            DisplayedReceiveCaseResult,
-            DisplayedReceiveCaseProtocol,
-            DisplayedReceiveCaseError
+            ManuallyRejected
         }
 
         /// <summary>
@@ -513,24 +500,6 @@ namespace Lannetra.Components.Elster.DbDeclarations
             ElstamUm,
             ElstamAenListAbh,
             UstE,
-            LstaArchive,
-            Ustd,
-            UstdArchive,
-            VorsteueranmeldungArchive,
-            EUE,
-            Vkei,
-            Rum,
-            Rudav,
-            Dauerfristverlaengerung,
-            Sondervorauszahlung,
-            EsA,
-            AnZ,
-            AbZ,
-            BenA,
-            UmA,
-            RenL,
-            SonA,
-            ElsterSonA,
             TAXTYPE__VORANMELDUNG__NORMAL,
             TAXTYPE__VORANMELDUNG__SONDERABSCHLUSS,
             TAXTYPE__VORANMELDUNG__SONDERABSCHLUSSS,

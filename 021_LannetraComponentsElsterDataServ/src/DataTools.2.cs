@@ -257,7 +257,7 @@ namespace Lannetra.Components.Elster.DataServer
             case ElsterDbDeclarations.DataProviderMethodCode.INIT:
                 allowed = false;
                 break;
-            case ElsterDbDeclarations.DataProviderMethodCode.GET:
+            case ElsterDbDeclarations.DataProviderMethodCode.MethodGetData:
                 if (action == ElsterDbDeclarations.DataProviderActionType.ActionGetDataFromTaxData)
                 {
                     allowed = false;
@@ -379,7 +379,7 @@ namespace Lannetra.Components.Elster.DataServer
                 maxParameter = 0;
                 minParameter = 0;
                 break;
-            case ElsterDbDeclarations.DataProviderMethodCode.GET:
+            case ElsterDbDeclarations.DataProviderMethodCode.MethodGetData:
                 maxParameter = ushort.MaxValue;
                 minParameter = 0;
                 if (action == ElsterDbDeclarations.DataProviderActionType.GETNROFTAXCASES)
@@ -477,7 +477,7 @@ namespace Lannetra.Components.Elster.DataServer
             case ElsterDbDeclarations.DataProviderMethodCode.INIT:
                 allowed = false;
                 break;
-            case ElsterDbDeclarations.DataProviderMethodCode.GET:
+            case ElsterDbDeclarations.DataProviderMethodCode.MethodGetData:
                 if (action == ElsterDbDeclarations.DataProviderActionType.ActionGetDataByQuery)
                 {
                     isEmpty = false;
@@ -883,8 +883,8 @@ namespace Lannetra.Components.Elster.DataServer
                 {
                     allowWrite = !IsTaxCaseDuplex(node, ref errCode, ref errorTitle, ref errorText, ref errorDetails);
                     // A duplicate is still written when the duplicate check reports
-                    // OVERWRITE_EXISTING_DATA.
-                    if (allowWrite || errCode == ElsterDbDeclarations.ErrorCode.OVERWRITE_EXISTING_DATA)
+                    // DuplexDataCase.
+                    if (allowWrite || errCode == ElsterDbDeclarations.ErrorCode.DuplexDataCase)
                     {
                         var taxData = new EntityAccessor<TaxDataEntity>();
                         var blobData = new EntityAccessor<BlobDataEntity>();

@@ -115,7 +115,7 @@ namespace Lannetra.Components.Elster.DataServer
                                                                                                          code.ToString(System.Globalization.CultureInfo.InvariantCulture),
                                                                                                          year));
                                                 }
-                                                err = ElsterDbDeclarations.ErrorCode.ERROR_TAXCASE_ALREADY_EXISTS;
+                                                err = ElsterDbDeclarations.ErrorCode.CorrectionSendedFirst;
                                                 taxCaseWillBeDuplex = true;
                                                 // This break leaves only the foreach. The break
                                                 // after the loop then leaves the switch.
@@ -198,7 +198,7 @@ namespace Lannetra.Components.Elster.DataServer
                                                                  GetOutputBasketName());
                                                 // A correction competing with an unsent filing is a
                                                 // hard error, not an inquiry.
-                                                err = ElsterDbDeclarations.ErrorCode.ERROR_TAXCASE_ALREADY_EXISTS;
+                                                err = ElsterDbDeclarations.ErrorCode.CorrectionSendedFirst;
                                                 taxCaseWillBeDuplex = true;
                                                 break;
                                             }
@@ -487,7 +487,7 @@ namespace Lannetra.Components.Elster.DataServer
                                                           "Der Vorgang wird abgebrochen.",
                                                           DataTools.GetTaxTypeName(taxType));
                                 errorDetails = string.Format("Erst nach erfolgreichem Versand der Erstsendung kann eine “Berichtigte Meldung“ gesendet werden.");
-                                err = ElsterDbDeclarations.ErrorCode.ERROR_TAXCASE_ALREADY_EXISTS;
+                                err = ElsterDbDeclarations.ErrorCode.CorrectionSendedFirst;
                                 taxCaseWillBeDuplex = true;
                             }
                         }

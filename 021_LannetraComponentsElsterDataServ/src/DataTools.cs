@@ -41,19 +41,15 @@ namespace Lannetra.Components.Elster.DataServer
             // is what gets mapped to a status enum.
             status = GetStatusEnum(value);
 
-            // Callers never see the Fetching state. A case that is still fetching is reported as
-            // Transmitted, so the status they receive only ever uses the states they already
-            // handle.
-            if (status == ElsterDbDeclarations.StatusIDs.Fetching)
+            // Manually set statuses are reported as the regular status.
+            if (status == ElsterDbDeclarations.StatusIDs.ManuallyAccepted)
             {
-                status = ElsterDbDeclarations.StatusIDs.Transmitted;
+                status = ElsterDbDeclarations.StatusIDs.Accepted;
             }
 
-            // Transmitting is likewise reported as Locked. Until the send finishes, callers treat
-            // the case as unavailable instead of seeing an intermediate state.
-            if (status == ElsterDbDeclarations.StatusIDs.Transmitting)
+            if (status == ElsterDbDeclarations.StatusIDs.ManuallyRejected)
             {
-                status = ElsterDbDeclarations.StatusIDs.Locked;
+                status = ElsterDbDeclarations.StatusIDs.Rejected;
             }
         }
 

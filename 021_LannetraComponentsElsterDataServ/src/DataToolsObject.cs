@@ -382,15 +382,15 @@ namespace Lannetra.Components.Elster.DataServer
                                     ElsterUtilities.XmlUtils.GetDateFromString(deliveredDateTime);
 
                                 // Statuswerte, die das Ende der Bearbeitung anzeigen
-                                if ((status == ElsterDbDeclarations.StatusIDs.DisplayedSendCaseResult ||
-                                     status == ElsterDbDeclarations.StatusIDs.DisplayedSendCaseProtocol ||
-                                     status == ElsterDbDeclarations.StatusIDs.DisplayedSendCaseError) ||
-                                    (status == ElsterDbDeclarations.StatusIDs.DisplayedReceiveCaseResult ||
-                                     status == ElsterDbDeclarations.StatusIDs.DisplayedReceiveCaseProtocol ||
-                                     status == ElsterDbDeclarations.StatusIDs.DisplayedReceiveCaseError))
+                                if ((status == ElsterDbDeclarations.StatusIDs.Delayed ||
+                                     status == ElsterDbDeclarations.StatusIDs.Accepted ||
+                                     status == ElsterDbDeclarations.StatusIDs.Rejected) ||
+                                    (status == ElsterDbDeclarations.StatusIDs.PartiallyAccepted ||
+                                     status == ElsterDbDeclarations.StatusIDs.ManuallyAccepted ||
+                                     status == ElsterDbDeclarations.StatusIDs.ManuallyRejected))
                                 {
-                                    // These statuses mark that a result, protocol or error was
-                                    // shown, so the case leaves the send list.
+                                    // These statuses end the processing, so the case leaves the
+                                    // send list.
                                     this.RemoveSendCaseGuid(guid);
                                 }
                             }
@@ -1026,9 +1026,9 @@ namespace Lannetra.Components.Elster.DataServer
                     guidListIn = "*";
                 }
 
-                if (IsParamGuidOk(ElsterDbDeclarations.DataProviderMethodCode.GET, action, guidListIn) &&
-                    IsParamTagOk(ElsterDbDeclarations.DataProviderMethodCode.GET, action, tagList) &&
-                    IsParamXmlDataOk(ElsterDbDeclarations.DataProviderMethodCode.GET, action, xmlDataOut))
+                if (IsParamGuidOk(ElsterDbDeclarations.DataProviderMethodCode.MethodGetData, action, guidListIn) &&
+                    IsParamTagOk(ElsterDbDeclarations.DataProviderMethodCode.MethodGetData, action, tagList) &&
+                    IsParamXmlDataOk(ElsterDbDeclarations.DataProviderMethodCode.MethodGetData, action, xmlDataOut))
                 {
                     // OK?
                     okay = true;

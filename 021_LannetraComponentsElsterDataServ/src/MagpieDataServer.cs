@@ -516,7 +516,7 @@ namespace Lannetra.Components.Elster.DataServer
                 Log.Info(CultureInfo.CurrentCulture,
                   "DataServer.CleanupRecordsFromDb: Start Delete LoGe orphan tax cases");
                 Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.LstA);
-                Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.LstaArchive);
+                Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.LstB);
                 Log.Info(CultureInfo.CurrentCulture,
                   "DataServer.CleanupRecordsFromDb: End Delete LoGe orphan tax cases");
 
@@ -528,9 +528,9 @@ namespace Lannetra.Components.Elster.DataServer
             {
                 Log.Info(CultureInfo.CurrentCulture,
                   "DataServer.CleanupRecordsFromDb: Start Delete BuHa orphan tax cases");
-                Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.Ustd);
-                Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.UstdArchive);
-                Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.EUE);
+                Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.UstVa);
+                Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.UstDv);
+                Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.UstE);
                 Tools.DeleteTaxCasesWithTaxTypeAndNoCompanyGuid(TaxType.EueR);
                 Log.Info(CultureInfo.CurrentCulture,
                   "DataServer.CleanupRecordsFromDb: End Delete BuHa orphan tax cases");
@@ -819,9 +819,9 @@ namespace Lannetra.Components.Elster.DataServer
             CheckIfObjectIsDisposed();
 
             // Requests that cannot identify a case return empty strings instead of querying:
-            // unknown or VAEV-archive type, a year before 2006, period code 0, or neither tax
+            // unknown type or EstE, a year before 2006, period code 0, or neither tax
             // number nor tax ID given.
-            if (taxType == TaxType.Default || taxType == TaxType.VorsteueranmeldungArchive || year < 2006 || code == 0 ||
+            if (taxType == TaxType.Default || taxType == TaxType.EstE || year < 2006 || code == 0 ||
                 (string.IsNullOrEmpty(fedTaxNr) && string.IsNullOrEmpty(taxIdentNr)))
             {
                 xmlData = string.Empty;
@@ -849,7 +849,7 @@ namespace Lannetra.Components.Elster.DataServer
             CheckIfObjectIsDisposed();
 
             // Same guard as in GetTaxCase; guidOut is empty when it applies.
-            if (taxType == TaxType.Default || taxType == TaxType.VorsteueranmeldungArchive || year < 2006 || code == 0 ||
+            if (taxType == TaxType.Default || taxType == TaxType.EstE || year < 2006 || code == 0 ||
                 (string.IsNullOrEmpty(fedTaxNr) && string.IsNullOrEmpty(taxIdentNr)))
             {
                 guidOut = string.Empty;
@@ -1399,23 +1399,23 @@ namespace Lannetra.Components.Elster.DataServer
                 // without reading any file.
                 switch (taxType)
                 {
-                    case TaxType.LstaArchive:
+                    case TaxType.LstB:
                     case TaxType.LstA:
-                    case TaxType.Dauerfristverlaengerung:
-                    case TaxType.Sondervorauszahlung:
+                    case TaxType.ElstamAn:
+                    case TaxType.ElstamAb:
                     case TaxType.Zm:
-                    case TaxType.Vkei:
+                    case TaxType.ElstamAenListAbh:
                         {
                             fileElsterInfo = Path.Combine(localDbPath, "ElsterInfo.xml");
                             break;
                         }
-                    case TaxType.Ustd:
-                    case TaxType.UstdArchive:
-                    case TaxType.VorsteueranmeldungArchive:
-                    case TaxType.Rum:
-                    case TaxType.Rudav:
+                    case TaxType.UstVa:
+                    case TaxType.UstDv:
+                    case TaxType.EstE:
+                    case TaxType.ElstamUm:
+                    case TaxType.Ebilanz:
                     case TaxType.EueR:
-                    case TaxType.EUE:
+                    case TaxType.UstE:
                         {
                             fileElsterInfo = Path.Combine(localDbPath, "ElsterInfoBh.xml");
                             break;
@@ -1477,11 +1477,11 @@ namespace Lannetra.Components.Elster.DataServer
         {
             CheckIfObjectIsDisposed();
 
-            // Vkei uses its own default barrier text, which the file's StdRightsBarrierText never
+            // ElstamAenListAbh uses its own default barrier text, which the file's StdRightsBarrierText never
             // replaces.
             var rights = new ElsterRight
             {
-                RightsBarrierText = taxType == TaxType.Vkei
+                RightsBarrierText = taxType == TaxType.ElstamAenListAbh
                     ? ElsterRight.DefaultErrorTextElstamAenAbhList
                     : ElsterRight.DefaultErrorText,
                 ErrCode = ErrorCode.NoError,
@@ -1497,23 +1497,23 @@ namespace Lannetra.Components.Elster.DataServer
 
                 switch (taxType)
                 {
-                    case TaxType.LstaArchive:
+                    case TaxType.LstB:
                     case TaxType.LstA:
-                    case TaxType.Dauerfristverlaengerung:
-                    case TaxType.Sondervorauszahlung:
+                    case TaxType.ElstamAn:
+                    case TaxType.ElstamAb:
                     case TaxType.Zm:
-                    case TaxType.Vkei:
+                    case TaxType.ElstamAenListAbh:
                         {
                             fileElsterInfo = Path.Combine(localDbPath, "ElsterInfo.xml");
                             break;
                         }
-                    case TaxType.Ustd:
-                    case TaxType.UstdArchive:
-                    case TaxType.VorsteueranmeldungArchive:
-                    case TaxType.Rum:
-                    case TaxType.Rudav:
+                    case TaxType.UstVa:
+                    case TaxType.UstDv:
+                    case TaxType.EstE:
+                    case TaxType.ElstamUm:
+                    case TaxType.Ebilanz:
                     case TaxType.EueR:
-                    case TaxType.EUE:
+                    case TaxType.UstE:
                         {
                             fileElsterInfo = Path.Combine(localDbPath, "ElsterInfoBh.xml");
                             break;
@@ -1557,7 +1557,7 @@ namespace Lannetra.Components.Elster.DataServer
                         var stdRightsBarrierTextNode = xmlDoc.SelectSingleNode("//StdRightsBarrierText");
                         if (stdRightsBarrierTextNode != null &&
                             !string.IsNullOrWhiteSpace(stdRightsBarrierTextNode.InnerText) &&
-                            taxType != TaxType.Vkei)
+                            taxType != TaxType.ElstamAenListAbh)
                         {
                             rights.RightsBarrierText = stdRightsBarrierTextNode.InnerText;
                         }

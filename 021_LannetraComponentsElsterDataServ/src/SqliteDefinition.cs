@@ -29,14 +29,14 @@ namespace Lannetra.Components.Elster.DataServer
                 case DbDeclarations.ElsterDbDeclarations.TaxType.UstDv: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.UStDV;
                 case DbDeclarations.ElsterDbDeclarations.TaxType.UstE: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.UstE;
                 case DbDeclarations.ElsterDbDeclarations.TaxType.Zm: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.Zm;
-                case DbDeclarations.ElsterDbDeclarations.TaxType.EsA: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.EsA;
-                case DbDeclarations.ElsterDbDeclarations.TaxType.AnZ: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.AnZ;
-                case DbDeclarations.ElsterDbDeclarations.TaxType.AbZ: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.AbZ;
-                case DbDeclarations.ElsterDbDeclarations.TaxType.BenA: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.BenA;
-                case DbDeclarations.ElsterDbDeclarations.TaxType.UmA: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.UmA;
-                case DbDeclarations.ElsterDbDeclarations.TaxType.RenL: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.RenL;
-                case DbDeclarations.ElsterDbDeclarations.TaxType.SonA: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.SonA;
-                case DbDeclarations.ElsterDbDeclarations.TaxType.ElsterSonA: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.ElsterSonA;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.LstB: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.LStB;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.EstE: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.EStE;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.Ebilanz: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.Ebilanz;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.ElstamAn: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.ElstamAn;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.ElstamAb: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.ElstamAb;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.ElstamUm: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.ElstamUm;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.ElstamAenListAbh: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.ElstamAenListAbh;
+                case DbDeclarations.ElsterDbDeclarations.TaxType.EueR: return global::Lannetra.Components.ElsterInterfaces.V2.ElsterTaxType.EueR;
                 // Every stored type without a case above throws, so adding a value to the stored
                 // enum needs a matching case here.
                 default: throw new System.ComponentModel.InvalidEnumArgumentException("Given TaxType not supported");
@@ -83,14 +83,14 @@ namespace Lannetra.Components.Elster.DataServer
             int nrOfTaxCasesToDelete = ExecNumberOfLogeTaxCases(yearOfOldTaxcases);
             if (nrOfTaxCasesToDelete > 0)
             {
-                // Only these six declaration types are purged here; Lsta, UstE, Zm, EsA, AnZ, AbZ
-                // and ElsterSonA cases are left untouched.
+                // Only these six declaration types are purged here; LstA, UstE, Zm, LstB, EstE, Ebilanz
+                // and EueR cases are left untouched.
                 ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.UstVa);
                 ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.UstDv);
-                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.BenA);
-                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.UmA);
-                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.RenL);
-                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.SonA);
+                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.ElstamAn);
+                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.ElstamAb);
+                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.ElstamUm);
+                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.ElstamAenListAbh);
             }
         }
     }

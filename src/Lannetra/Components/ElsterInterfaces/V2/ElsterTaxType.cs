@@ -17,14 +17,6 @@ namespace Lannetra.Components.ElsterInterfaces.V2
 		ElstamAb,
 		ElstamUm,
 		ElstamAenListAbh,
-		UstE,
-		EsA,
-		AnZ,
-		AbZ,
-		BenA,
-		UmA,
-		RenL,
-		SonA,
-		ElsterSonA
+		UstE
 	}
 }

@@ -118,6 +118,8 @@ namespace Valvavel.Components.ElsterControl20
 					return Enum.Parse(_elsterProgramId, "Quickbooks");
 				case ElsterProgramId.Finanzmanager:
 					return Enum.Parse(_elsterProgramId, "Finanzmanager");
+				case ElsterProgramId.Elster:
+					return Enum.Parse(_elsterProgramId, "Elster");
 				default:
 					throw new ArgumentOutOfRangeException("programId");
 			}

@@ -1,6 +1,8 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Lannetra.Common.UI.BankingInfo;
 using Lannetra.Components.Elster.TransmissionInterfaces.Exceptions;
@@ -223,6 +225,13 @@ namespace ElsterTests
 			Assert.Equal(DialogResult.OK, _dialog.DialogResult);
 			Assert.Equal("4711", _dialog.Pin);
 			Assert.True(_dialog.SavePin);
+
+			// the dialog's picture (a blank placeholder) at its place
+			using (var shot = new Bitmap(_dialog.Width, _dialog.Height))
+			{
+				_dialog.DrawToBitmap(shot, new Rectangle(Point.Empty, shot.Size));
+				Assert.Equal(Color.White.ToArgb(), shot.GetPixel(60, 80).ToArgb());
+			}
 		}
 
 		[Fact]

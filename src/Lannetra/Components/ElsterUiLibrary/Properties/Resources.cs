@@ -14,6 +14,6 @@ namespace Lannetra.Components.ElsterUiLibrary.Properties
 		internal static string NoCertificateAccess3 => "Bitte prüfen Sie die Angaben zum Zertifikat in der ELSTER Konfiguration.";
 		internal static string NoCertificateStickAccess1 => "Der Sicherheitsstick oder die Signaturkarte wurde nicht gefunden.";
 		internal static string NoCertificateStickAccess2 => "Bitte schließen Sie den Sicherheitsstick an bzw. legen Sie die Signaturkarte ein und versuchen Sie es erneut.";
-		internal static string Sicherheitsrisisko => "Wenn Sie das Passwort speichern, kann jeder, der Zugang zu diesem Rechner hat, mit Ihrem Zertifikat Daten an die Finanzverwaltung übermitteln. Möchten Sie das Passwort trotzdem speichern?";
+		internal static string Sicherheitsrisisko => "Wenn Sie das Passwort speichern, kann jeder, der Zugang zu diesem Rechner hat, mit Ihrem Zertifikat Daten an die Finanzverwaltung übermitteln.";
 	}
 }

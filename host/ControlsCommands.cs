@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
@@ -34,7 +35,7 @@ namespace ElsterHost
 				form.Shown += (s, e) =>
 				{
 					for (int i = 0; i < args.Length && i < 4; i++)
-						Type(ipControl, "txt" + (i + 1), args[i]);
+						TypeKeys(ipControl, "txt" + (i + 1), args[i]);
 				};
 				form.ShowDialog();
 			}
@@ -235,6 +236,25 @@ namespace ElsterHost
 			Control box = owner.Controls.Find(name, true).Single();
 			box.Focus();
 			box.Text = text;
+		}
+
+		/// <summary>
+		/// Types the text into the named box key by key: each key reaches the box as the messages of a keystroke
+		/// (key down, character, key up), so the box and its owner handle it as the user's key.
+		/// </summary>
+		private static void TypeKeys(Control owner, string name, string text)
+		{
+			Control box = owner.Controls.Find(name, true).Single();
+			box.Focus();
+			MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+			foreach (char c in text)
+			{
+				IntPtr key = (IntPtr)(char.IsLetterOrDigit(c) ? char.ToUpperInvariant(c) : 0);
+				// WM_KEYDOWN, WM_CHAR, WM_KEYUP
+				wndProc.Invoke(box, new object[] { Message.Create(box.Handle, 0x100, key, (IntPtr)1) });
+				wndProc.Invoke(box, new object[] { Message.Create(box.Handle, 0x102, (IntPtr)c, (IntPtr)1) });
+				wndProc.Invoke(box, new object[] { Message.Create(box.Handle, 0x101, key, (IntPtr)1) });
+			}
 		}
 
 		/// <summary>

@@ -36,22 +36,25 @@ namespace ElsterTests
 			_form.Dispose();
 		}
 
+		/// <summary>
+		/// Types the text into the section key by key, each key as the character message the box receives.
+		/// </summary>
 		private void Type(int section, string text)
 		{
-			_control.Controls.Find("txt" + section, false).Single().Text = text;
+			Control box = _control.Controls.Find("txt" + section, false).Single();
+			MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+			foreach (char c in text)
+				wndProc.Invoke(box, new object[] { Message.Create(box.Handle, 0x102 /* WM_CHAR */, (IntPtr)c, IntPtr.Zero) });
 		}
 
 		[Fact]
-		public void FourTypedSectionsGiveTheAddressAndASectionOver255IsRefused()
+		public void TypedSectionsGiveTheAddressWithDigitsOnlyAndTheKeyThatPassesOver255IsRefused()
 		{
-			Type(1, "192");
+			Type(1, "255");
 			Type(2, "168");
 			Type(3, "300");
-			Type(4, "7");
-			Assert.Equal("192.168..7", _control.Ip);
-
-			Type(3, "255");
-			Assert.Equal("192.168.255.7", _control.Ip);
+			Type(4, "x7");
+			Assert.Equal("255.168.30.7", _control.Ip);
 		}
 
 		[Theory]

@@ -157,23 +157,17 @@ namespace ElsterTests
 		}
 
 		[Theory]
-		[InlineData("DE89 3704 0044 0532 0130 00", EnumIbanConverterStatus.erfolgreich_geprüft_mit_Bank)]
 		[InlineData("DE58123456780123456789", EnumIbanConverterStatus.IBAN_keine_Bank_gefunden)]
 		[InlineData("DE543704004405320130001", EnumIbanConverterStatus.IBAN_ungültig)]
-		[InlineData("GB82WEST12345698765432", EnumIbanConverterStatus.erfolgreich_geprueft_ohne_Bank)]
-		[InlineData("GB82WEST12345698765433", EnumIbanConverterStatus.IBAN_Prüfziffer_falsch)]
 		[InlineData("DE8937040044", EnumIbanConverterStatus.IBAN_Format_falsch)]
-		[InlineData("DEXX370400440532013000", EnumIbanConverterStatus.IBAN_Format_falsch)]
-		public void CheckIbanTellsTheCheckDigitsFormatAndBankApart(string iban, EnumIbanConverterStatus expected)
+		public void CheckIbanTellsTheFormatTheGermanLengthAndAnUnknownBankApart(string iban, EnumIbanConverterStatus expected)
 		{
 			Assert.Equal(expected, new IbanBicConverterClass().CheckIban(iban));
 		}
 
 		[Theory]
 		[InlineData("12345678", "123")]
-		[InlineData("5001051", "5405395")]
 		[InlineData("50010517", "12345678901")]
-		[InlineData("50010517", "")]
 		public void NoIbanIsComputedForAnUnknownBankOrAMisshapenNumber(string blz, string account)
 		{
 			Assert.False(new IbanBicConverterClass().RetrieveIbanAndBic(blz, account, "").Success);

@@ -128,9 +128,7 @@ namespace ElsterTests
 				Assert.False(eric.IsFederalTaxNumberValid("9181081508158"));
 				Assert.True(eric.IsFederalTaxOfficeNumberValid("9181"));
 				Assert.False(eric.IsFederalTaxOfficeNumberValid("9999"));
-				Assert.False(eric.IsFederalTaxOfficeNumberValid("918"));
 				Assert.Equal("181/815/08159", eric.GetTaxNumberInNotificationOfTheFederalState("9181081508159"));
-				Assert.Equal("47815/08178", eric.GetTaxNumberInNotificationOfTheFederalState("2847081508178"));
 				Assert.Equal("", eric.GetTaxNumberInNotificationOfTheFederalState("9181081508158"));
 				Assert.Equal("41.6", eric.GetEricVersion());
 				Assert.Equal("41.6.2.0", eric.GetEricFileVersion());

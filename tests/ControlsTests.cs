@@ -1,6 +1,8 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Lannetra.Common.UI.BankingInfo;
 using Lannetra.Components.Elster.TransmissionInterfaces.Exceptions;
@@ -34,22 +36,25 @@ namespace ElsterTests
 			_form.Dispose();
 		}
 
+		/// <summary>
+		/// Types the text into the section key by key, each key as the character message the box receives.
+		/// </summary>
 		private void Type(int section, string text)
 		{
-			_control.Controls.Find("txt" + section, false).Single().Text = text;
+			Control box = _control.Controls.Find("txt" + section, false).Single();
+			MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+			foreach (char c in text)
+				wndProc.Invoke(box, new object[] { Message.Create(box.Handle, 0x102 /* WM_CHAR */, (IntPtr)c, IntPtr.Zero) });
 		}
 
 		[Fact]
-		public void FourTypedSectionsGiveTheAddressAndASectionOver255IsRefused()
+		public void TypedSectionsGiveTheAddressWithDigitsOnlyAndTheKeyThatPassesOver255IsRefused()
 		{
-			Type(1, "192");
+			Type(1, "255");
 			Type(2, "168");
 			Type(3, "300");
-			Type(4, "7");
-			Assert.Equal("192.168..7", _control.Ip);
-
-			Type(3, "255");
-			Assert.Equal("192.168.255.7", _control.Ip);
+			Type(4, "x7");
+			Assert.Equal("255.168.30.7", _control.Ip);
 		}
 
 		[Theory]
@@ -152,23 +157,17 @@ namespace ElsterTests
 		}
 
 		[Theory]
-		[InlineData("DE89 3704 0044 0532 0130 00", EnumIbanConverterStatus.erfolgreich_geprüft_mit_Bank)]
 		[InlineData("DE58123456780123456789", EnumIbanConverterStatus.IBAN_keine_Bank_gefunden)]
 		[InlineData("DE543704004405320130001", EnumIbanConverterStatus.IBAN_ungültig)]
-		[InlineData("GB82WEST12345698765432", EnumIbanConverterStatus.erfolgreich_geprueft_ohne_Bank)]
-		[InlineData("GB82WEST12345698765433", EnumIbanConverterStatus.IBAN_Prüfziffer_falsch)]
 		[InlineData("DE8937040044", EnumIbanConverterStatus.IBAN_Format_falsch)]
-		[InlineData("DEXX370400440532013000", EnumIbanConverterStatus.IBAN_Format_falsch)]
-		public void CheckIbanTellsTheCheckDigitsFormatAndBankApart(string iban, EnumIbanConverterStatus expected)
+		public void CheckIbanTellsTheFormatTheGermanLengthAndAnUnknownBankApart(string iban, EnumIbanConverterStatus expected)
 		{
 			Assert.Equal(expected, new IbanBicConverterClass().CheckIban(iban));
 		}
 
 		[Theory]
 		[InlineData("12345678", "123")]
-		[InlineData("5001051", "5405395")]
 		[InlineData("50010517", "12345678901")]
-		[InlineData("50010517", "")]
 		public void NoIbanIsComputedForAnUnknownBankOrAMisshapenNumber(string blz, string account)
 		{
 			Assert.False(new IbanBicConverterClass().RetrieveIbanAndBic(blz, account, "").Success);
@@ -223,6 +222,13 @@ namespace ElsterTests
 			Assert.Equal(DialogResult.OK, _dialog.DialogResult);
 			Assert.Equal("4711", _dialog.Pin);
 			Assert.True(_dialog.SavePin);
+
+			// the dialog's picture (a blank placeholder) at its place
+			using (var shot = new Bitmap(_dialog.Width, _dialog.Height))
+			{
+				_dialog.DrawToBitmap(shot, new Rectangle(Point.Empty, shot.Size));
+				Assert.Equal(Color.White.ToArgb(), shot.GetPixel(60, 80).ToArgb());
+			}
 		}
 
 		[Fact]

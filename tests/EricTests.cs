@@ -78,12 +78,12 @@ namespace ElsterTests
 			try
 			{
 				using (var creator = new ElsterAccessCreator())
-					Assert.Equal(0, creator.CreateElsterExecuteOperation().ElsterPreview(UStVA, pdf).ErrorCode);
+					Assert.Equal(0, creator.CreateElsterExecuteOperation().ElsterPreview(UStVA.Replace("Müller GmbH", "Müller &amp; Sohn GmbH"), pdf).ErrorCode);
 
 				string text = File.ReadAllText(pdf, System.Text.Encoding.GetEncoding(28591));
 				Assert.StartsWith("%PDF-1.4", text);
 				Assert.Contains("(9181081508159)", text);
-				Assert.Contains("(M\u00fcller GmbH)", text);
+				Assert.Contains("(M\u00fcller & Sohn GmbH)", text);
 			}
 			finally
 			{
@@ -129,6 +129,7 @@ namespace ElsterTests
 				Assert.True(eric.IsFederalTaxOfficeNumberValid("9181"));
 				Assert.False(eric.IsFederalTaxOfficeNumberValid("9999"));
 				Assert.False(eric.IsFederalTaxOfficeNumberValid("918"));
+				Assert.False(eric.IsFederalTaxOfficeNumberValid("9181081508159"));
 				Assert.Equal("181/815/08159", eric.GetTaxNumberInNotificationOfTheFederalState("9181081508159"));
 				Assert.Equal("47815/08178", eric.GetTaxNumberInNotificationOfTheFederalState("2847081508178"));
 				Assert.Equal("", eric.GetTaxNumberInNotificationOfTheFederalState("9181081508158"));

@@ -283,7 +283,7 @@ EXPORT int EricPruefeBuFaNummer(const char *nr)
 {
 	PRUEFE_INIT();
 	if (!nr) return NULL_PARAMETER;
-	if (!nur_ziffern(nr, 4) && !nur_ziffern(nr, 13)) return BUFA_UNBEKANNT;
+	if (!nur_ziffern(nr, 4)) return BUFA_UNBEKANNT;
 	return land(nr) && finanzamt(nr) ? OK : BUFA_UNBEKANNT;
 }
 
@@ -406,6 +406,32 @@ static void attribut(const char *a, const char *ende, const char *name, char *zi
 	}
 }
 
+/* decodes the entities of a text in place (the predefined ones and character references, as UTF-8) */
+static void entitaeten(char *t)
+{
+	static const struct { const char *name; char zeichen; } namen[] = { { "&amp;", '&' }, { "&lt;", '<' }, { "&gt;", '>' }, { "&quot;", '"' }, { "&apos;", '\'' } };
+	char *z = t;
+	for (char *p = t; *p; ) {
+		size_t n = 0;
+		if (*p == '&') {
+			for (int i = 0; i < 5 && !n; i++)
+				if (!strncmp(p, namen[i].name, strlen(namen[i].name))) { *z++ = namen[i].zeichen; n = strlen(namen[i].name); }
+			char *ende;
+			unsigned long c = p[1] == '#' ? strtoul(p + 2 + (p[2] == 'x'), &ende, p[2] == 'x' ? 16 : 10) : 0;
+			if (!n && c > 0 && c <= 0x10FFFF && *ende == ';') {
+				if (c < 0x80) *z++ = (char)c;
+				else if (c < 0x800) { *z++ = (char)(0xC0 | c >> 6); *z++ = (char)(0x80 | (c & 0x3F)); }
+				else if (c < 0x10000) { *z++ = (char)(0xE0 | c >> 12); *z++ = (char)(0x80 | (c >> 6 & 0x3F)); *z++ = (char)(0x80 | (c & 0x3F)); }
+				else { *z++ = (char)(0xF0 | c >> 18); *z++ = (char)(0x80 | (c >> 12 & 0x3F)); *z++ = (char)(0x80 | (c >> 6 & 0x3F)); *z++ = (char)(0x80 | (c & 0x3F)); }
+				n = (size_t)(ende + 1 - p);
+			}
+		}
+		if (n) p += n;
+		else *z++ = *p++;
+	}
+	*z = 0;
+}
+
 static int zeile_bei(const char *s, int pos) { int z = 1; for (int i = 0; i < pos; i++) if (s[i] == '\n') z++; return z; }
 
 static int dok_lesen(dok_t *d, const char *s)
@@ -479,6 +505,7 @@ static int dok_lesen(dok_t *d, const char *s)
 		while (isspace((unsigned char)*a)) a++;
 		memmove(t, a, strlen(a) + 1);
 		for (size_t l = strlen(t); l > 0 && isspace((unsigned char)t[l - 1]); l--) t[l - 1] = 0;
+		entitaeten(t);
 	}
 	return 1;
 }

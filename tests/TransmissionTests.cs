@@ -276,9 +276,10 @@ namespace ElsterTests
 		}
 
 		/// <summary>
-		/// Shows a window modally through show and gives back what the windows opened meanwhile held.
+		/// Shows a window modally through show and gives back what the windows opened meanwhile held; look sees
+		/// each before it is closed.
 		/// </summary>
-		private static List<Form> Opened(Action show)
+		private static List<Form> Opened(Action show, Action<Form> look = null)
 		{
 			var opened = new List<Form>();
 			var timer = new Timer { Interval = 1500 };
@@ -287,6 +288,7 @@ namespace ElsterTests
 				foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible).Reverse().ToList())
 				{
 					opened.Add(form);
+					look?.Invoke(form);
 					form.Close();
 				}
 			};
@@ -363,8 +365,10 @@ namespace ElsterTests
 			public void AddDisplayLstbErrorProtocolCallback(Action<Guid> callback) { }
 		}
 
+		private static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
 		[Fact]
-		public void Job29_TheDialogsErrorLinkOpensTheCasesProtocol()
+		public void Job29_TheDialogsLinksOpenTheCasesProtocols()
 		{
 			Transmit();
 			var dialog = new TransmissionDialog();
@@ -375,6 +379,18 @@ namespace ElsterTests
 			Assert.Empty(Opened(() => page.DisplayErrorProtocol("keine GUID")));
 			List<Form> opened = Opened(() => page.DisplayErrorProtocol(_rejected));
 			Assert.Contains(opened, f => f is Lannetra.Components.ElsterUiLibrary.ContentForm);
+
+			// the accepted case's link shows the PDF protocol that ERiC printed: the data, the ticket, the result
+			string shown = string.Empty;
+			Opened(() => page.DisplayTransmissionProtocol(_accepted), form =>
+			{
+				foreach (var viewer in All(form).OfType<Lannetra.Components.SimplePdfViewer181.PdfViewerControl>().Where(v => File.Exists(v.FileName)))
+					shown += File.ReadAllText(viewer.FileName, System.Text.Encoding.GetEncoding(28591));
+			});
+			Assert.Contains("(\u00dcbertragungsprotokoll - Umsatzsteuervoranmeldung 2024)", shown);
+			Assert.Contains("(Kz83) Tj 200 0 Td (154.00)", shown);
+			Assert.Contains("(TransferTicket) Tj 200 0 Td (" + Field(_accepted, "TransferTicket") + ")", shown);
+			Assert.Contains("(Ergebnis) Tj 200 0 Td (Verarbeitung fehlerfrei.)", shown);
 			dialog.Dispose();
 		}
 

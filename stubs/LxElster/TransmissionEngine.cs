@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Security;
 using System.Text;
@@ -16,6 +17,7 @@ using Lannetra.Components.ElsterAccess;
 using Lannetra.Components.ElsterAccess.ElsterBearbeiteVorgang;
 using Lannetra.Components.ElsterInterfaces.V2;
 using Lannetra.Components.ElsterUtilities;
+using Lannetra.Components.EricWrapper.NativeBindings.EricTypes;
 using ApplicationId = Lannetra.Components.Elster.TransmissionInterfaces.ApplicationId;
 
 namespace LxElster
@@ -105,19 +107,21 @@ namespace LxElster
 		}
 
 		/// <summary>
-		/// One case: ERiC's check, then the status, the result entry and the protocol in the data store, then
-		/// the case leaves the send queue.
+		/// One case: ERiC's check, then the status, the result entry and the protocol (for an accepted case also
+		/// ERiC's PDF protocol) in the data store, then the case leaves the send queue.
 		/// </summary>
 		public ITransmissionResult Transmit(TransmissionInfo info)
 		{
 			string guid = info.Guid.ToString();
 			Report(info, TransmissionStep.Preparation);
 
-			string taxData = TaxData(info.Guid);
+			// the check leaves the case as ERiC processed it (repaired) in the document
+			var processed = new XmlDocument();
+			processed.LoadXml(XmlUtils.SetUtf8Declaration(TaxData(info.Guid)));
 			IProcessResult check;
 			using (var ericAccess = new EricAccess())
 			{
-				check = new ElsterExecuteOperation(ericAccess).ElsterValidate(XmlUtils.SetUtf8Declaration(taxData));
+				check = new ElsterExecuteOperation(ericAccess).ElsterValidate(processed);
 			}
 
 			ITransmissionResult result;
@@ -149,6 +153,7 @@ namespace LxElster
 				result = new TransmissionSuccess { ElsterInfo = string.Join(Environment.NewLine, notices) };
 				_dataServer.SetSingleTaxDataField(guid, "TransferTicket", ticket, out errorCode, out errorText);
 				_dataServer.SetSingleTaxDataField(guid, "Protocol", Protocol("Erfolg", check, new List<string> { "Transferticket " + ticket }), out errorCode, out errorText);
+				StorePdfProtocol(guid, processed, ticket);
 				_dataServer.SetStatus(guid, ElsterDbDeclarations.StatusIDs.Accepted, date, out errorCode, out errorText);
 			}
 
@@ -158,6 +163,37 @@ namespace LxElster
 
 			info.ResultCallback?.Invoke(result);
 			return result;
+		}
+
+		/// <summary>
+		/// The PDF protocol of a transmitted case: ERiC's print (no preview) of the processed case, whose transfer
+		/// header carries the ticket of the answer, stored through the data server (PdfProtocol reads the file).
+		/// </summary>
+		private void StorePdfProtocol(string guid, XmlDocument processed, string ticket)
+		{
+			XmlNode header = processed.SelectSingleNode("//*[local-name()='TransferHeader']");
+			XmlElement element = processed.CreateElement("TransferTicket", header.NamespaceURI);
+			element.InnerText = ticket;
+			header.InsertAfter(element, header.SelectSingleNode("*[local-name()='Vorgang']"));
+			string dataKind = header.SelectSingleNode("*[local-name()='DatenArt']").InnerText + "_" + new TaxTypeIdent().GetTaxCaseIdentifierFieldsOfTaxData(processed).Year;
+
+			string pdf = Path.Combine(Path.GetTempPath(), guid + ".pdf");
+			EricFehlerCode code;
+			string answer, serverAnswer;
+			using (var ericAccess = new EricAccess())
+			{
+				code = ericAccess.Eric.NativeBindings.EricBearbeiteVorgang(processed.OuterXml, dataKind, EricBearbeitung.EricVorschauDrucken,
+					new EricDruckParameter { Vorschau = 0, ErsteSeite = 0, PdfName = pdf }, null, null, out answer, out serverAnswer);
+			}
+			if (code != EricFehlerCode.Successful)
+			{
+				Console.Error.WriteLine("LxElster: kein PDF-Protokoll für {0}: ERiC {1} {2}", guid, (int)code, answer);
+				return;
+			}
+			ElsterDbDeclarations.ErrorCode errorCode;
+			string errorText;
+			_dataServer.SetSingleTaxDataField(guid, "PdfProtocol", pdf, out errorCode, out errorText);
+			File.Delete(pdf);
 		}
 
 		/// <summary>

@@ -3,9 +3,10 @@
  * It exports the ERiC functions that the ELSTER components call and computes their results from the input:
  * return buffers, error texts, the version, the transfer header (EricCreateTH), XML checks per data kind and
  * version (EricCheckXML), processing (EricBearbeiteVorgang: the checks, rule errors in the EricBearbeiteVorgang
- * result XML, a PDF preview), IBAN (mod 97), BIC, tax id (ISO 7064 MOD 11,10), 13-digit tax number and BuFa
- * number checks and the tax number in the format of its federal state, tax offices, their data and the
- * federal-state numbers. Those come from the small sample data file ericapi-data/ericapi.dat beside the library.
+ * result XML, a PDF preview or, after a transmission, the protocol with its ticket and result), IBAN (mod 97),
+ * BIC, tax id (ISO 7064 MOD 11,10), 13-digit tax number and BuFa number checks and the tax number in the format
+ * of its federal state, tax offices, their data and the federal-state numbers. Those come from the small sample
+ * data file ericapi-data/ericapi.dat beside the library.
  * It sends nothing: there is no server behind it.
  */
 #define _GNU_SOURCE
@@ -746,14 +747,15 @@ static int schreibe_pdf(dok_t *d, const char *xml, const datenart_t *a, const dr
 	int th = kind(d, 0, "TransferHeader"), y = 770;
 	(void)xml;
 	put(&inhalt, "BT /F2 16 Tf 56 800 Td (", -1);
-	pdf_text(&inhalt, druck->vorschau ? "Vorschau - " : "");
+	pdf_text(&inhalt, druck->vorschau ? "Vorschau - " : "Übertragungsprotokoll - ");
 	pdf_text(&inhalt, fall >= 0 ? d->k[fall].name : a->art);
 	putf(&inhalt, " %s) Tj ET\n", a->version);
 	putf(&inhalt, "0.6 w 56 %d m 540 %d l S\n", y + 14, y + 14);
-	const char *kopf[] = { "Verfahren", "DatenArt", "Testmerker", "HerstellerID", "DatenLieferant" };
-	for (int i = 0; i < 5; i++, y -= 16) {
+	/* the print after a transmission (no preview): the ticket of the answer's transfer header and the result */
+	const char *kopf[] = { "Verfahren", "DatenArt", "Testmerker", "HerstellerID", "DatenLieferant", "TransferTicket", "Ergebnis" };
+	for (int i = 0; i < (druck->vorschau ? 5 : 7); i++, y -= 16) {
 		putf(&inhalt, "BT /F1 10 Tf 56 %d Td (", y); pdf_text(&inhalt, kopf[i]);
-		put(&inhalt, ") Tj 200 0 Td (", -1); pdf_text(&inhalt, text(d, kind(d, th, kopf[i]))); put(&inhalt, ") Tj ET\n", -1);
+		put(&inhalt, ") Tj 200 0 Td (", -1); pdf_text(&inhalt, i < 6 ? text(d, kind(d, th, kopf[i])) : fehlertexte[0].text); put(&inhalt, ") Tj ET\n", -1);
 	}
 	y -= 10;
 	int von = fall >= 0 ? fall : pfad(d, 0, "DatenTeil/Nutzdatenblock/Nutzdaten");

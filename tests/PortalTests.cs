@@ -31,7 +31,8 @@ namespace ElsterTests
 			Page("index.html", "Startseite", "<div id='diagnostics'><!--API call: [GetToken]: ok\n[Benutzer]: Muster GmbH--><p>x</p><!--Open frame: service.html--></div>");
 			Page("service.html", "Service", "");
 			Page("help/item.html", "Hilfe", "");
-			Page("search.html", "Suchtreffer", "");
+			Page("help/ustva.html", "Umsatzsteuer-Voranmeldung", "<p>Monatlich an das Finanzamt</p>");
+			Page("help/lsta.html", "Lohnsteuer-Anmeldung", "<p>Die einbehaltene Steuer</p>");
 			Page("offline.html", "Keine Verbindung", "");
 			Page("webhelp/elster/intro.htm", "Einführung", "");
 			Write("suggest.xml", "<suggestions><suggest hits='12' term='Lohnsteuer'/><suggest hits='viele' term='Lohnkonto'/>"
@@ -169,9 +170,15 @@ namespace ElsterTests
 		[Fact]
 		public void SearchWindowShowsTheHitListForTheTerm()
 		{
-			_portal.OpenSearchWindow(Owner, _center.Server.Url + "search.html?term=Lohn", PortalWindowMode.Search, "Lohn");
-			Pump(() => PageOf("_rightLxHtmlControl") == _center.Server.Url + "search.html?term=Lohn");
-			Assert.Equal("Lohn", Find<SuggestBox40>("_searchTextBox").Text);
+			// the help center's hits: the help items whose title or text holds the term
+			foreach (var (term, hits) in new[] { ("lohn", "Lohnsteuer-Anmeldung"), ("Finanzamt", "Umsatzsteuer-Voranmeldung"), ("xyz", "") })
+			{
+				string url = _center.Server.Url + "search.html?term=" + term;
+				_portal.OpenSearchWindow(Owner, url, PortalWindowMode.Search, term);
+				Pump(() => PageOf("_rightLxHtmlControl") == url);
+				Assert.Equal(hits, Find<AxLxHtmlControl>("_rightLxHtmlControl").Page.Text);
+				Assert.Equal(term, Find<SuggestBox40>("_searchTextBox").Text);
+			}
 			Assert.True(Find<SuggestBox40>("_searchTextBox").Visible);
 		}
 

@@ -3,9 +3,10 @@
  * It exports the ERiC functions that the ELSTER components call and computes their results from the input:
  * return buffers, error texts, the version, the transfer header (EricCreateTH), XML checks per data kind and
  * version (EricCheckXML), processing (EricBearbeiteVorgang: the checks, rule errors in the EricBearbeiteVorgang
- * result XML, a PDF preview), IBAN (mod 97), BIC, tax id (ISO 7064 MOD 11,10), 13-digit tax number and BuFa
- * number checks and the tax number in the format of its federal state, tax offices, their data and the
- * federal-state numbers. Those come from the small sample data file ericapi-data/ericapi.dat beside the library.
+ * result XML, a PDF preview or, after a transmission, the protocol with its ticket and result), IBAN (mod 97),
+ * BIC, tax id (ISO 7064 MOD 11,10), 13-digit tax number and BuFa number checks and the tax number in the format
+ * of its federal state, tax offices, their data and the federal-state numbers. Those come from the small sample
+ * data file ericapi-data/ericapi.dat beside the library.
  * It sends nothing: there is no server behind it.
  */
 #define _GNU_SOURCE
@@ -283,7 +284,7 @@ EXPORT int EricPruefeBuFaNummer(const char *nr)
 {
 	PRUEFE_INIT();
 	if (!nr) return NULL_PARAMETER;
-	if (!nur_ziffern(nr, 4) && !nur_ziffern(nr, 13)) return BUFA_UNBEKANNT;
+	if (!nur_ziffern(nr, 4)) return BUFA_UNBEKANNT;
 	return land(nr) && finanzamt(nr) ? OK : BUFA_UNBEKANNT;
 }
 
@@ -406,6 +407,32 @@ static void attribut(const char *a, const char *ende, const char *name, char *zi
 	}
 }
 
+/* decodes the entities of a text in place (the predefined ones and character references, as UTF-8) */
+static void entitaeten(char *t)
+{
+	static const struct { const char *name; char zeichen; } namen[] = { { "&amp;", '&' }, { "&lt;", '<' }, { "&gt;", '>' }, { "&quot;", '"' }, { "&apos;", '\'' } };
+	char *z = t;
+	for (char *p = t; *p; ) {
+		size_t n = 0;
+		if (*p == '&') {
+			for (int i = 0; i < 5 && !n; i++)
+				if (!strncmp(p, namen[i].name, strlen(namen[i].name))) { *z++ = namen[i].zeichen; n = strlen(namen[i].name); }
+			char *ende;
+			unsigned long c = p[1] == '#' ? strtoul(p + 2 + (p[2] == 'x'), &ende, p[2] == 'x' ? 16 : 10) : 0;
+			if (!n && c > 0 && c <= 0x10FFFF && *ende == ';') {
+				if (c < 0x80) *z++ = (char)c;
+				else if (c < 0x800) { *z++ = (char)(0xC0 | c >> 6); *z++ = (char)(0x80 | (c & 0x3F)); }
+				else if (c < 0x10000) { *z++ = (char)(0xE0 | c >> 12); *z++ = (char)(0x80 | (c >> 6 & 0x3F)); *z++ = (char)(0x80 | (c & 0x3F)); }
+				else { *z++ = (char)(0xF0 | c >> 18); *z++ = (char)(0x80 | (c >> 12 & 0x3F)); *z++ = (char)(0x80 | (c >> 6 & 0x3F)); *z++ = (char)(0x80 | (c & 0x3F)); }
+				n = (size_t)(ende + 1 - p);
+			}
+		}
+		if (n) p += n;
+		else *z++ = *p++;
+	}
+	*z = 0;
+}
+
 static int zeile_bei(const char *s, int pos) { int z = 1; for (int i = 0; i < pos; i++) if (s[i] == '\n') z++; return z; }
 
 static int dok_lesen(dok_t *d, const char *s)
@@ -479,6 +506,7 @@ static int dok_lesen(dok_t *d, const char *s)
 		while (isspace((unsigned char)*a)) a++;
 		memmove(t, a, strlen(a) + 1);
 		for (size_t l = strlen(t); l > 0 && isspace((unsigned char)t[l - 1]); l--) t[l - 1] = 0;
+		entitaeten(t);
 	}
 	return 1;
 }
@@ -719,14 +747,15 @@ static int schreibe_pdf(dok_t *d, const char *xml, const datenart_t *a, const dr
 	int th = kind(d, 0, "TransferHeader"), y = 770;
 	(void)xml;
 	put(&inhalt, "BT /F2 16 Tf 56 800 Td (", -1);
-	pdf_text(&inhalt, druck->vorschau ? "Vorschau - " : "");
+	pdf_text(&inhalt, druck->vorschau ? "Vorschau - " : "Übertragungsprotokoll - ");
 	pdf_text(&inhalt, fall >= 0 ? d->k[fall].name : a->art);
 	putf(&inhalt, " %s) Tj ET\n", a->version);
 	putf(&inhalt, "0.6 w 56 %d m 540 %d l S\n", y + 14, y + 14);
-	const char *kopf[] = { "Verfahren", "DatenArt", "Testmerker", "HerstellerID", "DatenLieferant" };
-	for (int i = 0; i < 5; i++, y -= 16) {
+	/* the print after a transmission (no preview): the ticket of the answer's transfer header and the result */
+	const char *kopf[] = { "Verfahren", "DatenArt", "Testmerker", "HerstellerID", "DatenLieferant", "TransferTicket", "Ergebnis" };
+	for (int i = 0; i < (druck->vorschau ? 5 : 7); i++, y -= 16) {
 		putf(&inhalt, "BT /F1 10 Tf 56 %d Td (", y); pdf_text(&inhalt, kopf[i]);
-		put(&inhalt, ") Tj 200 0 Td (", -1); pdf_text(&inhalt, text(d, kind(d, th, kopf[i]))); put(&inhalt, ") Tj ET\n", -1);
+		put(&inhalt, ") Tj 200 0 Td (", -1); pdf_text(&inhalt, i < 6 ? text(d, kind(d, th, kopf[i])) : fehlertexte[0].text); put(&inhalt, ") Tj ET\n", -1);
 	}
 	y -= 10;
 	int von = fall >= 0 ? fall : pfad(d, 0, "DatenTeil/Nutzdatenblock/Nutzdaten");

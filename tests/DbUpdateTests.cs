@@ -1,9 +1,11 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Lannetra.Components.Elster.DataServer;
 using Lannetra.Components.Elster.DbUpdate.Assistant;
+using Lannetra.Components.GenerableTaskDialog;
 using Tallatix.Elster.DataServer;
 using Tallatix.WizardFramework;
 using Xunit;
@@ -34,7 +36,7 @@ namespace ElsterTests
 
 		private string Elster(string file) => Path.Combine(_dataPath, "Elster", file);
 
-		private static bool RunAssistant(string dataPath, Action<WizardFormDPI> onWizard = null)
+		private static bool RunAssistant(string dataPath, Action<WizardFormDPI> onWizard = null, Action<Form> onDialog = null)
 		{
 			using (var timer = new Timer { Interval = 100 })
 			{
@@ -44,6 +46,7 @@ namespace ElsterTests
 					Form dialog = forms.LastOrDefault(f => !(f is WizardFormDPI) && f.AcceptButton != null);
 					if (dialog != null)
 					{
+						onDialog?.Invoke(dialog);
 						dialog.BeginInvoke(new Action(((Button)dialog.AcceptButton).PerformClick));
 						return;
 					}
@@ -102,10 +105,17 @@ namespace ElsterTests
 			}
 			File.WriteAllText(Elster("dbuFailed"), "dbuFailed");
 			int pages = 0;
+			string[] inside = null;
 
-			Assert.False(RunAssistant(_dataPath, w => pages = w.Pages.Count));
+			// Closing without an e-mail address asks whether to end without a support request: its buttons lie in the window.
+			Assert.False(RunAssistant(_dataPath, w => pages = w.Pages.Count, d =>
+			{
+				Rectangle client = d.RectangleToScreen(d.ClientRectangle);
+				inside = ActiveTaskDialog.AllControls(d).OfType<Button>().Where(b => client.Contains(b.RectangleToScreen(b.ClientRectangle))).Select(b => b.Text).ToArray();
+			}));
 
 			Assert.Equal(1, pages);
+			Assert.Equal(new[] { "Assistent ohne Supportanfrage beenden", "E-Mailadresse erfassen" }, inside);
 			Assert.False(File.Exists(Elster("Magpie.sdb")));
 			Assert.True(File.Exists(Elster("Elster.sdb")));
 			Assert.False(File.Exists(Elster("UpdateRunning.txt")));

@@ -76,7 +76,7 @@ namespace Lannetra.Components.GenerableTaskDialog
 			{
 				layout.Controls.Add(new PictureBox { Image = icon.ToBitmap(), Size = new Size(36, 36), SizeMode = PictureBoxSizeMode.CenterImage }, 0, 0);
 			}
-			var texts = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.TopDown, MaximumSize = new Size(textWidth + 10, 0) };
+			var texts = new TableLayoutPanel { AutoSize = true, ColumnCount = 1, MaximumSize = new Size(textWidth + 10, 0) };
 			AddText(texts, mainInstruction, new Font(form.Font.FontFamily, form.Font.Size * 1.3f), Color.DarkBlue, textWidth);
 			AddText(texts, content, form.Font, SystemColors.ControlText, textWidth);
 			AddText(texts, expandedInformation, form.Font, SystemColors.ControlText, textWidth);
@@ -87,7 +87,7 @@ namespace Lannetra.Components.GenerableTaskDialog
 			layout.Controls.Add(texts, 1, 0);
 			form.Controls.Add(layout);
 
-			var buttons = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.RightToLeft, Dock = DockStyle.Bottom, Padding = new Padding(8), BackColor = SystemColors.Control };
+			var buttons = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.RightToLeft, WrapContents = false, Dock = DockStyle.Fill, Padding = new Padding(8), BackColor = SystemColors.Control };
 			CheckBox verification = null;
 			if (!string.IsNullOrEmpty(verificationText))
 			{
@@ -113,10 +113,10 @@ namespace Lannetra.Components.GenerableTaskDialog
 			{
 				buttons.Controls.Add(verification);
 			}
-			form.Controls.Add(buttons);
+			layout.Controls.Add(buttons, 1, 1);
 			if (!string.IsNullOrEmpty(footer))
 			{
-				form.Controls.Add(new Label { Text = footer, AutoSize = true, Dock = DockStyle.Bottom, Padding = new Padding(10), MaximumSize = new Size(textWidth + 60, 0) });
+				layout.Controls.Add(new Label { Text = footer, AutoSize = true, Padding = new Padding(10), MaximumSize = new Size(textWidth + 60, 0) }, 1, 2);
 			}
 
 			// The default button is the one given, else the leftmost one.

@@ -57,7 +57,7 @@ namespace Lannetra.Common.UI.TaskDialog
 				form.AutoSize = true;
 				form.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 
-				var body = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, AutoSize = true, WrapContents = false, Padding = new Padding(10), Dock = DockStyle.Fill };
+				var body = new TableLayoutPanel { ColumnCount = 1, AutoSize = true, Padding = new Padding(10), Dock = DockStyle.Fill };
 				form.Controls.Add(body);
 
 				var head = new FlowLayoutPanel { FlowDirection = FlowDirection.LeftToRight, AutoSize = true, WrapContents = false };
@@ -69,6 +69,15 @@ namespace Lannetra.Common.UI.TaskDialog
 				body.Controls.Add(head);
 				if (!string.IsNullOrEmpty(Content))
 					body.Controls.Add(TextControl(Content, width, active));
+
+				if (!string.IsNullOrEmpty(ExpandedInformation))
+				{
+					var details = new Label { Text = ExpandedInformation, AutoSize = true, MaximumSize = new Size(width - 30, 0), Visible = false };
+					var toggle = new LinkLabel { Text = string.IsNullOrEmpty(CollapsedControlText) ? "Details" : CollapsedControlText, AutoSize = true };
+					toggle.LinkClicked += (s, e) => details.Visible = !details.Visible;
+					body.Controls.Add(toggle);
+					body.Controls.Add(details);
+				}
 
 				if (RadioButtons != null)
 				{
@@ -91,15 +100,6 @@ namespace Lannetra.Common.UI.TaskDialog
 						body.Controls.Add(DialogButton(form, active, buttons, command.ButtonId, command.ButtonText.TrimEnd('\n'), width - 30, r => result = r));
 				}
 
-				if (!string.IsNullOrEmpty(ExpandedInformation))
-				{
-					var details = new Label { Text = ExpandedInformation, AutoSize = true, MaximumSize = new Size(width - 30, 0), Visible = false };
-					var toggle = new LinkLabel { Text = string.IsNullOrEmpty(CollapsedControlText) ? "Details" : CollapsedControlText, AutoSize = true };
-					toggle.LinkClicked += (s, e) => details.Visible = !details.Visible;
-					body.Controls.Add(toggle);
-					body.Controls.Add(details);
-				}
-
 				CheckBox verification = null;
 				if (!string.IsNullOrEmpty(VerificationText))
 				{
@@ -107,7 +107,7 @@ namespace Lannetra.Common.UI.TaskDialog
 					verification.CheckedChanged += (s, e) => Notify(active, new VistaTaskDialogNotificationArgs { Notification = VistaTaskDialogNotification.VerificationBoxStateChanged, VerificationFlagChecked = verification.Checked });
 				}
 
-				var bar = new FlowLayoutPanel { FlowDirection = FlowDirection.RightToLeft, AutoSize = true, MinimumSize = new Size(width - 20, 0) };
+				var bar = new FlowLayoutPanel { FlowDirection = FlowDirection.RightToLeft, AutoSize = true, WrapContents = false, MinimumSize = new Size(width - 20, 0) };
 				foreach (var common in new[] { Tuple.Create(VistaTaskDialogCommonButtons.Close, 8, "Schließen"), Tuple.Create(VistaTaskDialogCommonButtons.Cancel, 2, "Abbrechen"), Tuple.Create(VistaTaskDialogCommonButtons.Retry, 4, "Wiederholen"), Tuple.Create(VistaTaskDialogCommonButtons.No, 7, "Nein"), Tuple.Create(VistaTaskDialogCommonButtons.Yes, 6, "Ja"), Tuple.Create(VistaTaskDialogCommonButtons.Ok, 1, "OK") })
 				{
 					if ((CommonButtons & common.Item1) != 0)

@@ -21,7 +21,7 @@ namespace ElsterHost
 		/// <summary>
 		/// A data server on the host's data folder and app id, initialized as the host does it.
 		/// </summary>
-		private static MagpieDataServer Open(string dataPath = null, string appId = null)
+		internal static MagpieDataServer Open(string dataPath = null, string appId = null)
 		{
 			var server = new MagpieDataServer();
 			server.SetParam(ParamIdentifier.DataPath, dataPath ?? Installation.FolderSetting("DataPath"), out ErrorCode errCode, out string errorText);

@@ -28,6 +28,8 @@ namespace ElsterHost
 		{
 			GermanHost();
 			bool granted = !string.Equals(Installation.Setting("ElsterRights"), "refused", StringComparison.OrdinalIgnoreCase);
+			// the host application works on its ELSTER store with its app id; the data server keeps both for the process
+			DataServerCommands.Open().Dispose();
 			var panel = new Tallatix.Components.ElsterControl.ElsterTabContainer { Dock = DockStyle.Fill };
 			panel.ElsterRights += (string request, ref bool retval) =>
 			{

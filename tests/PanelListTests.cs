@@ -191,8 +191,8 @@ namespace ElsterTests
 			_rights = true;
 			send.PerformClick();
 			Assert.Contains(guid, Lannetra.Components.Elster.DataProvider.DataServerProvider.GetConfigData(_server));
-			Assert.StartsWith("/Senden", File.ReadAllText(Path.Combine(program, "args.txt")));
-			Assert.Contains(_dataPath, File.ReadAllText(Path.Combine(program, "args.txt")));
+			// the app id and data folder the panel's data server works on
+			Assert.StartsWith("/Senden LG " + _dataPath + " ", File.ReadAllText(Path.Combine(program, "args.txt")));
 			Options.UserDidReadEricDataProtection = false;
 		}
 

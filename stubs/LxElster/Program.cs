@@ -7,8 +7,9 @@
 //
 //   LxElster.exe [/Senden] APPID DATAPATH [HTMLPATH] [/AutoClose]
 //
-// /AutoClose closes the dialog when the run is over (runs without a user). On Mono WindowsBase has no
-// Dispatcher.Invoke(Action), through which the controller makes every call to the dialog, and the dialog's page
+// /AutoClose closes the dialog when the run is over (runs without a user); so does the host's setting
+// ELSTERHOST_AUTOCLOSESECONDS in the environment, for runs where the panel starts the program. On Mono WindowsBase
+// has no Dispatcher.Invoke(Action), through which the controller makes every call to the dialog, and the dialog's page
 // never loads: PerformAsync fails before it starts the engine, and the program then runs the engine without the
 // display (see the README).
 using System;
@@ -30,6 +31,7 @@ namespace LxElster
 			string[] options = { "/Senden", "/Konfiguration", "/AutoClose" };
 			string[] values = args.Where(a => !options.Contains(a, StringComparer.OrdinalIgnoreCase)).ToArray();
 			bool Has(string option) => args.Contains(option, StringComparer.OrdinalIgnoreCase);
+			bool autoClose = Has("/AutoClose") || int.TryParse(Environment.GetEnvironmentVariable("ELSTERHOST_AUTOCLOSESECONDS"), out int seconds) && seconds > 0;
 			if (Has("/Konfiguration"))
 			{
 				Console.Error.WriteLine("LxElster (Stand-in): die ELSTER-Konfiguration ist nicht Teil dieses Stand-ins.");
@@ -73,7 +75,7 @@ namespace LxElster
 						Console.Error.WriteLine("LxElster: der Übertragungsdialog kann hier nicht gesteuert werden ({0}); die Übertragung läuft ohne Anzeige.", t.Exception.InnerException.Message);
 						engine.Run(cases, info => { });
 					}
-					if (Has("/AutoClose"))
+					if (autoClose)
 						dialog.BeginInvoke(new Action(() => ((Form)dialog).Close()));
 				});
 				dialog.ShowDialog();
@@ -86,7 +88,7 @@ namespace LxElster
 				{
 					Console.Error.WriteLine("LxElster: Übertragungsdialog: " + ex.Message);
 				}
-				if (!string.IsNullOrEmpty(controller.ElsterInfo) && !Has("/AutoClose"))
+				if (!string.IsNullOrEmpty(controller.ElsterInfo) && !autoClose)
 					ElsterInfoDialog.Show(controller.ElsterInfo);
 				foreach (TransmissionInfo info in cases)
 					Console.WriteLine("{0} {1}: {2}", info.Guid, info.Type, Status(dataServer, info));

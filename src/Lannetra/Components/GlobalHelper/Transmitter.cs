@@ -14,9 +14,9 @@ namespace Lannetra.Components.GlobalHelper
 	public static class Transmitter
 	{
 		/// <summary>
-		/// Starts the transmission program: LxElster.exe /Senden APPID DATAPATH HTMLPATH, for the data folder of the
-		/// data server (the data folder of the professional products is the program's own concern); the window stays
-		/// responsive while it runs. Returns the program's exit code.
+		/// Starts the transmission program: LxElster.exe /Senden APPID DATAPATH HTMLPATH, for the app id (when none is
+		/// given) and the data folder of the data server, or the professional products' data folder where the server has
+		/// none set; the window stays responsive while it runs. Returns the program's exit code.
 		/// </summary>
 		public static int Transmit(IDataServer dataServer, string pathToApp, string appId, string proProductDataPath, string htmlPath)
 		{
@@ -27,7 +27,9 @@ namespace Lannetra.Components.GlobalHelper
 			}
 			string dataPath;
 			dataServer.GetParam(ElsterDbDeclarations.ParamIdentifier.DataPath, string.Empty, out dataPath);
-			var start = new ProcessStartInfo(pathToApp, string.Format("/Senden \"{0}\" \"{1}\" \"{2}\"", appId ?? string.Empty, dataPath, htmlPath ?? string.Empty))
+			if (string.IsNullOrEmpty(appId))
+				dataServer.GetParam(ElsterDbDeclarations.ParamIdentifier.AppID, string.Empty, out appId);
+			var start = new ProcessStartInfo(pathToApp, string.Format("/Senden \"{0}\" \"{1}\" \"{2}\"", appId, string.IsNullOrEmpty(dataPath) ? proProductDataPath : dataPath, htmlPath ?? string.Empty))
 			{
 				UseShellExecute = false,
 				WorkingDirectory = Path.GetDirectoryName(pathToApp)

@@ -156,6 +156,13 @@ namespace ElsterTests
 			All(_host).OfType<FilterOneControl>().Single(f => f.Name == "filterTaxType" && Shown(f)).SelectedValue = "Lohnsteueranmeldung";
 			Assert.Equal("Lohnsteueranmeldung", Cell(List().GetRows().Single(), "TaxTypeText"));
 
+			// the next start shows the stored filter in its box and the list filtered by it
+			_host.Controls.Clear();
+			ShowPanel().ShowHistory();
+			Pump(() => List() != null && List().GetRows().Length == 1 && List().Enabled);
+			Assert.Equal("Lohnsteueranmeldung", All(_host).OfType<FilterOneControl>().Single(f => f.Name == "filterTaxType" && Shown(f)).SelectedValue);
+			Assert.Equal("Lohnsteueranmeldung", Cell(List().GetRows().Single(), "TaxTypeText"));
+
 			All(_host).OfType<Button>().Single(b => b.Text == "Filter &zurücksetzen" && Shown(b)).PerformClick();
 			Assert.Equal(2, List().GetRows().Length);
 		}

@@ -21,19 +21,27 @@ namespace Janus.Windows.EditControls
 			set { DropDownStyle = value == ComboStyle.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown; }
 		}
 
-		/// <summary>The value of the selected item; set, it selects the first item with an equal value (none if there is none).</summary>
+		/// <summary>
+		/// The value of the selected item; set, it selects the first item with an equal value. A value without its item
+		/// selects none and is kept: the item is selected when it is added (until another item is selected).
+		/// </summary>
 		public new object SelectedValue
 		{
 			get { return (SelectedItem as UIComboBoxItem)?.Value; }
 			set
 			{
 				int index = base.Items.Cast<UIComboBoxItem>().ToList().FindIndex(i => Equals(i.Value, value));
+				Pending = index < 0 ? value : null;
 				SelectedIndex = index;
 			}
 		}
 
+		internal object Pending { get; private set; }
+
 		protected override void OnSelectedIndexChanged(EventArgs e)
 		{
+			if (SelectedIndex >= 0)
+				Pending = null;
 			base.OnSelectedIndexChanged(e);
 			OnSelectedValueChanged(e);
 		}

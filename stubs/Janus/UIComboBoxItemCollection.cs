@@ -21,6 +21,9 @@ namespace Janus.Windows.EditControls
 		{
 			var item = new UIComboBoxItem(text, value);
 			_box.Items.Add(item);
+			// a value set before its item existed selects it now
+			if (_box is UIComboBox combo && combo.Pending != null && Equals(combo.Pending, value))
+				combo.SelectedValue = value;
 			return item;
 		}
 

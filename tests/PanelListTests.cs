@@ -287,11 +287,12 @@ namespace ElsterTests
 			list.DragColumn("Company", 4, 200);
 			list.ClickColumnHeader("User");
 			string stored = RegUtil.GetRegString(@"HKCU\Software\Tallatix\Elektronische Steueranmeldung\Layout\AusgangsKorb\Company");
-			Assert.Equal(list.RootTable.Columns["Company"].Position + ",200", stored);
+			Assert.Equal("4,200", stored);
 
 			_host.Controls.Clear();
 			ShowPanel();
 			GridEX again = Loaded();
+			Assert.Equal(4, again.RootTable.Columns["Company"].Position);
 			Assert.Equal(200, again.RootTable.Columns["Company"].Width);
 			Assert.True(again.RootTable.Columns["User"].IsSorted);
 		}

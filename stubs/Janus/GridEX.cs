@@ -422,7 +422,8 @@ namespace Janus.Windows.GridEX
 			_mouseDown = true;
 			try
 			{
-				column.GridColumn.DisplayIndex = position;
+				column.Position = position;
+				ColumnMoved?.Invoke(this, new ColumnActionEventArgs(column));
 				column.GridColumn.Width = width;
 			}
 			finally

@@ -31,7 +31,14 @@ namespace Janus.Windows.GridEX
 		public int Position
 		{
 			get { return GridColumn.DisplayIndex; }
-			set { _grid.Internally(() => GridColumn.DisplayIndex = System.Math.Max(0, System.Math.Min(value, _grid.Columns.Count - 1))); }
+			set
+			{
+				// moved as on .NET: Mono's DataGridView puts a column on a taken display index before or after the one there
+				// by column order (one short when moving right); it takes any index, so each column is put last in the new order
+				var order = _grid.Columns.Cast<DataGridViewColumn>().Where(c => c != GridColumn).OrderBy(c => c.DisplayIndex).ToList();
+				order.Insert(System.Math.Max(0, System.Math.Min(value, order.Count)), GridColumn);
+				_grid.Internally(() => order.ForEach(c => c.DisplayIndex = order.Count));
+			}
 		}
 
 		public int Width

@@ -199,10 +199,20 @@ namespace ElsterHost
 						Visible<FilterOneControl>().First(f => f.Name == filter[0]).SelectedValue = filter[1];
 						break;
 					case "menu":
-						grid.ContextMenu?.MenuItems.Cast<MenuItem>().FirstOrDefault(m => m.Text == value)?.PerformClick();
+						// the open menu runs this step in its loop: the item is chosen with the keys (Down to it, Enter), which
+						// close the menu and click the item as a user's choice does
+						int item = grid.ContextMenu.MenuItems.Cast<MenuItem>().ToList().FindIndex(m => m.Text == value);
+						foreach (Keys key in Enumerable.Repeat(Keys.Down, item + 1).Concat(new[] { Keys.Enter }))
+						{
+							Message down = Message.Create(grid.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+							grid.PreProcessMessage(ref down);
+						}
 						break;
 					case "tab":
 						Tab(value);
+						break;
+					case "preview":
+						Preview(Convert.ToString(((System.Data.DataRowView)grid.GetRows()[int.Parse(value)].DataRow)["Guid"]));
 						break;
 					case "shot":
 						using (Process import = Process.Start("import", "-window root " + value))

@@ -237,13 +237,30 @@ namespace ElsterTests
 				GridEXRow row = list.GetRows().Single();
 				Assert.Equal("Protokollabholung LStB", Cell(row, "TaxTypeText"));
 
-				// The Actions cell opens the support menu, whose loop a test can't drive on Mono: the row is made current
-				// by a click into another cell, and the menu's "Manuelles Akzeptieren" handler runs as its click would.
-				list.ClickCell(row, "Company");
-				var control = All(_host).OfType<Tallatix.Components.ElsterControl.ElsterControl>().First(Shown);
+				// The Actions cell opens the support menu (a click the host makes while its loop runs); the menu's loop runs
+				// until the user chooses: Down to "Manuelles Akzeptieren" and Enter close it and click the item.
+				bool chosen = false;
+				var choose = new System.Windows.Forms.Timer { Interval = 300 };
+				choose.Tick += (s, e) =>
+				{
+					choose.Stop();
+					foreach (Keys key in new[] { Keys.Down, Keys.Enter })
+					{
+						Message down = Message.Create(list.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+						list.PreProcessMessage(ref down);
+					}
+					chosen = true;
+				};
+				var click = new System.Windows.Forms.Timer { Interval = 100 };
+				click.Tick += (s, e) =>
+				{
+					click.Stop();
+					choose.Start();
+					list.ClickCell(row, "Actions");
+				};
 				PanelDialogTests.OnNextDialog(d => PanelDialogTests.Click(d, "Yes"));
-				typeof(Tallatix.Components.ElsterControl.ElsterControl).GetMethod("menuItemAccept_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-					.Invoke(control, new object[] { null, EventArgs.Empty });
+				click.Start();
+				Pump(() => chosen);
 
 				// stored as Accepted (021 writes ManuallyAccepted under that text)
 				_server.GetStatus("<GuidList><GUID>" + guid + "</GUID></GuidList>", out StatusIDs status, out string statusText);

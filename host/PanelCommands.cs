@@ -49,7 +49,7 @@ namespace ElsterHost
 			return 0;
 		}
 
-		[Command("panel20", "panel20 [tab|single] [outbox|history] [STEP...]   the 2.0 containers (017) after SetDataPath and SetAppId")]
+		[Command("panel20", "panel20 [tab|single] [outbox|history] [STEP...]   the 2.0 containers (017) after SetDataPath and SetAppId; also preview:ROW (PrintPreview of a row's case)")]
 		private static int Panel20(string[] args)
 		{
 			GermanHost();
@@ -76,6 +76,7 @@ namespace ElsterHost
 				show = s => { if (s == "history") c.ShowHistory(); else c.ShowOutbox(); };
 			}
 			var run = new StepRunner("ELSTER 2.0", container) { Tab = show };
+			run.Preview = guid => ((Valvavel.Components.ElsterControl20.IElsterContainer20)container).PrintPreview(guid, (int)run.Form.Handle);
 			run.Run(history ? "history" : "outbox", args.Where(a => a != "tab" && a != "single" && a != "outbox" && a != "history"));
 			return 0;
 		}
@@ -101,6 +102,8 @@ namespace ElsterHost
 
 			public Form Form { get; }
 			public Action<string> Tab { get; set; }
+			/// <summary>The host's print preview of a case (the 2.0 containers' PrintPreview).</summary>
+			public Action<string> Preview { get; set; }
 
 			public void Run(string first, IEnumerable<string> steps)
 			{

@@ -318,7 +318,7 @@ namespace ElsterTests
 		public void Job22_TheTwoPointZeroContainersListTheCasesOfTheDataFolderTheyAreSetTo()
 		{
 			Add("UStVA", 1);
-			Add("UStVA", 2, StatusIDs.Accepted);
+			string accepted = Add("UStVA", 2, StatusIDs.Accepted);
 			var container = new Valvavel.Components.ElsterControl20.ElsterTabContainer { Dock = DockStyle.Fill };
 			container.SetDataPath(_dataPath);
 			container.SetAppId("LxElster");
@@ -328,6 +328,23 @@ namespace ElsterTests
 			container.ShowHistory();
 			Pump(() => List()?.GetRows().Length == 1);
 			Assert.Equal("Erfolgreich verarbeitet", List().RootTable.Columns["Status"].ValueList.Find(((System.Data.DataRowView)List().GetRows().Single().DataRow)["StatusID"]).Text);
+
+			// the list's preview link and the container's PrintPreview each show the case's print
+			string forms = Path.Combine(_dataPath, "Formulare");
+			Directory.CreateDirectory(forms);
+			File.WriteAllText(Path.Combine(forms, "UstVa.vmb"), "Formular UstVa");
+			RegUtil.SetRegString(@"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Verzeichnisse\Formulare", forms);
+			foreach (Action preview in new Action[] { () => List().ClickCell(List().GetRows().Single(), "Actions"), () => container.PrintPreview(accepted, (int)_host.Handle) })
+			{
+				Lannetra.Components.ElsterBsObjectLibrary.ElsterTaxView print = null;
+				PanelDialogTests.OnNextDialog(d =>
+				{
+					print = PanelDialogTests.Find<Lannetra.Components.ElsterControlLibrary.ElsterContentControl>(d, c => true)?.GetListe.First();
+					d.Close();
+				});
+				preview();
+				Assert.Equal(Guid.Parse(accepted), print.SendingId);
+			}
 		}
 	}
 }

@@ -111,14 +111,17 @@ namespace ElsterTests
 				server.SetResultEntry(XmlUtils.BuildCsListFromXmlString(guidList, "GuidList/GUID", ","), "<Message><Line>Ursache: Testfehler</Line></Message>", "Test", "Error", out errCode, out errorText);
 
 				ElsterTaxView[] documents = null;
+				string status = null;
 				OnNextDialog(d =>
 				{
 					documents = Find<ElsterContentControl>(d, c => true).GetListe.ToArray();
+					status = Find<Label>(d, l => l.Name == "labelStatus").Text;
 					d.Close();
 				});
 				new ContentDialog { AppId = "LG", DataPath = dataPath }.ShowModal(IntPtr.Zero, guidList, server);
 
 				Assert.Equal(new[] { TaxViewType.Pdf, TaxViewType.Protocols }, documents.Select(v => v.ViewType).ToArray());
+				Assert.Equal("Sendevorgang vom 10.04.2024", status);
 				Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString((byte[])documents[0].Content, 0, 4));
 				Assert.Equal("Muster GmbH", documents[0].CompanyName);
 				Assert.Contains("Ursache: Testfehler", (string)documents[1].Content);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -73,17 +74,25 @@ namespace Lannetra.Components.ElsterBsObjectLibrary
 				{
 					dataServer.GetField(guid.ToString(), "DateSupplied", out date);
 				}
-				Caption = "Sendevorgang vom " + date;
+				Caption = StatusLine(date, "Sendevorgang vom " + date);
 				AddPrint(guid, taxType.ToString(), data, ElsterDbDeclarations.PrintActionType.Preview, CompanyOf(data));
 				dataServer.GetField(guid.ToString(), "Result", out result);
 				AddProtocol(guid, string.IsNullOrEmpty(ProtocolXml) ? result : ProtocolXml);
 			}
 		}
 
+		/// <summary>The status line of a stored send date (yyyyMMddHHmmss): "Sendevorgang vom 28.05.2013"; otherwise the line given.</summary>
+		private static string StatusLine(string date, string otherwise)
+		{
+			DateTime stored;
+			return DateTime.TryParseExact(date, "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out stored)
+				? "Sendevorgang vom " + stored.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture) : otherwise;
+		}
+
 		/// <summary>The print of tax data handed over as XML (the form names the print engine's layout).</summary>
 		public void Init2(string xmlData, string formular, string taxtype, string displayDate, object actionType)
 		{
-			Caption = "Sendevorgang vom " + displayDate;
+			Caption = StatusLine(displayDate, "Sendevorgang vom " + displayDate);
 			var action = actionType is ElsterDbDeclarations.PrintActionType type ? type : ElsterDbDeclarations.PrintActionType.Default;
 			ElsterTaxView print = AddPrint(GuidOf(xmlData), taxtype, xmlData, action, CompanyOf(xmlData));
 			print.PrintForm = formular;
@@ -93,7 +102,7 @@ namespace Lannetra.Components.ElsterBsObjectLibrary
 		/// <summary>Ready-made documents: per preview object its PDF (a file, or the PDF in Base64).</summary>
 		public void Init3(Collection<PreviewObject> dataList, string dataDisplay, Guid taxCase)
 		{
-			Caption = dataDisplay ?? string.Empty;
+			Caption = StatusLine(dataDisplay, dataDisplay ?? string.Empty);
 			foreach (PreviewObject preview in dataList)
 			{
 				string name = preview.DisplayName ?? preview.Taxtype ?? "Vorschau";

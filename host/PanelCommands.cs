@@ -49,7 +49,7 @@ namespace ElsterHost
 			return 0;
 		}
 
-		[Command("panel20", "panel20 [tab|single] [outbox|history] [STEP...]   the 2.0 containers (017) after SetDataPath and SetAppId; also preview:ROW (PrintPreview of a row's case)")]
+		[Command("panel20", "panel20 [tab|single] [outbox|history] [STEP...]   the 2.0 containers (017) after SetDataPath and SetAppId; tab: also preview:ROW (PrintPreview of a row's case)")]
 		private static int Panel20(string[] args)
 		{
 			GermanHost();
@@ -59,6 +59,7 @@ namespace ElsterHost
 			bool history = args.Contains("history");
 			Control container;
 			Action<string> show;
+			Action<string, int> preview = null;
 			if (single)
 			{
 				var c = new Valvavel.Components.ElsterControl20.ElsterContainer { Dock = DockStyle.Fill };
@@ -74,9 +75,9 @@ namespace ElsterHost
 				c.SetAppId(appId);
 				container = c;
 				show = s => { if (s == "history") c.ShowHistory(); else c.ShowOutbox(); };
+				preview = c.PrintPreview;
 			}
-			var run = new StepRunner("ELSTER 2.0", container) { Tab = show };
-			run.Preview = guid => ((Valvavel.Components.ElsterControl20.IElsterContainer20)container).PrintPreview(guid, (int)run.Form.Handle);
+			var run = new StepRunner("ELSTER 2.0", container) { Tab = show, Preview = preview };
 			run.Run(history ? "history" : "outbox", args.Where(a => a != "tab" && a != "single" && a != "outbox" && a != "history"));
 			return 0;
 		}
@@ -102,8 +103,8 @@ namespace ElsterHost
 
 			public Form Form { get; }
 			public Action<string> Tab { get; set; }
-			/// <summary>The host's print preview of a case (the 2.0 containers' PrintPreview).</summary>
-			public Action<string> Preview { get; set; }
+			/// <summary>The host's print preview of a case (ElsterTabContainer20.PrintPreview: GUID, parent window).</summary>
+			public Action<string, int> Preview { get; set; }
 
 			public void Run(string first, IEnumerable<string> steps)
 			{
@@ -215,7 +216,9 @@ namespace ElsterHost
 						Tab(value);
 						break;
 					case "preview":
-						Preview(Convert.ToString(((System.Data.DataRowView)grid.GetRows()[int.Parse(value)].DataRow)["Guid"]));
+						if (Preview == null)
+							goto default;
+						Preview(Convert.ToString(((System.Data.DataRowView)grid.GetRows()[int.Parse(value)].DataRow)["Guid"]), (int)Form.Handle);
 						break;
 					case "shot":
 						using (Process import = Process.Start("import", "-window root " + value))

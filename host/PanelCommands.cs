@@ -28,6 +28,8 @@ namespace ElsterHost
 		{
 			GermanHost();
 			bool granted = !string.Equals(Installation.Setting("ElsterRights"), "refused", StringComparison.OrdinalIgnoreCase);
+			// the host application works on its ELSTER store with its app id; the data server keeps both for the process
+			DataServerCommands.Open().Dispose();
 			var panel = new Tallatix.Components.ElsterControl.ElsterTabContainer { Dock = DockStyle.Fill };
 			panel.ElsterRights += (string request, ref bool retval) =>
 			{
@@ -47,7 +49,7 @@ namespace ElsterHost
 			return 0;
 		}
 
-		[Command("panel20", "panel20 [tab|single] [outbox|history] [STEP...]   the 2.0 containers (017) after SetDataPath and SetAppId")]
+		[Command("panel20", "panel20 [tab|single] [outbox|history] [STEP...]   the 2.0 containers (017) after SetDataPath and SetAppId; tab: also preview:ROW (PrintPreview of a row's case)")]
 		private static int Panel20(string[] args)
 		{
 			GermanHost();
@@ -57,6 +59,7 @@ namespace ElsterHost
 			bool history = args.Contains("history");
 			Control container;
 			Action<string> show;
+			Action<string, int> preview = null;
 			if (single)
 			{
 				var c = new Valvavel.Components.ElsterControl20.ElsterContainer { Dock = DockStyle.Fill };
@@ -72,8 +75,9 @@ namespace ElsterHost
 				c.SetAppId(appId);
 				container = c;
 				show = s => { if (s == "history") c.ShowHistory(); else c.ShowOutbox(); };
+				preview = c.PrintPreview;
 			}
-			var run = new StepRunner("ELSTER 2.0", container) { Tab = show };
+			var run = new StepRunner("ELSTER 2.0", container) { Tab = show, Preview = preview };
 			run.Run(history ? "history" : "outbox", args.Where(a => a != "tab" && a != "single" && a != "outbox" && a != "history"));
 			return 0;
 		}
@@ -99,6 +103,8 @@ namespace ElsterHost
 
 			public Form Form { get; }
 			public Action<string> Tab { get; set; }
+			/// <summary>The host's print preview of a case (ElsterTabContainer20.PrintPreview: GUID, parent window).</summary>
+			public Action<string, int> Preview { get; set; }
 
 			public void Run(string first, IEnumerable<string> steps)
 			{
@@ -197,10 +203,22 @@ namespace ElsterHost
 						Visible<FilterOneControl>().First(f => f.Name == filter[0]).SelectedValue = filter[1];
 						break;
 					case "menu":
-						grid.ContextMenu?.MenuItems.Cast<MenuItem>().FirstOrDefault(m => m.Text == value)?.PerformClick();
+						// the open menu runs this step in its loop: the item is chosen with the keys (Down to it, Enter), which
+						// close the menu and click the item as a user's choice does
+						int item = grid.ContextMenu.MenuItems.Cast<MenuItem>().ToList().FindIndex(m => m.Text == value);
+						foreach (Keys key in Enumerable.Repeat(Keys.Down, item + 1).Concat(new[] { Keys.Enter }))
+						{
+							Message down = Message.Create(grid.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+							grid.PreProcessMessage(ref down);
+						}
 						break;
 					case "tab":
 						Tab(value);
+						break;
+					case "preview":
+						if (Preview == null)
+							goto default;
+						Preview(Convert.ToString(((System.Data.DataRowView)grid.GetRows()[int.Parse(value)].DataRow)["Guid"]), (int)Form.Handle);
 						break;
 					case "shot":
 						using (Process import = Process.Start("import", "-window root " + value))

@@ -156,6 +156,13 @@ namespace ElsterTests
 			All(_host).OfType<FilterOneControl>().Single(f => f.Name == "filterTaxType" && Shown(f)).SelectedValue = "Lohnsteueranmeldung";
 			Assert.Equal("Lohnsteueranmeldung", Cell(List().GetRows().Single(), "TaxTypeText"));
 
+			// the next start shows the stored filter in its box and the list filtered by it
+			_host.Controls.Clear();
+			ShowPanel().ShowHistory();
+			Pump(() => List() != null && List().GetRows().Length == 1 && List().Enabled);
+			Assert.Equal("Lohnsteueranmeldung", All(_host).OfType<FilterOneControl>().Single(f => f.Name == "filterTaxType" && Shown(f)).SelectedValue);
+			Assert.Equal("Lohnsteueranmeldung", Cell(List().GetRows().Single(), "TaxTypeText"));
+
 			All(_host).OfType<Button>().Single(b => b.Text == "Filter &zurücksetzen" && Shown(b)).PerformClick();
 			Assert.Equal(2, List().GetRows().Length);
 		}
@@ -191,8 +198,8 @@ namespace ElsterTests
 			_rights = true;
 			send.PerformClick();
 			Assert.Contains(guid, Lannetra.Components.Elster.DataProvider.DataServerProvider.GetConfigData(_server));
-			Assert.StartsWith("/Senden", File.ReadAllText(Path.Combine(program, "args.txt")));
-			Assert.Contains(_dataPath, File.ReadAllText(Path.Combine(program, "args.txt")));
+			// the app id and data folder the panel's data server works on
+			Assert.StartsWith("/Senden LG " + _dataPath + " ", File.ReadAllText(Path.Combine(program, "args.txt")));
 			Options.UserDidReadEricDataProtection = false;
 		}
 
@@ -230,13 +237,30 @@ namespace ElsterTests
 				GridEXRow row = list.GetRows().Single();
 				Assert.Equal("Protokollabholung LStB", Cell(row, "TaxTypeText"));
 
-				// The Actions cell opens the support menu, whose loop a test can't drive on Mono: the row is made current
-				// by a click into another cell, and the menu's "Manuelles Akzeptieren" handler runs as its click would.
-				list.ClickCell(row, "Company");
-				var control = All(_host).OfType<Tallatix.Components.ElsterControl.ElsterControl>().First(Shown);
+				// The Actions cell opens the support menu (a click the host makes while its loop runs); the menu's loop runs
+				// until the user chooses: Down to "Manuelles Akzeptieren" and Enter close it and click the item.
+				bool chosen = false;
+				var choose = new System.Windows.Forms.Timer { Interval = 300 };
+				choose.Tick += (s, e) =>
+				{
+					choose.Stop();
+					foreach (Keys key in new[] { Keys.Down, Keys.Enter })
+					{
+						Message down = Message.Create(list.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+						list.PreProcessMessage(ref down);
+					}
+					chosen = true;
+				};
+				var click = new System.Windows.Forms.Timer { Interval = 100 };
+				click.Tick += (s, e) =>
+				{
+					click.Stop();
+					choose.Start();
+					list.ClickCell(row, "Actions");
+				};
 				PanelDialogTests.OnNextDialog(d => PanelDialogTests.Click(d, "Yes"));
-				typeof(Tallatix.Components.ElsterControl.ElsterControl).GetMethod("menuItemAccept_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-					.Invoke(control, new object[] { null, EventArgs.Empty });
+				click.Start();
+				Pump(() => chosen);
 
 				// stored as Accepted (021 writes ManuallyAccepted under that text)
 				_server.GetStatus("<GuidList><GUID>" + guid + "</GUID></GuidList>", out StatusIDs status, out string statusText);
@@ -280,11 +304,12 @@ namespace ElsterTests
 			list.DragColumn("Company", 4, 200);
 			list.ClickColumnHeader("User");
 			string stored = RegUtil.GetRegString(@"HKCU\Software\Tallatix\Elektronische Steueranmeldung\Layout\AusgangsKorb\Company");
-			Assert.Equal(list.RootTable.Columns["Company"].Position + ",200", stored);
+			Assert.Equal("4,200", stored);
 
 			_host.Controls.Clear();
 			ShowPanel();
 			GridEX again = Loaded();
+			Assert.Equal(4, again.RootTable.Columns["Company"].Position);
 			Assert.Equal(200, again.RootTable.Columns["Company"].Width);
 			Assert.True(again.RootTable.Columns["User"].IsSorted);
 		}
@@ -293,7 +318,7 @@ namespace ElsterTests
 		public void Job22_TheTwoPointZeroContainersListTheCasesOfTheDataFolderTheyAreSetTo()
 		{
 			Add("UStVA", 1);
-			Add("UStVA", 2, StatusIDs.Accepted);
+			string accepted = Add("UStVA", 2, StatusIDs.Accepted);
 			var container = new Valvavel.Components.ElsterControl20.ElsterTabContainer { Dock = DockStyle.Fill };
 			container.SetDataPath(_dataPath);
 			container.SetAppId("LxElster");
@@ -303,6 +328,23 @@ namespace ElsterTests
 			container.ShowHistory();
 			Pump(() => List()?.GetRows().Length == 1);
 			Assert.Equal("Erfolgreich verarbeitet", List().RootTable.Columns["Status"].ValueList.Find(((System.Data.DataRowView)List().GetRows().Single().DataRow)["StatusID"]).Text);
+
+			// the list's preview link and the container's PrintPreview each show the case's print
+			string forms = Path.Combine(_dataPath, "Formulare");
+			Directory.CreateDirectory(forms);
+			File.WriteAllText(Path.Combine(forms, "UstVa.vmb"), "Formular UstVa");
+			RegUtil.SetRegString(@"HKEY_LOCAL_MACHINE\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Verzeichnisse\Formulare", forms);
+			foreach (Action preview in new Action[] { () => List().ClickCell(List().GetRows().Single(), "Actions"), () => container.PrintPreview(accepted, (int)_host.Handle) })
+			{
+				Lannetra.Components.ElsterBsObjectLibrary.ElsterTaxView print = null;
+				PanelDialogTests.OnNextDialog(d =>
+				{
+					print = PanelDialogTests.Find<Lannetra.Components.ElsterControlLibrary.ElsterContentControl>(d, c => true)?.GetListe.First();
+					d.Close();
+				});
+				preview();
+				Assert.Equal(Guid.Parse(accepted), print.SendingId);
+			}
 		}
 	}
 }

@@ -184,20 +184,36 @@ namespace ElsterTests
 			string program = TransmissionProgram();
 			Options.UserDidReadEricDataProtection = true;
 			string guid = Add("UStVA", 1);
+			// an LStB of 2024 without a certificate in use (the configuration names none) is named and left out
+			string lstb = AddLstb();
 			ShowPanel();
 			Button send = All(_host).OfType<Button>().Single(b => b.Text == "Versenden");
+			var dialogs = new System.Collections.Generic.List<string>();
+			void CloseDialogs(int count) => PanelDialogTests.OnNextDialog(d =>
+			{
+				dialogs.Add(PanelDialogTests.Find<Label>(d, l => l.Text.Contains("Firma"))?.Text ?? d.Text);
+				d.Close();
+				if (--count > 0)
+					CloseDialogs(count);
+			});
 
 			_rights = false;
-			string dialog = null;
-			PanelDialogTests.OnNextDialog(d => { dialog = PanelDialogTests.Find<Label>(d, l => l.Text.Contains("Firma")).Text; d.Close(); });
+			CloseDialogs(3);
 			send.PerformClick();
-			Assert.Contains("Umsatzsteuervoranmeldung der Firma Muster GmbH", dialog);
+			Pump(() => dialogs.Count == 3);
+			Assert.Contains(dialogs, t => t.Contains("Umsatzsteuervoranmeldung der Firma Muster GmbH"));
+			Assert.Contains(dialogs, t => t.Contains("Lohnsteuerbescheinigung der Firma Muster GmbH"));
 			Assert.False(File.Exists(Path.Combine(program, "args.txt")));
 			Assert.DoesNotContain(guid, Lannetra.Components.Elster.DataProvider.DataServerProvider.GetConfigData(_server));
 
 			_rights = true;
+			dialogs.Clear();
+			CloseDialogs(1);
 			send.PerformClick();
+			Pump(() => dialogs.Count == 1);
+			Assert.Single(dialogs);
 			Assert.Contains(guid, Lannetra.Components.Elster.DataProvider.DataServerProvider.GetConfigData(_server));
+			Assert.DoesNotContain(lstb, Lannetra.Components.Elster.DataProvider.DataServerProvider.GetConfigData(_server));
 			// the app id and data folder the panel's data server works on
 			Assert.StartsWith("/Senden LG " + _dataPath + " ", File.ReadAllText(Path.Combine(program, "args.txt")));
 			Options.UserDidReadEricDataProtection = false;
@@ -274,11 +290,16 @@ namespace ElsterTests
 
 		private string AddLstbWaitingForItsProtocol()
 		{
+			string guid = AddLstb();
+			_server.SetStatus(guid, StatusIDs.Delayed, "20240301120000", out ErrorCode errCode, out string errorText);
+			return guid;
+		}
+
+		private string AddLstb()
+		{
 			string example = Path.Combine(Path.GetDirectoryName(Source()), "..", "host", "examples", "LStB_2024.xml");
 			_server.SetData(DataProviderActionType.ActionSetDataAddTaxData, string.Empty, out string guidListOut, string.Empty, File.ReadAllText(example), out ErrorCode errCode, out string errorText);
-			string guid = XmlUtils.BuildCsListFromXmlString(guidListOut, "GuidList/GUID", ",");
-			_server.SetStatus(guid, StatusIDs.Delayed, "20240301120000", out errCode, out errorText);
-			return guid;
+			return XmlUtils.BuildCsListFromXmlString(guidListOut, "GuidList/GUID", ",");
 		}
 
 		private static string Source([System.Runtime.CompilerServices.CallerFilePath] string source = "") => source;

@@ -774,7 +774,7 @@ namespace Lannetra.Components.ElsterAccess
             return attr;
         }
 
-        private static string GetTaxTypeAndVersion(XmlDocument xmlDoc, TaxCaseIdentifier taxCaseIdent)
+        internal static string GetTaxTypeAndVersion(XmlDocument xmlDoc, TaxCaseIdentifier taxCaseIdent)
         {
             string taxTypeAndVersion;
             switch (taxCaseIdent.ElsterTaxType)

@@ -175,7 +175,7 @@ namespace LxElster
 			XmlElement element = processed.CreateElement("TransferTicket", header.NamespaceURI);
 			element.InnerText = ticket;
 			header.InsertAfter(element, header.SelectSingleNode("*[local-name()='Vorgang']"));
-			string dataKind = header.SelectSingleNode("*[local-name()='DatenArt']").InnerText + "_" + new TaxTypeIdent().GetTaxCaseIdentifierFieldsOfTaxData(processed).Year;
+			string dataKind = ElsterExecuteOperation.GetTaxTypeAndVersion(processed, new TaxTypeIdent().GetTaxCaseIdentifierFieldsOfTaxData(processed));
 
 			string pdf = Path.Combine(Path.GetTempPath(), guid + ".pdf");
 			EricFehlerCode code;

@@ -87,10 +87,14 @@ namespace ElsterHost
 					File.ReadAllText(args[0]), out ErrorCode errCode, out string errorText);
 				if (errCode != ErrorCode.NoError)
 				{
-					Console.WriteLine("Abgelehnt (" + errCode + "): " + server.GetErrorTitle());
+					bool stored = guidListOut != null && guidListOut.Contains("<GUID>");
+					Console.WriteLine((stored ? "Gemeldet (" : "Abgelehnt (") + errCode + "): " + server.GetErrorTitle());
 					Console.WriteLine(errorText);
 					Console.WriteLine(server.GetErrorDetails());
-					return 1;
+					if (!stored)
+					{
+						return 1;
+					}
 				}
 				Console.WriteLine("Gespeichert: " + guidListOut);
 			}

@@ -109,14 +109,25 @@ namespace ElsterTests
 		[Fact]
 		public void Job2_TwoKindsAreStoredAndTheSameCaseAgainIsReportedAsDuplicateAndStillStored()
 		{
-			Add(TaxCase("UStVA", 3));
+			string ustva = Add(TaxCase("UStVA", 3));
 			Add(TaxCase("LStA", 3));
+			string certificate = "<ElsterDaten><Steuerdaten><Verwaltung><LX_Elsa><FirmaGuid>" + Company + "</FirmaGuid><BundesLand>5</BundesLand></LX_Elsa>"
+				+ "<KorbInfo><Status>Ready</Status><TaxType>LStB</TaxType></KorbInfo></Verwaltung><RealData><Elster xmlns=\"http://www.elster.de/elsterxml/schema/v11\">"
+				+ "<DatenTeil><Nutzdatenblock><Nutzdaten><Lohnsteuerbescheinigung xmlns=\"http://finkonsens.de/rms/elo/lstb/v202401\"><Besteuerungsgrundlagen><Arbeitgeber>"
+				+ "<ArbGName>Muster GmbH</ArbGName><ArbGStNr>21/815/08150</ArbGStNr></Arbeitgeber></Besteuerungsgrundlagen><Dauer jahr=\"2024\"><Anfang>0101</Anfang>"
+				+ "<Ende>3112</Ende></Dauer></Lohnsteuerbescheinigung></Nutzdaten></Nutzdatenblock></DatenTeil></Elster></RealData></Steuerdaten></ElsterDaten>";
+			string lstb = Add(certificate);
+			_server.SetStatus(ustva, StatusIDs.Accepted, "20240412093000", out ErrorCode errCode, out string errorText);
+			_server.SetStatus(lstb, StatusIDs.Delayed, "20240412093000", out errCode, out errorText);
 
-			Assert.NotEqual(string.Empty, Add(TaxCase("UStVA", 3), out ErrorCode errCode, out string errorText));
+			Assert.NotEqual(string.Empty, Add(TaxCase("UStVA", 3), out errCode, out errorText));
 			Assert.Equal(ErrorCode.DuplexDataCase, errCode);
 			Assert.Contains("Umsatzsteuervoranmeldung", errorText);
+			Add(certificate, out errCode, out errorText);
+			Assert.Equal(ErrorCode.CorrectionSendedFirst, errCode);
+			Assert.Contains("Protokoll ab", errorText);
 			_server.GetTaxDataCount(out long count);
-			Assert.Equal(3, count);
+			Assert.Equal(4, count);
 		}
 
 		[Fact]
@@ -254,13 +265,13 @@ namespace ElsterTests
 				$"<ElsterInfo><ActiveCompanyGuid>{other}</ActiveCompanyGuid><Companies>"
 				+ $"<Company><BuhaGuid>{Company}</BuhaGuid><HasElsterRights>0</HasElsterRights></Company></Companies></ElsterInfo>");
 
-			foreach (TaxType payroll in new[] { TaxType.LstA, TaxType.LstB, TaxType.ElstamAn })
+			foreach (TaxType payroll in new[] { TaxType.LstA, TaxType.LstB, TaxType.ElstamAn, TaxType.ElstamUm })
 			{
 				_server.GetActiveCompanyGuid(payroll, out string active, out ErrorCode errCode, out string errorText);
 				Assert.Equal(Company, active);
 				Assert.True(_server.GetElsterRights(payroll, Company).HasElsterRights);
 			}
-			foreach (TaxType bookkeeping in new[] { TaxType.UstVa, TaxType.UstDv, TaxType.Ebilanz })
+			foreach (TaxType bookkeeping in new[] { TaxType.UstVa, TaxType.UstDv, TaxType.Ebilanz, TaxType.Zm })
 			{
 				_server.GetActiveCompanyGuid(bookkeeping, out string active, out ErrorCode errCode, out string errorText);
 				Assert.Equal(other, active);
@@ -279,8 +290,10 @@ namespace ElsterTests
 		{
 			ElsterRight rights = _server.GetElsterRights(TaxType.LstA, Company);
 			Assert.False(rights.HasElsterRights);
-			Assert.Equal(ErrorCode.ReadAccessFailed, rights.ErrCode);
+			Assert.Equal(ErrorCode.ActiveCompanyGuidMissing, rights.ErrCode);
 			Assert.Contains("Servicepack", rights.RightsBarrierText);
+			_server.GetActiveCompanyGuid(TaxType.UstVa, out string active, out ErrorCode errCode, out string errorText);
+			Assert.Equal(ErrorCode.ActiveCompanyGuidMissing, errCode);
 		}
 	}
 }

@@ -95,7 +95,7 @@ namespace Lannetra.Components.Elster.DataServer
                                             // For LStB, both READY_TO_SEND and SENT block a new
                                             // filing. For the other types, further down,
                                             // SENT_LATER is the blocking status instead of SENT.
-                                            if (statusId == ElsterDbDeclarations.StatusIDs.Ready || statusId == ElsterDbDeclarations.StatusIDs.Accepted)
+                                            if (statusId == ElsterDbDeclarations.StatusIDs.Ready || statusId == ElsterDbDeclarations.StatusIDs.Delayed)
                                             {
                                                 errorTitle = string.Format("Prüfung {0}", "Versanddaten");
                                                 if (statusId == ElsterDbDeclarations.StatusIDs.Ready)
@@ -137,7 +137,7 @@ namespace Lannetra.Components.Elster.DataServer
                                             // (ERROR_TAXCASE_ALREADY_EXISTS_INQUIRY) rather than a
                                             // hard error, so the caller can offer to resend on a
                                             // tax office request.
-                                            if (statusId == ElsterDbDeclarations.StatusIDs.Ready || statusId == ElsterDbDeclarations.StatusIDs.Delayed)
+                                            if (statusId == ElsterDbDeclarations.StatusIDs.Ready || statusId == ElsterDbDeclarations.StatusIDs.Accepted)
                                             {
                                                 errorTitle = string.Format("Prüfung {0}", "Versanddaten");
                                                 errorText = string.Format("Eine “{0}“ für diesen Zeitraum wurde bereits gesendet oder liegt {1}.\n\n" +
@@ -529,7 +529,7 @@ namespace Lannetra.Components.Elster.DataServer
             foreach (string singleTaxCaseGuid in taxCaseGuidsArray)
             {
                 ExecGetStatus(singleTaxCaseGuid, ref statusId, ref protocolGuid);
-                if (statusId == ElsterDbDeclarations.StatusIDs.Ready || statusId == ElsterDbDeclarations.StatusIDs.Delayed)
+                if (statusId == ElsterDbDeclarations.StatusIDs.Ready || statusId == ElsterDbDeclarations.StatusIDs.Accepted)
                 {
                     errorTitle = string.Format("Prüfung {0}", "Versanddaten");
                     errorText = string.Format(overlappMessage, DataTools.GetTaxTypeName(taxType), timeSpan1, timeSpan2);

@@ -1403,7 +1403,7 @@ namespace Lannetra.Components.Elster.DataServer
                     case TaxType.LstA:
                     case TaxType.ElstamAn:
                     case TaxType.ElstamAb:
-                    case TaxType.Zm:
+                    case TaxType.ElstamUm:
                     case TaxType.ElstamAenListAbh:
                         {
                             fileElsterInfo = Path.Combine(localDbPath, "ElsterInfo.xml");
@@ -1412,7 +1412,7 @@ namespace Lannetra.Components.Elster.DataServer
                     case TaxType.UstVa:
                     case TaxType.UstDv:
                     case TaxType.EstE:
-                    case TaxType.ElstamUm:
+                    case TaxType.Zm:
                     case TaxType.Ebilanz:
                     case TaxType.EueR:
                     case TaxType.UstE:
@@ -1432,7 +1432,7 @@ namespace Lannetra.Components.Elster.DataServer
                 {
                     if (!File.Exists(fileElsterInfo))
                     {
-                        errCode = ErrorCode.ReadAccessFailed;
+                        errCode = ErrorCode.ActiveCompanyGuidMissing;
                         errorText =
                             "\nBitte installieren Sie das aktuelle Servicepack Ihrer Anwendung, um diese Detailansicht zu öffnen";
                     }
@@ -1444,7 +1444,7 @@ namespace Lannetra.Components.Elster.DataServer
                         xmlDoc.LoadXml(content);
 
                         var activeCompanyGuidNode = xmlDoc.SelectSingleNode("//ActiveCompanyGuid");
-                        // A missing or blank node is handled like a missing file: NoDataExisting
+                        // A missing or blank node is handled like a missing file: ActiveCompanyGuidMissing
                         // with the service pack hint.
                         if (activeCompanyGuidNode != null && !string.IsNullOrWhiteSpace(activeCompanyGuidNode.InnerText))
                         {
@@ -1452,7 +1452,7 @@ namespace Lannetra.Components.Elster.DataServer
                         }
                         else
                         {
-                            errCode = ErrorCode.ReadAccessFailed;
+                            errCode = ErrorCode.ActiveCompanyGuidMissing;
                             errorText =
                                 "\nBitte installieren Sie das aktuelle Servicepack Ihrer Anwendung, um diese Detailansicht zu öffnen";
                         }
@@ -1501,7 +1501,7 @@ namespace Lannetra.Components.Elster.DataServer
                     case TaxType.LstA:
                     case TaxType.ElstamAn:
                     case TaxType.ElstamAb:
-                    case TaxType.Zm:
+                    case TaxType.ElstamUm:
                     case TaxType.ElstamAenListAbh:
                         {
                             fileElsterInfo = Path.Combine(localDbPath, "ElsterInfo.xml");
@@ -1510,7 +1510,7 @@ namespace Lannetra.Components.Elster.DataServer
                     case TaxType.UstVa:
                     case TaxType.UstDv:
                     case TaxType.EstE:
-                    case TaxType.ElstamUm:
+                    case TaxType.Zm:
                     case TaxType.Ebilanz:
                     case TaxType.EueR:
                     case TaxType.UstE:
@@ -1537,7 +1537,7 @@ namespace Lannetra.Components.Elster.DataServer
                 {
                     if (!File.Exists(fileElsterInfo))
                     {
-                        rights.ErrCode = ErrorCode.ReadAccessFailed;
+                        rights.ErrCode = ErrorCode.ActiveCompanyGuidMissing;
                         if (Tools.IsLoggingRegKeySet())
                         {
                             MessageBox.Show(
@@ -1571,7 +1571,7 @@ namespace Lannetra.Components.Elster.DataServer
                         {
                             // Unlike the cases below, this does not stop evaluation. The company
                             // lookup still runs, and HasElsterRights can still become true.
-                            rights.ErrCode = ErrorCode.ReadAccessFailed;
+                            rights.ErrCode = ErrorCode.ActiveCompanyGuidMissing;
                             rights.RightsBarrierText +=
                                 "\nBitte installieren Sie das aktuelle Servicepack Ihrer Anwendung, um diese Detailansicht zu öffnen";
                             if (Tools.IsLoggingRegKeySet())

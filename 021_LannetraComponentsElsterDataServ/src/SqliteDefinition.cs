@@ -83,10 +83,10 @@ namespace Lannetra.Components.Elster.DataServer
             int nrOfTaxCasesToDelete = ExecNumberOfLogeTaxCases(yearOfOldTaxcases);
             if (nrOfTaxCasesToDelete > 0)
             {
-                // Only these six declaration types are purged here; LstA, UstE, Zm, LstB, EstE, Ebilanz
-                // and EueR cases are left untouched.
-                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.UstVa);
-                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.UstDv);
+                // Only these six payroll and ELStAM types are purged here; UstVa, UstDv, UstE, Zm, EstE,
+                // Ebilanz and EueR cases are left untouched.
+                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.LstA);
+                ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.LstB);
                 ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.ElstamAn);
                 ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.ElstamAb);
                 ExecRemoveTaxDataCases(yearOfOldTaxcases, DbDeclarations.ElsterDbDeclarations.TaxType.ElstamUm);

@@ -239,16 +239,19 @@ namespace ElsterHost
 		}
 
 		/// <summary>
-		/// Types the text into the named box key by key: each key reaches the box as the messages of a keystroke
-		/// (key down, character, key up), so the box and its owner handle it as the user's key.
+		/// Types the text key by key, starting in the named box: each key reaches the box that has the focus (as a
+		/// keyboard's does) as the messages of a keystroke (key down, character, key up), so the box and its owner
+		/// handle it as the user's key, and a key that moves the focus sends the next keys to the next box.
 		/// </summary>
 		private static void TypeKeys(Control owner, string name, string text)
 		{
-			Control box = owner.Controls.Find(name, true).Single();
-			box.Focus();
+			owner.Controls.Find(name, true).Single().Focus();
 			MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
 			foreach (char c in text)
 			{
+				Control box = owner.FindForm().ActiveControl;
+				while (box is ContainerControl container && container.ActiveControl != null)
+					box = container.ActiveControl;
 				IntPtr key = (IntPtr)(char.IsLetterOrDigit(c) ? char.ToUpperInvariant(c) : 0);
 				// WM_KEYDOWN, WM_CHAR, WM_KEYUP
 				wndProc.Invoke(box, new object[] { Message.Create(box.Handle, 0x100, key, (IntPtr)1) });

@@ -37,21 +37,21 @@ namespace ElsterTests
 		}
 
 		/// <summary>
-		/// Types the text into the section key by key, each key as the character message the box receives.
+		/// Types the text key by key from the section on, each key as the character message the box with the focus
+		/// receives.
 		/// </summary>
 		private void Type(int section, string text)
 		{
-			Control box = _control.Controls.Find("txt" + section, false).Single();
+			_control.Controls.Find("txt" + section, false).Single().Focus();
 			MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
 			foreach (char c in text)
-				wndProc.Invoke(box, new object[] { Message.Create(box.Handle, 0x102 /* WM_CHAR */, (IntPtr)c, IntPtr.Zero) });
+				wndProc.Invoke(_control.ActiveControl, new object[] { Message.Create(_control.ActiveControl.Handle, 0x102 /* WM_CHAR */, (IntPtr)c, IntPtr.Zero) });
 		}
 
 		[Fact]
-		public void TypedSectionsGiveTheAddressWithDigitsOnlyAndTheKeyThatPassesOver255IsRefused()
+		public void TypedSectionsGiveTheAddressWithDigitsOnlyTheDotMovesOnAndTheKeyThatPassesOver255IsRefused()
 		{
-			Type(1, "255");
-			Type(2, "168");
+			Type(1, "255.168");
 			Type(3, "300");
 			Type(4, "x7");
 			Assert.Equal("255.168.30.7", _control.Ip);

@@ -294,20 +294,21 @@ namespace Janus.Windows.GridEX
 				e.Handled = true;
 				return;
 			}
+			// text cells are painted here too: Mono's DataGridView draws their '&' as a mnemonic prefix
 			GridEXValueListItem item = column.HasValueList ? column.ValueList.Find(e.Value) : null;
-			if (item == null)
+			if (item == null && !(Columns[e.ColumnIndex] is DataGridViewTextBoxColumn))
 				return;
 			PaintCellBackground(e, selected);
 			int x = e.CellBounds.X + 2;
-			if (item.Image != null)
+			if (item?.Image != null)
 			{
 				int size = Math.Min(16, e.CellBounds.Height - 2);
 				e.Graphics.DrawImage(item.Image, new Rectangle(x, e.CellBounds.Y + (e.CellBounds.Height - size) / 2, size, size));
 				x += size + 3;
 			}
 			var textBounds = new Rectangle(x, e.CellBounds.Y, e.CellBounds.Right - x, e.CellBounds.Height);
-			TextRenderer.DrawText(e.Graphics, item.Text, e.CellStyle.Font, textBounds,
-				selected ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+			TextRenderer.DrawText(e.Graphics, item != null ? item.Text : e.FormattedValue as string, e.CellStyle.Font, textBounds,
+				selected ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
 			e.Handled = true;
 		}
 

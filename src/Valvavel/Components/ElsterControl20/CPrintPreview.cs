@@ -37,7 +37,9 @@ namespace Valvavel.Components.ElsterControl20
 				dataServer.GetTaxType(guid, out taxType, out taxTypeText);
 				dataServer.GetField(guid, "Year", out year);
 				dataServer.GetField(guid, "Code", out code);
-				dataServer.GetField(guid, "DateSupplied", out date);
+				dataServer.GetField(guid, "DateDelivered", out date);
+				if (string.IsNullOrWhiteSpace(date))
+					dataServer.GetField(guid, "DateSupplied", out date);
 				int taxYear, taxCode;
 				int.TryParse(year, out taxYear);
 				int.TryParse(code, out taxCode);

@@ -35,7 +35,7 @@ namespace ElsterHost
 			{
 				string guids;
 				int count;
-				foreach (ElsterDbDeclarations.StatusIDs status in new[] { ElsterDbDeclarations.StatusIDs.Ready, ElsterDbDeclarations.StatusIDs.Accepted, ElsterDbDeclarations.StatusIDs.Rejected })
+				foreach (ElsterDbDeclarations.StatusIDs status in new[] { ElsterDbDeclarations.StatusIDs.Ready, ElsterDbDeclarations.StatusIDs.Delayed, ElsterDbDeclarations.StatusIDs.Accepted, ElsterDbDeclarations.StatusIDs.Rejected })
 				{
 					dataServer.GetGuidListWithStatus(status, out guids, out count);
 					Console.WriteLine("{0}: {1}", status, count == 0 ? "-" : guids);

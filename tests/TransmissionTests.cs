@@ -244,9 +244,10 @@ namespace ElsterTests
 
 		private static string Example(string name, [CallerFilePath] string source = "") => Path.Combine(Path.GetDirectoryName(source), "..", "host", "examples", name);
 
-		private static string Add(IDataServer server, string example)
+		private static string Add(IDataServer server, string example, Func<string, string> edit = null)
 		{
-			server.SetData(DataProviderActionType.ActionSetDataAddTaxData, string.Empty, out string guids, string.Empty, File.ReadAllText(Example(example)), out ErrorCode errCode, out string errorText);
+			string data = File.ReadAllText(Example(example));
+			server.SetData(DataProviderActionType.ActionSetDataAddTaxData, string.Empty, out string guids, string.Empty, edit == null ? data : edit(data), out ErrorCode errCode, out string errorText);
 			Assert.Equal(ErrorCode.NoError, errCode);
 			return XmlUtils.BuildCsListFromXmlString(guids, "GuidList/GUID", ",");
 		}
@@ -301,6 +302,15 @@ namespace ElsterTests
 		[Fact]
 		public void Job28_TheTransmissionProgramSendsTheQueueAndWritesStateProtocolAndResult()
 		{
+			// besides the two UStVA: one without data (its fault fails it alone), an LStB, one with a wrong check digit
+			string broken, lstb, badNumber;
+			using (IDataServer server = Open())
+			{
+				broken = Add(server, "Send-UStVA-01.xml", t => System.Text.RegularExpressions.Regex.Replace(t, "<RealData>.*</RealData>", "<RealData />", System.Text.RegularExpressions.RegexOptions.Singleline).Replace("<Code>1<", "<Code>5<"));
+				lstb = Add(server, "LStB_2024.xml");
+				badNumber = Add(server, "Send-UStVA-01.xml", t => t.Replace("<Code>1<", "<Code>4<").Replace("<Zeitraum>01<", "<Zeitraum>04<").Replace("08159<", "08158<"));
+				server.SetListOfSendCases($"<SendCase><GUID>{broken}</GUID><GUID>{_accepted}</GUID><GUID>{_rejected}</GUID><GUID>{lstb}</GUID><GUID>{badNumber}</GUID></SendCase>");
+			}
 			Transmit();
 
 			Assert.Equal("Accepted", Field(_accepted, "Status"));
@@ -308,6 +318,17 @@ namespace ElsterTests
 			Assert.Contains("Kz83 (999.00) stimmt nicht", Field(_rejected, "Protocol"));
 			Assert.StartsWith("LX", Field(_accepted, "TransferTicket"));
 			Assert.Contains("Übertragung abgewiesen", Field(_rejected, "Result"));
+			Assert.Equal("Rejected", Field(broken, "Status"));
+			Assert.Contains("Übertragung fehlgeschlagen", Field(broken, "Result"));
+			Assert.Contains("Die Steuernummer '9181081508158' ist ungültig", Field(badNumber, "Protocol"));
+			// the LStB waits for its protocol; queued again, the protocol is fetched and gives the status
+			Assert.Equal("Delayed", Field(lstb, "Status"));
+			Assert.StartsWith("LX", Field(lstb, "TransferTicket"));
+			using (IDataServer server = Open())
+				server.SetListOfSendCases("<SendCase><GUID>" + lstb + "</GUID></SendCase>");
+			Transmit();
+			Assert.Equal("Accepted", Field(lstb, "Status"));
+			Assert.Contains("<DTStatus code=\"1\">", Field(lstb, "Protocol"));
 			using (IDataServer server = Open())
 			{
 				server.GetData(DataProviderActionType.ActionGetDataFromConfig, string.Empty, out _, string.Empty, out string config);

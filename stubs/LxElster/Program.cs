@@ -70,13 +70,20 @@ namespace LxElster
 				};
 				dialog.Shown += (s, e) => controller.PerformAsync(run).ContinueWith(t =>
 				{
-					if (t.IsFaulted && !engineStarted)
+					try
 					{
-						Console.Error.WriteLine("LxElster: der Übertragungsdialog kann hier nicht gesteuert werden ({0}); die Übertragung läuft ohne Anzeige.", t.Exception.InnerException.Message);
-						engine.Run(cases, info => { });
+						if (t.IsFaulted && !engineStarted)
+						{
+							Console.Error.WriteLine("LxElster: der Übertragungsdialog kann hier nicht gesteuert werden ({0}); die Übertragung läuft ohne Anzeige.", t.Exception.InnerException.Message);
+							engine.Run(cases, info => { });
+						}
 					}
-					if (autoClose)
-						dialog.BeginInvoke(new Action(() => ((Form)dialog).Close()));
+					finally
+					{
+						// the run is over also when it broke off: a run without a user still ends
+						if (autoClose)
+							dialog.BeginInvoke(new Action(() => ((Form)dialog).Close()));
+					}
 				});
 				dialog.ShowDialog();
 

@@ -1,16 +1,17 @@
 // Part of the stand-in for the maker's transmission program LxElster.exe (see Program.cs): the engine that
 // works through the send queue. It does what the tax authority's servers would do only as far as ERiC's
-// check goes: a case that passes the check counts as accepted, one that fails it as rejected with ERiC's texts.
+// check goes: a case that passes the check counts as accepted, one that fails it as rejected with ERiC's texts;
+// an LStB that passes waits for its protocol, which a later run fetches.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Security;
-using System.Text;
 using System.Xml;
+using System.Xml.Linq;
 using Lannetra.Components.Elster.DataServer;
 using Lannetra.Components.Elster.DbDeclarations;
+using Lannetra.Components.Elster.LstbStateChecker;
 using Lannetra.Components.Elster.Transmission.Result;
 using Lannetra.Components.Elster.TransmissionInterfaces;
 using Lannetra.Components.ElsterAccess;
@@ -102,7 +103,20 @@ namespace LxElster
 			foreach (TransmissionInfo info in cases)
 			{
 				announce(info);
-				Transmit(info);
+				try
+				{
+					Transmit(info);
+				}
+				catch (Exception ex)
+				{
+					// one case's fault fails that case only: the run goes on with the next
+					Console.Error.WriteLine("LxElster: {0} ({1}) fehlgeschlagen: {2}", info.Guid, info.Type, ex.Message);
+					ElsterDbDeclarations.ErrorCode errorCode;
+					string errorText;
+					string date = Now();
+					_dataServer.SetStatus(info.Guid.ToString(), ElsterDbDeclarations.StatusIDs.Rejected, date, out errorCode, out errorText);
+					Finish(info, date, new TransmissionFailure { ErrorMessage = ex.Message, ElsterInfo = string.Empty }, "Übertragung fehlgeschlagen: " + ex.Message);
+				}
 			}
 		}
 
@@ -112,6 +126,8 @@ namespace LxElster
 		/// </summary>
 		public ITransmissionResult Transmit(TransmissionInfo info)
 		{
+			if (info.Type == SendCaseType.LohnsteuerbescheinigungJahr)
+				return TransmitLstb(info);
 			string guid = info.Guid.ToString();
 			Report(info, TransmissionStep.Preparation);
 
@@ -125,7 +141,7 @@ namespace LxElster
 			}
 
 			ITransmissionResult result;
-			string date = DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+			string date = Now();
 			ElsterDbDeclarations.ErrorCode errorCode;
 			string errorText;
 			List<string> rules = Items<IFehlerRegelpruefungTyp>(check).Select(r => r.FachlicheFehlerId + ": " + r.Text).ToList();
@@ -138,7 +154,7 @@ namespace LxElster
 					Explanation = string.Join(Environment.NewLine, rules),
 					ElsterInfo = string.Empty
 				};
-				_dataServer.SetSingleTaxDataField(guid, "Protocol", Protocol("Fehler", check, rules), out errorCode, out errorText);
+				_dataServer.SetSingleTaxDataField(guid, "Protocol", Protocol("Fehler", check.ErrorCode, check.ErrorText, rules), out errorCode, out errorText);
 				_dataServer.SetStatus(guid, ElsterDbDeclarations.StatusIDs.Rejected, date, out errorCode, out errorText);
 			}
 			else
@@ -152,17 +168,96 @@ namespace LxElster
 					notices = notices.Concat(new[] { TestNotice });
 				result = new TransmissionSuccess { ElsterInfo = string.Join(Environment.NewLine, notices) };
 				_dataServer.SetSingleTaxDataField(guid, "TransferTicket", ticket, out errorCode, out errorText);
-				_dataServer.SetSingleTaxDataField(guid, "Protocol", Protocol("Erfolg", check, new List<string> { "Transferticket " + ticket }), out errorCode, out errorText);
+				_dataServer.SetSingleTaxDataField(guid, "Protocol", Protocol("Erfolg", check.ErrorCode, check.ErrorText, new List<string> { "Transferticket " + ticket }), out errorCode, out errorText);
 				StorePdfProtocol(guid, processed, ticket);
 				_dataServer.SetStatus(guid, ElsterDbDeclarations.StatusIDs.Accepted, date, out errorCode, out errorText);
 			}
 
 			_dataServer.SetSingleTaxDataField(guid, "EricReturnCode", check.ErrorCode.ToString(CultureInfo.InvariantCulture), out errorCode, out errorText);
-			_dataServer.SetResultEntry(guid, ResultEntry(date, result), Creator, "ResultEntry", out errorCode, out errorText);
+			var failure = result as PlausibilityFailure;
+			return Finish(info, date, result, failure == null ? "Übertragung erfolgreich" : "Übertragung abgewiesen: " + failure.ErrorMessage);
+		}
+
+		/// <summary>
+		/// An LStB (012 neither checks nor sends this kind): sent through ERiC with its own data under the data kind
+		/// 012 names for it. A sent one waits for its protocol (Delayed, with ticket and date); one that ERiC refuses
+		/// is rejected with ERiC's reason. A Delayed one queued again is the protocol fetch: its protocol in the
+		/// layout 016 reads, from the processing of its data, and the status 016 maps that protocol to.
+		/// </summary>
+		private ITransmissionResult TransmitLstb(TransmissionInfo info)
+		{
+			string guid = info.Guid.ToString();
+			bool fetch = Field(info.Guid, "Status") == ElsterDbDeclarations.StatusIDs.Delayed.ToString();
+			Report(info, TransmissionStep.Preparation);
+			string answer;
+			EricFehlerCode code;
+			using (var ericAccess = new EricAccess())
+			{
+				code = ericAccess.Eric.NativeBindings.EricBearbeiteVorgang(TaxData(info.Guid), ElsterExecuteOperation.GetTaxTypeAndVersion(null, new TaxCaseIdentifier { ElsterTaxType = ElsterTaxType.LStB }),
+					EricBearbeitung.Validierung, null, null, null, out answer, out _);
+			}
+			Report(info, TransmissionStep.Transmission);
+
+			ITransmissionResult result;
+			string text, date = Now();
+			ElsterDbDeclarations.ErrorCode errorCode;
+			string errorText;
+			if (fetch)
+			{
+				Report(info, TransmissionStep.ProtocolRetrieval);
+				XNamespace elster = "http://www.elster.de/2002/XMLSchema";
+				text = code == EricFehlerCode.Successful ? "Die Daten wurden verarbeitet." : "Die Daten wurden mit Fehlern verarbeitet: " + answer;
+				string protocol = new XElement(elster + "Elster",
+					new XElement(elster + "TransferHeader", new XAttribute("version", "8"), new XElement(elster + "Verfahren", "ElsterLohn"), new XElement(elster + "DatenArt", "LStB"),
+						new XElement(elster + "Vorgang", "send-NoSig"), new XElement(elster + "TransferTicket", info.TransferTicket)),
+					new XElement(elster + "DatenTeil", new XElement(elster + "Nutzdatenblock", new XElement(elster + "Nutzdaten", new XElement(elster + "Protokoll",
+						new XElement(elster + "DTStatus", new XAttribute("code", code == EricFehlerCode.Successful ? "1" : "2"), text))))))
+					.ToString(SaveOptions.DisableFormatting);
+				ElsterDbDeclarations.StatusIDs status = LstbProtocolStateRepairer.Create(protocol).ProtocolState;
+				result = status == ElsterDbDeclarations.StatusIDs.Accepted ? new TransmissionSuccess { ElsterInfo = string.Empty }
+					: status == ElsterDbDeclarations.StatusIDs.Delayed ? new ProtocolPendingFailure { ElsterInfo = string.Empty }
+					: (ITransmissionResult)new LstbProtocolFailure { ErrorMessage = answer, ElsterInfo = string.Empty };
+				text = "Protokoll abgeholt: " + text;
+				_dataServer.SetSingleTaxDataField(guid, "Protocol", protocol, out errorCode, out errorText);
+				// the data was delivered when it was sent: the fetch keeps that date
+				_dataServer.SetStatus(guid, status, Field(info.Guid, "DateDelivered"), out errorCode, out errorText);
+			}
+			else if (code != EricFehlerCode.Successful)
+			{
+				result = new XmlDataFailure { ErrorCode = ((int)code).ToString(CultureInfo.InvariantCulture), ErrorMessage = answer, ElsterInfo = string.Empty };
+				text = "Übertragung abgewiesen: " + answer;
+				_dataServer.SetSingleTaxDataField(guid, "Protocol", Protocol("Fehler", (int)code, answer, new string[0]), out errorCode, out errorText);
+				_dataServer.SetStatus(guid, ElsterDbDeclarations.StatusIDs.Rejected, date, out errorCode, out errorText);
+			}
+			else
+			{
+				string ticket = "LX" + info.Guid.ToString("N").Substring(0, 16).ToUpperInvariant();
+				result = new ProtocolPendingFailure { ElsterInfo = string.Empty };
+				text = "Übertragen mit Transferticket " + ticket + ", das Protokoll steht noch aus";
+				_dataServer.SetSingleTaxDataField(guid, "TransferTicket", ticket, out errorCode, out errorText);
+				_dataServer.SetStatus(guid, ElsterDbDeclarations.StatusIDs.Delayed, date, out errorCode, out errorText);
+			}
+			_dataServer.SetSingleTaxDataField(guid, "EricReturnCode", ((int)code).ToString(CultureInfo.InvariantCulture), out errorCode, out errorText);
+			return Finish(info, date, result, text);
+		}
+
+		/// <summary>
+		/// The end of a case: its result entry, out of the send queue, the result to the dialog.
+		/// </summary>
+		private ITransmissionResult Finish(TransmissionInfo info, string date, ITransmissionResult result, string text)
+		{
+			ElsterDbDeclarations.ErrorCode errorCode;
+			string errorText;
+			_dataServer.SetResultEntry(info.Guid.ToString(), ResultEntry(date, text, result.ElsterInfo), Creator, "ResultEntry", out errorCode, out errorText);
 			Dequeue(info.Guid);
 
 			info.ResultCallback?.Invoke(result);
 			return result;
+		}
+
+		private static string Now()
+		{
+			return DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
@@ -220,25 +315,20 @@ namespace LxElster
 		}
 
 		/// <summary>
-		/// The protocol the data store keeps for the case: ERiC's answer in plain words.
+		/// The protocol the data store keeps for the case: ERiC's answer in plain words. The texts are escaped as
+		/// XML text only (quotes stay as ERiC wrote them): the data server escapes each '&' once more unless it
+		/// starts "&amp;", so an entity such as "&apos;" would show as written.
 		/// </summary>
-		private static string Protocol(string outcome, IProcessResult check, IEnumerable<string> lines)
+		private static string Protocol(string outcome, int code, string text, IEnumerable<string> lines)
 		{
-			var builder = new StringBuilder();
-			builder.Append("<Protokoll><Ergebnis>").Append(outcome).Append("</Ergebnis>");
-			builder.Append("<Code>").Append(check.ErrorCode.ToString(CultureInfo.InvariantCulture)).Append("</Code>");
-			builder.Append("<Text>").Append(SecurityElement.Escape(check.ErrorText ?? string.Empty)).Append("</Text>");
-			foreach (string line in lines)
-				builder.Append("<Zeile>").Append(SecurityElement.Escape(line)).Append("</Zeile>");
-			return builder.Append("</Protokoll>").ToString();
+			return new XElement("Protokoll", new XElement("Ergebnis", outcome), new XElement("Code", code.ToString(CultureInfo.InvariantCulture)),
+				new XElement("Text", text ?? string.Empty), lines.Select(l => new XElement("Zeile", l))).ToString(SaveOptions.DisableFormatting);
 		}
 
-		private static string ResultEntry(string date, ITransmissionResult result)
+		private static string ResultEntry(string date, string text, string elsterInfo)
 		{
-			var failure = result as PlausibilityFailure;
-			string text = failure == null ? "Übertragung erfolgreich" : "Übertragung abgewiesen: " + failure.ErrorMessage;
-			return string.Format(CultureInfo.InvariantCulture, "<Entry date=\"{0}\" creator=\"{1}\">{2}</Entry>", date, Creator, SecurityElement.Escape(text))
-				+ (string.IsNullOrEmpty(result.ElsterInfo) ? string.Empty : "<ElsterInfo>" + SecurityElement.Escape(result.ElsterInfo) + "</ElsterInfo>");
+			return new XElement("Entry", new XAttribute("date", date), new XAttribute("creator", Creator), text).ToString(SaveOptions.DisableFormatting)
+				+ (string.IsNullOrEmpty(elsterInfo) ? string.Empty : new XElement("ElsterInfo", elsterInfo).ToString(SaveOptions.DisableFormatting));
 		}
 
 		private string Field(Guid guid, string name)

@@ -584,7 +584,8 @@ static int pruefe_xml(dok_t *d, const char *dv, char *meldung, size_t groesse)
 	if (th < 0) FEHLT("TransferHeader", "Elster");
 	const char *pflicht[] = { "Verfahren", "DatenArt", "Vorgang", "DatenLieferant" };
 	for (int i = 0; i < 4; i++) if (!*text(d, kind(d, th, pflicht[i]))) FEHLT(pflicht[i], "TransferHeader");
-	if (strcmp(text(d, kind(d, th, "DatenArt")), a.art)) {
+	/* the wage tax certificates of ElsterLohn carry the DatenArt LStB */
+	if (strcmp(text(d, kind(d, th, "DatenArt")), !strcmp(a.art, "ElsterLohn") ? "LStB" : a.art)) {
 		snprintf(meldung, groesse, "Die DatenArt '%s' passt nicht zu '%s'.", text(d, kind(d, th, "DatenArt")), dv);
 		return SCHEMA_FEHLER;
 	}

@@ -14,6 +14,7 @@ namespace LxContextHelpManagerLib
     [TypeIdentifier]
     [ComImport]
     [Guid("E36A073A-5950-4CAB-9C5E-C342B08EA52D")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface ILXContextHelpManager
     {
         [DispId(0x0E)]

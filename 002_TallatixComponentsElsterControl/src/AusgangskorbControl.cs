@@ -204,7 +204,7 @@ namespace Tallatix.Components.ElsterControl
                 var itemGuid = selectedItem.Id;
                 // The tax type goes into the rights request as its numeric enum value.
                 var itemTaxType = Convert.ToInt32(selectedItem.Type).ToString();
-                var rightRequestString = string.Format(ElsterRightsRequestXml, ElsterXmlHeader, selectedItem.CompanyId, selectedItem.Company, itemTaxType, itemGuid);
+                var rightRequestString = string.Format(ElsterRightsRequestXml, ElsterXmlHeader, selectedItem.CompanyId, System.Security.SecurityElement.Escape(selectedItem.Company), itemTaxType, itemGuid);
                 var hasRightsToSend = true;
                 var hasElsterRights = Tabcontainer.GetElsterRights(rightRequestString);
                 // Payroll certificates from 2009 on need a certificate; earlier years pass without

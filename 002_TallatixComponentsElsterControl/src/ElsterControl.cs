@@ -622,7 +622,7 @@ namespace Tallatix.Components.ElsterControl
             // With company id 12, company "A" and type value 3, this yields the header followed by
             // "<RightsRequest><CompanyId>12</CompanyId><CompanyName>A</CompanyName><TaxType>3</TaxType><ElsterGuid>…</ElsterGuid></RightsRequest>".
             // Without a tab container the answer is always false.
-            string requestString_RdR = string.Format(ElsterRightsRequestXml, ElsterXmlHeader, elsterComId, tallatixComId, taxType, taxCaseId);
+            string requestString_RdR = string.Format(ElsterRightsRequestXml, ElsterXmlHeader, elsterComId, System.Security.SecurityElement.Escape(tallatixComId), taxType, taxCaseId);
 
             // check for global right
             return _tabContainer == null ? false : _tabContainer.GetElsterRights(requestString_RdR);
@@ -825,7 +825,7 @@ namespace Tallatix.Components.ElsterControl
                 bool shown = false;
                 xmldoc2.LoadXml(data);
                 var taxCaseGuid = node.InnerText;
-                var requestString_RdR = string.Format(ElsterRightsRequestXml, ElsterXmlHeader, comId, comName, taxTypeAsStr, taxCaseGuid);
+                var requestString_RdR = string.Format(ElsterRightsRequestXml, ElsterXmlHeader, System.Security.SecurityElement.Escape(comId), System.Security.SecurityElement.Escape(comName), taxTypeAsStr, taxCaseGuid);
 
                 var realDataNode = xmldoc2.SelectSingleNode("//RealData");
                 string taxDataText = null;

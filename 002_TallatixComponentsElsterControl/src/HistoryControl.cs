@@ -193,6 +193,8 @@ namespace Tallatix.Components.ElsterControl
                     return;
                 }
 
+                lxContextHelpManager.ShowHelpAndNews(handle, dialogId);
+
                 // The tab container's control is closed only for a help item whose blocking help
                 // and news is active.
                 var info = ContextHelpItemHelper.Create(lxContextHelpManager, dialogId);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Security;
 using System.Windows.Forms;
 using System.Xml;
 using VALVAVEL.Core.Diagnostics.LoggingV4;
@@ -28,7 +29,7 @@ namespace Tallatix.Components.ElsterControl
     private const string ElsterSchemeContentLstbTemplate = "http://finkonsens.de/rms/elo/lstb/v{0}";
     private const string ElsterXmlHeader = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>";
     /// <summary>
-    /// The values are inserted into the request text as they are given. The tax type goes in as the
+    /// The text values are XML-escaped before they are inserted into the request text. The tax type goes in as the
     /// integer value of the enum, not as its name.
     /// </summary>
     private const string ElsterRightsRequestXml = "{0}<RightsRequest><CompanyId>{1}</CompanyId><CompanyName>{2}</CompanyName><TaxType>{3}</TaxType><ElsterGuid>{4}</ElsterGuid></RightsRequest>";
@@ -128,7 +129,7 @@ namespace Tallatix.Components.ElsterControl
         XmlNode xmlNodeGUID = xd.SelectSingleNode("//ElsterDaten/Steuerdaten/GUID");
         // A filing without a GUID element still sends a request, with an empty ElsterGuid.
         string guid = xmlNodeGUID != null ? xmlNodeGUID.InnerText : string.Empty;
-        string rightsRequest = string.Format(ElsterRightsRequestXml, ElsterXmlHeader, companyId, companyName, ssteuerartInt, guid);
+        string rightsRequest = string.Format(ElsterRightsRequestXml, ElsterXmlHeader, SecurityElement.Escape(companyId), SecurityElement.Escape(companyName), ssteuerartInt, SecurityElement.Escape(guid));
         if (_elsterTabContainer.GetElsterRights(rightsRequest))
         {
           #region Ermittlung des Formulars

@@ -48,10 +48,10 @@ namespace ElsterTests
 
 			Assert.Equal(string.Empty, empty.Name);
 			Assert.True(RegUtil.RegKeyExists($@"HKCU/Software/Tallatix/{_programId}/Elster/Email"));
-			Assert.True(DataSupplier.IsCurrentDataSupplier(_programId));
+			Assert.False(DataSupplier.IsCurrentDataSupplier(_programId));
 
 			DataSupplier.SetDataSupplier(Valid(), _programId);
-			Assert.False(DataSupplier.IsCurrentDataSupplier(_programId));
+			Assert.True(DataSupplier.IsCurrentDataSupplier(_programId));
 		}
 
 		[Theory]

@@ -106,7 +106,7 @@ namespace Lannetra.Components.ElsterDataSupplier
 
 			string key = string.Format(CultureInfo.CurrentCulture, @"HKCU/Software/Tallatix/{0}/Elster/DataSender", programId);
 			EnsureRegKeyExists(key);
-			return RegUtil.GetRegString(key) != "1";
+			return RegUtil.GetRegString(key) == "1";
 		}
 
 		#endregion

@@ -36,8 +36,11 @@ namespace Lannetra.Components.ElsterUiLibrary
             else
             {
                 this.StartPosition = FormStartPosition.WindowsDefaultLocation;
-                // Falls back to the system's default location but keeps the stored size.
-                this.Size = ElsterUiLibrary.Properties.Settings.Default.WindowPosition.Size;
+                // Falls back to the system's default location but keeps the stored size if one is set.
+                if (!ElsterUiLibrary.Properties.Settings.Default.WindowPosition.Size.IsEmpty)
+                {
+                    this.Size = ElsterUiLibrary.Properties.Settings.Default.WindowPosition.Size;
+                }
             }
         }
 

@@ -590,7 +590,7 @@ namespace Lannetra.Components.Elster.DbUpdate
               certificateThumbprint = properties.Length > 1 ? properties[1] : "";
             }
 
-            tmpCertificateEntityMagpie.PathToCertificate = Path.GetDirectoryName(certificatePath);
+            tmpCertificateEntityMagpie.PathToCertificate = string.IsNullOrEmpty(certificatePath) ? string.Empty : Path.GetDirectoryName(certificatePath);
             // Password and CertificateName start empty in the new table. Nothing from the old row
             // is copied into them.
             tmpCertificateEntityMagpie.Password = string.Empty;

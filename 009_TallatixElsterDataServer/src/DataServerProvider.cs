@@ -304,8 +304,7 @@ namespace Tallatix.Elster.DataServer
             ErrorCode errorCode;
             string errorMessage;
             string statusText;
-            // Any error reported by SetData is discarded, so a failed config write is silent to
-            // the caller.
+            // Any error reported by SetData is raised as an ElsterException.
             dataServer.SetData(
                 DataProviderActionType.ActionSetDataAddChgConfig,
                 "",
@@ -314,6 +313,10 @@ namespace Tallatix.Elster.DataServer
                 data,
                 out errorCode,
                 out errorMessage);
+            if (errorCode != ErrorCode.NoError)
+            {
+                throw new ElsterException(errorMessage, (int)errorCode);
+            }
         }
 
         public static bool DeleteTaxCase(IElsterDataServer dataServer, Guid taxCaseId)

@@ -393,7 +393,7 @@ namespace Tallatix.Elster.DataServer
 							{
 								for (int i = 0; i < nodeLohnsteuerbescheinigung.Count; i++)
 								{
-									nodeField = nodeLohnsteuerbescheinigung.Item(i).SelectSingleNode("//" + nsmgr_scheme + fieldName, nsmgr);
+									nodeField = nodeLohnsteuerbescheinigung.Item(i).SelectSingleNode(".//" + nsmgr_scheme + fieldName, nsmgr);
 									if (nodeField != null)
 									{
 										value = nodeField.InnerText;
@@ -496,17 +496,17 @@ namespace Tallatix.Elster.DataServer
 
 								XmlNode nodeElstam = nodeNdNutzdaten.SelectSingleNode(promSchemeName + ElsdatNdblckNdArbeitnehmerAn, nsmgr);
 								if (nodeElstam == null) nodeElstam = nodeNdNutzdaten.SelectSingleNode(anAnmeldenSchemeName + ElsdatNdblckNdArbeitnehmerAn, nsmgr);
-								if ((nodeElstam != null) && (String.IsNullOrEmpty(taxType))) taxType = ElsdatElstamAn;
+								if (nodeElstam != null) { if (String.IsNullOrEmpty(taxType)) taxType = ElsdatElstamAn; }
 								else
 								{
 									nodeElstam = nodeNdNutzdaten.SelectSingleNode(promSchemeName + ElsdatNdblckNdArbeitnehmerAb, nsmgr);
 									if (nodeElstam == null) nodeElstam = nodeNdNutzdaten.SelectSingleNode(anAbmeldenSchemeName + ElsdatNdblckNdArbeitnehmerAb, nsmgr);
-									if ((nodeElstam != null) && (String.IsNullOrEmpty(taxType))) taxType = ElsdatElstamAb;
+									if (nodeElstam != null) { if (String.IsNullOrEmpty(taxType)) taxType = ElsdatElstamAb; }
 									else
 									{
 										nodeElstam = nodeNdNutzdaten.SelectSingleNode(promSchemeName + ElsdatNdblckNdDueWechsel, nsmgr);
 										if (nodeElstam == null) nodeElstam = nodeNdNutzdaten.SelectSingleNode(dueWechselSchemeName + ElsdatNdblckNdDueWechsel, nsmgr);
-										if ((nodeElstam != null) && (String.IsNullOrEmpty(taxType))) taxType = ElsdatElstamUm;
+										if (nodeElstam != null) { if (String.IsNullOrEmpty(taxType)) taxType = ElsdatElstamUm; }
 										else
 										{
 											// Data retrieval nodes are looked up with the envelope
@@ -541,7 +541,8 @@ namespace Tallatix.Elster.DataServer
 			code = -1;
 			if (taxType == ElsdatElstamAenListAbh)
 			{
-				XmlNode nodeAnfrage = nodeElstam.SelectSingleNode(ElsterSchemeNameV11 + ':' + ElsdatNdblckNdAnfrage, nsmgr);
+				string anfrageScheme = nsmgr.HasNamespace(ElsterSchemeNameV11) ? ElsterSchemeNameV11 + ':' : "";
+				XmlNode nodeAnfrage = nodeElstam.SelectSingleNode(anfrageScheme + ElsdatNdblckNdAnfrage, nsmgr);
 				if (nodeAnfrage != null)
 				{
 					XmlAttributeCollection nodeAnfrageAttributes = nodeAnfrage.Attributes;

@@ -105,9 +105,12 @@ namespace Tallatix.Elster.DataServer
                 return "";
             }
 
-            // Keeps only the text before the first space, so a tax number with no space makes
-            // IndexOf return -1 and Substring throw.
-            strSteuerNr = strSteuerNr.Substring(0, strSteuerNr.IndexOf(' '));
+            // Keeps only the text before the first space; a tax number with no space is kept whole.
+            int spaceIndex = strSteuerNr.IndexOf(' ');
+            if (spaceIndex >= 0)
+            {
+                strSteuerNr = strSteuerNr.Substring(0, spaceIndex);
+            }
 
             if (iBuFinBez == 7)
             {
@@ -120,7 +123,7 @@ namespace Tallatix.Elster.DataServer
 
             // Two digits get the first two characters of the country key, three digits the first
             // one, so both give four characters; e.g. key "28xx" and "15" give "2815". Four digits
-            // leave retval empty, any other length gives "0000".
+            // are the office number itself, any other length gives "0000".
             switch (strSteuerNr.Length)
             {
                 case 2:
@@ -130,6 +133,7 @@ namespace Tallatix.Elster.DataServer
                     retval = countryKey.Substring(0, 1) + strSteuerNr;
                     break;
                 case 4:
+                    retval = strSteuerNr;
                     break;
                 default:
                     retval = "0000";

@@ -37,6 +37,7 @@ namespace Tallatix.Common.UI.PortalWindow
 			catch (ReflectionTypeLoadException ex)
 			{
 				ValvavelLogger.Error("Diagnostic: General fail for UI, " + ex.GetType().Name + ": " + ex.Message);
+				_dignosticUiImpl = new ILxDiagnosticUi[0];
 				// The outer message does not name the failing type. LoaderExceptions lists each
 				// load failure, and each failure's inner exception often names the missing
 				// dependency.

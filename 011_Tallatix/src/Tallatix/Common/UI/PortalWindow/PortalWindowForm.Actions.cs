@@ -476,7 +476,7 @@ namespace Tallatix.Common.UI.PortalWindow
         return;
       }
 
-      if (_contextHelpManager.IsDebug() != 0)
+      if (_contextHelpManager != null && _contextHelpManager.IsDebug() != 0)
       {
         _debugButton.Visible = true;
         _devToolsButton.Visible = CanWebViewControlBeUsed();

@@ -317,7 +317,7 @@ namespace Tallatix.Common.UI.PortalWindow
 
     private static bool IsServedByLocalHost(CoreWebView2NavigationStartingEventArgs e)
     {
-      return e.Uri.StartsWith("http://localhost");
+      return Uri.TryCreate(e.Uri, UriKind.Absolute, out Uri uri) && string.Equals(uri.Host, "localhost", StringComparison.OrdinalIgnoreCase);
     }
 
     private static Uri GetLocalFileUri(string url)

@@ -1792,7 +1792,7 @@ namespace Tallatix.Common.UI.PortalWindow
                   return;
                 }
               }
-              string error = string.Format(CultureInfo.InvariantCulture, _errorHtml, url, iStatus);
+              string error = string.Format(CultureInfo.InvariantCulture, _errorHtml, System.Net.WebUtility.HtmlEncode(url), iStatus);
 
               htmlControl.HTMLString = error;
               htmlControl.ShowContent();

@@ -206,7 +206,7 @@ namespace Tallatix.Common.UI.PortalWindow
                     {
                         _dropDownList.UseCurrentItem();
                     }
-                    if (!string.IsNullOrEmpty(Text))
+                    if (!string.IsNullOrEmpty(Text) && ContextHelpManager != null)
                     { // throw the search directly at the context help manager
                         ContextHelpManager.SearchForHelp(Text);
                     }

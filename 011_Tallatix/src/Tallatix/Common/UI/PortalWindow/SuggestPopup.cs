@@ -18,7 +18,7 @@ namespace Tallatix.Common.UI.PortalWindow
         private System.ComponentModel.IContainer components = null;
 
 		/// <summary>
-		/// The mouse handlers hooked in the constructor read positions through the search box, so
+		/// The mouse handlers hooked in the constructor read positions through the search box or the list, so
 		/// the popup depends on the box it was created for.
 		/// </summary>
 		public SuggestPopupList list;
@@ -128,11 +128,11 @@ namespace Tallatix.Common.UI.PortalWindow
 
         internal void List_MouseDown(object sender, MouseEventArgs e)
         {
-            // Event coordinates are converted through the search box, not the list. A press inside
+            // Event coordinates are converted through the list when it raised the event, otherwise through the search box. A press inside
             // the popup selects the item there and starts a search. A press on the search box
             // leaves the popup open, and anywhere else hides it.
             Rectangle clientRect = new Rectangle(PointToScreen(new Point(0, 0)), this.Size);
-            Point mousePosition = SuggestSearchBox.PointToScreen(new Point(e.X, e.Y));
+            Point mousePosition = (sender == list ? (Control)list : SuggestSearchBox).PointToScreen(new Point(e.X, e.Y));
 
             if (clientRect.Contains(mousePosition))
             {
@@ -154,7 +154,7 @@ namespace Tallatix.Common.UI.PortalWindow
             // Uses the same coordinate mapping as List_MouseDown. The cursor shows the I-beam only
             // over the search box and the default cursor elsewhere.
             Rectangle clientRect = new Rectangle(PointToScreen(new Point(0, 0)), this.Size);
-            Point mousePosition = SuggestSearchBox.PointToScreen(new Point(e.X, e.Y));
+            Point mousePosition = (sender == list ? (Control)list : SuggestSearchBox).PointToScreen(new Point(e.X, e.Y));
 
             if (clientRect.Contains(mousePosition))
             {

@@ -14,6 +14,8 @@ namespace mshtml
     [DefaultMember("item")]
     public interface IHTMLElementCollection : IEnumerable
     {
+        void _VtblGap1_4();
+
         /// <summary>
         /// Both arguments are optional VARIANTs. The name can be an id, a name or a number, and
         /// index picks one element among several with the same name.

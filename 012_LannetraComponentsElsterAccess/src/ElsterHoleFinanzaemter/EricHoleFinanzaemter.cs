@@ -76,7 +76,9 @@ namespace Lannetra.Components.ElsterAccess.ElsterHoleFinanzaemter
         {
             if (_ericFacade == null)
                 throw new ArgumentException("No access to ERiC module: type is null");
-            _ericFacade.NativeBindings.EricHoleFinanzamtsdaten(fedTaxOfficeNumber, out string xml);
+            EricTypes.EricFehlerCode ret = _ericFacade.NativeBindings.EricHoleFinanzamtsdaten(fedTaxOfficeNumber, out string xml);
+            if (ret != EricTypes.EricFehlerCode.Successful)
+                return null;
             return new TaxOfficeData(FillFinanzamtsdatenFromXml(xml));
         }
 
@@ -121,10 +123,11 @@ namespace Lannetra.Components.ElsterAccess.ElsterHoleFinanzaemter
             data.PLZ = XmlUtils.GetStringFromChildNode(hausanschrift, "PLZ");
             data.Ort = XmlUtils.GetStringFromChildNode(hausanschrift, "Ort");
             XmlNode postfach = adresseListeNode.SelectSingleNode("Adresse[@typ=\"Postfachadresse\"]");
-            if (postfach == null)
-                return data;
-            data.PLZ_Postfach = XmlUtils.GetStringFromChildNode(postfach, "PLZ");
-            data.Postfach_Nr = XmlUtils.GetStringFromChildNode(postfach, "Postfachnummer");
+            if (postfach != null)
+            {
+                data.PLZ_Postfach = XmlUtils.GetStringFromChildNode(postfach, "PLZ");
+                data.Postfach_Nr = XmlUtils.GetStringFromChildNode(postfach, "Postfachnummer");
+            }
 
             XmlNode kontaktListeNode = XmlUtils.GetNodeFromXmlPath(docRoot, "KontaktListe");
             if (kontaktListeNode == null)

@@ -199,9 +199,9 @@ namespace Lannetra.Components.Elster.Transmission.Dialog
                                   : () => continuationSignal.Set();
 
             string htmlContent = _htmlGenerator.Generate(model);
-            SafeUiCall(() => _transmissionController.SetContent(htmlContent, callbackWrapper));
+            bool contentSet = SafeUiCall(() => { _transmissionController.SetContent(htmlContent, callbackWrapper); return true; });
 
-            if (!async)
+            if (!async && contentSet)
             {
                 continuationSignal.WaitOne();
             }

@@ -79,6 +79,8 @@ namespace Valvavel.Components.ElsterControl20
 			{
 				_elsterActualityCheck = GetInstanceForName(Path.Combine(_applicationPath, AssemblyNameElsterObjects), ClassNameElsterActualityCheck);
 				_elsterProgramId = GetTypeForName(Path.Combine(_applicationPath, AssemblyNameElsterInterfaces), TypeNameElsterProgramId);
+				if (_elsterProgramId == null)
+					throw new InvalidOperationException();
 				
 				// This is set only after both the instance and the enum type have been obtained.
 				_loaded = true;

@@ -133,13 +133,28 @@ namespace Valvavel.Components.ElsterControl20
             ToggleLoadingState();
             InfoIdMeasurementRecorder.Instance.ReloadStatistics();
 
-            LoadDataFromDb();
+            try
+            {
+                LoadDataFromDb();
+            }
+            catch
+            {
+                ToggleLoadingState();
+                throw;
+            }
 
             // !showHistory is the forOutbox flag. The task returns it as Item1, so the data set
             // goes to the matching control.
             var task = _controller.CreateViewModelsAsync(!showHistory);
             // Blocks the UI thread until the data set is built.
-            task.Wait();
+            try
+            {
+                task.Wait();
+            }
+            catch (AggregateException)
+            {
+                // The failure is read from task.Exception and logged below.
+            }
             OnShowControlAfterLoading(task);
         }
 

@@ -159,13 +159,17 @@ namespace Tallatix.Components.ElsterControl
 
 
         /// <summary>
-        /// The whole control is disposed whenever its handle is destroyed, so it cannot be shown
-        /// again after its handle is recreated.
+        /// The whole control is disposed when its handle is destroyed, unless the handle is only
+        /// being recreated.
         /// </summary>
         protected override void OnHandleDestroyed(EventArgs eventArgs)
         {
             Log.Info("OnHandleDestroyed");
             base.OnHandleDestroyed(eventArgs); // raises the HandleDestroyed event
+            if (RecreatingHandle)
+            {
+                return;
+            }
 
             // _dataServer to remove Reference from remote Instance
             if (_dataServer != null)

@@ -267,6 +267,10 @@ namespace Valvavel.Components.ElsterControl20
             // Teardown order: the base handler runs first, then the data server is closed, then
             // the controller and both lists are cleared. Statistics are saved for the app id last.
             base.OnHandleDestroyed(eventArgs);
+            if (RecreatingHandle)
+            {
+                return;
+            }
 
             if (_dataServer != null)
             {

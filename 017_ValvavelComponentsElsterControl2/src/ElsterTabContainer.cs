@@ -47,10 +47,9 @@ namespace Valvavel.Components.ElsterControl20
 
             // AfterLoading switches the loading state back off. When no controller exists, no task
             // is started.
-            ToggleLoadingState();
-
             if (_controller != null)
             {
+                ToggleLoadingState();
                 // Must be called on the UI thread. TaskScheduler.FromCurrentSynchronizationContext
                 // throws when the calling thread has no synchronization context. The continuation
                 // also runs when the task faults, and AfterLoading checks for that.
@@ -79,6 +78,10 @@ namespace Valvavel.Components.ElsterControl20
                 _controller.CreateViewModelsAsync(true)
                     .ContinueWith(t => SafelyCallUiThread(() => AfterLoading(t)),
                         TaskScheduler.FromCurrentSynchronizationContext());
+            }
+            else
+            {
+                ToggleLoadingState();
             }
         }
 
@@ -144,6 +147,11 @@ namespace Valvavel.Components.ElsterControl20
 
             InfoIdMeasurementRecorder.Instance.ReloadStatistics();
             InfoIdMeasurementRecorder.Instance.StartLoadingTimeInitElsterDb();
+            if (_dataServer != null)
+            {
+                _dataServer.Dispose();
+                _dataServer = null;
+            }
             _dataServer = GetDataServer(_dataPath, _appId);
             InfoIdMeasurementRecorder.Instance.StopLoadingTimeInitElsterDb();
 
@@ -173,6 +181,10 @@ namespace Valvavel.Components.ElsterControl20
         {
             Log.Debug("OnHandleDestroyed");
             base.OnHandleDestroyed(eventArgs);
+            if (RecreatingHandle)
+            {
+                return;
+            }
 
             if (_dataServer != null)
             {
@@ -226,7 +238,7 @@ namespace Valvavel.Components.ElsterControl20
         /// </summary>
         private void elsterTabControltab_Selecting(object sender, TabControlCancelEventArgs e)
         {
-            if (_isToClose)
+            if (_isToClose || _controller == null)
             {
                 return;
             }

@@ -165,9 +165,9 @@ namespace Lannetra.Common.UI.BankingInfo
 
         public void Reset()
         {
-            // Layout fields are reset without moving, resizing or re-showing the child controls.
-            _showButtons = true;
-            _showLabels = true;
+            // Margin and width fields are reset without moving or resizing the child controls.
+            ShowButtons = true;
+            ShowLabels = true;
             _dataControlsLeftMargin = 0;
             _dataControlsWidth = DataControlsWidthDefault;
             BankAccountNumber = "";
@@ -239,7 +239,6 @@ namespace Lannetra.Common.UI.BankingInfo
                     case EnumIbanConverterStatus.erfolgreich_geprueft_ohne_Bank:
                         return true;
 
-                    case EnumIbanConverterStatus.IBAN_ungültig:
                     case EnumIbanConverterStatus.IBAN_keine_Bank_gefunden:
                         if (showHint)
                         {
@@ -250,6 +249,7 @@ namespace Lannetra.Common.UI.BankingInfo
                         }
                         return false;
 
+                    case EnumIbanConverterStatus.IBAN_ungültig:
                     default:
                         if (showHint)
                         {

@@ -55,7 +55,7 @@ namespace Tallatix.Elster.DataServer
                     // starts with a comma, which the next line removes. Example: tag "" and select
                     // "A,B" give ",A,B" and then "A,B".
                     qSelect = String.Format("{0},{1}", tag, qSelect);
-                    qSelect = qSelect.TrimStart(',');
+                    qSelect = qSelect.Trim(',');
                     if (qSelect != "")
                     {
                         // Entries are not trimmed, so "A, B" yields the path " B" with a leading

@@ -769,7 +769,7 @@ namespace Lannetra.Components.Elster.DataServer
                 // Tag entries come before select entries. Tag "A" with select "B" gives "A,B". An
                 // empty tag gives ",B", which becomes "B".
                 qSelect = string.Format("{0},{1}", tag, qSelect);
-                qSelect = qSelect.TrimStart(',');
+                qSelect = qSelect.Trim(',');
                 if (!string.IsNullOrEmpty(qSelect))
                 {
                     var selectFilter = qSelect.Split(',');

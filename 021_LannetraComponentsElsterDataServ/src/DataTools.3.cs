@@ -187,7 +187,7 @@ namespace Lannetra.Components.Elster.DataServer {
         }
 
         private void WriteSingleTaxDataCaseToDb(TaxDataEntity taxDataEntity, XmlNode node, BlobDataEntity blobDataEntity, ref string innerGuid) {
-            string elsterTransferTicket = string.Empty;
+            string dateAbrech = string.Empty;
 
             // A supplied GUID is parsed and normalised to its standard form; an unparseable value
             // throws a FormatException out of this method.
@@ -268,6 +268,7 @@ namespace Lannetra.Components.Elster.DataServer {
                     taxDataEntity.VonMonat = GetLongFromChildNode(n_ManagementElsaLx, "VonMonat", 1, 12);
                     taxDataEntity.BisMonat = GetLongFromChildNode(n_ManagementElsaLx, "BisMonat", 1, 12);
                     taxDataEntity.DateAbrech = GetDateFromChildNode(n_ManagementElsaLx, "DateAbrech");
+                    dateAbrech = GetStringFromChildNode(n_ManagementElsaLx, "DateAbrech");
                     taxDataEntity.IsKorrektur = GetBoolFromChildNode(n_ManagementElsaLx, "IsKorrektur", "0");
                     taxDataEntity.IsKennz39ToSend = GetBoolFromChildNode(n_ManagementElsaLx, "GetKz39", "0");
                 }
@@ -347,15 +348,14 @@ namespace Lannetra.Components.Elster.DataServer {
                     taxDataEntity.FedTaxNr = fedTaxNr;
                 if (!string.IsNullOrEmpty(taxIdentNr))
                     taxDataEntity.TaxIdentNr = taxIdentNr;
-                // For ELStAM types from 2015 on, or with an unknown year, the year may come from a
-                // yyyyMMdd ticket; "20160131" would give 2016. If parsing fails, year is used,
+                // For ELStAM types from 2015 on, or with an unknown year, the year may come from the
+                // yyyyMMdd billing date; "20160131" would give 2016. If parsing fails, year is used,
                 // even when it is -1.
                 if (IsTaxTypeElstam(taxTypeS) && (year == -1 || year >= 2015)) {
-                    // elsterTransferTicket is only ever empty in this method, so the year branch
-                    // below is the one taken.
-                    if (!string.IsNullOrEmpty(elsterTransferTicket)) {
+                    // dateAbrech holds the billing date read from LX_Elsa, if one was supplied.
+                    if (!string.IsNullOrEmpty(dateAbrech)) {
                         DateTime yearDate;
-                        taxDataEntity.Year = DateTime.TryParseExact(elsterTransferTicket, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out yearDate) ? yearDate.Year : (long)year;
+                        taxDataEntity.Year = DateTime.TryParseExact(dateAbrech, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out yearDate) ? yearDate.Year : (long)year;
                     }
                     else if (year != -1)
                         taxDataEntity.Year = year;

@@ -685,9 +685,7 @@ namespace Lannetra.Components.Elster.DataServer
                                 {
                                     XmlNode nodeLstb = nodeList.Item(index);
 
-                                    // "//" searches the whole document, so every iteration finds
-                                    // the same first match, whatever nodeLstb is.
-                                    XmlNode nodeKomponente1 = nodeLstb.SelectSingleNode("//" + scheme + fieldName, nsmgrElster);
+                                    XmlNode nodeKomponente1 = nodeLstb.SelectSingleNode(".//" + scheme + fieldName, nsmgrElster);
                                     if (nodeKomponente1 != null)
                                     {
                                         value = nodeKomponente1.InnerText;
@@ -815,12 +813,11 @@ namespace Lannetra.Components.Elster.DataServer
                                     nodeElsterElster = nodeNutzdaten.SelectSingleNode(nameSpaceAn + "ArbeitnehmerAnmeldenRequest", nsmgrElster);
                                 }
 
-                                // Once taxType is set, the chain keeps falling through to the
-                                // later lookups. nodeElsterElster then holds the result of the
-                                // last one tried.
-                                if (nodeElsterElster != null && string.IsNullOrEmpty(taxType))
+                                // The chain stops at the first request found. A type already set
+                                // from the transfer header is kept.
+                                if (nodeElsterElster != null)
                                 {
-                                    taxType = "ElstamAn";
+                                    taxType = string.IsNullOrEmpty(taxType) ? "ElstamAn" : taxType;
                                 }
                                 else
                                 {
@@ -829,9 +826,9 @@ namespace Lannetra.Components.Elster.DataServer
                                     {
                                         nodeElsterElster = nodeNutzdaten.SelectSingleNode(nameSpaceAb + "ArbeitnehmerAbmeldenRequest", nsmgrElster);
                                     }
-                                    if (nodeElsterElster != null && string.IsNullOrEmpty(taxType))
+                                    if (nodeElsterElster != null)
                                     {
-                                        taxType = "ElstamAb";
+                                        taxType = string.IsNullOrEmpty(taxType) ? "ElstamAb" : taxType;
                                     }
                                     else
                                     {
@@ -840,9 +837,9 @@ namespace Lannetra.Components.Elster.DataServer
                                         {
                                             nodeElsterElster = nodeNutzdaten.SelectSingleNode(nameSpaceWe + "DatenuebermittlerWechselRequest", nsmgrElster);
                                         }
-                                        if (nodeElsterElster != null && string.IsNullOrEmpty(taxType))
+                                        if (nodeElsterElster != null)
                                         {
-                                            taxType = "ElstamUm";
+                                            taxType = string.IsNullOrEmpty(taxType) ? "ElstamUm" : taxType;
                                         }
                                         else
                                         {
@@ -894,7 +891,8 @@ namespace Lannetra.Components.Elster.DataServer
             {
                 // This prefix is bound only when the envelope is namespaced. Retrieval requests
                 // report the current year and code 19, independent of the document.
-                XmlNode nodeAnfrage = nodeElstam.SelectSingleNode("elsterV11" + ":" + "Anfrage", nsmgr);
+                string anfragePrefix = nsmgr.HasNamespace("elsterV11") ? "elsterV11" + ":" : string.Empty;
+                XmlNode nodeAnfrage = nodeElstam.SelectSingleNode(anfragePrefix + "Anfrage", nsmgr);
                 if (nodeAnfrage != null)
                 {
                     XmlAttributeCollection attributes = nodeAnfrage.Attributes;

@@ -412,11 +412,12 @@ namespace Tallatix.Elster.DataServer
                     }
                 }
             }
+            catch (ElsterException)
+            {
+                throw;
+            }
             catch (Exception ex)
             {
-                // Every failure, including the duplicate ElsterException thrown above, is wrapped
-                // again under this code, so callers see the duplicate message only inside the
-                // wrapping text.
                 throw new ElsterException(string.Format("Fehlerhafte Installation: '{0}'", (object)ex.Message), -2147220992);
             }
         }     

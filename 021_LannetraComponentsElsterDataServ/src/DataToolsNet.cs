@@ -474,6 +474,10 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                 }
             }
+            catch (ElsterException)
+            {
+                throw;
+            }
             catch (Exception ex)
             {
                 throw new ElsterException(string.Format("Fehlerhafte Installation: '{0}'", ex.Message), -2147220992);

@@ -136,9 +136,12 @@ namespace Lannetra.Components.Elster.DbUtilities
                 return "";
             }
 
-            // Only the part before the first space is used. Without a space, IndexOf returns -1
-            // and Substring throws.
-            steuerNr = steuerNr.Substring(0, steuerNr.IndexOf(' '));
+            // Only the part before the first space is used. Without a space, the whole number is used.
+            var spacePos = steuerNr.IndexOf(' ');
+            if (spacePos >= 0)
+            {
+                steuerNr = steuerNr.Substring(0, spacePos);
+            }
 
             // For district 7 only the last two characters of that part are kept.
             if (buFinBez == 7)
@@ -160,6 +163,7 @@ namespace Lannetra.Components.Elster.DbUtilities
                     fiAmtNr = laenderKennz.Substring(0, 1) + steuerNr;
                     break;
                 case 4:
+                    fiAmtNr = steuerNr;
                     break;
                 default:
                     fiAmtNr = "0000";

@@ -75,8 +75,14 @@ namespace Lannetra.Components.ElsterControlLibrary
           // Every file whose name starts with baseName counts, whatever its extension. With
           // Bescheid.pdf and Bescheid(2).pdf present the count is 2, giving Bescheid(3).pdf.
           var existingFiles = Directory.EnumerateFiles(dirName, baseName + "*");
+          int number = existingFiles.Count() + 1;
           // Holds only the file name, without directory.
-          _newFileName = string.Format(System.Globalization.CultureInfo.CurrentCulture, "{0}({1}){2}", baseName, existingFiles.Count() + 1, ext);
+          _newFileName = string.Format(System.Globalization.CultureInfo.CurrentCulture, "{0}({1}){2}", baseName, number, ext);
+          while (File.Exists(Path.Combine(dirName, _newFileName)))
+          {
+            number++;
+            _newFileName = string.Format(System.Globalization.CultureInfo.CurrentCulture, "{0}({1}){2}", baseName, number, ext);
+          }
         }
 
         txtFile3.Text = string.Format("Die zu speichernde Datei wird in \"{0}\" umbenannt.", _newFileName);

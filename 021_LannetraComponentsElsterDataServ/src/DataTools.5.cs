@@ -711,7 +711,7 @@ namespace Lannetra.Components.Elster.DataServer
         /// <summary>
         /// Classifies employee registration, deregistration, data provider change and change list
         /// retrieval messages, then reads their identifiers. The transfer header decides first. The
-        /// payload elements are used only while taxType is still empty.
+        /// payload elements set the type only while taxType is still empty.
         /// </summary>
         private void GetTaxCaseIdentifierFieldsOfElstamData(
             System.Xml.XmlNode taxData,

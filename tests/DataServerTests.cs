@@ -162,6 +162,21 @@ namespace ElsterTests
 		}
 
 		[Fact]
+		public void AnElstamRegistrationNamedByItsHeaderIsReadFromItsRequestWithTheYearOfItsBillingDate()
+		{
+			string guid = Add("<ElsterDaten><Steuerdaten><Verwaltung><LX_Elsa><FirmaGuid>" + Company + "</FirmaGuid><Firma1>Muster GmbH</Firma1><DateAbrech>20260115</DateAbrech></LX_Elsa>"
+				+ "<KorbInfo><Status>Ready</Status><TaxType>ElstamAn</TaxType></KorbInfo></Verwaltung><RealData><Elster xmlns=\"http://www.elster.de/elsterxml/schema/v11\">"
+				+ "<TransferHeader><Verfahren>ElsterLohn2</Verfahren><DatenArt>DUeAnmelden</DatenArt></TransferHeader><DatenTeil><Nutzdatenblock><Nutzdaten>"
+				+ "<ArbeitnehmerAnmeldenRequest xmlns=\"http://www.elster.de/elo2/datenuebermittler/ArbeitnehmerAnmeldenRequest\" stnrAG=\"2221081508150\">"
+				+ "<Arbeitnehmer beschaeftigungsbeginn=\"20251201\"/></ArbeitnehmerAnmeldenRequest></Nutzdaten></Nutzdatenblock></DatenTeil></Elster></RealData></Steuerdaten></ElsterDaten>");
+
+			_server.GetField(guid, "FedTaxNr", out string fedTaxNr);
+			_server.GetField(guid, "Code", out string code);
+			_server.GetField(guid, "Year", out string year);
+			Assert.Equal(new[] { "2221081508150", "00000012", "2026" }, new[] { fedTaxNr, code, year });
+		}
+
+		[Fact]
 		public void Job4_GuidListsOutboxHistoryAndCounts()
 		{
 			string ustva = Add(TaxCase("UStVA", 3));

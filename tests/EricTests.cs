@@ -108,6 +108,8 @@ namespace ElsterTests
 			Assert.Equal("Deutsche Bundesbank", data.BankName1);
 			Assert.Equal("DE98101000000010112700", data.Iban1);
 			Assert.Contains("Mo-Fr", data.OpeningTime);
+			Assert.Equal("1127", TaxNr.GetBundesFinanzamtNr(TaxNr.GetBundesFinanzBezirk(2), "1127 815 08150"));
+			Assert.Equal("0000", TaxNr.GetBundesFinanzamtNr(TaxNr.GetBundesFinanzBezirk(2), "2781508150"));
 			Assert.Equal("91", TaxNr.GetCountryKey(1));
 			Assert.Equal("41", TaxNr.GetCountryKey(18));
 		}

@@ -26,6 +26,7 @@ namespace ElsterTests
 		private readonly MagpieDataServer _server;
 		private readonly Form _host = new Form { ClientSize = new System.Drawing.Size(1000, 640) };
 		private bool _rights = true;
+		private string _rightsRequest;
 
 		public PanelListTests()
 		{
@@ -46,12 +47,12 @@ namespace ElsterTests
 			_server.Dispose();
 		}
 
-		private string Add(string kind, int month, StatusIDs status = StatusIDs.Ready)
+		private string Add(string kind, int month, StatusIDs status = StatusIDs.Ready, string company = "Muster GmbH")
 		{
 			string ns = kind == "UStVA" ? "ustva" : "lsta";
 			string fall = kind == "UStVA" ? "Umsatzsteuervoranmeldung" : "Lohnsteueranmeldung";
 			string xml = "<ElsterDaten><Steuerdaten><Verwaltung creator=\"Test\">"
-				+ $"<LX_Elsa><FirmaId>1</FirmaId><FirmaGuid>{Company}</FirmaGuid><Firma1>Muster GmbH</Firma1><SteuerNr>21/815/08150</SteuerNr><BundesLand>5</BundesLand></LX_Elsa>"
+				+ $"<LX_Elsa><FirmaId>1</FirmaId><FirmaGuid>{Company}</FirmaGuid><Firma1>{System.Security.SecurityElement.Escape(company)}</Firma1><SteuerNr>21/815/08150</SteuerNr><BundesLand>5</BundesLand></LX_Elsa>"
 				+ $"<KorbInfo><Status>Ready</Status><DateSupplied>20240410120000</DateSupplied><UserIDAuthor>Anna</UserIDAuthor><Test>0</Test><TaxType>{kind}</TaxType><Year>2024</Year><Code>{month}</Code></KorbInfo></Verwaltung>"
 				+ "<RealData><Elster xmlns=\"http://www.elster.de/elsterxml/schema/v11\"><DatenTeil><Nutzdatenblock><Nutzdaten>"
 				+ $"<Anmeldungssteuern xmlns=\"http://finkonsens.de/elster/elsteranmeldung/{ns}/v2024\" art=\"{kind}\" version=\"2024\"><Steuerfall>"
@@ -67,7 +68,11 @@ namespace ElsterTests
 		private Tallatix.Components.ElsterControl.ElsterTabContainer ShowPanel()
 		{
 			var panel = new Tallatix.Components.ElsterControl.ElsterTabContainer { Dock = DockStyle.Fill };
-			panel.ElsterRights += (string request, ref bool granted) => granted = _rights;
+			panel.ElsterRights += (string request, ref bool granted) =>
+			{
+				_rightsRequest = request;
+				granted = _rights;
+			};
 			_host.Controls.Add(panel);
 			_host.Show();
 			panel.ShowOutbox();
@@ -222,7 +227,7 @@ namespace ElsterTests
 		[Fact]
 		public void Job17_ADeleteIsConfirmedAndRefusedWithoutRights()
 		{
-			string guid = Add("UStVA", 1);
+			string guid = Add("UStVA", 1, company: "M\u00fcller & Sohn GmbH");
 			ShowPanel();
 			GridEX list = Loaded();
 
@@ -231,6 +236,7 @@ namespace ElsterTests
 			PanelDialogTests.OnNextDialog(d => d.Close());
 			list.ClickCell(list.GetRows().Single(), "Delete");
 			Assert.Single(list.GetRows());
+			Assert.Equal("M\u00fcller & Sohn GmbH", System.Xml.Linq.XDocument.Parse(_rightsRequest).Root.Element("CompanyName").Value);
 
 			_rights = true;
 			PanelDialogTests.OnNextDialog(d => PanelDialogTests.Click(d, "Yes"));

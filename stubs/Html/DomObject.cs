@@ -1,7 +1,7 @@
 // Part of the stand-ins for Internet Explorer's HTML controls (outside code): a node of a loaded page (HtmlAgilityPack)
 // as the browser hands it out, a COM object that answers for the interfaces of its kind of node (like QueryInterface)
 // and is called by member name (like IDispatch). So the components' own declarations of the mshtml interfaces
-// (011_Tallatix/src/mshtml, src/mshtml) work on it. click() raises the onclick handlers; no script runs.
+// (src/mshtml) work on it. click() raises the onclick handlers; no script runs.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,79 +1,105 @@
 using System;
-using System.IO;
 using System.Text;
+
+using System.Diagnostics.CodeAnalysis;
 using System.Xml.Serialization;
+using System.IO;
+
 using Lannetra.Components.Elster.DbDeclarations;
-using Lannetra.Components.ElsterAppAdaptor;
+using Lannetra.Components.ElsterAccess;
+using Lannetra.Components.ElsterDataSupplier;
 using Lannetra.Components.ElsterInterfaces.V2;
-using Lannetra.Components.ElsterObjects;
+using Lannetra.Components.ElsterUtilities;
 
 namespace Lannetra.Components.ElsterSchema
 {
-	public static partial class ElsterSchemaWrapper
-	{
-		/// <summary>
-		/// Sends a tax case of the new architecture: the schema object is written as ELSTER XML and, with the
-		/// client's data as its metadata, stored through the AppAdaptor in the outbox of the client's product.
-		/// </summary>
-		public static bool Send(IClientInfo metadata, IElsterSchema data, TaxTypes type, ElsterError error, out Guid sendingId)
-		{
-			sendingId = Guid.Empty;
-			if (metadata == null || data == null)
-				return false;
+    public static partial class ElsterSchemaWrapper
+    {
+        /// <summary>
+        /// The type and period parameters are not used here; validation depends only on the data
+        /// string.
+        /// </summary>
+        [SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", MessageId = "period"), SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", MessageId = "type"), SuppressMessage("Microsoft.Design", "CA1021:AvoidOutParameters", MessageId = "4#"), SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
+        public static bool Validate(string data, TaxTypes type, AssessmentPeriod period, ElsterError error, out IElsterSchema obj)
+        {
+            // The out value is cleared first and is never set afterwards, so callers always
+            // receive null.
+            obj = null;
+            // Empty or whitespace data fails at once without contacting the validation service or
+            // touching the error object.
+            if (string.IsNullOrWhiteSpace(data))
+            {
+                return false;
+            }
 
-			var client = metadata as ClientInfo;
-			var elsterMetadata = new ElsterMetadata
-			{
-				FederalState = metadata.Bundesland,
-				TaxNo = metadata.SteuerNr,
-				CompanyId = metadata.FirmaId,
-				CompanyGuid = metadata.FirmaGuid == Guid.Empty ? null : metadata.FirmaGuid.ToString(),
-				Company1 = metadata.Firma1,
-				Company2 = metadata.Firma2,
-				Street = metadata.Strasse,
-				HouseNo = client?.Hausnr,
-				HouseNoExtension = client?.HausnrZusatz,
-				PostalCode = metadata.Plz,
-				Town = metadata.Ort,
-				Phone = metadata.Telefon,
-				Email = metadata.Email,
-				Web = metadata.Web,
-				AccountingDate = metadata.DateAbrech,
-				UserIdAuthor = metadata.UserIdAuthor,
-				IsTestSending = metadata.Provider != null && metadata.Provider.TestmerkerSetByApp,
-				ProductInfoAppId = metadata.ProductInfo?.AppId,
-				ProductInfoDataPath = metadata.ProductInfo?.DataPath,
-				ProductInfoPgmId = metadata.ProductInfo?.PgmId,
-				ProductInfoAppTitle = metadata.ProductInfo?.AppTitle,
-				TaxIdNo = client?.SteuerIdentNr
-			};
-			if (metadata.WirtschaftsjahrVon != default(DateTime))
-				elsterMetadata.AssessmentPeriodBegin = metadata.WirtschaftsjahrVon;
-			if (metadata.WirtschaftsjahrBis != default(DateTime))
-				elsterMetadata.AssessmentPeriodEnd = metadata.WirtschaftsjahrBis;
+            bool success = false;
+            try
+            {
+                using (ElsterAccessCreator elsterAccessCreator = new ElsterAccessCreator())
+                {
+                    var ElsterValidateOperation = elsterAccessCreator.CreateElsterExecuteOperation();
+                    IProcessResult ret = ElsterValidateOperation.ElsterValidate(data);
+                    // Only error code zero counts as success; any other code is copied to the
+                    // caller's error object when one is given.
+                    if (ret.ErrorCode == 0)
+                    {
+                        success = true;
+                    }
+                    else if (error != null)
+                    {
+                        error.Errorcode = ret.ErrorCode;
+                        error.Errormessage = ret.ErrorText;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                if (error != null)
+                {
+                    error.Errorcode = -1;
+                    error.Errormessage = ex.Message;
+                }
+            }
 
-			string xml;
-			using (var stream = new MemoryStream())
-			{
-				using (var writer = new StreamWriter(stream, new UTF8Encoding(false)))
-					new XmlSerializer(data.GetType()).Serialize(writer, data);
-				xml = Encoding.UTF8.GetString(stream.ToArray());
-			}
+            return success;
+        }
 
-			string guid = string.Empty;
-			string errorText = string.Empty;
-			ElsterDbDeclarations.ErrorCode errorCode = ElsterDbDeclarations.ErrorCode.NoError;
-			new AppAdaptor().SetData(elsterMetadata.ToXml(), xml, IntPtr.Zero, ref guid, ref errorCode, ref errorText);
-			if (errorCode != ElsterDbDeclarations.ErrorCode.NoError || !Guid.TryParse(guid, out sendingId))
-			{
-				if (error != null)
-				{
-					error.Errorcode = (int)errorCode;
-					error.Errormessage = errorText;
-				}
-				return false;
-			}
-			return true;
-		}
-	}
+        public static IElsterSchema GetElsterSchema(string data, TaxTypes type, AssessmentPeriod period)
+        {
+            // The supported flag is ignored, so an unsupported combination still deserializes into
+            // whatever type the lookup returns.
+            TryGetSupportedElsterType(type, period, out Type elsterType);
+            XmlSerializer serializer = new XmlSerializer(elsterType);
+            // The text is encoded as UTF-8, the encoding that the ELSTER data declares.
+            using (MemoryStream stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(data)))
+            {
+                return (IElsterSchema)serializer.Deserialize(stream);
+            }
+        }
+
+        [SuppressMessage("Microsoft.Design", "CA1021:AvoidOutParameters", MessageId = "5#")]
+        public static bool Send(IClientInfo metadata, string data, TaxTypes type, AssessmentPeriod period, ElsterError error, out Guid sendingId)
+        {
+            sendingId = Guid.Empty;
+
+            if (string.IsNullOrWhiteSpace(data))
+            {
+                return false;
+            }
+
+            // Deserialization errors are not caught here and propagate to the caller.
+            IElsterSchema Obj = GetElsterSchema(data, type, period);
+
+            return Send(metadata, Obj, type, error, out sendingId);
+        }
+
+        public static bool TryGetSupportedElsterType(TaxTypes type, AssessmentPeriod period, out Type elsterType)
+        {
+            // The indexer returns a factory for the tax type, which is then called with the
+            // period; a tax type with no entry fails in the lookup itself.
+            ElsterNewArchitectureType elsterTypeTMP = ElsterNewArchitectureValidator.Instance[type](period);
+            elsterType = elsterTypeTMP.ElsterSchemaType;
+            return elsterTypeTMP.IsSupported;
+        }
+    }
 }

@@ -400,6 +400,9 @@ namespace ElsterTests
 			Assert.Empty(Opened(() => page.DisplayErrorProtocol("keine GUID")));
 			List<Form> opened = Opened(() => page.DisplayErrorProtocol(_rejected));
 			Assert.Contains(opened, f => f is Lannetra.Components.ElsterUiLibrary.ContentForm);
+			// the closed window clears the print folder once its close has gone through, before the next one opens
+			for (var wait = System.Diagnostics.Stopwatch.StartNew(); wait.ElapsedMilliseconds < 1000; System.Threading.Thread.Sleep(20))
+				Application.DoEvents();
 
 			// the accepted case's link shows the PDF protocol that ERiC printed: the data, the ticket, the result
 			string shown = string.Empty;

@@ -17,7 +17,7 @@ using Stubs.ElsterService;
 namespace ElsterHost
 {
 	/// <summary>
-	/// Jobs 36-39: the controls and dialogs that the host places in its own windows (IP address, bank account,
+	/// The controls and dialogs that the host places in its own windows (IP address, bank account,
 	/// PIN) and the client of the maker's service. A window command fills in its arguments as the user would type
 	/// them; "--close N" closes the window N seconds after it is shown (else the user closes it).
 	/// </summary>

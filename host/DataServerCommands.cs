@@ -13,7 +13,7 @@ using static Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations;
 namespace ElsterHost
 {
 	/// <summary>
-	/// Jobs 1-8: the Magpie data server (021) as the host application drives it. The data folder and the app id
+	/// The Magpie data server (021) as the host application drives it. The data folder and the app id
 	/// come from the host settings DataPath and AppId (db-init takes them as arguments too).
 	/// </summary>
 	internal static class DataServerCommands

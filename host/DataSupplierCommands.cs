@@ -6,7 +6,7 @@ using Lannetra.Components.ElsterDataSupplier;
 namespace ElsterHost
 {
 	/// <summary>
-	/// Job 13: the data supplier record of a program, kept in the registry.
+	/// The data supplier record of a program, kept in the registry.
 	/// </summary>
 	internal static class DataSupplierCommands
 	{

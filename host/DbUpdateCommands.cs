@@ -13,8 +13,8 @@ using DataServerProvider = Lannetra.Components.Elster.DataProvider.DataServerPro
 namespace ElsterHost
 {
 	/// <summary>
-	/// Job 10: the update assistant that takes the old Elster.sdb over into Magpie.sdb, as the ELSTER panels start it;
-	/// job 11: the LStB state check on the Magpie database. With --auto the host clicks through the windows
+	/// The update assistant that takes the old Elster.sdb over into Magpie.sdb, as the ELSTER panels start it,
+	/// and the LStB state check on the Magpie database. With --auto the host clicks through the windows
 	/// itself (Weiter, Fertig stellen, the default button of a task dialog, OK) after MS milliseconds each.
 	/// </summary>
 	internal static class DbUpdateCommands

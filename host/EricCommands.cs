@@ -9,7 +9,7 @@ using Lannetra.Components.ElsterSchema;
 namespace ElsterHost
 {
 	/// <summary>
-	/// Jobs 23 to 27: ERiC (012 over the bindings of 015) as the host calls it.
+	/// ERiC (012 over the bindings of 015) as the host calls it.
 	/// </summary>
 	internal static class EricCommands
 	{

@@ -5,7 +5,7 @@ using Lannetra.Components.ElsterFalconDataServer;
 namespace ElsterHost
 {
 	/// <summary>
-	/// Job 12: certificate and PIN per tax case in the certificate store Falcon.sdb of a data folder (003).
+	/// Certificate and PIN per tax case in the certificate store Falcon.sdb of a data folder (003).
 	/// </summary>
 	internal static class FalconCommands
 	{

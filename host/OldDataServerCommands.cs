@@ -10,8 +10,8 @@ using DataProviderActionType = Tallatix.Elster.DataServer.DataProviderActionType
 namespace ElsterHost
 {
 	/// <summary>
-	/// Job 9: the old data server 009 (Tallatix.Elster.DataServer, Elster.sdb) on the host's data folder and app id
-	/// (settings DataPath, AppId); job 10: the database update assistant; job 11: the LStB state check.
+	/// The old data server 009 (Tallatix.Elster.DataServer, Elster.sdb) on the host's data folder and app id
+	/// (settings DataPath, AppId).
 	/// </summary>
 	internal static class OldDataServerCommands
 	{

@@ -13,7 +13,7 @@ using Lannetra.Components.ElsterUiLibrary;
 namespace ElsterHost
 {
 	/// <summary>
-	/// Jobs 14-22: the ELSTER panel in a window of the host, as the host application shows it. The host answers
+	/// The ELSTER panel in a window of the host, as the host application shows it. The host answers
 	/// the panel's rights requests from its setting ElsterRights (granted or refused), takes SetActiveControlId
 	/// and closes its window on CloseClick. Steps given on the command line are then done one after the other,
 	/// as a user would, and the list is printed after each.

@@ -16,7 +16,7 @@ using Action = System.Action;
 namespace ElsterHost
 {
 	/// <summary>
-	/// Jobs 31-35: the portal window (011) and the web help (001). The host application's context-help manager
+	/// The portal window (011) and the web help (001). The host application's context-help manager
 	/// reads its help file, which points at the help center: a loopback server over host/Portal. Windows stay open
 	/// until closed, or AutoCloseSeconds after the last step.
 	/// </summary>

@@ -13,7 +13,7 @@ using Lannetra.Components.Elster.Transmission.Dialog.View;
 namespace ElsterHost
 {
 	/// <summary>
-	/// Jobs 28-30: the transmission program with the transmission dialog (014), the protocols behind the dialog's
+	/// The transmission program with the transmission dialog (014), the protocols behind the dialog's
 	/// links, the tax authority's info text. The setting AutoCloseSeconds (ELSTERHOST_AUTOCLOSESECONDS) closes
 	/// the windows these commands open after so many seconds (runs without a user).
 	/// </summary>

@@ -17,7 +17,7 @@ using Xunit;
 namespace ElsterTests
 {
 	/// <summary>
-	/// Job 36: the IP control in a host window, typed into section by section.
+	/// The IP control in a host window, typed into section by section.
 	/// </summary>
 	[Collection("Controls windows")]
 	public class IpControlTests : IDisposable
@@ -73,7 +73,7 @@ namespace ElsterTests
 	}
 
 	/// <summary>
-	/// Job 37: the bank account control in a host window, the IBAN typed in or computed in "BLZ + Konto-Nr.".
+	/// The bank account control in a host window, the IBAN typed in or computed in "BLZ + Konto-Nr.".
 	/// </summary>
 	[Collection("Controls windows")]
 	public class BankingInfoTests : IDisposable
@@ -175,7 +175,7 @@ namespace ElsterTests
 	}
 
 	/// <summary>
-	/// Job 38: the PIN dialog with the host's checks; the dialog's own messages ("ELSTER Konfiguration") are
+	/// The PIN dialog with the host's checks; the dialog's own messages ("ELSTER Konfiguration") are
 	/// answered by a timer as the user would.
 	/// </summary>
 	[Collection("Controls windows")]
@@ -255,7 +255,7 @@ namespace ElsterTests
 	}
 
 	/// <summary>
-	/// Job 39: the client of the maker's service against its loopback stand-in, the cache file and the regulation.
+	/// The client of the maker's service against its loopback stand-in, the cache file and the regulation.
 	/// The address setting is global, hence a collection of its own.
 	/// </summary>
 	[Collection("ElsterService")]

@@ -12,7 +12,7 @@ using static Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations;
 namespace ElsterTests
 {
 	/// <summary>
-	/// Jobs 1-8: the Magpie data server (021) on a data folder of its own per test. The server keeps the data
+	/// The Magpie data server (021) on a data folder of its own per test. The server keeps the data
 	/// folder and app id in static fields, so these tests run one after the other.
 	/// </summary>
 	[Collection("DataServer")]
@@ -79,7 +79,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job1_TheDatabaseIsCreatedEncryptedWithTheThesaurusPasswordAndOpensAgain()
+		public void TheDatabaseIsCreatedEncryptedWithTheThesaurusPasswordAndOpensAgain()
 		{
 			string folder = FileUtils.GetValidElsterDatabaseSubdirectory(_dataPath);
 			string db = Path.Combine(folder, ElsDataDb);
@@ -107,7 +107,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job2_TwoKindsAreStoredAndTheSameCaseAgainIsReportedAsDuplicateAndStillStored()
+		public void TwoKindsAreStoredAndTheSameCaseAgainIsReportedAsDuplicateAndStillStored()
 		{
 			string ustva = Add(TaxCase("UStVA", 3));
 			Add(TaxCase("LStA", 3));
@@ -144,7 +144,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job3_ACaseIsReadBackAsXmlFieldStatusAndTaxType()
+		public void ACaseIsReadBackAsXmlFieldStatusAndTaxType()
 		{
 			string guid = Add(TaxCase("UStVA", 3));
 
@@ -177,7 +177,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job4_GuidListsOutboxHistoryAndCounts()
+		public void GuidListsOutboxHistoryAndCounts()
 		{
 			string ustva = Add(TaxCase("UStVA", 3));
 			string lsta = Add(TaxCase("LStA", 3));
@@ -194,7 +194,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job5_AnAcceptedCaseMovesFromTheOutboxToTheHistoryAndLeavesTheSendQueue()
+		public void AnAcceptedCaseMovesFromTheOutboxToTheHistoryAndLeavesTheSendQueue()
 		{
 			string ustva = Add(TaxCase("UStVA", 3));
 			string lsta = Add(TaxCase("LStA", 3));
@@ -213,7 +213,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job6_OneCaseAndTheCasesOfATypeUpToAYearAreDeleted()
+		public void OneCaseAndTheCasesOfATypeUpToAYearAreDeleted()
 		{
 			string ustva = Add(TaxCase("UStVA", 3));
 			string march = Add(TaxCase("LStA", 3));
@@ -254,7 +254,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job7_TheConfigurationAndTheScaleOptionAreStoredAndReadBack()
+		public void TheConfigurationAndTheScaleOptionAreStoredAndReadBack()
 		{
 			const string config = "<ElsterDaten><Zentrale><Konfiguration><ScaleOption>CONFIG</ScaleOption></Konfiguration>"
 				+ "<DatenBereitsteller><Name>Muster GmbH</Name><Ort>Hamburg</Ort></DatenBereitsteller>"
@@ -268,7 +268,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job8_RightsAndActiveCompanyComeFromElsterInfoOfThePayrollOrTheBookkeeping()
+		public void RightsAndActiveCompanyComeFromElsterInfoOfThePayrollOrTheBookkeeping()
 		{
 			const string other = "0b6c2e1f-0000-4000-8000-000000000002";
 			string folder = FileUtils.GetValidElsterDatabaseSubdirectory(_dataPath);

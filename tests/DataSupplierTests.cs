@@ -7,7 +7,7 @@ using Xunit;
 namespace ElsterTests
 {
 	/// <summary>
-	/// Job 13: the data supplier record of a program in the registry (HKCU, a program id of its own per test).
+	/// The data supplier record of a program in the registry (HKCU, a program id of its own per test).
 	/// </summary>
 	public class DataSupplierTests : IDisposable
 	{

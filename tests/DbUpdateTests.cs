@@ -15,7 +15,7 @@ using MagpieProvider = Lannetra.Components.Elster.DataProvider.DataServerProvide
 namespace ElsterTests
 {
 	/// <summary>
-	/// Job 10: the update assistant takes a data folder's Elster.sdb over into Magpie.sdb, as the ELSTER panels start it.
+	/// The update assistant takes a data folder's Elster.sdb over into Magpie.sdb, as the ELSTER panels start it.
 	/// A timer plays the user: Weiter, Fertig stellen, and the default button of a dialog in front.
 	/// </summary>
 	[Collection("DataServer")]
@@ -66,7 +66,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job10_TheOldDatabaseIsTakenOverOnceWithItsCasesConfigurationAndSendQueue()
+		public void TheOldDatabaseIsTakenOverOnceWithItsCasesConfigurationAndSendQueue()
 		{
 			string lsta;
 			using (DataServer old = OldDataServerTests.Open(_dataPath))

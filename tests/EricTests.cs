@@ -16,7 +16,7 @@ using Xunit;
 namespace ElsterTests
 {
 	/// <summary>
-	/// Jobs 23 to 27: ERiC through 012 and the bindings of 015, over the ericapi stand-in beside the tests.
+	/// ERiC through 012 and the bindings of 015, over the ericapi stand-in beside the tests.
 	/// </summary>
 	public class EricTests
 	{
@@ -154,7 +154,7 @@ namespace ElsterTests
 	}
 
 	/// <summary>
-	/// Job 24: ElsterComFactory.Send stores the case through the data server (021), whose data folder and app id are
+	/// ElsterComFactory.Send stores the case through the data server (021), whose data folder and app id are
 	/// static: so in the data server's collection.
 	/// </summary>
 	[Collection("DataServer")]

@@ -57,7 +57,7 @@ namespace ElsterTests
 	}
 
 	/// <summary>
-	/// Job 12: certificate and PIN per tax case in Falcon.sdb (003), through FalconDataServerProvider as the host gets it.
+	/// Certificate and PIN per tax case in Falcon.sdb (003), through FalconDataServerProvider as the host gets it.
 	/// </summary>
 	[Collection("Falcon")]
 	public class FalconTests

@@ -11,7 +11,7 @@ using MagpieProvider = Lannetra.Components.Elster.DataProvider.DataServerProvide
 namespace ElsterTests
 {
 	/// <summary>
-	/// Job 11: the LStB state check on the Magpie database. Its once-per-user flag is the registry value
+	/// The LStB state check on the Magpie database. Its once-per-user flag is the registry value
 	/// HKCU ...\Optionen\ShowLstbHasWrongStates: each test starts without it and puts back what was there.
 	/// </summary>
 	[Collection("DataServer")]
@@ -71,7 +71,7 @@ namespace ElsterTests
 		private string Status(string guid) => _server.GetProminentTaxDataFieldList().Single(c => c.Guid == guid).Status;
 
 		[Fact]
-		public void Job11_AnAcceptedCaseWhoseProtocolWasNotYetProcessedIsSetBackAndNotifiedUntilDismissed()
+		public void AnAcceptedCaseWhoseProtocolWasNotYetProcessedIsSetBackAndNotifiedUntilDismissed()
 		{
 			string guid = AcceptedCase("Muster GmbH", 3101, "20240301120000", "3");
 			var checker = new LstbStateChecker();

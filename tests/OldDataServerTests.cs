@@ -60,7 +60,7 @@ namespace ElsterTests
 	}
 
 	/// <summary>
-	/// Job 9: the old data server 009 on Elster.sdb of a data folder of its own per test (the server keeps data
+	/// The old data server 009 on Elster.sdb of a data folder of its own per test (the server keeps data
 	/// folder and app id in static fields: one test at a time with the other data servers).
 	/// </summary>
 	[Collection("DataServer")]
@@ -99,7 +99,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job9_ACaseIsStoredInTheEncryptedDatabaseReadListedSetAndRemoved()
+		public void ACaseIsStoredInTheEncryptedDatabaseReadListedSetAndRemoved()
 		{
 			string db = Path.Combine(_dataPath, "Elster", "Elster.sdb");
 			Assert.True(File.Exists(db));

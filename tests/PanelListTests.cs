@@ -15,7 +15,7 @@ using static Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations;
 namespace ElsterTests
 {
 	/// <summary>
-	/// Jobs 14-17, 19-22: the panel (002's ElsterTabContainer, 017's containers) on cases stored through the data
+	/// The panel (002's ElsterTabContainer, 017's containers) on cases stored through the data
 	/// server, in a host window; the host answers the rights requests.
 	/// </summary>
 	[Collection("DataServer")]
@@ -129,7 +129,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job14_TheOutboxListsTheOpenCasesWithTheirStateAndChecksThem()
+		public void TheOutboxListsTheOpenCasesWithTheirStateAndChecksThem()
 		{
 			string open = Add("UStVA", 1);
 			Add("UStVA", 2, StatusIDs.Accepted);
@@ -147,7 +147,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job15_TheHistoryListsTheOthersAndItsFiltersNarrowTheList()
+		public void TheHistoryListsTheOthersAndItsFiltersNarrowTheList()
 		{
 			Add("UStVA", 1);
 			Add("UStVA", 2, StatusIDs.Accepted);
@@ -184,7 +184,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job16_SendHandsTheCheckedCasesToTheTransmissionProgramOnlyWithRights()
+		public void SendHandsTheCheckedCasesToTheTransmissionProgramOnlyWithRights()
 		{
 			string program = TransmissionProgram();
 			Options.UserDidReadEricDataProtection = true;
@@ -225,7 +225,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job17_ADeleteIsConfirmedAndRefusedWithoutRights()
+		public void ADeleteIsConfirmedAndRefusedWithoutRights()
 		{
 			string guid = Add("UStVA", 1, company: "M\u00fcller & Sohn GmbH");
 			ShowPanel();
@@ -247,7 +247,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job19_InSupportModeAWaitingLStBProtocolFetchIsAcceptedByHand()
+		public void InSupportModeAWaitingLStBProtocolFetchIsAcceptedByHand()
 		{
 			const string options = @"Software\Tallatix\Elektronische Steueranmeldung\Optionen";
 			Registry.CurrentUser.CreateSubKey(options).SetValue("StatiChange", "1");
@@ -311,7 +311,7 @@ namespace ElsterTests
 		private static string Source([System.Runtime.CompilerServices.CallerFilePath] string source = "") => source;
 
 		[Fact]
-		public void Job20_ConfigureStartsTheConfigurationOfTheTransmissionProgram()
+		public void ConfigureStartsTheConfigurationOfTheTransmissionProgram()
 		{
 			string program = TransmissionProgram();
 			ShowPanel();
@@ -323,7 +323,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job21_ColumnPositionWidthAndSortAreKeptPerUser()
+		public void ColumnPositionWidthAndSortAreKeptPerUser()
 		{
 			Add("UStVA", 1);
 			ShowPanel();
@@ -342,7 +342,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job22_TheTwoPointZeroContainersListTheCasesOfTheDataFolderTheyAreSetTo()
+		public void TheTwoPointZeroContainersListTheCasesOfTheDataFolderTheyAreSetTo()
 		{
 			Add("UStVA", 1);
 			string accepted = Add("UStVA", 2, StatusIDs.Accepted);

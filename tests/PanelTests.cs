@@ -14,7 +14,7 @@ using static Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations;
 namespace ElsterTests
 {
 	/// <summary>
-	/// Jobs 14-22, the ELSTER panel: what the user sees and does, through the panel's own classes as the host
+	/// The ELSTER panel: what the user sees and does, through the panel's own classes as the host
 	/// joins them. Dialogs are answered by a timer as a user would.
 	/// </summary>
 	[Collection("DataServer")]
@@ -56,7 +56,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job15_TheHistoryTimespanDialogReturnsTheChosenSpan()
+		public void TheHistoryTimespanDialogReturnsTheChosenSpan()
 		{
 			OnNextDialog(d => Click(d, "OK"));
 			Assert.True(ElsterTaskDialogs.UserChoosedCurrentYearForDisplayInElsterCentral("Das Jahr 2026 anzeigen"));
@@ -70,7 +70,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job16_TheDataProtectionNoteIsConfirmedOnlyWithTheBoxTicked()
+		public void TheDataProtectionNoteIsConfirmedOnlyWithTheBoxTicked()
 		{
 			Options.UserDidReadEricDataProtection = false;
 			bool okEnabledBeforeTicking = true;
@@ -94,7 +94,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job18_TheDocumentDialogShowsTheCasesPrintAndProtocol()
+		public void TheDocumentDialogShowsTheCasesPrintAndProtocol()
 		{
 			string dataPath = Path.Combine(Path.GetTempPath(), "ElsterDocumentTest" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dataPath);

@@ -86,7 +86,7 @@ namespace ElsterTests
 	}
 
 	/// <summary>
-	/// Jobs 31-35: the portal window (011) as the host drives it, the search box, the advice and settings dialogs,
+	/// The portal window (011) as the host drives it, the search box, the advice and settings dialogs,
 	/// the diagnostics view model and the web help (001).
 	/// </summary>
 	[Collection("Portal")]

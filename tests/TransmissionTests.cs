@@ -13,7 +13,7 @@ using ApplicationId = Lannetra.Components.Elster.TransmissionInterfaces.Applicat
 namespace ElsterTests
 {
 	/// <summary>
-	/// Jobs 28-30: the transmission dialog's handlers, its page and the transmission program.
+	/// The transmission dialog's handlers, its page and the transmission program.
 	/// </summary>
 	public class TransmissionTests
 	{
@@ -78,7 +78,7 @@ namespace ElsterTests
 		private static TransmissionModel Model(SendCaseType type = SendCaseType.UmsatzsteuerAnmeldung) => TransmissionModel.Create(new Info { Type = type });
 
 		[Fact]
-		public void Job28_ResultHandlerShowsAcceptedAndValidationErrorAndKeepsTheInfoText()
+		public void ResultHandlerShowsAcceptedAndValidationErrorAndKeepsTheInfoText()
 		{
 			var page = new PageRecorder();
 			var handler = new ResultHandler(page);
@@ -91,7 +91,7 @@ namespace ElsterTests
 			Assert.Equal("Die Steuernummer ist ungültig.", page.Failure.ErrorMessage);
 			Assert.Equal("Ursache", page.Failure.Explanation);
 			Assert.False(page.Failure.Repeat);
-			// an empty info text leaves the one before in place (job 30)
+			// an empty info text leaves the one before in place
 			Assert.Equal("Hinweis der Finanzverwaltung", handler.ElsterInfo);
 		}
 
@@ -212,7 +212,7 @@ namespace ElsterTests
 	using static Lannetra.Components.Elster.DbDeclarations.ElsterDbDeclarations;
 
 	/// <summary>
-	/// Jobs 28-30 on a data folder of their own: the send queue goes through the transmission program, the
+	/// The transmission on a data folder of its own: the send queue goes through the transmission program, the
 	/// dialog's links open the protocols, the info text is shown.
 	/// </summary>
 	[Collection("DataServer")]
@@ -300,7 +300,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job28_TheTransmissionProgramSendsTheQueueAndWritesStateProtocolAndResult()
+		public void TheTransmissionProgramSendsTheQueueAndWritesStateProtocolAndResult()
 		{
 			// besides the two UStVA: one without data (its fault fails it alone), an LStB, one with a wrong check digit
 			string broken, lstb, badNumber;
@@ -389,7 +389,7 @@ namespace ElsterTests
 		private static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
 		[Fact]
-		public void Job29_TheDialogsLinksOpenTheCasesProtocols()
+		public void TheDialogsLinksOpenTheCasesProtocols()
 		{
 			Transmit();
 			var dialog = new TransmissionDialog();
@@ -419,7 +419,7 @@ namespace ElsterTests
 		}
 
 		[Fact]
-		public void Job30_TheInfoDialogShowsTheInfoTextTheTransmissionLeft()
+		public void TheInfoDialogShowsTheInfoTextTheTransmissionLeft()
 		{
 			Transmit();
 			var result = new XmlDocument();

@@ -69,7 +69,7 @@ namespace Tallatix.Components.ElsterControl
             InitializeComponent();
             InitializeTabControls();
 
-            // Bugfix 12602 (Hartcodierter Rahmen um Schaltflächen nach Umstellung auf 120 DPI)
+            // Hartcodierter Rahmen um Schaltflächen nach Umstellung auf 120 DPI
             this.AutoScaleDimensions = new SizeF(96F, 96F);
             this.AutoScaleMode = AutoScaleMode.Dpi;
             ManagedUISettings lxUISettings = new Tallatix.UI.ManagedUISettings();
@@ -78,7 +78,7 @@ namespace Tallatix.Components.ElsterControl
             this.panel1.Margin = new Padding(lxUISettings.GetMeasure(LxMeasure.Measure__X04__Small), panel1.Margin.Top, lxUISettings.GetMeasure(LxMeasure.Measure__X03__Small), panel1.Margin.Bottom);
             this.viewHeaderControl1.SetLook2009();
 
-            // Bugfix 13109: Der Tabinhalt soll zuerst seinen Inhalt holen
+            // Der Tabinhalt soll zuerst seinen Inhalt holen
             Paint += (e, m) =>
             {
                 // Runs once, on the first paint, for whichever tab is selected at that moment.

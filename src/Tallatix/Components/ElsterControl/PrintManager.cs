@@ -338,7 +338,7 @@ namespace Tallatix.Components.ElsterControl
       }
 
       // im Slot aktuelles Jahr kann es neben den normalen Formularen die Vorjahresformulare geben
-      // Vorjahresformulare sind in diesem Fall vorrangig, vgl. KEL 6168
+      // Vorjahresformulare sind in diesem Fall vorrangig
       // vgl. hierzu auch ElsterDialogsExtern.tab, Funktion GetFormular
       // es wird daher das Formular mit dem aktuellen (Übermittlungs-) Jahr ausgewählt, falls es vorhanden ist
       //  soweit erkennbar, ist das Druckmodul, das dieser Methode aufruft, nicht in der Lage,

@@ -91,7 +91,7 @@ namespace Tallatix.Common.UI.PortalWindow
 			// dropped.
 			RemoveFollowingCurrent();
 
-			// HIP-9266 prevent multiple connection error entries
+			// prevent multiple connection error entries
 			if (item.NoConnectionEntry)
 			{
 				// The list holds at most one no-connection entry. A second one is dropped, and the

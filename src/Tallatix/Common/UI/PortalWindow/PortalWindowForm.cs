@@ -387,7 +387,7 @@ namespace Tallatix.Common.UI.PortalWindow
         _myWin32Hook = null;
       }
 
-      // PW-20: Notlösung, da die Konzeption um schließen überarbeitet werden muss
+      // Notlösung, da die Konzeption um schließen überarbeitet werden muss
       if (!_bIsModal && !_closeIsAllowed)
         FreeResources();
     }
@@ -423,7 +423,6 @@ namespace Tallatix.Common.UI.PortalWindow
     ///<summary>
     /// Used to clean up managed and unmanaged resources. Dispose form.
     /// This method overrides Dispose in the base class.
-    /// (See Isidor Report PW-5)
     /// </summary>
     protected override void Dispose(bool disposing)
     {

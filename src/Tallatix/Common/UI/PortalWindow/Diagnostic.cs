@@ -17,7 +17,7 @@ namespace Tallatix.Common.UI.PortalWindow
 		[ImportMany(typeof(ILxDiagnosticUi))]
 		[SuppressMessage("Microsoft.Style", "IDE0044:Readonlymodifierhinzufügen")]
 		// ReSharper disable once CollectionNeverUpdated.Local
-		private ILxDiagnosticUi[] _dignosticUiImpl;
+		private ILxDiagnosticUi[] _diagnosticUiImpl;
 
 		public Diagnostic(string dllSearchString)
 		{
@@ -29,7 +29,7 @@ namespace Tallatix.Common.UI.PortalWindow
 				var container = new CompositionContainer(importLocation);
 				container.ComposeParts(this);
 
-				if (_dignosticUiImpl.Length == 0)
+				if (_diagnosticUiImpl.Length == 0)
 				{
 					ValvavelLogger.Error("No implementation for Diagnostic UI found");
 				}
@@ -37,7 +37,7 @@ namespace Tallatix.Common.UI.PortalWindow
 			catch (ReflectionTypeLoadException ex)
 			{
 				ValvavelLogger.Error("Diagnostic: General fail for UI, " + ex.GetType().Name + ": " + ex.Message);
-				_dignosticUiImpl = new ILxDiagnosticUi[0];
+				_diagnosticUiImpl = new ILxDiagnosticUi[0];
 				// The outer message does not name the failing type. LoaderExceptions lists each
 				// load failure, and each failure's inner exception often names the missing
 				// dependency.
@@ -54,7 +54,7 @@ namespace Tallatix.Common.UI.PortalWindow
 
 		public void ShowUi(Dictionary<string, string> additionalInfo)
 		{
-			foreach (var ui in _dignosticUiImpl)
+			foreach (var ui in _diagnosticUiImpl)
 			{
 				// No owner window is passed. This object is handed over as the callback, and its
 				// Get always answers null.

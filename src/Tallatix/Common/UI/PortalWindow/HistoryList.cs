@@ -16,15 +16,15 @@ namespace Tallatix.Common.UI.PortalWindow
 
 		private Browser _browser;
 
-		private bool _navigationSucceded;
+		private bool _navigationSucceeded;
 		private bool _noConnectionEntry;
 
-		public HistoryItem(Uri url, PortalWindowMode mode, Browser browser, bool navigationSucceded, bool noConnectionEntry)
+		public HistoryItem(Uri url, PortalWindowMode mode, Browser browser, bool navigationSucceeded, bool noConnectionEntry)
 		{
 			Url = url;
 			WindowMode = mode;
 			Browser = browser;
-			NavigationSucceded = navigationSucceded;
+			NavigationSucceeded = navigationSucceeded;
 			NoConnectionEntry = noConnectionEntry;
 		}
 
@@ -46,10 +46,10 @@ namespace Tallatix.Common.UI.PortalWindow
 			set { _browser = value; }
 		}
 
-		public bool NavigationSucceded
+		public bool NavigationSucceeded
 		{
-			get { return _navigationSucceded; }
-			set { _navigationSucceded = value; }
+			get { return _navigationSucceeded; }
+			set { _navigationSucceeded = value; }
 		}
 
 		public bool NoConnectionEntry
@@ -62,7 +62,7 @@ namespace Tallatix.Common.UI.PortalWindow
 		{
 			var debug =
 				string.Format(CultureInfo.InvariantCulture, "{0}\nUrl: {1}\nMode: {2}\nBrowser: {3}\nNavigation: {4}",
-					base.ToString(), Url, WindowMode, Browser, NavigationSucceded);
+					base.ToString(), Url, WindowMode, Browser, NavigationSucceeded);
 			return debug;
 		}
 	}

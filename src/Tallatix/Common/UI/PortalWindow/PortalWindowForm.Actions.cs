@@ -797,8 +797,8 @@ namespace Tallatix.Common.UI.PortalWindow
     private static bool IsSkinned(IntPtr handle)
     {
       uint msgId = NativeMethods.RegisterWindowMessage("SkinManager:WM_XTP_ISSKINNINGENABLED");
-      int isSkindEnabled = NativeMethods.SendMessage(handle, msgId, IntPtr.Zero, IntPtr.Zero).ToInt32();
-      return (isSkindEnabled != 0);
+      int isSkinningEnabled = NativeMethods.SendMessage(handle, msgId, IntPtr.Zero, IntPtr.Zero).ToInt32();
+      return (isSkinningEnabled != 0);
     }
 
     private static string GetActiveWindowTitle(ref IntPtr handle)

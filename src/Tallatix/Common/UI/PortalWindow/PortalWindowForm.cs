@@ -643,7 +643,7 @@ namespace Tallatix.Common.UI.PortalWindow
           _debugSettingsMenuItem = new ToolStripMenuItem();
           _applicationSettingsMenuItem = new ToolStripMenuItem();
           _meldecenterDiagnoseToolStripMenuItem = new ToolStripMenuItem();
-          _cloudDignostics = new ToolStripMenuItem();
+          _cloudDiagnostics = new ToolStripMenuItem();
           ((ISupportInitialize)(this._contentSplitContainer)).BeginInit();
           this._contentSplitContainer.Panel1.SuspendLayout();
           this._contentSplitContainer.Panel2.SuspendLayout();
@@ -1005,7 +1005,7 @@ namespace Tallatix.Common.UI.PortalWindow
             _debugSettingsMenuItem,
             _applicationSettingsMenuItem,
             _meldecenterDiagnoseToolStripMenuItem,
-              this._cloudDignostics});
+              this._cloudDiagnostics});
           this._debugMenu.Name = "_debugMenu";
           this._debugMenu.Size = new Size(331, 172);
           // 
@@ -1021,7 +1021,7 @@ namespace Tallatix.Common.UI.PortalWindow
           this._connectionTestsMenuItem.Name = "_connectionTestsMenuItem";
           this._connectionTestsMenuItem.Size = new Size(330, 24);
           this._connectionTestsMenuItem.Text = "Verbindungstests...";
-          this._connectionTestsMenuItem.Click += new EventHandler(this.connectiionTestsMenuItem_Click);
+          this._connectionTestsMenuItem.Click += new EventHandler(this.connectionTestsMenuItem_Click);
           // 
           // _getFilesMenuItem
           // 
@@ -1051,12 +1051,12 @@ namespace Tallatix.Common.UI.PortalWindow
           this._meldecenterDiagnoseToolStripMenuItem.Text = "Meldecenter Diagnose...";
           this._meldecenterDiagnoseToolStripMenuItem.Click += new System.EventHandler(_meldecenterDiagnoseToolStripMenuItem_Click);
           // 
-          // _cloudDignostics
+          // _cloudDiagnostics
           // 
-          this._cloudDignostics.Name = "_cloudDignostics";
-          this._cloudDignostics.Size = new System.Drawing.Size(330, 24);
-          this._cloudDignostics.Text = "Servicecloud Diagnose...";
-          this._cloudDignostics.Click += new System.EventHandler(_cloudDignosticsToolStripMenuItem_Click);
+          this._cloudDiagnostics.Name = "_cloudDiagnostics";
+          this._cloudDiagnostics.Size = new System.Drawing.Size(330, 24);
+          this._cloudDiagnostics.Text = "Servicecloud Diagnose...";
+          this._cloudDiagnostics.Click += new System.EventHandler(_cloudDiagnosticsToolStripMenuItem_Click);
           // 
           // PortalWindowForm
           // 
@@ -1121,7 +1121,7 @@ namespace Tallatix.Common.UI.PortalWindow
       private ToolStripMenuItem _applicationSettingsMenuItem;
       private ToolStripMenuItem _getFilesMenuItem;
       private ToolStripMenuItem _meldecenterDiagnoseToolStripMenuItem;
-      private ToolStripMenuItem _cloudDignostics;
+      private ToolStripMenuItem _cloudDiagnostics;
       private string _lastUrlLeftLxHtmlControl;
       private PortalWindowButton _devToolsButton;
 
@@ -2811,7 +2811,7 @@ namespace Tallatix.Common.UI.PortalWindow
       /// </summary>
       /// <param name="sender"></param>
       /// <param name="e"></param>
-      private void connectiionTestsMenuItem_Click(object sender, EventArgs e)
+      private void connectionTestsMenuItem_Click(object sender, EventArgs e)
       {
         if (_contextHelpManager != null)
           _contextHelpManager.ShowDebugSettingsDialog(DebugDialog.Connectiontests);
@@ -2955,7 +2955,7 @@ namespace Tallatix.Common.UI.PortalWindow
         }
       }
 
-      private void _cloudDignosticsToolStripMenuItem_Click(object sender, EventArgs e)
+      private void _cloudDiagnosticsToolStripMenuItem_Click(object sender, EventArgs e)
       {
         try
         {

@@ -555,9 +555,9 @@ namespace Lannetra.Components.Elster.DbUpdate
       // prepare Magpie CertificatesEntity
       using (new EntityContextScope(_magpieDataServer.GetEntityContextScope()))
       {
-        EntityAccessor<MagpieData.CertificatesEntity> entityAccessorCertifictaeMagpie = new EntityAccessor<MagpieData.CertificatesEntity>();
+        EntityAccessor<MagpieData.CertificatesEntity> entityAccessorCertificatesMagpie = new EntityAccessor<MagpieData.CertificatesEntity>();
 
-        if (entityAccessorCertifictaeMagpie == null)
+        if (entityAccessorCertificatesMagpie == null)
         {
           _outputMessage += "UpdateCertififcateTable: entityAccessorCertifictaeMagpie == null"; _outputMessage += "\n";
           return false;
@@ -570,7 +570,7 @@ namespace Lannetra.Components.Elster.DbUpdate
         {
           foreach (CertificatesEntity tmpCertificateEntity in certificatesEntityList)
           {
-            MagpieData.CertificatesEntity tmpCertificateEntityMagpie = entityAccessorCertifictaeMagpie.New();
+            MagpieData.CertificatesEntity tmpCertificateEntityMagpie = entityAccessorCertificatesMagpie.New();
 
             // The key is carried over unchanged so references to it in the new database still
             // match.

@@ -201,9 +201,9 @@ namespace Lannetra.Components.Elster.DbUtilities
                 {
                     var anzahl = finanzaemter.TaxOfficeArray().Length;
 
-                    for (var iii = 0; iii < anzahl; iii++)
+                    for (var i = 0; i < anzahl; i++)
                     {
-                        var taxOfficeNr = finanzaemter.TaxOfficeArray()[iii].FedTaxOfficeNrField;
+                        var taxOfficeNr = finanzaemter.TaxOfficeArray()[i].FedTaxOfficeNrField;
 
                         if (taxOfficeNr == fedStateNr)
                         {

@@ -74,15 +74,15 @@ namespace Lannetra.Components.Elster.Transmission.Dialog.View
         {
             base.OnPaint(e);
             Point location = border.Location;
-            Rectangle borderRectange = border.ClientRectangle;
-            borderRectange.X += location.X - 1;
-            borderRectange.Y += location.Y - 1;
-            borderRectange.Width += 2;
-            borderRectange.Height += 2;
+            Rectangle borderRectangle = border.ClientRectangle;
+            borderRectangle.X += location.X - 1;
+            borderRectangle.Y += location.Y - 1;
+            borderRectangle.Width += 2;
+            borderRectangle.Height += 2;
             Color borderColor = Color.FromArgb(194, 194, 194);
 
             ControlPaint.DrawBorder(e.Graphics,
-                                    borderRectange,
+                                    borderRectangle,
                                     borderColor,
                                     1,
                                     ButtonBorderStyle.Solid,

@@ -106,9 +106,9 @@ namespace Lannetra.Components.ElsterUiLibrary
         {
             get
             {
-                var minimumvOSVersion = new Version(6, 1); // win7 is 6.1 and above
+                var minimumOSVersion = new Version(6, 1); // win7 is 6.1 and above
                 return Environment.OSVersion.Platform == PlatformID.Win32NT &&
-                       Environment.OSVersion.Version >= minimumvOSVersion;
+                       Environment.OSVersion.Version >= minimumOSVersion;
             }
         }
 

@@ -318,12 +318,12 @@ internal class PrintManager
                                     // Because the URI template has only {0}, both give the same
                                     // URI, for example "…/lstb/v2024", with prefixes "Lstb202401"
                                     // and "Lstb202402".
-                                    for (var di = now.Year + 1; di >= 2022; di--)
+                                    for (var year = now.Year + 1; year >= 2022; year--)
                                     {
                                         for (int mm = 1; mm <= 2; mm++)
                                         {
-                                            string elsterNamespaceURI = $@"{string.Format(ElsterSchemeContentLstbTemplate, di.ToString("d4"), mm.ToString("d2"))}";
-                                            string elsterPrefix = $@"{string.Format(ElsterSchemeNameLstbTemplate, di.ToString("d4"), mm.ToString("d2"))}";
+                                            string elsterNamespaceURI = $@"{string.Format(ElsterSchemeContentLstbTemplate, year.ToString("d4"), mm.ToString("d2"))}";
+                                            string elsterPrefix = $@"{string.Format(ElsterSchemeNameLstbTemplate, year.ToString("d4"), mm.ToString("d2"))}";
                                             schemaPrefix = $"{elsterPrefix}:";
                                             nm.AddNamespace(elsterPrefix, elsterNamespaceURI);
                                             tagpath = $"//{schemaPrefixNs}{ElsterDataTagConstant.NutzdatenTag}/{schemaPrefix}{ElsterDataTagConstant.Lohnsteuerbescheinigung}";

@@ -97,10 +97,10 @@ namespace Lannetra.Components.Elster.DbUpdate.Assistant
 			{
 				if (!OnlyPageResult)
 				{
-					Add(((HeaderWizardPage)PageWelcome).Title, PageWelcome);
-					Add(((HeaderWizardPage)PageUpdate).Title, PageUpdate);
+					Add(PageWelcome.Title, PageWelcome);
+					Add(PageUpdate.Title, PageUpdate);
 				}
-				Add(((HeaderWizardPage)PageResult).Title, PageResult);
+				Add(PageResult.Title, PageResult);
 			}
 			catch
 			{

@@ -190,7 +190,7 @@ namespace Lannetra.Components.Elster.LstbStateChecker
                 // the box then opens without an owner.
                 if (parentWnd != IntPtr.Zero)
                 {
-                    lstbStateErrorMessageBox.Show((IWin32Window)Control.FromHandle(parentWnd));
+                    lstbStateErrorMessageBox.Show(Control.FromHandle(parentWnd));
                     return;
                 }
 

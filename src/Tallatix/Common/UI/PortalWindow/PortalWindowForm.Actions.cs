@@ -238,7 +238,7 @@ namespace Tallatix.Common.UI.PortalWindow
       info.cbSize = System.Runtime.InteropServices.Marshal.SizeOf(info);
 
       if (_contextHelpManager != null)
-        NativeMethods.GetWindowInfo(((ILXContextHelpManager)_contextHelpManager).ApplicationWindow, ref info);
+        NativeMethods.GetWindowInfo(_contextHelpManager.ApplicationWindow, ref info);
       else
         NativeMethods.GetWindowInfo(_hwndOwner, ref info);
       return new Rectangle(

@@ -122,7 +122,7 @@ namespace Tallatix.Common.UI.PortalWindow
     private bool _retryFromError;
     private string _urlExternalNewWindow;
     private string _urlPortalDemo;
-    private bool? _isDemo = (bool?)null;
+    private bool? _isDemo = null;
 
     private const int WM_ACTIVATE = 0x0006;
     private const int WM_CHAR = 0x0102;
@@ -1475,7 +1475,7 @@ namespace Tallatix.Common.UI.PortalWindow
         {
           if (Visible)
             return;
-          ShowDialog(NativeWindow.FromHandle(new IntPtr(hwndOwner)) as IWin32Window);
+          ShowDialog(NativeWindow.FromHandle(new IntPtr(hwndOwner)));
           return;
         }
 
@@ -1904,7 +1904,7 @@ namespace Tallatix.Common.UI.PortalWindow
 
           // check if external url has to be opened in dialog
           int result =
-            ((ILXContextHelpManager)_contextHelpManager).IsExternalUrl(browserUrl);
+            _contextHelpManager.IsExternalUrl(browserUrl);
           if ((result != 0) | forceStartDownload)
           {
             e.cancel = true;

@@ -140,7 +140,7 @@ internal class PrintManager
         {
             var doc = new XmlDocument();
             doc.LoadXml(xmlData);
-            var realdata = doc.SelectSingleNode("//RealData") as XmlNode;
+            var realdata = doc.SelectSingleNode("//RealData");
             if (realdata != null)
             {
                 xml = realdata.InnerXml;

@@ -91,8 +91,7 @@ namespace Tallatix.Common.UI.PortalWindow
     {
       get
       {
-        Size minSize = GetMinSizeForPortalWindowState(CurrentWindowState);
-        return minSize;
+        return GetMinSizeForPortalWindowState(CurrentWindowState);
       }
       set
       {
@@ -760,8 +759,7 @@ namespace Tallatix.Common.UI.PortalWindow
     {
       //GW_ENABLEDPOPUP = 6
       IntPtr hWndAssignedByMyWin32Hook = NativeMethods.GetWindow(hwndSelf, 6);
-      bool bOwnerAlive = (hWndAssignedByMyWin32Hook != hwndSelf);
-      return bOwnerAlive;
+      return (hWndAssignedByMyWin32Hook != hwndSelf);
     }
 
 
@@ -915,8 +913,7 @@ namespace Tallatix.Common.UI.PortalWindow
           throw new UserException(string.Format(CultureInfo.InvariantCulture, "The method {0} from class BusinessPlatform does not exist.", methodname), ErrorCode.BusinessPlatformCreation.EnumToIdentifier(), "");
         }
 
-        string token = (String)methodinfo.Invoke(businessplatform, new object[0]);
-        return token;
+        return (String)methodinfo.Invoke(businessplatform, new object[0]);
       }
       catch (TargetInvocationException e)
       {
@@ -955,8 +952,7 @@ namespace Tallatix.Common.UI.PortalWindow
             ErrorCode.BusinessPlatformCreation.EnumToIdentifier(), "");
         }
 
-        object obj = methodinfo.Invoke(businessplatform, new object[] { service });
-        return obj;
+        return methodinfo.Invoke(businessplatform, new object[] { service });
       }
       catch (Exception e)
       {
@@ -982,8 +978,7 @@ namespace Tallatix.Common.UI.PortalWindow
             ErrorCode.BusinessPlatformCreation.EnumToIdentifier(), "");
         }
 
-        object result = methodinfo.Invoke(businessplatform, new object[] { });
-        return result;
+        return methodinfo.Invoke(businessplatform, new object[] { });
       }
       catch (Exception e)
       {
@@ -1008,8 +1003,7 @@ namespace Tallatix.Common.UI.PortalWindow
             ErrorCode.BusinessPlatformCreation.EnumToIdentifier(), "");
         }
 
-        string token = (String) methodinfo.Invoke(businessplatform, new object[] {});
-        return token;
+        return (String) methodinfo.Invoke(businessplatform, new object[] {});
       }
       catch (Exception e)
       {

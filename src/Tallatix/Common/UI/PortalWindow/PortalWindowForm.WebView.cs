@@ -86,8 +86,7 @@ namespace Tallatix.Common.UI.PortalWindow
     private async Task<CoreWebView2Environment> CreateWebViewEnvironment()
     {
       string userDataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Tallatix");
-      CoreWebView2Environment environment = await CoreWebView2Environment.CreateAsync(GetCustomWebView2Path(), userDataFolder, null);
-      return environment;
+      return await CoreWebView2Environment.CreateAsync(GetCustomWebView2Path(), userDataFolder, null);
     }
 
     private string GetCustomWebView2Path()

@@ -127,9 +127,7 @@ namespace Tallatix.Common.UI.PortalWindow
 		{
 			string[] enumNames = Enum.GetNames(typeof(Tallatix.Common.ContextHelpInterface.DataCompareNameGeneric));
 			string[] enumNames2 = Enum.GetNames(typeof(Tallatix.Common.ContextHelpInterface.DataCompareName));
-			IList<string> dataCompareNames = new List<string>(enumNames.Select((n) => { return "datacompare." + n; }).Concat(enumNames2.Select((n) => { return "datacompare.UpdateGuarantee." + n; })));
-
-			return dataCompareNames;
+			return new List<string>(enumNames.Select((n) => { return "datacompare." + n; }).Concat(enumNames2.Select((n) => { return "datacompare.UpdateGuarantee." + n; })));
 		}
 
 		/// <summary>

@@ -91,8 +91,7 @@ namespace Tallatix.Common.UI.PortalWindow
     {
       get
       {
-        Size minSize = GetMinSizeForPortalWindowState(CurrentWindowState);
-        return minSize;
+        return GetMinSizeForPortalWindowState(CurrentWindowState);
       }
       set
       {
@@ -238,7 +237,7 @@ namespace Tallatix.Common.UI.PortalWindow
       info.cbSize = System.Runtime.InteropServices.Marshal.SizeOf(info);
 
       if (_contextHelpManager != null)
-        NativeMethods.GetWindowInfo(((ILXContextHelpManager)_contextHelpManager).ApplicationWindow, ref info);
+        NativeMethods.GetWindowInfo(_contextHelpManager.ApplicationWindow, ref info);
       else
         NativeMethods.GetWindowInfo(_hwndOwner, ref info);
       return new Rectangle(
@@ -760,8 +759,7 @@ namespace Tallatix.Common.UI.PortalWindow
     {
       //GW_ENABLEDPOPUP = 6
       IntPtr hWndAssignedByMyWin32Hook = NativeMethods.GetWindow(hwndSelf, 6);
-      bool bOwnerAlive = (hWndAssignedByMyWin32Hook != hwndSelf);
-      return bOwnerAlive;
+      return (hWndAssignedByMyWin32Hook != hwndSelf);
     }
 
 
@@ -797,8 +795,8 @@ namespace Tallatix.Common.UI.PortalWindow
     private static bool IsSkinned(IntPtr handle)
     {
       uint msgId = NativeMethods.RegisterWindowMessage("SkinManager:WM_XTP_ISSKINNINGENABLED");
-      int isSkindEnabled = NativeMethods.SendMessage(handle, msgId, IntPtr.Zero, IntPtr.Zero).ToInt32();
-      return (isSkindEnabled != 0);
+      int isSkinningEnabled = NativeMethods.SendMessage(handle, msgId, IntPtr.Zero, IntPtr.Zero).ToInt32();
+      return (isSkinningEnabled != 0);
     }
 
     private static string GetActiveWindowTitle(ref IntPtr handle)
@@ -915,8 +913,7 @@ namespace Tallatix.Common.UI.PortalWindow
           throw new UserException(string.Format(CultureInfo.InvariantCulture, "The method {0} from class BusinessPlatform does not exist.", methodname), ErrorCode.BusinessPlatformCreation.EnumToIdentifier(), "");
         }
 
-        string token = (String)methodinfo.Invoke(businessplatform, new object[0]);
-        return token;
+        return (String)methodinfo.Invoke(businessplatform, new object[0]);
       }
       catch (TargetInvocationException e)
       {
@@ -955,8 +952,7 @@ namespace Tallatix.Common.UI.PortalWindow
             ErrorCode.BusinessPlatformCreation.EnumToIdentifier(), "");
         }
 
-        object obj = methodinfo.Invoke(businessplatform, new object[] { service });
-        return obj;
+        return methodinfo.Invoke(businessplatform, new object[] { service });
       }
       catch (Exception e)
       {
@@ -982,8 +978,7 @@ namespace Tallatix.Common.UI.PortalWindow
             ErrorCode.BusinessPlatformCreation.EnumToIdentifier(), "");
         }
 
-        object result = methodinfo.Invoke(businessplatform, new object[] { });
-        return result;
+        return methodinfo.Invoke(businessplatform, new object[] { });
       }
       catch (Exception e)
       {
@@ -1008,8 +1003,7 @@ namespace Tallatix.Common.UI.PortalWindow
             ErrorCode.BusinessPlatformCreation.EnumToIdentifier(), "");
         }
 
-        string token = (String) methodinfo.Invoke(businessplatform, new object[] {});
-        return token;
+        return (String) methodinfo.Invoke(businessplatform, new object[] {});
       }
       catch (Exception e)
       {

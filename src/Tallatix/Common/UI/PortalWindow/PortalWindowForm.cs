@@ -122,7 +122,7 @@ namespace Tallatix.Common.UI.PortalWindow
     private bool _retryFromError;
     private string _urlExternalNewWindow;
     private string _urlPortalDemo;
-    private bool? _isDemo = (bool?)null;
+    private bool? _isDemo = null;
 
     private const int WM_ACTIVATE = 0x0006;
     private const int WM_CHAR = 0x0102;
@@ -387,7 +387,7 @@ namespace Tallatix.Common.UI.PortalWindow
         _myWin32Hook = null;
       }
 
-      // PW-20: Notlösung, da die Konzeption um schließen überarbeitet werden muss
+      // Notlösung, da die Konzeption um schließen überarbeitet werden muss
       if (!_bIsModal && !_closeIsAllowed)
         FreeResources();
     }
@@ -423,7 +423,6 @@ namespace Tallatix.Common.UI.PortalWindow
     ///<summary>
     /// Used to clean up managed and unmanaged resources. Dispose form.
     /// This method overrides Dispose in the base class.
-    /// (See Isidor Report PW-5)
     /// </summary>
     protected override void Dispose(bool disposing)
     {
@@ -644,7 +643,7 @@ namespace Tallatix.Common.UI.PortalWindow
           _debugSettingsMenuItem = new ToolStripMenuItem();
           _applicationSettingsMenuItem = new ToolStripMenuItem();
           _meldecenterDiagnoseToolStripMenuItem = new ToolStripMenuItem();
-          _cloudDignostics = new ToolStripMenuItem();
+          _cloudDiagnostics = new ToolStripMenuItem();
           ((ISupportInitialize)(this._contentSplitContainer)).BeginInit();
           this._contentSplitContainer.Panel1.SuspendLayout();
           this._contentSplitContainer.Panel2.SuspendLayout();
@@ -1006,7 +1005,7 @@ namespace Tallatix.Common.UI.PortalWindow
             _debugSettingsMenuItem,
             _applicationSettingsMenuItem,
             _meldecenterDiagnoseToolStripMenuItem,
-              this._cloudDignostics});
+              this._cloudDiagnostics});
           this._debugMenu.Name = "_debugMenu";
           this._debugMenu.Size = new Size(331, 172);
           // 
@@ -1022,7 +1021,7 @@ namespace Tallatix.Common.UI.PortalWindow
           this._connectionTestsMenuItem.Name = "_connectionTestsMenuItem";
           this._connectionTestsMenuItem.Size = new Size(330, 24);
           this._connectionTestsMenuItem.Text = "Verbindungstests...";
-          this._connectionTestsMenuItem.Click += new EventHandler(this.connectiionTestsMenuItem_Click);
+          this._connectionTestsMenuItem.Click += new EventHandler(this.connectionTestsMenuItem_Click);
           // 
           // _getFilesMenuItem
           // 
@@ -1052,12 +1051,12 @@ namespace Tallatix.Common.UI.PortalWindow
           this._meldecenterDiagnoseToolStripMenuItem.Text = "Meldecenter Diagnose...";
           this._meldecenterDiagnoseToolStripMenuItem.Click += new System.EventHandler(_meldecenterDiagnoseToolStripMenuItem_Click);
           // 
-          // _cloudDignostics
+          // _cloudDiagnostics
           // 
-          this._cloudDignostics.Name = "_cloudDignostics";
-          this._cloudDignostics.Size = new System.Drawing.Size(330, 24);
-          this._cloudDignostics.Text = "Servicecloud Diagnose...";
-          this._cloudDignostics.Click += new System.EventHandler(_cloudDignosticsToolStripMenuItem_Click);
+          this._cloudDiagnostics.Name = "_cloudDiagnostics";
+          this._cloudDiagnostics.Size = new System.Drawing.Size(330, 24);
+          this._cloudDiagnostics.Text = "Servicecloud Diagnose...";
+          this._cloudDiagnostics.Click += new System.EventHandler(_cloudDiagnosticsToolStripMenuItem_Click);
           // 
           // PortalWindowForm
           // 
@@ -1122,7 +1121,7 @@ namespace Tallatix.Common.UI.PortalWindow
       private ToolStripMenuItem _applicationSettingsMenuItem;
       private ToolStripMenuItem _getFilesMenuItem;
       private ToolStripMenuItem _meldecenterDiagnoseToolStripMenuItem;
-      private ToolStripMenuItem _cloudDignostics;
+      private ToolStripMenuItem _cloudDiagnostics;
       private string _lastUrlLeftLxHtmlControl;
       private PortalWindowButton _devToolsButton;
 
@@ -1476,7 +1475,7 @@ namespace Tallatix.Common.UI.PortalWindow
         {
           if (Visible)
             return;
-          ShowDialog(NativeWindow.FromHandle(new IntPtr(hwndOwner)) as IWin32Window);
+          ShowDialog(NativeWindow.FromHandle(new IntPtr(hwndOwner)));
           return;
         }
 
@@ -1905,7 +1904,7 @@ namespace Tallatix.Common.UI.PortalWindow
 
           // check if external url has to be opened in dialog
           int result =
-            ((ILXContextHelpManager)_contextHelpManager).IsExternalUrl(browserUrl);
+            _contextHelpManager.IsExternalUrl(browserUrl);
           if ((result != 0) | forceStartDownload)
           {
             e.cancel = true;
@@ -2812,7 +2811,7 @@ namespace Tallatix.Common.UI.PortalWindow
       /// </summary>
       /// <param name="sender"></param>
       /// <param name="e"></param>
-      private void connectiionTestsMenuItem_Click(object sender, EventArgs e)
+      private void connectionTestsMenuItem_Click(object sender, EventArgs e)
       {
         if (_contextHelpManager != null)
           _contextHelpManager.ShowDebugSettingsDialog(DebugDialog.Connectiontests);
@@ -2956,7 +2955,7 @@ namespace Tallatix.Common.UI.PortalWindow
         }
       }
 
-      private void _cloudDignosticsToolStripMenuItem_Click(object sender, EventArgs e)
+      private void _cloudDiagnosticsToolStripMenuItem_Click(object sender, EventArgs e)
       {
         try
         {

@@ -1238,7 +1238,7 @@ namespace Tallatix.Elster.DataServer
                         break;
                     default:
                         errCode = ErrorCode.InvalidParameter;
-                        errorText = String.Format((IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, "Param identifier {0} unknown", identifier.ToString());
+                        errorText = String.Format(System.Globalization.CultureInfo.InvariantCulture, "Param identifier {0} unknown", identifier.ToString());
                         break;
                 }
             }

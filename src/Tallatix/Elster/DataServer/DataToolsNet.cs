@@ -57,7 +57,7 @@ namespace Tallatix.Elster.DataServer
             }
             catch (Exception ex)
             {
-                throw new ElsterException(string.Format("Improper writing of guid: {0}!", (object)ex.Message), -2147220975);
+                throw new ElsterException(string.Format("Improper writing of guid: {0}!", ex.Message), -2147220975);
             }
         }
         /// <summary>
@@ -90,7 +90,7 @@ namespace Tallatix.Elster.DataServer
             }
             catch (Exception ex)
             {
-                throw new ElsterException(string.Format("Illegal send case number serialization: {0}!", (object)ex.Message), -2147220988);
+                throw new ElsterException(string.Format("Illegal send case number serialization: {0}!", ex.Message), -2147220988);
             }
         }
 
@@ -124,7 +124,7 @@ namespace Tallatix.Elster.DataServer
                     }
                     catch (ElsterException ex)
                     {
-                        if (this.Callback != null && !this.Callback((Exception)ex))
+                        if (this.Callback != null && !this.Callback(ex))
                             return Guid.Empty;
                     }
                     
@@ -178,14 +178,14 @@ namespace Tallatix.Elster.DataServer
             taxDataEntity.DatSendWeb = string.Empty;
             taxDataEntity.DatWBisJahr = new DateTime?();
             taxDataEntity.DatWVonJahr = new DateTime?();
-            taxDataEntity.Data = (byte[])null;
+            taxDataEntity.Data = null;
             taxDataEntity.DateDelivered = new DateTime?();
             // This is overwritten with the current time again when the case is written.
             taxDataEntity.DateSupplied = new DateTime?(DateTime.Now);
             taxDataEntity.IsRecallDebtOrder = new bool?();
             taxDataEntity.EStTeleNummer = string.Empty;
             taxDataEntity.Email = string.Empty;
-            taxDataEntity.Employees = (byte[])null;
+            taxDataEntity.Employees = null;
             taxDataEntity.FaEmail = string.Empty;
             taxDataEntity.FaName = string.Empty;
             taxDataEntity.FaOrt = string.Empty;
@@ -213,17 +213,17 @@ namespace Tallatix.Elster.DataServer
             taxDataEntity.NameSpace1 = string.Empty;
             taxDataEntity.NutzdatenTicket = string.Empty;
             taxDataEntity.Ort = string.Empty;
-            taxDataEntity.PdfProtocol = (byte[])null;
+            taxDataEntity.PdfProtocol = null;
             taxDataEntity.PgmId = string.Empty;
             taxDataEntity.PgmName = string.Empty;
             taxDataEntity.Plz = string.Empty;
             taxDataEntity.Preview = new bool?(false);
             taxDataEntity.Printform = string.Empty;
-            taxDataEntity.Protocol = (byte[])null;
+            taxDataEntity.Protocol = null;
             taxDataEntity.RegPath = string.Empty;
-            taxDataEntity.ReserveBlob1 = (byte[])null;
-            taxDataEntity.ReserveBlob2 = (byte[])null;
-            taxDataEntity.ReserveBlob3 = (byte[])null;
+            taxDataEntity.ReserveBlob1 = null;
+            taxDataEntity.ReserveBlob2 = null;
+            taxDataEntity.ReserveBlob3 = null;
             taxDataEntity.ReserveFlag1 = new bool?(false);
             taxDataEntity.ReserveFlag2 = new bool?(false);
             taxDataEntity.ReserveFlag3 = new bool?(false);
@@ -233,7 +233,7 @@ namespace Tallatix.Elster.DataServer
             taxDataEntity.ReserveText1 = string.Empty;
             taxDataEntity.ReserveText2 = string.Empty;
             taxDataEntity.ReserveText3 = string.Empty;
-            taxDataEntity.Result = (byte[])null;
+            taxDataEntity.Result = null;
             taxDataEntity.SendAfterGuid = string.Empty;
             taxDataEntity.Status = StatusTxtDefault;
             taxDataEntity.SteuerId = string.Empty;
@@ -279,7 +279,7 @@ namespace Tallatix.Elster.DataServer
             taxDataEntity.TransferTicket = transferHeader.TransferTicket;
             // The company id is formatted with the current culture, so the stored text depends on
             // the machine's locale settings.
-            taxDataEntity.FirmaId = clientInfo.FirmaId.ToString((IFormatProvider)CultureInfo.CurrentCulture);
+            taxDataEntity.FirmaId = clientInfo.FirmaId.ToString(CultureInfo.CurrentCulture);
             taxDataEntity.ReserveText1 = clientInfo.FirmaGuid.ToString();
             taxDataEntity.Firma1 = clientInfo.Firma1;
             taxDataEntity.Firma2 = clientInfo.Firma2;
@@ -302,7 +302,7 @@ namespace Tallatix.Elster.DataServer
                 taxDataEntity.FaPlz = finanzamtDaten.ZipCode;
                 taxDataEntity.FaOrt = finanzamtDaten.Town;
             }
-            taxDataEntity.BundesLand = new long?((long)clientInfo.Bundesland);
+            taxDataEntity.BundesLand = new long?(clientInfo.Bundesland);
             taxDataEntity.DatWVonJahr = new DateTime?(clientInfo.WirtschaftsjahrVon);
             taxDataEntity.DatWBisJahr = new DateTime?(clientInfo.WirtschaftsjahrBis);
             taxDataEntity.ReserveText2 = clientInfo.DateAbrech;
@@ -320,8 +320,8 @@ namespace Tallatix.Elster.DataServer
             taxDataEntity.IsTest = new bool?(clientInfo.Provider.TestmerkerSetByApp);
             taxDataEntity.IsCorrection = new bool?(elsterData1.IsCorrection);
             taxDataEntity.TaxType = this.TaxTypeAsString(elsterData1.TaxType);
-            taxDataEntity.Year = new long?((long)elsterData1.Year);
-            taxDataEntity.Code = new long?((long)elsterData1.Code);
+            taxDataEntity.Year = new long?(elsterData1.Year);
+            taxDataEntity.Code = new long?(elsterData1.Code);
             // Only the first payload block is used for the ticket. A case without payload blocks
             // throws an exception here.
             taxDataEntity.NutzdatenTicket = elsterMain.NutzdatenBlockList[0].NutzdatenHeader.NutzdatenTicket;
@@ -369,8 +369,8 @@ namespace Tallatix.Elster.DataServer
                         {
                             new SqlParameter(TaxDataDuplexQueryEntity.Parameters.TAXTYPE, taxType),
                             new SqlParameter(TaxDataDuplexQueryEntity.Parameters.FEDTAXNR, federalTaxNr),
-                            new SqlParameter(TaxDataDuplexQueryEntity.Parameters.CODE, code.ToString((IFormatProvider)CultureInfo.CurrentCulture)),
-                            new SqlParameter(TaxDataDuplexQueryEntity.Parameters.YEAR, year.ToString((IFormatProvider)CultureInfo.CurrentCulture))
+                            new SqlParameter(TaxDataDuplexQueryEntity.Parameters.CODE, code.ToString(CultureInfo.CurrentCulture)),
+                            new SqlParameter(TaxDataDuplexQueryEntity.Parameters.YEAR, year.ToString(CultureInfo.CurrentCulture))
                         };
                     // The query only shows that matching tax type, tax number, code and year
                     // exist. Whether it is really a duplicate depends on the status of each
@@ -392,7 +392,7 @@ namespace Tallatix.Elster.DataServer
                                 {
                                     this.ExecGetStatus(strGuid, ref statusIDs, ref statusId);
                                     if (statusIDs == StatusIDs.Ready)
-                                        throw new ElsterException(string.Format(DuplexLstbReady, (object)Naming.GetZeitraum(GetElsterTaxType(GetTaxTypeFromTaxTypeString(taxType)), code.ToString((IFormatProvider)CultureInfo.InvariantCulture), year), (object)this.GetOutputBasketName()), 7);
+                                        throw new ElsterException(string.Format(DuplexLstbReady, Naming.GetZeitraum(GetElsterTaxType(GetTaxTypeFromTaxTypeString(taxType)), code.ToString(CultureInfo.InvariantCulture), year), this.GetOutputBasketName()), 7);
                                 }
                                 break;
                             case ElsdatLsta:
@@ -405,7 +405,7 @@ namespace Tallatix.Elster.DataServer
                                 {
                                     this.ExecGetStatus(strGuid, ref statusIDs, ref statusId);
                                     if (statusIDs == StatusIDs.Ready || statusIDs == StatusIDs.Accepted)
-                                        throw new ElsterException(string.Format(DuplexAst, (object)this.GetTaxTypeName(taxType), GetOutputBasketName()), 7);
+                                        throw new ElsterException(string.Format(DuplexAst, this.GetTaxTypeName(taxType), GetOutputBasketName()), 7);
                                 }
                                 break;
                         }
@@ -418,7 +418,7 @@ namespace Tallatix.Elster.DataServer
             }
             catch (Exception ex)
             {
-                throw new ElsterException(string.Format("Fehlerhafte Installation: '{0}'", (object)ex.Message), -2147220992);
+                throw new ElsterException(string.Format("Fehlerhafte Installation: '{0}'", ex.Message), -2147220992);
             }
         }     
         /// <summary>Determine the status of the transmission.</summary>
@@ -433,7 +433,7 @@ namespace Tallatix.Elster.DataServer
             {
                 QueryEntityAccessor<StatusQueryEntity> accessor = new QueryEntityAccessor<StatusQueryEntity>();
                 SqlParameterCollection parameters = new SqlParameterCollection();
-                parameters.Add(new SqlParameter(StatusQueryEntity.Parameters.GUID, (object)guid));
+                parameters.Add(new SqlParameter(StatusQueryEntity.Parameters.GUID, guid));
                 StatusQueryEntity entity;
                 // When no record matches, the status stays an empty string and its mapping to an
                 // enum value decides the result.
@@ -455,7 +455,7 @@ namespace Tallatix.Elster.DataServer
             {
                 QueryEntityAccessor<TaxTypeQueryEntity> accessor = new QueryEntityAccessor<TaxTypeQueryEntity>();              
                 SqlParameterCollection parameters = new SqlParameterCollection();
-                parameters.Add(new SqlParameter(TaxTypeQueryEntity.Parameters.GUID, (object)guid));
+                parameters.Add(new SqlParameter(TaxTypeQueryEntity.Parameters.GUID, guid));
                 TaxTypeQueryEntity entity;
                 // When no record matches, the tax type stays an empty string and is passed on for
                 // mapping.
@@ -483,7 +483,7 @@ namespace Tallatix.Elster.DataServer
         /// <returns>Tax data object if data are available </returns>
         public object GetTaxData(Guid guid)
         {
-            object taxData = (object)null;
+            object taxData = null;
             // An empty Guid and a record that cannot be found both return null rather than
             // throwing.
             if (guid != Guid.Empty)
@@ -492,7 +492,7 @@ namespace Tallatix.Elster.DataServer
                 {
                     QueryEntityAccessor<TaxDataQueryEntity> accessor = new QueryEntityAccessor<TaxDataQueryEntity>();                    
                     SqlParameterCollection parameters = new SqlParameterCollection();
-                    parameters.Add(new SqlParameter(TaxDataQueryEntity.Parameters.GUID, (object)guid.ToString()));
+                    parameters.Add(new SqlParameter(TaxDataQueryEntity.Parameters.GUID, guid.ToString()));
                     TaxDataQueryEntity queryEntity;
                     if (accessor.TryLoadEntity(parameters, TaxDataQueryEntity.Selects.Default, out queryEntity))
                     {
@@ -537,7 +537,7 @@ namespace Tallatix.Elster.DataServer
                                 nutzdatenType = typeof(Lannetra.Components.ElsterXmlLibrary.Lstb.Elster);
                                 break;
                             default:
-                                throw new NotSupportedException(string.Format((IFormatProvider)CultureInfo.CurrentCulture, "DataToolsNet::GetTaxData TaxType not supported {0}", (object)queryEntity.TaxType));
+                                throw new NotSupportedException(string.Format(CultureInfo.CurrentCulture, "DataToolsNet::GetTaxData TaxType not supported {0}", queryEntity.TaxType));
                         }
                         using (Stream stream = Helper.GetStream(source))
                         {

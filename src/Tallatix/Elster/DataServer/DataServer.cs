@@ -1829,7 +1829,7 @@ namespace Tallatix.Elster.DataServer
             // basic input validation
             if (productInfo == null)
             {
-                throw new ElsterException("Dataserver::Initialize Parameter productInfo missing", 5);
+                throw new ElsterException("Dataserver::Initialize Parameter productInfo missing", (int)ErrorCode.MissingParameter);
             }
 
             Tools = new DataToolsNet

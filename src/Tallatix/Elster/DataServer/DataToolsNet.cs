@@ -110,7 +110,7 @@ namespace Tallatix.Elster.DataServer
                     // never reaches the callback.
                     if (!(elsterData is IElsterTaxCase modelInstance))
                     {
-                        throw new ElsterException("AddTaxDataNet: elsterData is not of type IElsterTaxCase", 6);
+                        throw new ElsterException("AddTaxDataNet: elsterData is not of type IElsterTaxCase", (int)ErrorCode.InvalidParameter);
                     }
                     try
                     {
@@ -392,7 +392,7 @@ namespace Tallatix.Elster.DataServer
                                 {
                                     this.ExecGetStatus(strGuid, ref statusIDs, ref statusId);
                                     if (statusIDs == StatusIDs.Ready)
-                                        throw new ElsterException(string.Format(DuplexLstbReady, Naming.GetZeitraum(GetElsterTaxType(GetTaxTypeFromTaxTypeString(taxType)), code.ToString(CultureInfo.InvariantCulture), year), this.GetOutputBasketName()), 7);
+                                        throw new ElsterException(string.Format(DuplexLstbReady, Naming.GetZeitraum(GetElsterTaxType(GetTaxTypeFromTaxTypeString(taxType)), code.ToString(CultureInfo.InvariantCulture), year), this.GetOutputBasketName()), (int)ErrorCode.DuplexDataCase);
                                 }
                                 break;
                             case ElsdatLsta:
@@ -405,7 +405,7 @@ namespace Tallatix.Elster.DataServer
                                 {
                                     this.ExecGetStatus(strGuid, ref statusIDs, ref statusId);
                                     if (statusIDs == StatusIDs.Ready || statusIDs == StatusIDs.Accepted)
-                                        throw new ElsterException(string.Format(DuplexAst, this.GetTaxTypeName(taxType), GetOutputBasketName()), 7);
+                                        throw new ElsterException(string.Format(DuplexAst, this.GetTaxTypeName(taxType), GetOutputBasketName()), (int)ErrorCode.DuplexDataCase);
                                 }
                                 break;
                         }

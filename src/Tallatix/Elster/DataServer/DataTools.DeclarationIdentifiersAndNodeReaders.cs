@@ -183,10 +183,10 @@
               {
                   String prefix = "";
 
-                  XmlNode nodeVerwaltning = taxData.SelectSingleNode(prefix + ElsdatVerwaltung);
-                  if (nodeVerwaltning != null)
+                  XmlNode nodeVerwaltung = taxData.SelectSingleNode(prefix + ElsdatVerwaltung);
+                  if (nodeVerwaltung != null)
                   {
-                      XmlNode nodeLxElsa = nodeVerwaltning.SelectSingleNode(prefix + ElsdatLxElsa);
+                      XmlNode nodeLxElsa = nodeVerwaltung.SelectSingleNode(prefix + ElsdatLxElsa);
                       if (nodeLxElsa != null)
                       {
                           String taxNrShort = "";
@@ -673,17 +673,17 @@
           private void WriteConfigDataToDb(GeneralEntity generalEntity, EntityAccessor<SendCasesEntity> entityAccessorSendCases, EntityAccessor<CertificatesEntity> entityAccessorCertificates, XmlNode node)
           {
               //<Konfiguration>
-              XmlNode nodeConfigurtion = node.SelectSingleNode(ElsdatKonfiguration);
+              XmlNode nodeConfiguration = node.SelectSingleNode(ElsdatKonfiguration);
               string certCharacteristics = string.Empty;
 
-              if (nodeConfigurtion != null)
+              if (nodeConfiguration != null)
               {
-                  generalEntity.ScaleOption = GetStringFromChildNode(nodeConfigurtion, ElsdatScaleOption);
+                  generalEntity.ScaleOption = GetStringFromChildNode(nodeConfiguration, ElsdatScaleOption);
                   string version;
                   // GetHighestVersion decides which version is stored, not the raw text.
-                  GetHighestVersion(GetStringFromChildNode(nodeConfigurtion, "Version"), out version);
+                  GetHighestVersion(GetStringFromChildNode(nodeConfiguration, "Version"), out version);
                   generalEntity.Version = version;
-                  certCharacteristics = GetStringFromChildNode(nodeConfigurtion, ElsdatCertCharacteristics);
+                  certCharacteristics = GetStringFromChildNode(nodeConfiguration, ElsdatCertCharacteristics);
               }
 
               //<DatenbereitstellerDaten>

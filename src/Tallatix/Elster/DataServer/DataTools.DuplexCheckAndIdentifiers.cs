@@ -212,11 +212,11 @@ namespace Tallatix.Elster.DataServer
 							// the quarter that contains it. After that the year (19) is checked.
 							if ( ( period >= 1 ) && ( period <= 12 ) ) // Monat
 							{
-								int quaerterToCheck = ( ( period - 1 ) / 3 ) + 41;
-								result = GetReturnStateOfOverlappingTimeSpans(taxType, year, period, taxNr, taxId, quaerterToCheck,
+								int quarterToCheck = ( ( period - 1 ) / 3 ) + 41;
+								result = GetReturnStateOfOverlappingTimeSpans(taxType, year, period, taxNr, taxId, quarterToCheck,
 									"Der zum Versenden ausgewählte {1} ist im {2} enthalten, für das bereits eine “{0}“ versandt wurde. Meldungen mit überlappenden Zeiträumen sind nicht zulässig.\n\nMöchten Sie Ihre bereits gesendete Meldung aufgrund einer Anforderung des Finanzamts dennoch versenden?",
 									string.Format(QuarterInclMonthDetails, GetTaxTypeName(taxType)),
-									Naming.GetTimespanName(period), Naming.GetTimespanName(quaerterToCheck));
+									Naming.GetTimespanName(period), Naming.GetTimespanName(quarterToCheck));
 						
 								if (result == null || !result.Item1)
 								{
@@ -304,11 +304,11 @@ namespace Tallatix.Elster.DataServer
                                         }
                                         if (result == null || !result.Item1)
                                         {
-                                            var quaerterToCheck = period - 10;
-                                            result = GetReturnStateOfOverlappingTimeSpans(taxType, year, period, taxNr, taxId, quaerterToCheck,
+                                            var quarterToCheck = period - 10;
+                                            result = GetReturnStateOfOverlappingTimeSpans(taxType, year, period, taxNr, taxId, quarterToCheck,
                                                 "Der zum Versenden ausgewählte {1} ist im {2} enthalten, für das bereits eine “{0}“ versandt wurde. Meldungen mit überlappenden Zeiträumen sind nicht zulässig.\n\nMöchten Sie Ihre bereits gesendete Meldung aufgrund einer Anforderung des Finanzamts dennoch versenden?",
                                                 string.Format(QuarterInclDoublemonthDetails, GetTaxTypeName(taxType)),
-                                                Naming.GetTimespanName(period), Naming.GetTimespanName(quaerterToCheck));
+                                                Naming.GetTimespanName(period), Naming.GetTimespanName(quarterToCheck));
                                         }
 
                                         if (result == null || !result.Item1)
@@ -324,12 +324,12 @@ namespace Tallatix.Elster.DataServer
                                     // (month-1)/3+51. Example: month 8 gives 7/3+51 = 53.
                                     if ((period >= 1) && (period <= 11) && period !=3 && period !=6 && period !=9)
                                     {
-                                        var quaerterToCheck = ((((period) - 1) / 3)) + 51;
+                                        var quarterToCheck = ((((period) - 1) / 3)) + 51;
                                         result = GetReturnStateOfOverlappingTimeSpans(taxType, year, period, taxNr, taxId,
-                                            quaerterToCheck,
+                                            quarterToCheck,
                                             DoublemonthInclMonth,
                                             string.Format(DoublemonthInclMonthDetails, GetTaxTypeName(taxType)),
-                                            Naming.GetTimespanName(period), Naming.GetTimespanName(quaerterToCheck));
+                                            Naming.GetTimespanName(period), Naming.GetTimespanName(quarterToCheck));
                                         
                                     }
 
@@ -383,7 +383,7 @@ namespace Tallatix.Elster.DataServer
 		/// title.
 		/// </summary>
 		private Tuple<bool, ErrorCode, string, string, string> GetReturnStateOfOverlappingTimeSpans(string taxType, int year, int code, string fedTaxNr, string taxIdentNr, int periodToCheck,
-			string overlappMessage, string overlappDetails, string timeSpan1, string timeSpan2)
+			string overlapMessage, string overlapDetails, string timeSpan1, string timeSpan2)
 		{
 			bool badStatus = false;
 			ErrorCode err = ErrorCode.NoError;
@@ -405,11 +405,11 @@ namespace Tallatix.Elster.DataServer
 				if ( ( status == StatusIDs.Ready ) || ( status == StatusIDs.Accepted ) )
 				{
 					errorTitle = string.Format( TimeCheckTitle, "Versanddaten" );
-					// overlappMessage is formatted with {0} = tax type name, {1} = timeSpan1 (the
+					// overlapMessage is formatted with {0} = tax type name, {1} = timeSpan1 (the
 					// period being sent) and {2} = timeSpan2 (the period already sent), so any
 					// message passed in must use only these three placeholders.
-					errorText = string.Format( overlappMessage, GetTaxTypeName( taxType ), timeSpan1, timeSpan2 );
-					errorDetails = overlappDetails;
+					errorText = string.Format( overlapMessage, GetTaxTypeName( taxType ), timeSpan1, timeSpan2 );
+					errorDetails = overlapDetails;
 					err = ErrorCode.DuplexDataCase;
 					badStatus = true;
 					break;

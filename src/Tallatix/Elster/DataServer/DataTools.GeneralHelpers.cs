@@ -514,26 +514,26 @@ namespace Tallatix.Elster.DataServer
 
     /// <summary>
     /// If the whereDateCode is non-*empty, GetLowerDateCode
-    /// compares the DateCodeSpeciman (eg. 1020) as date value with codeValue,
-    /// if the speciman is earlier than codeValue, 
-    /// the codeValue will be overwritten with DateCodeSpeciman.
-    /// The DateCodeSpeciman (eg. 1020) is in date format JJJJ DD.MM    
+    /// compares the DateCodeSpecimen (eg. 1020) as date value with codeValue,
+    /// if the specimen is earlier than codeValue, 
+    /// the codeValue will be overwritten with DateCodeSpecimen.
+    /// The DateCodeSpecimen (eg. 1020) is in date format JJJJ DD.MM    
     /// </summary>
     /// <param name="codeValue">token</param>
-    /// <param name="codeSpeciman">token</param>
-    private void GetLowerDateCode(ref string codeValue, int codeSpeciman)
+    /// <param name="codeSpecimen">token</param>
+    private void GetLowerDateCode(ref string codeValue, int codeSpecimen)
     {
-      GetHigherDateCodeIfFlagIsSetTrueElseLower(false, ref codeValue, codeSpeciman);
+      GetHigherDateCodeIfFlagIsSetTrueElseLower(false, ref codeValue, codeSpecimen);
     }
 
     /// <summary>
     /// GetHigherDateCode
     /// </summary>
     /// <param name="codeValue">token</param>
-    /// <param name="codeSpeciman">token</param>
-    private void GetHigherDateCode(ref string codeValue, int codeSpeciman)
+    /// <param name="codeSpecimen">token</param>
+    private void GetHigherDateCode(ref string codeValue, int codeSpecimen)
     {
-      GetHigherDateCodeIfFlagIsSetTrueElseLower(true, ref codeValue, codeSpeciman);
+      GetHigherDateCodeIfFlagIsSetTrueElseLower(true, ref codeValue, codeSpecimen);
     }
 
     /// <summary>
@@ -581,43 +581,43 @@ namespace Tallatix.Elster.DataServer
     /// Keeps in codeValue the later (getHigher true) or the earlier of two DDMM day codes within
     /// one year.
     /// </summary>
-    private static void GetHigherDateCodeIfFlagIsSetTrueElseLower(bool getHigher, ref string codeValue, int codeSpeciman)
+    private static void GetHigherDateCodeIfFlagIsSetTrueElseLower(bool getHigher, ref string codeValue, int codeSpecimen)
     {
-      // A speciman of -1 means no filtering and leaves codeValue untouched.
-      if (codeSpeciman == -1)
+      // A specimen of -1 means no filtering and leaves codeValue untouched.
+      if (codeSpecimen == -1)
         return;
-      // When codeValue is not yet a four-digit code, any speciman of at least 101 is taken as is,
+      // When codeValue is not yet a four-digit code, any specimen of at least 101 is taken as is,
       // padded to four digits, e.g. 305 becomes "0305".
       if (codeValue.Length != 4)
       {
-        if (codeSpeciman >= 101)
-          codeValue = codeSpeciman.ToString("d4");
+        if (codeSpecimen >= 101)
+          codeValue = codeSpecimen.ToString("d4");
         return;
       }
       try
       {
-        var speciamnDateMonth = 0;
+        var specimenDateMonth = 0;
         // ReSharper disable once RedundantAssignment
-        int.TryParse(codeValue.Substring(2, 2), out speciamnDateMonth);      // MM
-        var speciamnDateDay = 0;
+        int.TryParse(codeValue.Substring(2, 2), out specimenDateMonth);      // MM
+        var specimenDateDay = 0;
         // ReSharper disable once RedundantAssignment
-        int.TryParse(codeValue.Substring(0, 2), out speciamnDateDay);        // DD
+        int.TryParse(codeValue.Substring(0, 2), out specimenDateDay);        // DD
         // The stored code is read as DDMM and checked against the fixed leap year 2008, so 29
         // February is accepted. An invalid day or month makes the DateTime constructor throw, and
         // the catch below leaves codeValue unchanged.
-        var dtOrg = new DateTime(2008, speciamnDateMonth, speciamnDateDay);
-        // The speciman is split the same way: for 1020 the remainder 20 is the month and the
+        var dtOrg = new DateTime(2008, specimenDateMonth, specimenDateDay);
+        // The specimen is split the same way: for 1020 the remainder 20 is the month and the
         // quotient 10 is the day, giving 10 October.
-        speciamnDateMonth = codeSpeciman - 100 * (int)Math.Truncate((double)codeSpeciman / 100);
-        speciamnDateDay = (int)Math.Truncate((double)codeSpeciman / 100);
-        var dtNew = new DateTime(2008, speciamnDateMonth, speciamnDateDay);
+        specimenDateMonth = codeSpecimen - 100 * (int)Math.Truncate((double)codeSpecimen / 100);
+        specimenDateDay = (int)Math.Truncate((double)codeSpecimen / 100);
+        var dtNew = new DateTime(2008, specimenDateMonth, specimenDateDay);
         if (getHigher)
         {
-          if (dtNew > dtOrg) codeValue = codeSpeciman.ToString("d4");
+          if (dtNew > dtOrg) codeValue = codeSpecimen.ToString("d4");
         }
         else
         {
-          if (dtNew < dtOrg) codeValue = codeSpeciman.ToString("d4");
+          if (dtNew < dtOrg) codeValue = codeSpecimen.ToString("d4");
         }
       }
       // ReSharper disable once UnusedVariable

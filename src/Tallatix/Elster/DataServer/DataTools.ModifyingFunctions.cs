@@ -523,48 +523,48 @@ namespace Tallatix.Elster.DataServer
                     taxDataEntity.TransferTicket = GetStringFromChildNode(nodePara, "TransferTicket");
                 }
 
-                XmlNode nodeUnternehem = nodeVerwaltung.SelectSingleNode(ElsdatLxElsa);
-                if (nodeUnternehem != null)
+                XmlNode nodeUnternehmen = nodeVerwaltung.SelectSingleNode(ElsdatLxElsa);
+                if (nodeUnternehmen != null)
                 {
-                    taxDataEntity.FirmaId = GetStringFromChildNode(nodeUnternehem, "FirmaId");
+                    taxDataEntity.FirmaId = GetStringFromChildNode(nodeUnternehmen, "FirmaId");
 
-                    string firmaGuid = GetStringFromChildNode(nodeUnternehem, "FirmaGuid");
+                    string firmaGuid = GetStringFromChildNode(nodeUnternehmen, "FirmaGuid");
 
                     if(!String.IsNullOrWhiteSpace(firmaGuid))
                     {
                         taxDataEntity.ReserveText1 = firmaGuid;
                     }
 
-                    taxDataEntity.Firma1 = GetStringFromChildNode(nodeUnternehem, "Firma1");
-                    taxDataEntity.Firma2 = GetStringFromChildNode(nodeUnternehem, "Firma2");
-                    taxDataEntity.Strasse = GetStringFromChildNode(nodeUnternehem, "Strasse");
-                    taxDataEntity.Plz = GetStringFromChildNode(nodeUnternehem, "Plz");
-                    taxDataEntity.Ort = GetStringFromChildNode(nodeUnternehem, "Ort");
-                    taxDataEntity.Tel = GetStringFromChildNode(nodeUnternehem, "Tel");
-                    taxDataEntity.Email = GetStringFromChildNode(nodeUnternehem, "Email");
-                    taxDataEntity.Web = GetStringFromChildNode(nodeUnternehem, "Web");
-                    taxDataEntity.FaName = GetStringFromChildNode(nodeUnternehem, "FaName");
-                    taxDataEntity.FaStrasse = GetStringFromChildNode(nodeUnternehem, "FaStrasse");
-                    taxDataEntity.FaPlz = GetStringFromChildNode(nodeUnternehem, "FaPlz");
-                    taxDataEntity.FaOrt = GetStringFromChildNode(nodeUnternehem, "FaOrt");
-                    taxDataEntity.SteuerNr = GetStringFromChildNode(nodeUnternehem, "SteuerNr");
+                    taxDataEntity.Firma1 = GetStringFromChildNode(nodeUnternehmen, "Firma1");
+                    taxDataEntity.Firma2 = GetStringFromChildNode(nodeUnternehmen, "Firma2");
+                    taxDataEntity.Strasse = GetStringFromChildNode(nodeUnternehmen, "Strasse");
+                    taxDataEntity.Plz = GetStringFromChildNode(nodeUnternehmen, "Plz");
+                    taxDataEntity.Ort = GetStringFromChildNode(nodeUnternehmen, "Ort");
+                    taxDataEntity.Tel = GetStringFromChildNode(nodeUnternehmen, "Tel");
+                    taxDataEntity.Email = GetStringFromChildNode(nodeUnternehmen, "Email");
+                    taxDataEntity.Web = GetStringFromChildNode(nodeUnternehmen, "Web");
+                    taxDataEntity.FaName = GetStringFromChildNode(nodeUnternehmen, "FaName");
+                    taxDataEntity.FaStrasse = GetStringFromChildNode(nodeUnternehmen, "FaStrasse");
+                    taxDataEntity.FaPlz = GetStringFromChildNode(nodeUnternehmen, "FaPlz");
+                    taxDataEntity.FaOrt = GetStringFromChildNode(nodeUnternehmen, "FaOrt");
+                    taxDataEntity.SteuerNr = GetStringFromChildNode(nodeUnternehmen, "SteuerNr");
 
 
                     // The numeric readers get bounds (here 0 to 15). The fallback test further
                     // down treats -1 as "not set".
-                    taxDataEntity.BundesLand = GetLongFromChildNode(nodeUnternehem, "BundesLand", 0, 15);
-                    taxDataEntity.DatWVonJahr = GetDateFromChildNode(nodeUnternehem, "DatWVonJahr");
-                    taxDataEntity.DatWBisJahr = GetDateFromChildNode(nodeUnternehem, "DatWBisJahr");
-                    taxDataEntity.DatEndElsSend = GetDateFromChildNode(nodeUnternehem, "DatEndElsA");
-                    taxDataEntity.VonMonat = GetLongFromChildNode(nodeUnternehem, "VonMonat", 1, 12);
-                    taxDataEntity.BisMonat = GetLongFromChildNode(nodeUnternehem, "BisMonat", 1, 12);
-                    abrechJahr = GetStringFromChildNode(nodeUnternehem, "DateAbrech");
+                    taxDataEntity.BundesLand = GetLongFromChildNode(nodeUnternehmen, "BundesLand", 0, 15);
+                    taxDataEntity.DatWVonJahr = GetDateFromChildNode(nodeUnternehmen, "DatWVonJahr");
+                    taxDataEntity.DatWBisJahr = GetDateFromChildNode(nodeUnternehmen, "DatWBisJahr");
+                    taxDataEntity.DatEndElsSend = GetDateFromChildNode(nodeUnternehmen, "DatEndElsA");
+                    taxDataEntity.VonMonat = GetLongFromChildNode(nodeUnternehmen, "VonMonat", 1, 12);
+                    taxDataEntity.BisMonat = GetLongFromChildNode(nodeUnternehmen, "BisMonat", 1, 12);
+                    abrechJahr = GetStringFromChildNode(nodeUnternehmen, "DateAbrech");
 
                     taxDataEntity.ReserveText2 = abrechJahr;
                     taxDataEntity.IsKorrektur = Convert.ToBoolean(
-                        GetBoolFromChildNode(nodeUnternehem, "IsKorrektur", "0"));
+                        GetBoolFromChildNode(nodeUnternehmen, "IsKorrektur", "0"));
                     taxDataEntity.IsKennz39ToSend = Convert.ToBoolean(
-                        GetBoolFromChildNode(nodeUnternehem, "GetKz39", "0"));
+                        GetBoolFromChildNode(nodeUnternehmen, "GetKz39", "0"));
                 }
 
                 XmlNode nodeTemp = nodeVerwaltung.SelectSingleNode("IF_Vars");

@@ -454,7 +454,7 @@ namespace Tallatix.Elster.DataServer
         /// Matches cases by tax type, company guid in the first reserve text, and the exact payroll
         /// date in the second reserve text.
         /// </summary>
-        public void GetTaxCaseIdsByPayrollDate(TaxType taxType, string companGuid, DateTime payrollDate, out string ids,
+        public void GetTaxCaseIdsByPayrollDate(TaxType taxType, string companyGuid, DateTime payrollDate, out string ids,
                                                out int count)
         {
             string taxTypeText = GetTaxTypeAsString(taxType);
@@ -475,7 +475,7 @@ namespace Tallatix.Elster.DataServer
                     new SqlParameterCollection
                         {
                             new SqlParameter(GuidQueryEntity.Parameters.TAXTYPE, taxTypeText),
-                            new SqlParameter(GuidQueryEntity.Parameters.RESERVETEXT1, companGuid),
+                            new SqlParameter(GuidQueryEntity.Parameters.RESERVETEXT1, companyGuid),
                             new SqlParameter(GuidQueryEntity.Parameters.RESERVETEXT2, dateString)
                         };
 

@@ -62,10 +62,10 @@ namespace Tallatix.Elster.DataServer.LstbStateError
 
         // Guid.ToString() gives the lowercase hyphenated form, so a stored case matches only if
         // its Guid string has exactly that form.
-        var lbstErrorCases = new HashSet<string>(LstbStateErrorCases.Guids.Select(guid => guid.ToString()));
+        var lstbErrorCases = new HashSet<string>(LstbStateErrorCases.Guids.Select(guid => guid.ToString()));
         var needToShowNotification = ElsterDataServer.GetProminentTaxDataFieldList()
           .Where(taxDataEntity => taxDataEntity.Status == TaxCaseStateDelayed && taxDataEntity.TaxType == TaxTypeLstb &&
-                                  lbstErrorCases.Contains(taxDataEntity.Guid)).Any();
+                                  lstbErrorCases.Contains(taxDataEntity.Guid)).Any();
         return needToShowNotification;
       }
     }
@@ -82,10 +82,10 @@ namespace Tallatix.Elster.DataServer.LstbStateError
           return false;
         }
 
-        var lbstErrorCases = new HashSet<string>(LstbStateErrorCases.Guids.Select(guid => guid.ToString()));
+        var lstbErrorCases = new HashSet<string>(LstbStateErrorCases.Guids.Select(guid => guid.ToString()));
         var needToShowMessage = ElsterDataServer.GetProminentTaxDataFieldList()
           .Any(taxDataEntity => taxDataEntity.Status == TaxCaseStateRejected && taxDataEntity.TaxType == TaxTypeLstb &&
-                                lbstErrorCases.Contains(taxDataEntity.Guid));
+                                lstbErrorCases.Contains(taxDataEntity.Guid));
         return needToShowMessage;
       }
     }
@@ -141,7 +141,7 @@ namespace Tallatix.Elster.DataServer.LstbStateError
         yield break;
       }
 
-      var lbstErrorCases = new HashSet<string>(LstbStateErrorCases.Guids.Select(guid => guid.ToString()) );
+      var lstbErrorCases = new HashSet<string>(LstbStateErrorCases.Guids.Select(guid => guid.ToString()) );
       var taxCasesWithWrongState = ElsterDataServer.GetProminentTaxDataFieldList()
         .Where(delegate(ProminentTaxDataFieldsQueryEntity taxDataEntity)
         {            
@@ -149,7 +149,7 @@ namespace Tallatix.Elster.DataServer.LstbStateError
           {            
             if (taxDataEntity.TaxType == TaxTypeLstb)
             {
-              return lbstErrorCases.Contains(taxDataEntity.Guid);
+              return lstbErrorCases.Contains(taxDataEntity.Guid);
             }             
           }
 

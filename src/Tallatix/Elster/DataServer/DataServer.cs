@@ -472,11 +472,11 @@ namespace Tallatix.Elster.DataServer
             // must exist in that resource, or the indexer throws.
             var contextManager = PersistenceKernel.Instance.GetService<IContextManager>();
             var sqLiteEntityContext = contextManager.CreateDetachedEntityContexts(xmlDoc)["Elster"];
-            var o = sqLiteEntityContext.GetProviderInstance("SQLite");
-            o[DatabaseParameter.Database] = dbPathName;
+            var provider = sqLiteEntityContext.GetProviderInstance("SQLite");
+            provider[DatabaseParameter.Database] = dbPathName;
             // The provider gets the key computed from the thesaurus next to dbPathName, the same
             // one CheckForCurrentPassword has just tested.
-            o[DatabaseParameter.Password] = GetPassword(dbPathName);
+            provider[DatabaseParameter.Password] = GetPassword(dbPathName);
             Tools.SqLiteEntityContext = sqLiteEntityContext;
 
             return true;

@@ -115,7 +115,7 @@
                                   }
                                   else
                                   {
-                                      string prefi = prefix;
+                                      string schemePrefix = prefix;
                                       XmlNode nodeUste = null;
                                       // Schema names carry the year, so each year from next year
                                       // down to 2021 is tried until one matches. The first match,
@@ -125,12 +125,12 @@
                                       {
                                           String content = string.Format(ElsterSchemeContentUsteTemplate, maxYearInt.ToString("d4"));
                                           String name = string.Format(ElsterSchemeNameUsteTemplate, maxYearInt.ToString("d4"));
-                                          prefi = name + ":";
+                                          schemePrefix = name + ":";
                                           // Each year adds its own prefix to the shared nsmgr. The
                                           // names differ by year, so the prefixes added here never
                                           // clash.
                                           nsmgr.AddNamespace(name, content);
-                                          nodeUste = nodeNutzdaten.SelectSingleNode(prefi + ElsdatNdblckNdE50, nsmgr);
+                                          nodeUste = nodeNutzdaten.SelectSingleNode(schemePrefix + ElsdatNdblckNdE50, nsmgr);
 
                                           if (nodeUste != null)
                                           {
@@ -147,9 +147,9 @@
                                           {
                                               String content = string.Format(ElsterSchemeContentEuerTemplate, maxYearInt.ToString("d4"));
                                               String name = string.Format(ElsterSchemeNameEuerTemplate, maxYearInt.ToString("d4"));
-                                              prefi = name + ":";
+                                              schemePrefix = name + ":";
                                               nsmgr.AddNamespace(name, content);
-                                              nodeEuer = nodeNutzdaten.SelectSingleNode(prefi + ElsdatNdblckNdE77, nsmgr);
+                                              nodeEuer = nodeNutzdaten.SelectSingleNode(schemePrefix + ElsdatNdblckNdE77, nsmgr);
 
                                               if (nodeEuer != null)
                                               {

@@ -514,10 +514,10 @@ namespace Tallatix.Elster.DataServer
 
     /// <summary>
     /// If the whereDateCode is non-*empty, GetLowerDateCode
-    /// compares the DateCodeSpecimen (eg. 1020) as date value with codeValue,
+    /// compares the DateCodeSpecimen (eg. 3112) as date value with codeValue,
     /// if the specimen is earlier than codeValue, 
     /// the codeValue will be overwritten with DateCodeSpecimen.
-    /// The DateCodeSpecimen (eg. 1020) is in date format JJJJ DD.MM    
+    /// The DateCodeSpecimen (eg. 3112) is in date format DDMM    
     /// </summary>
     /// <param name="codeValue">token</param>
     /// <param name="codeSpecimen">token</param>
@@ -606,8 +606,8 @@ namespace Tallatix.Elster.DataServer
         // February is accepted. An invalid day or month makes the DateTime constructor throw, and
         // the catch below leaves codeValue unchanged.
         var dtOrg = new DateTime(2008, specimenDateMonth, specimenDateDay);
-        // The specimen is split the same way: for 1020 the remainder 20 is the month and the
-        // quotient 10 is the day, giving 10 October.
+        // The specimen is split the same way: for 3112 the remainder 12 is the month and the
+        // quotient 31 is the day, giving 31 December.
         specimenDateMonth = codeSpecimen - 100 * (int)Math.Truncate((double)codeSpecimen / 100);
         specimenDateDay = (int)Math.Truncate((double)codeSpecimen / 100);
         var dtNew = new DateTime(2008, specimenDateMonth, specimenDateDay);

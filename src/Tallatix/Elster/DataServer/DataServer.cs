@@ -472,11 +472,11 @@ namespace Tallatix.Elster.DataServer
             // must exist in that resource, or the indexer throws.
             var contextManager = PersistenceKernel.Instance.GetService<IContextManager>();
             var sqLiteEntityContext = contextManager.CreateDetachedEntityContexts(xmlDoc)["Elster"];
-            var o = sqLiteEntityContext.GetProviderInstance("SQLite");
-            o[DatabaseParameter.Database] = dbPathName;
+            var provider = sqLiteEntityContext.GetProviderInstance("SQLite");
+            provider[DatabaseParameter.Database] = dbPathName;
             // The provider gets the key computed from the thesaurus next to dbPathName, the same
             // one CheckForCurrentPassword has just tested.
-            o[DatabaseParameter.Password] = GetPassword(dbPathName);
+            provider[DatabaseParameter.Password] = GetPassword(dbPathName);
             Tools.SqLiteEntityContext = sqLiteEntityContext;
 
             return true;
@@ -1238,7 +1238,7 @@ namespace Tallatix.Elster.DataServer
                         break;
                     default:
                         errCode = ErrorCode.InvalidParameter;
-                        errorText = String.Format((IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, "Param identifier {0} unknown", identifier.ToString());
+                        errorText = String.Format(System.Globalization.CultureInfo.InvariantCulture, "Param identifier {0} unknown", identifier.ToString());
                         break;
                 }
             }
@@ -1829,7 +1829,7 @@ namespace Tallatix.Elster.DataServer
             // basic input validation
             if (productInfo == null)
             {
-                throw new ElsterException("Dataserver::Initialize Parameter productInfo missing", 5);
+                throw new ElsterException("Dataserver::Initialize Parameter productInfo missing", (int)ErrorCode.MissingParameter);
             }
 
             Tools = new DataToolsNet

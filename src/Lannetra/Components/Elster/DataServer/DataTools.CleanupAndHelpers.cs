@@ -777,17 +777,17 @@ namespace Lannetra.Components.Elster.DataServer
 
 
 		//Zielt auf 'Datum' in Xml-Error-Stringwerten, wenn 'address > 0'. Soll Code auf Datum von 4-Ziffer im Format DDMM prüfen,
-		// um zu entscheiden, ob der gefundene Wert kleiner oder größer als ein 'codeSpeciman' im Format DMM ist.
+		// um zu entscheiden, ob der gefundene Wert kleiner oder größer als ein 'codeSpecimen' im Format DMM ist.
 		// true 	->	Flag 'true' ist 'größten Wert'
 		// false	->	Flag 'false' ist kleinsten Wert
-		private void GetLowerDateCode(ref String codeValue, Int32 codeSpeciman)
+		private void GetLowerDateCode(ref String codeValue, Int32 codeSpecimen)
 		{
-			GetHigherDateCodeIfFlagIsSetTrueElseLower(false, ref codeValue, codeSpeciman);
+			GetHigherDateCodeIfFlagIsSetTrueElseLower(false, ref codeValue, codeSpecimen);
 		}
 
-		private void GetHigherDateCode(ref String codeValue, Int32 codeSpeciman)
+		private void GetHigherDateCode(ref String codeValue, Int32 codeSpecimen)
 		{
-			GetHigherDateCodeIfFlagIsSetTrueElseLower(true, ref codeValue, codeSpeciman);
+			GetHigherDateCodeIfFlagIsSetTrueElseLower(true, ref codeValue, codeSpecimen);
 		}
 
 
@@ -968,14 +968,14 @@ namespace Lannetra.Components.Elster.DataServer
 
 
 		/// <summary>
-		/// Compares two day-month codes and overwrites codeValue with codeSpeciman when the
+		/// Compares two day-month codes and overwrites codeValue with codeSpecimen when the
 		/// specimen is later (getHigher) or earlier (otherwise). codeValue is "DDMM" text;
-		/// codeSpeciman is the number DDMM or DMM. A specimen of -1 always leaves codeValue
+		/// codeSpecimen is the number DDMM or DMM. A specimen of -1 always leaves codeValue
 		/// unchanged.
 		/// </summary>
-		private static void GetHigherDateCodeIfFlagIsSetTrueElseLower(bool getHigher, ref string codeValue, int codeSpeciman)
+		private static void GetHigherDateCodeIfFlagIsSetTrueElseLower(bool getHigher, ref string codeValue, int codeSpecimen)
 		{
-			if (codeSpeciman == -1)
+			if (codeSpecimen == -1)
 			{
 				return;
 			}
@@ -983,9 +983,9 @@ namespace Lannetra.Components.Elster.DataServer
 			//Attention: wenn das Format falsch ist
 			if (codeValue.Length != 4)
 			{
-				if (codeSpeciman >= 101)
+				if (codeSpecimen >= 101)
 				{
-					codeValue = codeSpeciman.ToString("d4");
+					codeValue = codeSpecimen.ToString("d4");
 				}
 				return;
 			}
@@ -1004,24 +1004,24 @@ namespace Lannetra.Components.Elster.DataServer
 				// Splits the specimen into day and month, e.g. 3112 -> month 3112 - 100*31 = 12,
 				// day 31. With codeValue "1503" and getHigher, 31 December is later than 15 March,
 				// so codeValue becomes "3112".
-				testMonth = codeSpeciman - 100 * ((int)Math.Truncate((double)codeSpeciman / 100.0));
-				testDay = (int)Math.Truncate((double)codeSpeciman / 100.0);
-				DateTime dateOfSpecimanCode = new DateTime(2008, testMonth, testDay);
+				testMonth = codeSpecimen - 100 * ((int)Math.Truncate((double)codeSpecimen / 100.0));
+				testDay = (int)Math.Truncate((double)codeSpecimen / 100.0);
+				DateTime dateOfSpecimenCode = new DateTime(2008, testMonth, testDay);
 
 				//Attention: entweder dezidiert 'größer' oder 'kleiner'
 				if (getHigher)
 				{
-					if (dateOfSpecimanCode > dateOfFoundCode)
+					if (dateOfSpecimenCode > dateOfFoundCode)
 					{
 						// The "d4" format pads three-digit specimens, e.g. 505 -> "0505".
-						codeValue = codeSpeciman.ToString("d4");
+						codeValue = codeSpecimen.ToString("d4");
 					}
 				}
 				else
 				{
-					if (dateOfSpecimanCode < dateOfFoundCode)
+					if (dateOfSpecimenCode < dateOfFoundCode)
 					{
-						codeValue = codeSpeciman.ToString("d4");
+						codeValue = codeSpecimen.ToString("d4");
 					}
 				}
 			}

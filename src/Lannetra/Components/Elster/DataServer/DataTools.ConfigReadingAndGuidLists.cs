@@ -183,13 +183,13 @@ namespace Lannetra.Components.Elster.DataServer
                         var serializeAttribute = string.Join(
                             "|", new[] {listCertificates[index].Value});
 #pragma warning restore ASAP1006 // SHOULD disable the analysis rule ASAP1006 for a portion of the code
-                        var atributeInfo = doc.CreateAttribute("info");
-                        atributeInfo.Value = serializeAttribute;
+                        var attributeInfo = doc.CreateAttribute("info");
+                        attributeInfo.Value = serializeAttribute;
                         // Element nodes always have an attribute collection, so this check does
                         // not skip anything for nodes created here.
                         if (xmlCertificate.Attributes != null)
                         {
-                            xmlCertificate.Attributes.Append(atributeInfo);
+                            xmlCertificate.Attributes.Append(attributeInfo);
                         }
                     }
                     xmlElementHistoryItemList.AppendChild(xmlCertificate);

@@ -509,7 +509,7 @@ namespace Lannetra.Components.Elster.DataServer
         /// text, title, details). With no match, the result is (false, ARG_OK, "", "", "").
         /// </summary>
         private Tuple<bool, ElsterDbDeclarations.ErrorCode, string, string, string> GetReturnStateOfOverlappingTimeSpans(string taxType, int year, int code, string fedTaxNr, string taxIdentNr, int periodToCheck,
-                                                string overlappMessage, string overlappDetails,
+                                                string overlapMessage, string overlapDetails,
                                                 string timeSpan1, string timeSpan2)
         {
             bool taxCaseWillBeDuplex = false;
@@ -532,8 +532,8 @@ namespace Lannetra.Components.Elster.DataServer
                 if (statusId == ElsterDbDeclarations.StatusIDs.Ready || statusId == ElsterDbDeclarations.StatusIDs.Accepted)
                 {
                     errorTitle = string.Format("Prüfung {0}", "Versanddaten");
-                    errorText = string.Format(overlappMessage, DataTools.GetTaxTypeName(taxType), timeSpan1, timeSpan2);
-                    errorDetails = overlappDetails;
+                    errorText = string.Format(overlapMessage, DataTools.GetTaxTypeName(taxType), timeSpan1, timeSpan2);
+                    errorDetails = overlapDetails;
                     err = ElsterDbDeclarations.ErrorCode.DuplexDataCase;
                     taxCaseWillBeDuplex = true;
                     break;

@@ -799,11 +799,11 @@ namespace Lannetra.Components.Elster.DataServer
         /// parameter: ids 	
         /// </summary>
         /// <param name="taxType"></param>
-        /// <param name="companGuid"></param>
+        /// <param name="companyGuid"></param>
         /// <param name="payrollDate"></param>
         /// <param name="ids"></param>
         /// <param name="count"></param>
-        public void GetTaxCaseIdsByPayrollDate(ElsterDbDeclarations.TaxType taxType, string companGuid, DateTime payrollDate, out string ids, out int count)
+        public void GetTaxCaseIdsByPayrollDate(ElsterDbDeclarations.TaxType taxType, string companyGuid, DateTime payrollDate, out string ids, out int count)
         {
             // The enum is turned into its stored text form for the TAXTYPE filter.
             string taxTypeText = GetTaxTypeAsString(taxType);
@@ -823,7 +823,7 @@ namespace Lannetra.Components.Elster.DataServer
 
                 SqlParameterCollection sp = new SqlParameterCollection();
                 sp.Add(new SqlParameter(GuidQueryEntity.Parameters.TAXTYPE, taxTypeText));
-                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.COMPANYGUID, companGuid));
+                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.COMPANYGUID, companyGuid));
                 // This is an exact text match, so the stored dates must use the same eight digit
                 // form.
                 sp.Add(new SqlParameter(GuidQueryEntity.Parameters.DATEABRECH, payrollDateAsString));

@@ -327,12 +327,12 @@ namespace Lannetra.Components.Elster.DataServer {
                 (taxDataEntity.Code == -1) || string.IsNullOrEmpty(taxDataEntity.Firma1)) {
                 // The fallback takes the missing identifying fields from the tax data itself, and
                 // only non-empty results or values other than -1 overwrite the entity.
-                string taxId = string.Empty, taxTypeS = string.Empty, fedTaxNr = string.Empty, taxIdentNr = string.Empty;
+                string firma1 = string.Empty, taxTypeS = string.Empty, fedTaxNr = string.Empty, taxIdentNr = string.Empty;
                 int year = -1, code = -1;
-                bool isKorrektur = false, isTest = false, isAnnulment = false;
+                bool isTest = false, isRepetition = false, isCorrection = false;
                 try {
-                    ExecGetTaxCaseIdentifierFieldsOfTaxData(node, ref taxId, ref taxTypeS, ref fedTaxNr, ref taxIdentNr,
-                        ref year, ref code, ref isKorrektur, ref isTest, ref isAnnulment, false);
+                    ExecGetTaxCaseIdentifierFieldsOfTaxData(node, ref firma1, ref taxTypeS, ref fedTaxNr, ref taxIdentNr,
+                        ref year, ref code, ref isTest, ref isRepetition, ref isCorrection, false);
                 }
                 catch (ElsterException eex) {
                     // Identifier errors with a code below 5000 are ignored so the case can still
@@ -368,9 +368,10 @@ namespace Lannetra.Components.Elster.DataServer {
                     taxDataEntity.Code = code;
                 }
 
-                // Firma1 falls back to the tax id only when no company name was supplied.
-                if (string.IsNullOrEmpty(taxDataEntity.Firma1) && !string.IsNullOrEmpty(taxId))
-                    taxDataEntity.Firma1 = taxId;
+                // Firma1 falls back to the employer name read from the tax data only when no
+                // company name was supplied.
+                if (string.IsNullOrEmpty(taxDataEntity.Firma1) && !string.IsNullOrEmpty(firma1))
+                    taxDataEntity.Firma1 = firma1;
             }
             else {
                 string taxId = string.Empty, taxTypeS = string.Empty, fedTaxNr = string.Empty, taxIdentNr = string.Empty;

@@ -271,9 +271,9 @@ namespace Lannetra.Components.Elster.DataServer
                 using (var scope = new EntityContextScope(SqLiteEntityContext))
                 {
                     var listTaxCaseData = ProminentTaxDataFieldsQueryEntity.LoadEntitiesSelectProminentTaxDataFields();
-                    foreach (var staxCaseData in listTaxCaseData)
+                    foreach (var taxCaseData in listTaxCaseData)
                     {
-                        var guid = staxCaseData.Guid;
+                        var guid = taxCaseData.Guid;
                         stringBuilderGuidList.Append(guid);
                         stringBuilderGuidList.Append("|");
                     }

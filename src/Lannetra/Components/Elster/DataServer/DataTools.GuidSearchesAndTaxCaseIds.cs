@@ -660,13 +660,13 @@ namespace Lannetra.Components.Elster.DataServer
             ids = string.Empty;
             count = 0;
 
-            // Despite its name, this value holds the month, not a day. It is passed as
-            // CODEBEGINMONTHS, and CODEBEGINDAYS is fixed to 1 below.
-            int codeFromDayS = taxAssessementDate.Month;
+            // This is the begin month. It is passed as CODEBEGINMONTHS, and CODEBEGINDAYS is
+            // fixed to 1 below.
+            int codeBeginMonths = taxAssessementDate.Month;
             // This is the last day of the month. Together with the begin values, the range covers
             // the full month: February 2024 gives day 1, month 2 to day 29, month 2.
-            int codeToDayS = DateTime.DaysInMonth(taxAssessementDate.Year, taxAssessementDate.Month);
-            int codeFromMonth = taxAssessementDate.Month;
+            int codeEndDays = DateTime.DaysInMonth(taxAssessementDate.Year, taxAssessementDate.Month);
+            int codeEndMonths = taxAssessementDate.Month;
 
             using (var ctxScope = new EntityContextScope(this.SqLiteEntityContext))
             {
@@ -682,9 +682,9 @@ namespace Lannetra.Components.Elster.DataServer
                 // The begin day is always 1, so the range starts at the first of the month
                 // whatever day taxAssessementDate carries.
                 sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEBEGINDAYS, 1));
-                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEBEGINMONTHS, codeFromDayS));
-                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEENDDAYS, codeToDayS));
-                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEENDMONTHS, codeFromMonth));
+                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEBEGINMONTHS, codeBeginMonths));
+                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEENDDAYS, codeEndDays));
+                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEENDMONTHS, codeEndMonths));
 
                 IList<GuidQueryEntity> guids = accessor.LoadEntities(sp, GuidQueryEntity.Selects.SelectGuidWithTaxTypeCompanyGuidYearAndCode);
 
@@ -739,10 +739,10 @@ namespace Lannetra.Components.Elster.DataServer
             // Begin and end are set to the same day and month, so only cases whose code range is
             // this single date are selected. For example, 15 March gives day 15, month 3 to day
             // 15, month 3.
-            int codeFromDayS = taxAssessementEndDate.Day;
-            int codeFromMonth = taxAssessementEndDate.Month;
-            int codeToDayS = codeFromDayS;
-            int codeToMonths = codeFromMonth;
+            int codeBeginDays = taxAssessementEndDate.Day;
+            int codeBeginMonths = taxAssessementEndDate.Month;
+            int codeEndDays = codeBeginDays;
+            int codeEndMonths = codeBeginMonths;
 
             using (var ctxScope = new EntityContextScope(this.SqLiteEntityContext))
             {
@@ -755,10 +755,10 @@ namespace Lannetra.Components.Elster.DataServer
                 // The year filter and the single day code together pin the match to one calendar
                 // date.
                 sp.Add(new SqlParameter(GuidQueryEntity.Parameters.YEAR, taxAssessementEndDate.Year));
-                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEBEGINDAYS, codeFromDayS));
-                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEBEGINMONTHS, codeFromMonth));
-                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEENDDAYS, codeToDayS));
-                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEENDMONTHS, codeToMonths));
+                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEBEGINDAYS, codeBeginDays));
+                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEBEGINMONTHS, codeBeginMonths));
+                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEENDDAYS, codeEndDays));
+                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEENDMONTHS, codeEndMonths));
 
                 IList<GuidQueryEntity> guids = accessor.LoadEntities(sp, GuidQueryEntity.Selects.SelectGuidWithTaxTypeCompanyGuidYearAndCode);
 

@@ -47,10 +47,10 @@ namespace Lannetra.Components.Elster.DataServer
 
             if (node != null)
             {
-                XmlNode writingChild = node.SelectSingleNode(child);
-                if (writingChild != null)
+                XmlNode childNode = node.SelectSingleNode(child);
+                if (childNode != null)
                 {
-                    retVal = writingChild.InnerText;
+                    retVal = childNode.InnerText;
                 }
             }
 
@@ -71,13 +71,13 @@ namespace Lannetra.Components.Elster.DataServer
                 return null;
             }
 
-            XmlNode writingChild = node.SelectSingleNode(child);
-            if (writingChild == null || writingChild.Attributes == null)
+            XmlNode childNode = node.SelectSingleNode(child);
+            if (childNode == null || childNode.Attributes == null)
             {
                 return null;
             }
 
-            XmlAttribute attribute = writingChild.Attributes["info"];
+            XmlAttribute attribute = childNode.Attributes["info"];
             if (attribute != null)
             {
                 return attribute.Value;
@@ -96,10 +96,10 @@ namespace Lannetra.Components.Elster.DataServer
 
             if (node != null)
             {
-                XmlNode writingChild = node.SelectSingleNode(child);
-                if (writingChild != null)
+                XmlNode childNode = node.SelectSingleNode(child);
+                if (childNode != null)
                 {
-                    retVal = writingChild.OuterXml;
+                    retVal = childNode.OuterXml;
                 }
             }
 
@@ -116,10 +116,10 @@ namespace Lannetra.Components.Elster.DataServer
 
             if (node != null)
             {
-                XmlNode writingChild = node.SelectSingleNode(child);
-                if (writingChild != null)
+                XmlNode childNode = node.SelectSingleNode(child);
+                if (childNode != null)
                 {
-                    retVal = writingChild.InnerXml;
+                    retVal = childNode.InnerXml;
                 }
             }
 
@@ -140,14 +140,14 @@ namespace Lannetra.Components.Elster.DataServer
 
             if (node != null)
             {
-                XmlNode writingChild = node.SelectSingleNode(child);
-                if (writingChild != null && !string.IsNullOrEmpty(writingChild.InnerText))
+                XmlNode childNode = node.SelectSingleNode(child);
+                if (childNode != null && !string.IsNullOrEmpty(childNode.InnerText))
                 {
                     string[] falseStrings = { "0", "N", " ", falseToken };
                     retVal = true;
                     foreach (string falseItem in falseStrings)
                     {
-                        if (writingChild.InnerText == falseItem.Trim())
+                        if (childNode.InnerText == falseItem.Trim())
                         {
                             retVal = false;
                         }
@@ -170,11 +170,11 @@ namespace Lannetra.Components.Elster.DataServer
 
             if (node != null)
             {
-                XmlNode writingChild = node.SelectSingleNode(child);
-                if (writingChild != null)
+                XmlNode childNode = node.SelectSingleNode(child);
+                if (childNode != null)
                 {
                     int val = -1;
-                    if (int.TryParse(writingChild.InnerText, out val))
+                    if (int.TryParse(childNode.InnerText, out val))
                     {
                         retVal = val;
                     }
@@ -215,10 +215,10 @@ namespace Lannetra.Components.Elster.DataServer
 
             if (node != null)
             {
-                XmlNode writingChild = node.SelectSingleNode(child);
-                if (writingChild != null)
+                XmlNode childNode = node.SelectSingleNode(child);
+                if (childNode != null)
                 {
-                    retVal = writingChild.InnerText.GetDateFromString();
+                    retVal = childNode.InnerText.GetDateFromString();
                 }
             }
 

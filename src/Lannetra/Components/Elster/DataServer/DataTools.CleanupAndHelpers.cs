@@ -469,7 +469,7 @@ namespace Lannetra.Components.Elster.DataServer
 				}
 				catch (OutOfMemoryException)
 				{
-					string memOut = string.Format("OutOfMem: {0}", MethodInfo.GetCurrentMethod().Name.ToString());
+					string memOut = string.Format("OutOfMem: {0}", MethodInfo.GetCurrentMethod().Name);
 					Log.Trace(memOut.Substring(0, 30));
 				}
 			}
@@ -1004,8 +1004,8 @@ namespace Lannetra.Components.Elster.DataServer
 				// Splits the specimen into day and month, e.g. 3112 -> month 3112 - 100*31 = 12,
 				// day 31. With codeValue "1503" and getHigher, 31 December is later than 15 March,
 				// so codeValue becomes "3112".
-				testMonth = codeSpecimen - 100 * ((int)Math.Truncate((double)codeSpecimen / 100.0));
-				testDay = (int)Math.Truncate((double)codeSpecimen / 100.0);
+				testMonth = codeSpecimen - 100 * ((int)Math.Truncate(codeSpecimen / 100.0));
+				testDay = (int)Math.Truncate(codeSpecimen / 100.0);
 				DateTime dateOfSpecimenCode = new DateTime(2008, testMonth, testDay);
 
 				//Attention: entweder dezidiert 'größer' oder 'kleiner'

@@ -355,7 +355,7 @@ namespace Lannetra.Components.Elster.DataServer {
                     // dateAbrech holds the billing date read from LX_Elsa, if one was supplied.
                     if (!string.IsNullOrEmpty(dateAbrech)) {
                         DateTime yearDate;
-                        taxDataEntity.Year = DateTime.TryParseExact(dateAbrech, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out yearDate) ? yearDate.Year : (long)year;
+                        taxDataEntity.Year = DateTime.TryParseExact(dateAbrech, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out yearDate) ? yearDate.Year : year;
                     }
                     else if (year != -1)
                         taxDataEntity.Year = year;

@@ -79,7 +79,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -146,7 +146,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -214,7 +214,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -275,7 +275,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -340,7 +340,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -401,7 +401,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -463,7 +463,7 @@ namespace Lannetra.Components.Elster.DataServer
                         }
                         catch (System.OutOfMemoryException)
                         {
-                            string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                            string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                             Log.Trace(errorMsg.Substring(0, 30));
                         }
                     }
@@ -536,7 +536,7 @@ namespace Lannetra.Components.Elster.DataServer
                         }
                         catch (System.OutOfMemoryException)
                         {
-                            string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                            string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                             Log.Trace(errorMsg.Substring(0, 30));
                         }
                     }
@@ -586,11 +586,11 @@ namespace Lannetra.Components.Elster.DataServer
 
             // The code packs a day and a month as day * 100 + month. This is the code for day 1 of
             // the payroll month: March gives 1 * 100 + 3 = 103.
-            int codeZieltagMonat = ((int)100) + ((int)payrollDate.Month);
+            int codeZieltagMonat = 100 + payrollDate.Month;
             // This is the code for the last day of the same month, so the two codes bound the
             // whole month. March 2024 gives 31 * 100 + 3 = 3103, and February 2024 gives 29 * 100
             // + 2 = 2902. DaysInMonth takes the year into account, so leap years are handled.
-            int codeMonatLetzterTag = (DateTime.DaysInMonth(payrollDate.Year, payrollDate.Month) * ((int)100)) + ((int)payrollDate.Month);
+            int codeMonatLetzterTag = (DateTime.DaysInMonth(payrollDate.Year, payrollDate.Month) * 100) + payrollDate.Month;
 
             using (var ctxScope = new EntityContextScope(this.SqLiteEntityContext))
             {
@@ -633,7 +633,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -710,7 +710,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -785,7 +785,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -852,7 +852,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }

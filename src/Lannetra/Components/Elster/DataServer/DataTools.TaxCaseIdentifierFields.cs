@@ -1041,7 +1041,7 @@ namespace Lannetra.Components.Elster.DataServer
                     catch (OutOfMemoryException)
                     {
                         // Only the first 30 characters are traced.
-                        var position = string.Format("OutOfMem: {0}", System.Reflection.MethodBase.GetCurrentMethod().Name.ToString());
+                        var position = string.Format("OutOfMem: {0}", System.Reflection.MethodBase.GetCurrentMethod().Name);
                         Log.Trace(position.Substring(0, 30));
                     }
                 }

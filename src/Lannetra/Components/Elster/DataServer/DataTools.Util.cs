@@ -74,7 +74,7 @@ namespace Lannetra.Components.Elster.DataServer
                 catch (OutOfMemoryException)
                 {
                     string msg = string.Format("OutOfMem: {0}",
-                      MethodBase.GetCurrentMethod().Name.ToString());
+                      MethodBase.GetCurrentMethod().Name);
                     Log.Trace(msg.Substring(0, 30));
                 }
             }
@@ -236,7 +236,7 @@ namespace Lannetra.Components.Elster.DataServer
                 catch (OutOfMemoryException)
                 {
                     string msg = string.Format("OutOfMem: {0}",
-                      MethodBase.GetCurrentMethod().Name.ToString());
+                      MethodBase.GetCurrentMethod().Name);
                     Log.Trace(msg.Substring(0, 30));
                 }
             }

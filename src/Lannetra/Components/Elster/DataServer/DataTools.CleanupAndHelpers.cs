@@ -879,8 +879,7 @@ namespace Lannetra.Components.Elster.DataServer
 				return;
 			}
 
-			string keyValueString = keyValue.ToString();
-			RegUtil.SetRegString(keyValueName, keyValueString);
+			RegUtil.SetRegString(keyValueName, keyValue.ToString());
 		}
 
 		protected void CheckIfObjectIsDisposed()

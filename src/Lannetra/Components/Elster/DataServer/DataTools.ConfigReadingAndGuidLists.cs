@@ -273,8 +273,7 @@ namespace Lannetra.Components.Elster.DataServer
                     var listTaxCaseData = ProminentTaxDataFieldsQueryEntity.LoadEntitiesSelectProminentTaxDataFields();
                     foreach (var taxCaseData in listTaxCaseData)
                     {
-                        var guid = taxCaseData.Guid;
-                        stringBuilderGuidList.Append(guid);
+                        stringBuilderGuidList.Append(taxCaseData.Guid);
                         stringBuilderGuidList.Append("|");
                     }
                     listTaxCaseData.Clear();

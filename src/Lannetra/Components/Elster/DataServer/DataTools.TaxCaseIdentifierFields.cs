@@ -221,8 +221,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception ex)
             {
                 StackFrame sf = new StackFrame();
-                ElsterException elsterException = new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
-                throw elsterException;
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
             }
         }
 
@@ -513,8 +512,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception ex)
             {
                 StackFrame sf = new StackFrame();
-                ElsterException elsterException = new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
-                throw elsterException;
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
             }
 
             return year;
@@ -563,8 +561,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception ex)
             {
                 StackFrame sf = new StackFrame();
-                ElsterException elsterException = new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
-                throw elsterException;
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
             }
         }
 
@@ -703,8 +700,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception ex)
             {
                 StackFrame sf = new StackFrame();
-                ElsterException elsterException = new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
-                throw elsterException;
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
             }
         }
 
@@ -866,8 +862,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception ex)
             {
                 StackFrame sf = new StackFrame();
-                ElsterException elsterException = new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
-                throw elsterException;
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
             }
         }
 

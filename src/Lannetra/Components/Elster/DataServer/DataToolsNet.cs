@@ -130,8 +130,7 @@ namespace Lannetra.Components.Elster.DataServer
                     try
                     {
                         IsTaxCaseDuplexNet(clientInfo, elsterTaxCase);
-                        ElsterTaxType taxType = elsterTaxCase.TaxType;
-                        CheckJahressperren(taxType.ToString(), elsterTaxCase.Year);
+                        CheckJahressperren(elsterTaxCase.TaxType.ToString(), elsterTaxCase.Year);
                     }
                     catch (ElsterException ee)
                     {

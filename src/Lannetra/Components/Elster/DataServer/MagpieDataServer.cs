@@ -1834,8 +1834,7 @@ namespace Lannetra.Components.Elster.DataServer
         {
             if (Tools is DataToolsNet dataToolsNet)
             {
-                var status = dataToolsNet.GetStatus(uid);
-                return status;
+                return dataToolsNet.GetStatus(uid);
             }
             throw new InvalidDataException("GetStatus: DataToolsNet is NULL!");
         }
@@ -2009,8 +2008,7 @@ namespace Lannetra.Components.Elster.DataServer
         {
             try
             {
-                var dataSource = $"{dbPathName}";
-                var sqliteConnection = new SQLiteConnection($"Data Source={dataSource}");
+                var sqliteConnection = new SQLiteConnection($"Data Source={dbPathName}");
                 sqliteConnection.Open();
                 sqliteConnection.ChangePassword(DeprecatedPassword);
                 sqliteConnection.Close();

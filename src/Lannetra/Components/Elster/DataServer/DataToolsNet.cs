@@ -121,7 +121,7 @@ namespace Lannetra.Components.Elster.DataServer
                     IElsterTaxCase elsterTaxCase = elsterData as IElsterTaxCase;
                     if (elsterTaxCase == null)
                     {
-                        throw new ElsterException("AddTaxDataNet: elsterData is not of type IElsterTaxCase", 6);
+                        throw new ElsterException("AddTaxDataNet: elsterData is not of type IElsterTaxCase", (int)ElsterDbDeclarations.ErrorCode.InvalidParameter);
                     }
 
                     // Only ElsterExceptions from the checks reach the callback. When no Callback

@@ -180,7 +180,7 @@ namespace Lannetra.Components.Elster.DataServer {
                 // Any failure here, including a database error, is reported as illegal
                 // configuration data.
                 throw new ElsterException(string.Format("Illegal configuration data: {0}!", e.Message),
-                    -2147220988);
+                    ElsterDbDeclarations.ElsterHresult.E_INVALIDDATA);
             }
 
             return true;

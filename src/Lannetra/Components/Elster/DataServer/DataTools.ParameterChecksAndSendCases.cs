@@ -294,17 +294,17 @@ namespace Lannetra.Components.Elster.DataServer
         {
             if (!allowed)
             {
-                throw new ElsterException(string.Format("Illegal XmlData Usage!"), -2147220987);
+                throw new ElsterException(string.Format("Illegal XmlData Usage!"), ElsterDbDeclarations.ElsterHresult.E_INVALIDDATAUSAGE);
             }
             if (IsXmlDataOk(action, xmlData))
             {
                 return true;
             }
-            throw new ElsterException(string.Format("Illegal XmlData Value!"), -2147220988);
+            throw new ElsterException(string.Format("Illegal XmlData Value!"), ElsterDbDeclarations.ElsterHresult.E_INVALIDDATA);
         }
         if (!isEmpty)
         {
-            throw new ElsterException(string.Format("Missing XmlData!"), -2147220986);
+            throw new ElsterException(string.Format("Missing XmlData!"), ElsterDbDeclarations.ElsterHresult.E_MISSINGDATA);
         }
 
         return true;
@@ -441,13 +441,13 @@ namespace Lannetra.Components.Elster.DataServer
         {
             if (maxParameter == 0)
             {
-                throw new ElsterException(string.Format("Illegal Guid Usage!"), -2147220984);
+                throw new ElsterException(string.Format("Illegal Guid Usage!"), ElsterDbDeclarations.ElsterHresult.E_ILLEGALGUIDUSAGE);
             }
-            throw new ElsterException(string.Format("Too many Guid's!"), -2147220983);
+            throw new ElsterException(string.Format("Too many Guid's!"), ElsterDbDeclarations.ElsterHresult.E_TOOMANYGUIDS);
         }
         if (nrOfParameter < minParameter)
         {
-            throw new ElsterException(string.Format("Missing Guid!"), -2147220976);
+            throw new ElsterException(string.Format("Missing Guid!"), ElsterDbDeclarations.ElsterHresult.E_MISSINGGUID);
         }
         for (var i = 0; i < nrOfParameter; i++)
         {
@@ -456,7 +456,7 @@ namespace Lannetra.Components.Elster.DataServer
             Guid guid = new Guid(guidArray[i]);
             if (guid == Guid.Empty)
             {
-                throw new ElsterException(string.Format("Illegal Guid Format!"), -2147220975);
+                throw new ElsterException(string.Format("Illegal Guid Format!"), ElsterDbDeclarations.ElsterHresult.E_ILLEGALGUIDFORMAT);
             }
         }
         return true;
@@ -491,11 +491,11 @@ namespace Lannetra.Components.Elster.DataServer
             {
                 return true;
             }
-            throw new ElsterException(string.Format("Illegal Tag Usage!"), -2147220973);
+            throw new ElsterException(string.Format("Illegal Tag Usage!"), ElsterDbDeclarations.ElsterHresult.E_ILLEGALTAGUSAGE);
         }
         if (!isEmpty)
         {
-            throw new ElsterException(string.Format("Missing Tag!"), -2147220972);
+            throw new ElsterException(string.Format("Missing Tag!"), ElsterDbDeclarations.ElsterHresult.E_MISSINGTAG);
         }
 
         return true;
@@ -582,7 +582,7 @@ namespace Lannetra.Components.Elster.DataServer
         }
         catch (Exception e)
         {
-            throw new ElsterException(string.Format("Illegal action while removing send case guids: {0}!", e.Message), -2147220985);
+            throw new ElsterException(string.Format("Illegal action while removing send case guids: {0}!", e.Message), ElsterDbDeclarations.ElsterHresult.E_ILLEGALACTION);
         }
     }
 
@@ -624,7 +624,7 @@ namespace Lannetra.Components.Elster.DataServer
         }
         catch (Exception e)
         {
-            throw new ElsterException(string.Format("Illegal action while removing send case guids: {0}!", e.Message), -2147220985);
+            throw new ElsterException(string.Format("Illegal action while removing send case guids: {0}!", e.Message), ElsterDbDeclarations.ElsterHresult.E_ILLEGALACTION);
         }
     }
 
@@ -654,7 +654,7 @@ namespace Lannetra.Components.Elster.DataServer
         }
         catch (Exception e)
         {
-            throw new ElsterException(string.Format("Illegal action while removing general list: {0}!", e.Message), -2147220985);
+            throw new ElsterException(string.Format("Illegal action while removing general list: {0}!", e.Message), ElsterDbDeclarations.ElsterHresult.E_ILLEGALACTION);
         }
     }
 

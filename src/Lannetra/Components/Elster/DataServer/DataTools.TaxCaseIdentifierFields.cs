@@ -221,7 +221,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception ex)
             {
                 StackFrame sf = new StackFrame();
-                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), ElsterDbDeclarations.ElsterHresult.E_INVALIDDATA);
             }
         }
 
@@ -512,7 +512,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception ex)
             {
                 StackFrame sf = new StackFrame();
-                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), ElsterDbDeclarations.ElsterHresult.E_INVALIDDATA);
             }
 
             return year;
@@ -561,7 +561,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception ex)
             {
                 StackFrame sf = new StackFrame();
-                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), ElsterDbDeclarations.ElsterHresult.E_INVALIDDATA);
             }
         }
 
@@ -700,7 +700,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception ex)
             {
                 StackFrame sf = new StackFrame();
-                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), ElsterDbDeclarations.ElsterHresult.E_INVALIDDATA);
             }
         }
 
@@ -862,7 +862,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception ex)
             {
                 StackFrame sf = new StackFrame();
-                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), ElsterDbDeclarations.ElsterHresult.E_INVALIDDATA);
             }
         }
 

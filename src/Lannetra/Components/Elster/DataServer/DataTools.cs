@@ -811,7 +811,7 @@ namespace Lannetra.Components.Elster.DataServer
                     // happens.
                     throw new ElsterException(
                         string.Format("Reading of a field with this name is not implemented!"),
-                        -2147220992);
+                        ElsterDbDeclarations.ElsterHresult.E_NOTIMPLEMENTED);
             }
         }
 

@@ -222,7 +222,7 @@ namespace Lannetra.Components.Elster.DataServer
             else
             {
                 throw new ElsterException(string.Format("Illegal Action Value!"),
-                                          -2147220985);
+                                          ElsterDbDeclarations.ElsterHresult.E_ILLEGALACTION);
             }
 
             if (proceed)
@@ -973,7 +973,7 @@ namespace Lannetra.Components.Elster.DataServer
                     break;
                 default:
                     throw new ElsterException(string.Format("Writing of a field with this name is not implemented!"),
-                                              -2147220992);
+                                              ElsterDbDeclarations.ElsterHresult.E_NOTIMPLEMENTED);
             }
         }
 
@@ -1037,7 +1037,7 @@ namespace Lannetra.Components.Elster.DataServer
             else
             {
                 throw new ElsterException(string.Format("Illegal Action Value!"),
-                                          -2147220985);
+                                          ElsterDbDeclarations.ElsterHresult.E_ILLEGALACTION);
             }
 
             if (okay)
@@ -1077,7 +1077,7 @@ namespace Lannetra.Components.Elster.DataServer
                             break;
                         case ElsterDbDeclarations.DataProviderActionType.GetVcsDataList:
                             throw new ElsterException(string.Format("Diese Funktion ist nicht implementiert!"),
-                                                      -2147220992);
+                                                      ElsterDbDeclarations.ElsterHresult.E_NOTIMPLEMENTED);
 
                         case ElsterDbDeclarations.DataProviderActionType.ActionGetDataByQuery:
                             var source = string.Empty;
@@ -1102,7 +1102,7 @@ namespace Lannetra.Components.Elster.DataServer
                             else
                             {
                                 throw new ElsterException(string.Format("Illegal Tag Format!"),
-                                                          -2147220974);
+                                                          ElsterDbDeclarations.ElsterHresult.E_ILLEGALTAGFORMAT);
                             }
 
                             break;

@@ -220,11 +220,11 @@ namespace Lannetra.Components.Elster.DataServer
             var path = Path.GetDirectoryName(dbPathName);
 
             if (path == null)
-                throw new ElsterException("Der Datenpfad ist leer!", -2147220991);
+                throw new ElsterException("Der Datenpfad ist leer!", ElsterHresult.E_INVALIDDIR);
 
             if (!Directory.Exists(path))
                 throw new ElsterException($"Der Datenpfad '{path}' existiert nicht!",
-                    -2147220991);
+                    ElsterHresult.E_INVALIDDIR);
 
             return Tuple.Create(dbPathName, tsrPathName);
         }
@@ -422,7 +422,7 @@ namespace Lannetra.Components.Elster.DataServer
                 if (!assured)
                 {
                     throw new ElsterException("Die Datenbankdatei existiert nicht und kann auch nicht erzeugt werden!",
-                        -2147220990);
+                        ElsterHresult.E_INVALIDFILE);
                 }
 
                 // The paths are resolved again after the templates have been provided. The
@@ -584,7 +584,7 @@ namespace Lannetra.Components.Elster.DataServer
                     {
                         throw new ElsterException(
                             $"Ungültiges Datenformat: {ex.Message}",
-                            -2147220988);
+                            ElsterHresult.E_INVALIDDATA);
                     }
                 }
 
@@ -994,7 +994,7 @@ namespace Lannetra.Components.Elster.DataServer
 
             throw new ElsterException(
                 "Diese Funktion ist nicht implementiert!",
-                -2147220992);
+                ElsterHresult.E_NOTIMPLEMENTED);
         }
 
         public void GetGuidList(out string guidListOut)

@@ -218,7 +218,7 @@ namespace Lannetra.Components.Elster.DataServer
                         //
                         if (taxType == "Zm" || taxType == "UStVA")
                         {
-                            // Abfragen aller Monate in Quartals-Sendung (Ticket 1525)
+                            // Abfragen aller Monate in Quartals-Sendung
                             if (code >= 41 && code <= 44)
                             {
                                 for (int month = 1; month <= 3; month++)
@@ -256,7 +256,7 @@ namespace Lannetra.Components.Elster.DataServer
                             }
 
 
-                            // Abfragen des Quartals in Monats-Sendung (Ticket 1525)
+                            // Abfragen des Quartals in Monats-Sendung
                             if (code >= 1 && code <= 12)
                             {
                                 // Quartal bestimmen und auf Vorhandensein von diesem Prüfen
@@ -331,7 +331,7 @@ namespace Lannetra.Components.Elster.DataServer
                                 }
                             }
 
-                            // Die nachfolgenden Prüfungen der Doppelmonate betreffen nur die Zm (Ticket 1670)
+                            // Die nachfolgenden Prüfungen der Doppelmonate betreffen nur die Zm
                             if (taxType != "UStVA")
                             {
                                 // This guard keeps the Zm-only double-month checks from
@@ -341,7 +341,7 @@ namespace Lannetra.Components.Elster.DataServer
                                     //Prüfung auf Jahresmeldung
                                     if (code == 19)
                                     {
-                                        //Jahresmeldung gegen alle Doppelmonatsmeldungen prüfen (Ticket 1525)
+                                        //Jahresmeldung gegen alle Doppelmonatsmeldungen prüfen
                                         for (int doublemonthCode = 51; doublemonthCode <= 54; doublemonthCode++)
                                         {
                                             checkResult = GetReturnStateOfOverlappingTimeSpans(taxType, year, code, fedTaxNr, taxIdentNr, doublemonthCode,
@@ -358,7 +358,7 @@ namespace Lannetra.Components.Elster.DataServer
                                         }
                                     }
 
-                                    //Quartalsmeldung gegen zweiten Monat der Doppelmonate prüfen (Ticket 1525)
+                                    //Quartalsmeldung gegen zweiten Monat der Doppelmonate prüfen
                                     if (code >= 41 && code <= 44)
                                     {
                                         // Double-month codes run parallel to quarter codes shifted
@@ -379,7 +379,7 @@ namespace Lannetra.Components.Elster.DataServer
                                                                         );
                                     }
 
-                                    //Doppelmonatsmeldung gegen seine Monate prüfen (Ticket 1525)
+                                    //Doppelmonatsmeldung gegen seine Monate prüfen
                                     if (code >= 51 && code <= 54)
                                     {
                                         //Zuerst auf die Monate prüfen
@@ -433,7 +433,7 @@ namespace Lannetra.Components.Elster.DataServer
                                         }
                                     }
 
-                                    //Monatsmeldung gegen ihren Doppelmonat prüfen (Ticket 1525)
+                                    //Monatsmeldung gegen ihren Doppelmonat prüfen
                                     if (code >= 1 && code <= 11 && code != 3 && code != 6 && code != 9)
                                     {
                                         // This derives the double month of a month outside a

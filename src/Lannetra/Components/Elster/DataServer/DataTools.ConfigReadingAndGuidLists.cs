@@ -314,13 +314,13 @@ namespace Lannetra.Components.Elster.DataServer
             // This path and the company-GUID path turn the status into text with GetStatusText.
             // The status-and-tax-type path uses status.ToString(), so the two forms reach the
             // database differently.
-            var iStatusArten = GetStatusText(status);
+            var statusText = GetStatusText(status);
             using (new EntityContextScope(this.SqLiteEntityContext))
             {
                 var queryEntityAccessor = new QueryEntityAccessor<GuidQueryEntity>();
                 var listOfSqlParameter = new SqlParameterCollection
                 {
-                    new SqlParameter(GuidQueryEntity.Parameters.STATUS, iStatusArten)
+                    new SqlParameter(GuidQueryEntity.Parameters.STATUS, statusText)
                 };
                 var listGuids = queryEntityAccessor.LoadEntities(
                     listOfSqlParameter,
@@ -598,13 +598,13 @@ namespace Lannetra.Components.Elster.DataServer
         )
         {
             CheckIfObjectIsDisposed();
-            var taxType_Text = GetTaxTypeAsString(taxType);
-            ExecGetAllGuidsWithTaxTypeAndNoCmpnyGuid(taxType_Text, out guidListOut, out countOfTaxCaseOrphans);
+            var taxTypeText = GetTaxTypeAsString(taxType);
+            ExecGetAllGuidsWithTaxTypeAndNoCmpnyGuid(taxTypeText, out guidListOut, out countOfTaxCaseOrphans);
             // The hive name is part of the string, e.g. "HKEY_CURRENT_USER\SOFTWARE\...\cln"
             // followed by the tax-type text.
             var stringSubKey = string.Format(
                 "{0}{1}{2}", "HKEY_CURRENT_USER", @"\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Optionen\cln",
-                taxType_Text
+                taxTypeText
             );
             SetRegKeyIfEmpty(stringSubKey, countOfTaxCaseOrphans);
         }

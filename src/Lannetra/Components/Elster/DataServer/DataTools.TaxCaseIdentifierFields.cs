@@ -221,8 +221,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception ex)
             {
                 StackFrame sf = new StackFrame();
-                ElsterException elsterException = new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
-                throw elsterException;
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), ElsterDbDeclarations.ElsterHresult.E_INVALIDDATA);
             }
         }
 
@@ -513,8 +512,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception ex)
             {
                 StackFrame sf = new StackFrame();
-                ElsterException elsterException = new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
-                throw elsterException;
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), ElsterDbDeclarations.ElsterHresult.E_INVALIDDATA);
             }
 
             return year;
@@ -563,8 +561,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception ex)
             {
                 StackFrame sf = new StackFrame();
-                ElsterException elsterException = new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
-                throw elsterException;
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), ElsterDbDeclarations.ElsterHresult.E_INVALIDDATA);
             }
         }
 
@@ -703,8 +700,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception ex)
             {
                 StackFrame sf = new StackFrame();
-                ElsterException elsterException = new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
-                throw elsterException;
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), ElsterDbDeclarations.ElsterHresult.E_INVALIDDATA);
             }
         }
 
@@ -866,8 +862,7 @@ namespace Lannetra.Components.Elster.DataServer
             catch (Exception ex)
             {
                 StackFrame sf = new StackFrame();
-                ElsterException elsterException = new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), -2147220988);
-                throw elsterException;
+                throw new ElsterException(string.Format("Illegal XmlData Value in method {0}!", sf.GetMethod()), ElsterDbDeclarations.ElsterHresult.E_INVALIDDATA);
             }
         }
 
@@ -1041,7 +1036,7 @@ namespace Lannetra.Components.Elster.DataServer
                     catch (OutOfMemoryException)
                     {
                         // Only the first 30 characters are traced.
-                        var position = string.Format("OutOfMem: {0}", System.Reflection.MethodBase.GetCurrentMethod().Name.ToString());
+                        var position = string.Format("OutOfMem: {0}", System.Reflection.MethodBase.GetCurrentMethod().Name);
                         Log.Trace(position.Substring(0, 30));
                     }
                 }

@@ -183,13 +183,13 @@ namespace Lannetra.Components.Elster.DataServer
                         var serializeAttribute = string.Join(
                             "|", new[] {listCertificates[index].Value});
 #pragma warning restore ASAP1006 // SHOULD disable the analysis rule ASAP1006 for a portion of the code
-                        var atributeInfo = doc.CreateAttribute("info");
-                        atributeInfo.Value = serializeAttribute;
+                        var attributeInfo = doc.CreateAttribute("info");
+                        attributeInfo.Value = serializeAttribute;
                         // Element nodes always have an attribute collection, so this check does
                         // not skip anything for nodes created here.
                         if (xmlCertificate.Attributes != null)
                         {
-                            xmlCertificate.Attributes.Append(atributeInfo);
+                            xmlCertificate.Attributes.Append(attributeInfo);
                         }
                     }
                     xmlElementHistoryItemList.AppendChild(xmlCertificate);
@@ -271,10 +271,9 @@ namespace Lannetra.Components.Elster.DataServer
                 using (var scope = new EntityContextScope(SqLiteEntityContext))
                 {
                     var listTaxCaseData = ProminentTaxDataFieldsQueryEntity.LoadEntitiesSelectProminentTaxDataFields();
-                    foreach (var staxCaseData in listTaxCaseData)
+                    foreach (var taxCaseData in listTaxCaseData)
                     {
-                        var guid = staxCaseData.Guid;
-                        stringBuilderGuidList.Append(guid);
+                        stringBuilderGuidList.Append(taxCaseData.Guid);
                         stringBuilderGuidList.Append("|");
                     }
                     listTaxCaseData.Clear();
@@ -315,13 +314,13 @@ namespace Lannetra.Components.Elster.DataServer
             // This path and the company-GUID path turn the status into text with GetStatusText.
             // The status-and-tax-type path uses status.ToString(), so the two forms reach the
             // database differently.
-            var iStatusArten = GetStatusText(status);
+            var statusText = GetStatusText(status);
             using (new EntityContextScope(this.SqLiteEntityContext))
             {
                 var queryEntityAccessor = new QueryEntityAccessor<GuidQueryEntity>();
                 var listOfSqlParameter = new SqlParameterCollection
                 {
-                    new SqlParameter(GuidQueryEntity.Parameters.STATUS, iStatusArten)
+                    new SqlParameter(GuidQueryEntity.Parameters.STATUS, statusText)
                 };
                 var listGuids = queryEntityAccessor.LoadEntities(
                     listOfSqlParameter,
@@ -599,13 +598,13 @@ namespace Lannetra.Components.Elster.DataServer
         )
         {
             CheckIfObjectIsDisposed();
-            var taxType_Text = GetTaxTypeAsString(taxType);
-            ExecGetAllGuidsWithTaxTypeAndNoCmpnyGuid(taxType_Text, out guidListOut, out countOfTaxCaseOrphans);
+            var taxTypeText = GetTaxTypeAsString(taxType);
+            ExecGetAllGuidsWithTaxTypeAndNoCmpnyGuid(taxTypeText, out guidListOut, out countOfTaxCaseOrphans);
             // The hive name is part of the string, e.g. "HKEY_CURRENT_USER\SOFTWARE\...\cln"
             // followed by the tax-type text.
             var stringSubKey = string.Format(
                 "{0}{1}{2}", "HKEY_CURRENT_USER", @"\SOFTWARE\Tallatix\Elektronische Steueranmeldung\Optionen\cln",
-                taxType_Text
+                taxTypeText
             );
             SetRegKeyIfEmpty(stringSubKey, countOfTaxCaseOrphans);
         }

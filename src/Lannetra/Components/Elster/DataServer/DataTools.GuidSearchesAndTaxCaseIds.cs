@@ -79,7 +79,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -146,7 +146,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -214,7 +214,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -275,7 +275,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -340,7 +340,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -401,7 +401,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -463,7 +463,7 @@ namespace Lannetra.Components.Elster.DataServer
                         }
                         catch (System.OutOfMemoryException)
                         {
-                            string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                            string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                             Log.Trace(errorMsg.Substring(0, 30));
                         }
                     }
@@ -536,7 +536,7 @@ namespace Lannetra.Components.Elster.DataServer
                         }
                         catch (System.OutOfMemoryException)
                         {
-                            string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                            string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                             Log.Trace(errorMsg.Substring(0, 30));
                         }
                     }
@@ -586,11 +586,11 @@ namespace Lannetra.Components.Elster.DataServer
 
             // The code packs a day and a month as day * 100 + month. This is the code for day 1 of
             // the payroll month: March gives 1 * 100 + 3 = 103.
-            int codeZieltagMonat = ((int)100) + ((int)payrollDate.Month);
+            int codeZieltagMonat = 100 + payrollDate.Month;
             // This is the code for the last day of the same month, so the two codes bound the
             // whole month. March 2024 gives 31 * 100 + 3 = 3103, and February 2024 gives 29 * 100
             // + 2 = 2902. DaysInMonth takes the year into account, so leap years are handled.
-            int codeMonatLetzterTag = (DateTime.DaysInMonth(payrollDate.Year, payrollDate.Month) * ((int)100)) + ((int)payrollDate.Month);
+            int codeMonatLetzterTag = (DateTime.DaysInMonth(payrollDate.Year, payrollDate.Month) * 100) + payrollDate.Month;
 
             using (var ctxScope = new EntityContextScope(this.SqLiteEntityContext))
             {
@@ -633,7 +633,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -660,13 +660,13 @@ namespace Lannetra.Components.Elster.DataServer
             ids = string.Empty;
             count = 0;
 
-            // Despite its name, this value holds the month, not a day. It is passed as
-            // CODEBEGINMONTHS, and CODEBEGINDAYS is fixed to 1 below.
-            int codeFromDayS = taxAssessementDate.Month;
+            // This is the begin month. It is passed as CODEBEGINMONTHS, and CODEBEGINDAYS is
+            // fixed to 1 below.
+            int codeBeginMonths = taxAssessementDate.Month;
             // This is the last day of the month. Together with the begin values, the range covers
             // the full month: February 2024 gives day 1, month 2 to day 29, month 2.
-            int codeToDayS = DateTime.DaysInMonth(taxAssessementDate.Year, taxAssessementDate.Month);
-            int codeFromMonth = taxAssessementDate.Month;
+            int codeEndDays = DateTime.DaysInMonth(taxAssessementDate.Year, taxAssessementDate.Month);
+            int codeEndMonths = taxAssessementDate.Month;
 
             using (var ctxScope = new EntityContextScope(this.SqLiteEntityContext))
             {
@@ -682,9 +682,9 @@ namespace Lannetra.Components.Elster.DataServer
                 // The begin day is always 1, so the range starts at the first of the month
                 // whatever day taxAssessementDate carries.
                 sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEBEGINDAYS, 1));
-                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEBEGINMONTHS, codeFromDayS));
-                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEENDDAYS, codeToDayS));
-                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEENDMONTHS, codeFromMonth));
+                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEBEGINMONTHS, codeBeginMonths));
+                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEENDDAYS, codeEndDays));
+                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEENDMONTHS, codeEndMonths));
 
                 IList<GuidQueryEntity> guids = accessor.LoadEntities(sp, GuidQueryEntity.Selects.SelectGuidWithTaxTypeCompanyGuidYearAndCode);
 
@@ -710,7 +710,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -739,10 +739,10 @@ namespace Lannetra.Components.Elster.DataServer
             // Begin and end are set to the same day and month, so only cases whose code range is
             // this single date are selected. For example, 15 March gives day 15, month 3 to day
             // 15, month 3.
-            int codeFromDayS = taxAssessementEndDate.Day;
-            int codeFromMonth = taxAssessementEndDate.Month;
-            int codeToDayS = codeFromDayS;
-            int codeToMonths = codeFromMonth;
+            int codeBeginDays = taxAssessementEndDate.Day;
+            int codeBeginMonths = taxAssessementEndDate.Month;
+            int codeEndDays = codeBeginDays;
+            int codeEndMonths = codeBeginMonths;
 
             using (var ctxScope = new EntityContextScope(this.SqLiteEntityContext))
             {
@@ -755,10 +755,10 @@ namespace Lannetra.Components.Elster.DataServer
                 // The year filter and the single day code together pin the match to one calendar
                 // date.
                 sp.Add(new SqlParameter(GuidQueryEntity.Parameters.YEAR, taxAssessementEndDate.Year));
-                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEBEGINDAYS, codeFromDayS));
-                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEBEGINMONTHS, codeFromMonth));
-                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEENDDAYS, codeToDayS));
-                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEENDMONTHS, codeToMonths));
+                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEBEGINDAYS, codeBeginDays));
+                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEBEGINMONTHS, codeBeginMonths));
+                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEENDDAYS, codeEndDays));
+                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.CODEENDMONTHS, codeEndMonths));
 
                 IList<GuidQueryEntity> guids = accessor.LoadEntities(sp, GuidQueryEntity.Selects.SelectGuidWithTaxTypeCompanyGuidYearAndCode);
 
@@ -785,7 +785,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }
@@ -799,11 +799,11 @@ namespace Lannetra.Components.Elster.DataServer
         /// parameter: ids 	
         /// </summary>
         /// <param name="taxType"></param>
-        /// <param name="companGuid"></param>
+        /// <param name="companyGuid"></param>
         /// <param name="payrollDate"></param>
         /// <param name="ids"></param>
         /// <param name="count"></param>
-        public void GetTaxCaseIdsByPayrollDate(ElsterDbDeclarations.TaxType taxType, string companGuid, DateTime payrollDate, out string ids, out int count)
+        public void GetTaxCaseIdsByPayrollDate(ElsterDbDeclarations.TaxType taxType, string companyGuid, DateTime payrollDate, out string ids, out int count)
         {
             // The enum is turned into its stored text form for the TAXTYPE filter.
             string taxTypeText = GetTaxTypeAsString(taxType);
@@ -823,7 +823,7 @@ namespace Lannetra.Components.Elster.DataServer
 
                 SqlParameterCollection sp = new SqlParameterCollection();
                 sp.Add(new SqlParameter(GuidQueryEntity.Parameters.TAXTYPE, taxTypeText));
-                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.COMPANYGUID, companGuid));
+                sp.Add(new SqlParameter(GuidQueryEntity.Parameters.COMPANYGUID, companyGuid));
                 // This is an exact text match, so the stored dates must use the same eight digit
                 // form.
                 sp.Add(new SqlParameter(GuidQueryEntity.Parameters.DATEABRECH, payrollDateAsString));
@@ -852,7 +852,7 @@ namespace Lannetra.Components.Elster.DataServer
                     }
                     catch (System.OutOfMemoryException)
                     {
-                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name.ToString());
+                        string errorMsg = string.Format("OutOfMem: {0}", MethodBase.GetCurrentMethod().Name);
                         Log.Trace(errorMsg.Substring(0, 30));
                     }
                 }

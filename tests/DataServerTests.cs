@@ -194,6 +194,16 @@ namespace ElsterTests
 		}
 
 		[Fact]
+		public void TheCertificatesOfAPayrollMonthAreTheCasesCodedWithItsDays()
+		{
+			string march = Add(TaxCase("LStA", 3103));
+			Add(TaxCase("LStA", 2802));
+
+			_server.GetTaxCaseIdsOfTaxCertificates("1", new DateTime(2024, 3, 15), out string ids, out int count);
+			Assert.Equal(GuidXml(march), ids);
+		}
+
+		[Fact]
 		public void AnAcceptedCaseMovesFromTheOutboxToTheHistoryAndLeavesTheSendQueue()
 		{
 			string ustva = Add(TaxCase("UStVA", 3));

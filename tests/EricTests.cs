@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Lannetra.Components.Elster.DataProvider;
@@ -69,6 +70,21 @@ namespace ElsterTests
 			IProcessResult header = Validate(UStVA.Replace("<Kz09>74931</Kz09>", "<Kz09>749</Kz09>"));
 			Assert.Equal((int)EricFehlerCode.TransferHeaderFehler, header.ErrorCode);
 			Assert.Contains("TransferHeader", header.ErrorText);
+		}
+
+		[Fact]
+		public void AnAnnualReturnGetsItsTradeMarkFieldBesideItsNestedFields()
+		{
+			IProcessResult result = Validate(@"<?xml version=""1.0"" encoding=""UTF-8""?>
+<Elster xmlns=""http://www.elster.de/elsterxml/schema/v11""><TransferHeader version=""11""><Verfahren>ElsterErklaerung</Verfahren>
+<DatenArt>EUER</DatenArt><Vorgang>send-Auth</Vorgang><Testmerker>700000004</Testmerker><HerstellerID>74931</HerstellerID>
+<DatenLieferant>Müller GmbH</DatenLieferant></TransferHeader><DatenTeil><Nutzdatenblock><NutzdatenHeader version=""11"">
+<NutzdatenTicket>8</NutzdatenTicket><Empfaenger id=""F"">9181</Empfaenger></NutzdatenHeader><Nutzdaten>
+<Jahressteuererklaerung art=""EUER"" version=""2024""><Allgemein><Jahr>2024</Jahr><Steuernummer>9181081508159</Steuernummer></Allgemein>
+<Formular name=""EUER""><Feld nr=""6000001"" index=""01"" lfdNr=""00001"" wert=""1000""/></Formular></Jahressteuererklaerung>
+</Nutzdaten></Nutzdatenblock></DatenTeil></Elster>");
+
+			Assert.Equal(0, result.ErrorCode);
 		}
 
 		[Fact]
@@ -150,6 +166,36 @@ namespace ElsterTests
 			Assert.True(ElsterSchemaWrapper.Validate(UStVA, TaxTypes.UstVa, AssessmentPeriod.None, error, out IElsterSchema schema));
 			Assert.False(ElsterSchemaWrapper.Validate(UStVA.Replace("<Zeitraum>01", "<Zeitraum>13"), TaxTypes.UstVa, AssessmentPeriod.None, error, out schema));
 			Assert.Equal((int)EricFehlerCode.PruefFehler, error.Errorcode);
+		}
+
+		[Fact]
+		public void TheSchemaOfATextKeepsItsUmlautsWhateverEncodingItDeclares()
+		{
+			var schema = (Lannetra.Components.ElsterXmlLibrary.Usta2015.Elster)ElsterSchemaWrapper.GetElsterSchema(
+				UStVA.Replace("encoding=\"UTF-8\"", "encoding=\"ISO-8859-1\""), TaxTypes.UstVa, AssessmentPeriod.None);
+
+			Assert.Contains("Müller GmbH", schema.Items[0].InnerText);
+		}
+
+		[Fact]
+		public void TheMetadataReadsBackTheDatesItWritesUnderAGermanCulture()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				var written = new ElsterMetadata { AssessmentPeriodBegin = new DateTime(2026, 1, 1), AssessmentPeriodEnd = new DateTime(2026, 12, 31), DatEndElsSend = new DateTime(2026, 2, 3) };
+				var read = new ElsterMetadata();
+				read.SetData(written.ToXml());
+
+				Assert.Equal(new DateTime(2026, 1, 1), read.AssessmentPeriodBegin);
+				Assert.Equal(new DateTime(2026, 12, 31), read.AssessmentPeriodEnd);
+				Assert.Equal(new DateTime(2026, 2, 3), read.DatEndElsSend);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 	}
 

@@ -148,6 +148,16 @@ namespace ElsterTests
 		}
 
 		[Fact]
+		public void TheCertificatesOfAPayrollMonthAreTheCasesCodedWithItsDays()
+		{
+			string march = Add(_server, ElsterInstallation.TaxCase("LStB", 3103), out ErrorCode errCode);
+			Add(_server, ElsterInstallation.TaxCase("LStB", 2802), out errCode);
+
+			_server.GetTaxCaseIdsOfTaxCertificates("1", new DateTime(2024, 3, 15), out string ids, out int count);
+			Assert.Equal(ElsterInstallation.GuidXml(march), ids);
+		}
+
+		[Fact]
 		public void MissingArgumentsAreReportedWithoutTouchingTheCases()
 		{
 			string guid = Add(_server, ElsterInstallation.TaxCase("LStA", 5), out ErrorCode errCode);

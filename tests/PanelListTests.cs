@@ -373,5 +373,27 @@ namespace ElsterTests
 				Assert.Equal(Guid.Parse(accepted), print.SendingId);
 			}
 		}
+
+		[Fact]
+		public void AChangeListWithoutPayloadShowsTheMonthOfItsProtocol()
+		{
+			_server.SetData(DataProviderActionType.ActionSetDataAddTaxData, string.Empty, out string guidListOut, string.Empty,
+				$"<ElsterDaten><Steuerdaten><Verwaltung><LX_Elsa><FirmaId>1</FirmaId><FirmaGuid>{Company}</FirmaGuid><Firma1>Muster GmbH</Firma1></LX_Elsa>"
+				+ "<KorbInfo><Status>Ready</Status><TaxType>ElstamAenListAbh</TaxType><Year>2024</Year></KorbInfo></Verwaltung></Steuerdaten></ElsterDaten>",
+				out ErrorCode errCode, out string errorText);
+			string guid = XmlUtils.BuildCsListFromXmlString(guidListOut, "GuidList/GUID", ",");
+			_server.SetStatus(guid, StatusIDs.Accepted, "20240415100000", out errCode, out errorText);
+			_server.SetSingleTaxDataField(guid, "Protocol", "<Elster xmlns=\"http://www.elster.de/elo2/datenuebermittler\"><TransferHeader art=\"MONATSLISTE\" laufendeNummer=\"202403\"/></Elster>", out errCode, out errorText);
+			var container = new Valvavel.Components.ElsterControl20.ElsterTabContainer { Dock = DockStyle.Fill };
+			container.SetDataPath(_dataPath);
+			container.SetAppId("LxElster");
+			_host.Controls.Add(container);
+			_host.Show();
+
+			container.ShowHistory();
+			Pump(() => List()?.GetRows().Length == 1);
+			var period = (Valvavel.Components.ElsterControl20.CPeriod)((System.Data.DataRowView)List().GetRows().Single().DataRow)["Period"];
+			Assert.Equal("2024" + new DateTime(2024, 3, 1).ToString(" MMMM"), period.Text);
+		}
 	}
 }

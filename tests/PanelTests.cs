@@ -73,14 +73,19 @@ namespace ElsterTests
 		public void TheDataProtectionNoteIsConfirmedOnlyWithTheBoxTicked()
 		{
 			Options.UserDidReadEricDataProtection = false;
-			bool okEnabledBeforeTicking = true;
+			bool okEnabledBeforeTicking = true, okEnabledAfterUnticking = true;
 			OnNextDialog(d =>
 			{
 				okEnabledBeforeTicking = Find<Button>(d, b => b.Text == "OK").Enabled;
+				CheckBox box = Find<CheckBox>(d, c => true);
+				box.Checked = true;
+				box.Checked = false;
+				okEnabledAfterUnticking = Find<Button>(d, b => b.Text == "OK").Enabled;
 				Click(d, "Abbrechen");
 			});
 			Assert.False(ElsterTaskDialogs.UserDidReadEricDataProtectionNote(null));
 			Assert.False(okEnabledBeforeTicking);
+			Assert.False(okEnabledAfterUnticking);
 			Assert.False(Options.UserDidReadEricDataProtection);
 
 			OnNextDialog(d =>

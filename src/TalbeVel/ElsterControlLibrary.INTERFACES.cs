@@ -4,9 +4,10 @@ namespace TalbeVel
 {
   /// <summary>
   /// GUID and DispId values must match the native COM definition, or calls bind to the wrong
-  /// member.
+  /// member. The calls go through IDispatch by DispId, as these declarations hold only their
+  /// own members and not the base's that come first in the native vtable.
   /// </summary>
-  [ComImport, Guid("36BA8578-C109-4663-BF89-532EAF8D43CB")]
+  [ComImport, Guid("36BA8578-C109-4663-BF89-532EAF8D43CB"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
   public interface IValvavelPrint3: IValvavelPrint2
   {
     #region IValvavelPrint3 members
@@ -17,7 +18,7 @@ namespace TalbeVel
     #endregion
   }
 
-  [ComImport, Guid("B2E5DC62-BEBE-406C-87A4-DDD48620B2FD")]
+  [ComImport, Guid("B2E5DC62-BEBE-406C-87A4-DDD48620B2FD"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
   public interface IValvavelPrint4: IValvavelPrint3
   {
     #region IValvavelPrint4 members

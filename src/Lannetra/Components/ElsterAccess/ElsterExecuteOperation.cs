@@ -746,10 +746,11 @@ namespace Lannetra.Components.ElsterAccess
                 {
                     var firstFeld = fields.Item(0);
 
-                    // The new Feld carries no namespace, whatever the namespace of its siblings.
-                    var feldNode = xmlDoc.CreateNode(XmlNodeType.Element, "Feld", string.Empty);
-                    // InsertBefore throws if the first Feld found is not a direct child of node.
-                    node.InsertBefore(feldNode, firstFeld);
+                    // The new Feld takes the prefix and namespace of its siblings.
+                    var feldNode = xmlDoc.CreateNode(XmlNodeType.Element, firstFeld.Prefix, "Feld", firstFeld.NamespaceURI);
+                    // It goes in before the first Feld found, under that Feld's parent, which
+                    // may lie below node.
+                    firstFeld.ParentNode.InsertBefore(feldNode, firstFeld);
                     var newFieldAttributes = feldNode.Attributes;
                     if (newFieldAttributes != null)
                     {

@@ -81,13 +81,14 @@ namespace Lannetra.Components.ElsterControlLibrary
 
         /// <summary>
         /// Ctrl+P is handled here, before the focused child control sees it, so the shortcut prints
-        /// from anywhere inside the control. Returning true stops further key processing.
+        /// from anywhere inside the control, on the chosen printer as the print button does.
+        /// Returning true stops further key processing.
         /// </summary>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
             if (keyData == (Keys.Control | Keys.P))
             {
-                PrintSelection();
+                BtnPrintClick(this, EventArgs.Empty);
                 return true;
             }
 

@@ -134,9 +134,9 @@ namespace Lannetra.Components.ElsterSchema
             set
             {
                 DateTime parsed;
-                // Parsed with the current culture. Null or unparseable input clears the date
-                // instead of throwing.
-                if (DateTime.TryParse(value, out parsed))
+                // The yyyyMMdd form that the getter writes, else parsed with the current culture.
+                // Null or unparseable input clears the date instead of throwing.
+                if (DateTime.TryParseExact(value, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out parsed) || DateTime.TryParse(value, out parsed))
                     AssessmentPeriodBegin = parsed;
                 else
                     AssessmentPeriodBegin = null;
@@ -158,7 +158,7 @@ namespace Lannetra.Components.ElsterSchema
             set
             {
                 DateTime parsed;
-                if (DateTime.TryParse(value, out parsed))
+                if (DateTime.TryParseExact(value, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out parsed) || DateTime.TryParse(value, out parsed))
                     AssessmentPeriodEnd = parsed;
                 else
                     AssessmentPeriodEnd = null;
@@ -258,9 +258,10 @@ namespace Lannetra.Components.ElsterSchema
             set
             {
                 DateTime date;
+                // Read in the invariant culture it is written in, else in the current culture.
                 // Unparseable input resets the value to default(DateTime), which reads back as
                 // unset.
-                DatEndElsSend = DateTime.TryParse(value, out date) ? date : default(DateTime);
+                DatEndElsSend = DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out date) || DateTime.TryParse(value, out date) ? date : default(DateTime);
             }
         }
 

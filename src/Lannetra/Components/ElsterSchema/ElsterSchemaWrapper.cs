@@ -70,10 +70,10 @@ namespace Lannetra.Components.ElsterSchema
             // whatever type the lookup returns.
             TryGetSupportedElsterType(type, period, out Type elsterType);
             XmlSerializer serializer = new XmlSerializer(elsterType);
-            // The text is encoded as UTF-8, the encoding that the ELSTER data declares.
-            using (MemoryStream stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(data)))
+            // The text is read as text, so the encoding that its declaration names doesn't apply.
+            using (StringReader reader = new StringReader(data))
             {
-                return (IElsterSchema)serializer.Deserialize(stream);
+                return (IElsterSchema)serializer.Deserialize(reader);
             }
         }
 

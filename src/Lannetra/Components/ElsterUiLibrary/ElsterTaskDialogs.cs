@@ -17,8 +17,8 @@ namespace Lannetra.Components.ElsterUiLibrary
         #region members
 
         /// <summary>
-        /// This is static, so it holds for the whole process and not per dialog. Once it is set to
-        /// true, nothing here resets it.
+        /// This is static, so it holds for the whole process. Each data protection dialog clears it
+        /// when it opens, and it follows the verification box while the dialog is open.
         /// </summary>
         internal static bool VerificationBtnChecked;
 
@@ -70,8 +70,8 @@ namespace Lannetra.Components.ElsterUiLibrary
             }
 
             // Confirmation needs both things: the dialog must close with id 1 (IDOK), and the
-            // check box must have been changed while it was open. Cancel, or OK without touching
-            // the box, returns false and leaves the option unset.
+            // check box must be ticked. Cancel, or OK without the box ticked, returns false and
+            // leaves the option unset.
             if (new EricDataProtectionDialog().Show(parent) == 1 && VerificationBtnChecked)
             {
                 Options.UserDidReadEricDataProtection = true;
@@ -176,13 +176,15 @@ namespace Lannetra.Components.ElsterUiLibrary
                             case ActiveTaskDialogNotification.VerificationBoxStateChanged:
                                 // The verification check box is the confirmation that
                                 // UserDidReadEricDataProtectionNote requires together with OK.
-                                SetVerificationBtnChecked(true);
-                                // Button id 1 is the OK common button; ticking the box enables it.
-                                taskDialog.EnableButton(1, true);
+                                SetVerificationBtnChecked(args.VerificationFlagChecked);
+                                // Button id 1 is the OK common button; ticking the box enables it
+                                // and unticking disables it again.
+                                taskDialog.EnableButton(1, args.VerificationFlagChecked);
                                 showDiag = true;
                                 break;
                             case ActiveTaskDialogNotification.Created:
                                 // OK stays disabled until the verification box is ticked.
+                                SetVerificationBtnChecked(false);
                                 taskDialog.EnableButton(1, false);
                                 break;
                             case ActiveTaskDialogNotification.Navigated:

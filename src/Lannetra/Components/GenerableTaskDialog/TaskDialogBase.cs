@@ -227,7 +227,7 @@ namespace Lannetra.Components.GenerableTaskDialog
 				}
 				else if (control is CheckBox box)
 				{
-					box.CheckedChanged += (s, e) => notify(active, new TaskDialogNotificationArgs { Notification = ActiveTaskDialogNotification.VerificationBoxStateChanged }, callbackData);
+					box.CheckedChanged += (s, e) => notify(active, new TaskDialogNotificationArgs { Notification = ActiveTaskDialogNotification.VerificationBoxStateChanged, VerificationFlagChecked = box.Checked }, callbackData);
 				}
 			}
 		}

@@ -5,5 +5,6 @@ namespace Lannetra.Components.GenerableTaskDialog
 		public ActiveTaskDialogNotification Notification { get; set; }
 		public int ButtonId { get; set; }
 		public string Hyperlink { get; set; }
+		public bool VerificationFlagChecked { get; set; }
 	}
 }

@@ -261,9 +261,10 @@ namespace Tallatix.Elster.DataServer
             // month becomes 100 + month. For a date in March this gives 103, meaning day 1 of
             // month 3.
             int codeBegin = 100 + payrollDate.Month;
-            // The upper bound is the last day of that month in the same encoding, so the range
-            // covers exactly one calendar month. March gives 31 * 100 + 3 = 3103, and February
-            // 2024 gives 29 * 100 + 2 = 2902. DaysInMonth accounts for leap years.
+            // The upper bound is the last day of that month in the same encoding. March gives
+            // 31 * 100 + 3 = 3103, and February 2024 gives 29 * 100 + 2 = 2902. DaysInMonth
+            // accounts for leap years. The range also holds codes of other months (201 is
+            // 2 January), so the query matches the month of the bounds as well.
             int codeEnd = DateTime.DaysInMonth(payrollDate.Year, payrollDate.Month) * 100 + payrollDate.Month;
 
             using (new EntityContextScope(SqLiteEntityContext))

@@ -107,8 +107,8 @@ namespace Valvavel.Components.ElsterControl20
                 blobAccessor.TryLoadEntity(parameters, BlobDataQueryEntity.Selects.Default, out var blob);
 
                 var payload = string.Empty;
-                // A case without a blob keeps an empty payload. The ELSTAM period then falls back
-                // to the year.
+                // A case without a blob keeps an empty payload. The ELSTAM period then comes from
+                // the protocol of a change list, else it falls back to the year.
                 if (blob != null) 
                 {
                     payload = StringUtil.ByteArrayToString(blob.Data);
@@ -580,10 +580,10 @@ namespace Valvavel.Components.ElsterControl20
                     nl = xmlDoc.SelectNodes("//an:Arbeitnehmer", xnm);
                 }
                 // When the payload is empty, xmlDoc stays empty and xnm stays null, so these
-                // queries run on an empty document.
-                if (nl == null || nl.Count == 0)
+                // queries are skipped.
+                if (xnm != null && (nl == null || nl.Count == 0))
                     nl = xmlDoc.SelectNodes("//ab:Arbeitnehmer", xnm);
-                if (nl == null || nl.Count == 0)
+                if (xnm != null && (nl == null || nl.Count == 0))
                     nl = xmlDoc.SelectNodes("//um:Arbeitnehmer", xnm);
 
                 if (nl != null)

@@ -589,7 +589,9 @@ namespace Lannetra.Components.Elster.DataServer
             int codeZieltagMonat = 100 + payrollDate.Month;
             // This is the code for the last day of the same month, so the two codes bound the
             // whole month. March 2024 gives 31 * 100 + 3 = 3103, and February 2024 gives 29 * 100
-            // + 2 = 2902. DaysInMonth takes the year into account, so leap years are handled.
+            // + 2 = 2902. DaysInMonth takes the year into account, so leap years are handled. The
+            // range also holds codes of other months (201 is 2 January), so the query matches the
+            // month of the bounds as well.
             int codeMonatLetzterTag = (DateTime.DaysInMonth(payrollDate.Year, payrollDate.Month) * 100) + payrollDate.Month;
 
             using (var ctxScope = new EntityContextScope(this.SqLiteEntityContext))

@@ -80,6 +80,20 @@ namespace ElsterTests
 			return panel;
 		}
 
+		/// <summary>The 2.0 containers (017) on the data folder, their history once it lists its one case.</summary>
+		private Valvavel.Components.ElsterControl20.ElsterTabContainer ShowTwoPointZeroHistoryOfOneCase()
+		{
+			var container = new Valvavel.Components.ElsterControl20.ElsterTabContainer { Dock = DockStyle.Fill };
+			container.SetDataPath(_dataPath);
+			container.SetAppId("LxElster");
+			_host.Controls.Add(container);
+			_host.Show();
+
+			container.ShowHistory();
+			Pump(() => List()?.GetRows().Length == 1);
+			return container;
+		}
+
 		private static void Pump(Func<bool> until)
 		{
 			var watch = Stopwatch.StartNew();
@@ -346,14 +360,7 @@ namespace ElsterTests
 		{
 			Add("UStVA", 1);
 			string accepted = Add("UStVA", 2, StatusIDs.Accepted);
-			var container = new Valvavel.Components.ElsterControl20.ElsterTabContainer { Dock = DockStyle.Fill };
-			container.SetDataPath(_dataPath);
-			container.SetAppId("LxElster");
-			_host.Controls.Add(container);
-			_host.Show();
-
-			container.ShowHistory();
-			Pump(() => List()?.GetRows().Length == 1);
+			var container = ShowTwoPointZeroHistoryOfOneCase();
 			Assert.Equal("Erfolgreich verarbeitet", List().RootTable.Columns["Status"].ValueList.Find(((System.Data.DataRowView)List().GetRows().Single().DataRow)["StatusID"]).Text);
 
 			// the list's preview link and the container's PrintPreview each show the case's print
@@ -384,14 +391,7 @@ namespace ElsterTests
 			string guid = XmlUtils.BuildCsListFromXmlString(guidListOut, "GuidList/GUID", ",");
 			_server.SetStatus(guid, StatusIDs.Accepted, "20240415100000", out errCode, out errorText);
 			_server.SetSingleTaxDataField(guid, "Protocol", "<Elster xmlns=\"http://www.elster.de/elo2/datenuebermittler\"><TransferHeader art=\"MONATSLISTE\" laufendeNummer=\"202403\"/></Elster>", out errCode, out errorText);
-			var container = new Valvavel.Components.ElsterControl20.ElsterTabContainer { Dock = DockStyle.Fill };
-			container.SetDataPath(_dataPath);
-			container.SetAppId("LxElster");
-			_host.Controls.Add(container);
-			_host.Show();
-
-			container.ShowHistory();
-			Pump(() => List()?.GetRows().Length == 1);
+			ShowTwoPointZeroHistoryOfOneCase();
 			var period = (Valvavel.Components.ElsterControl20.CPeriod)((System.Data.DataRowView)List().GetRows().Single().DataRow)["Period"];
 			Assert.Equal("2024" + new DateTime(2024, 3, 1).ToString(" MMMM"), period.Text);
 		}
